@@ -1,0 +1,7 @@
+/// <summary>
+/// Direction a navigation button moves.
+/// </summary>
+public enum ButtonTypes
+{
+    NotDefined, Previous, Next   
+}

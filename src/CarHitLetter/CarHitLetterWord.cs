@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CarHitLetter
+{
+    /// <summary>
+    /// Serializable but has no members.
+    /// </summary>
+    [System.Serializable]
+    public class CarHitLetterWord
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component; it adds no behaviour.
+/// </summary>
+public class ChildVideo : MonoBehaviour
+{
+}

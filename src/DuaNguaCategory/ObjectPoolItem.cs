@@ -1,0 +1,13 @@
+using Active.Core;
+using UnityEngine;
+
+namespace DuaNguaCategory
+{
+    [System.Serializable]
+    public class ObjectPoolItem
+    {
+        public GameObject objectToPool;
+        public int amountToPool;
+        public bool shouldExpand;
+    }
+}

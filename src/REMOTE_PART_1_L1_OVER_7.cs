@@ -1,0 +1,9 @@
+/// <summary>
+/// Remote flag for part 1 lesson 1 over 7; NONE is unset.
+/// </summary>
+public enum REMOTE_PART_1_L1_OVER_7
+{
+    TRUE,
+    FALSE,
+    NONE,
+}
