@@ -9,13 +9,14 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using Firebase.DynamicLinks;
 using Lean.Localization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using StaticConfig;
+using LearningReport;
 
 #endregion
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using RalteNoTransport;
 
-using Firebase.DynamicLinks;
 using UnityEngine.UI;
 using TMPro;
 /// <summary>

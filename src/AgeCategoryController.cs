@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RalteNoTransport;
 
-using Firebase.DynamicLinks;
 using UnityEngine.UI;
 using TMPro;
 

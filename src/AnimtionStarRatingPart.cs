@@ -60,8 +60,8 @@ public class AnimtionStarRatingPart : MonoBehaviour {
             textGoodJob.text = "Perfect!";
         }
 
-        if(Define.isObvofenEnglish()) UpPointToServer();
-        else if(Define.isObvofenMath()) UpPointToServer_MATH();
+        if(Define.isBabilaEnglish()) UpPointToServer();
+        else if(Define.isBabilaMath()) UpPointToServer_MATH();
 
 
         CheckLocalNotification();

@@ -47,7 +47,7 @@ public class AppConfig : MonoBehaviour
     {
 	    // Turning off unityLogger silences Debug output from every script in the app, not just
 	    // this one.
-	    if (mLogConfig == ElogConfig.ON_LOG)
+	    if (mLogConfig == ElogConfig.LOG_ON)
 	    {
 		    Debug.unityLogger.logEnabled = true;
 		    if (mLogger != null)
@@ -66,7 +66,7 @@ public class AppConfig : MonoBehaviour
 
 	    // The labels are appended to, so their scene text must already hold the caption that these
 	    // suffixes complete.
-	    if (mLogConfig == ElogConfig.ON_LOG)
+	    if (mLogConfig == ElogConfig.LOG_ON)
 	    {
 		    mLogTxt.text += " ON";
 	    }
@@ -84,8 +84,8 @@ public class AppConfig : MonoBehaviour
 		    mNextGameTxt.text += " OFF";
 	    }
 
-	    // Any server other than SE_DEVEL is shown as production and hides the debug panel.
-	    if (mServer == EServerDefine.SE_DEVEL)
+	    // Any server other than E_SERVER_LAP is shown as production and hides the debug panel.
+	    if (mServer == EServerDefine.E_SERVER_LAP)
 	    {
 		    mServerTxt.text += " LAP";
 		    mDebugObj.SetActive(true);

@@ -1,6 +1,3 @@
-using ArabicSupport;
-using Doozy.Engine.Nody.States;
-using Doozy.Engine.UI;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;

@@ -24,7 +24,7 @@ public class CategoryDetailLoader : LoadingPanelController
         timerNetworkError = 0;
         timerLoading = 0;
         timerLoad99 = 0;
-        cortinFakeLoading = StartCoroutine(FakeLoading());
+        cortinFakeLoading = StartCoroutine(FakeLoading(false));
     }
 
     void Update()

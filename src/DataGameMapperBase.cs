@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
@@ -8,7 +7,6 @@ using UnityEngine.UI;
 using TMPro;
 using Cysharp.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Android;
 
 public class DataGameMapperBase
 {

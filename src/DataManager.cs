@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ChildrenV2.Common;
-using ChildrenV2.Common.ConstBuilding;
-using ChildrenV2.Manager;
 using ENGLISH_JALNENIX;
 using Firebase.Analytics;
 using Firebase.RemoteConfig;
@@ -788,7 +785,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public int getIdPart()
     {
-        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.READ)
+        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.ENGLISH)
         {
             return jalnenixKeyInt.idPart;
         }
@@ -803,7 +800,7 @@ public class DataManager : MonoBehaviour
 
     public int getIdLesson()
     {
-        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.READ)
+        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.ENGLISH)
         {
             return jalnenixKeyInt.idLesson;
         }
@@ -818,7 +815,7 @@ public class DataManager : MonoBehaviour
 
     public int getIdUnit()
     {
-        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.READ)
+        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.ENGLISH)
         {
             return jalnenixKeyInt.idUnit;
         }
@@ -833,7 +830,7 @@ public class DataManager : MonoBehaviour
 
     public int getIdLevel()
     {
-        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.READ)
+        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.ENGLISH)
         {
             return jalnenixKeyInt.idLevel;
         }
@@ -848,7 +845,7 @@ public class DataManager : MonoBehaviour
 
     public int getLevel()
     {
-        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.READ)
+        if (jalnenixState.JalnenixEdu == JALNENIX_EDU_FOR.ENGLISH)
         {
             return jalnenixKeyInt.level;
         }

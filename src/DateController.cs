@@ -1,5 +1,4 @@
 using UnityEngine;
-using RalteNoTransport;
 using UnityEngine.UI;
 using TMPro;
 using Lean.Localization;

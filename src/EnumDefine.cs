@@ -5,19 +5,6 @@ using UnityEngine;
 /// </summary>
 
 /// <summary>
-/// EventID for UIGameManager's action
-/// </summary>
-public enum EventID
-{
-    None,
-    OnTurnCorrect,
-    OnTurnWrong,
-    OnTurnTimeOut,
-    OnPause,
-    OnUnPause,
-}
-
-/// <summary>
 /// Speaking-game outcome and voice events.
 /// </summary>
 public enum EventISpeakID
@@ -31,4 +18,5 @@ public enum EventISpeakID
     OnExcellent,
     OnGoodjob,
     OnFinishScore,
+    OnSpeakhint,
 }

@@ -37,6 +37,31 @@ public enum EventID
     T_VIGHA,
     T_ATROI,
 
+    // UIGameManager's actions (they were a second EventID in EnumDefine.cs).
+    None,
+    OnTurnCorrect,
+    OnTurnWrong,
+    OnTurnTimeOut,
+    OnPause,
+    OnUnPause,
+
+    // MathManager/MathUIManager's events: the global EventID hides MATH_JALNENIX.EventID there.
+    LIMIT_LESSON_NOT_ENOUGH_PRODUCT,
+    LIMIT_LESSON_COMPLETE_PREVIOUS,
+    LIMIT_PART_COMPLETE_PREVIOUS,
+    LIMIT_LESSON_PER_WEEK,
+    LIMIT_PART_FREE_PER_DAY,
+    CONGRATULATION_COMPLETE_L1,
+    LIMIT_LEVEL_COMING_SOON,
+    NETWORK_ERROR,
+    SHOW_LOADDING_MATH,
+    SHOW_LOADING_SNOW,
+    SHOW_INTRO_SNOW,
+    OPEN_PANEL_LESSON,
+    OPEN_PANEL_GAME,
+    OPEN_PANEL_LEVEL,
+    OPEN_PANEL_REPORT,
+    SHOW_SCROLL_LEVEL_CURRENT,
 
 }
 

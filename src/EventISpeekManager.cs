@@ -2,18 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum EventISpeakID
-{
-    OnSpeakVoiceStart,
-    OnSpeakhint,
-    OnSpeakRepeat,
-    OnFinishScore,
-    OnFinishSuccess,
-    OnFinishFailed,
-    OnGoodjob,
-    OnExcellent
-
-}
 /// <summary>
 /// App-wide event hub: each event id maps to one multicast callback that receives a single object
 /// argument.

@@ -12,6 +12,8 @@ using DG.Tweening;
 using UnityWebGLSpeechDetection;
 using Newtonsoft.Json;
 using System.Runtime.InteropServices;
+using StaticConfig;
+using LearningReport;
 
 public class HomeManager : MonoBehaviour
 {

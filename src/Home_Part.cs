@@ -6,8 +6,6 @@ using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;
-using Jalnenix.Basemodule.Message.Runtime.Singleton;
-using STUDY.SpeechRecognation;
 using KKSpeech;
 using Random = UnityEngine.Random;
 

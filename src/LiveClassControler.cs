@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
-using Assets.SimpleAndroidNotifications;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Game_1_Demo;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Lean.Localization;
 using Newtonsoft.Json;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

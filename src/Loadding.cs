@@ -22,11 +22,11 @@ public class Loadding : MonoBehaviour
 
     private void StartLoadding()
     {
-        if (Define.isObvofenEnglish())
+        if (Define.isBabilaEnglish())
         {
             StartCoroutine(EnglishLoaddingTime());
         }        
-        else if (Define.isObvofenMath())
+        else if (Define.isBabilaMath())
         {
             Debug.Log("Loadding time v222222222222222222");
         }

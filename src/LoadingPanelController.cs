@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
-using ToxicRagers.SimpleTransitions;
 using Lean.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using System.Collections.Generic;
-using ElephantSDK;
 using Firebase.Analytics;
-using EduMath8.Duel;
 using System.Net.NetworkInformation;
 using System.Security.Principal;
 using Spine.Unity;

@@ -1,4 +1,3 @@
-using JalnenixKey;
 using UnityEngine;
 using TMPro;
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using StaticConfig;
+using LearningReport;
 
 public class PanelCuoikyReport : MonoBehaviour
 {
@@ -600,7 +602,7 @@ public class PanelCuoikyReport : MonoBehaviour
         EServerDefine sDef = AppConfig.GetInstance().mServer;
         Debug.Log("[serverDef]" + sDef);
         string domainAPI = "";
-        if (sDef == EServerDefine.SERVER_TEST)
+        if (sDef == EServerDefine.E_SERVER_LAP)
         {
             domainAPI = "https://report.test-server.example/";
         }
@@ -625,7 +627,7 @@ public class PanelCuoikyReport : MonoBehaviour
         EServerDefine sDef = AppConfig.GetInstance().mServer;
         Debug.Log("[serverDef]" + sDef);
         string domainAPI = "";
-        if (sDef == EServerDefine.SERVER_TEST)
+        if (sDef == EServerDefine.E_SERVER_LAP)
         {
             domainAPI = "https://report.test-server.example/";
         }

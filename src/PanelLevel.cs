@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using Firebase.Extensions;
 using Newtonsoft.Json;
 
 public class PanelLevel : MonoBehaviour

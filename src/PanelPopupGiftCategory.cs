@@ -30,7 +30,7 @@ public class PanelPopupGiftCategory : MonoBehaviour
     {
         // Slot 0 belongs to the daily gift and slot 1 to the lesson gift; the unused slot is
         // hidden.
-        if (DataManager.Instance.jalnenixState.typeGiftCategory == GIFT_CATEGORY.DAILY)
+        if (DataManager.Instance.jalnenixState.typeGiftCategory == TYPE_GIFT_CATEGORY.DAILY)
         {
             titles[0].sprite = getSpriteTitle(DataManager.Instance.jalnenixCategoryConfig.categoryGameLogin);
             iconNum[0].sprite = getSpriteNumCMS(DataManager.Instance.jalnenixCategoryConfig.categoryGameLogin);
@@ -95,7 +95,7 @@ public class PanelPopupGiftCategory : MonoBehaviour
     /// </summary>
     public void OnPlayCategory()
     {
-        if (DataManager.Instance.jalnenixState.typeGiftCategory == GIFT_CATEGORY.DAILY)
+        if (DataManager.Instance.jalnenixState.typeGiftCategory == TYPE_GIFT_CATEGORY.DAILY)
         {
             PlayerPrefs.SetString(DataInfo.KEY_SHOW_GIFT_DAILY, DataInfo.YES);
         }
@@ -112,7 +112,7 @@ public class PanelPopupGiftCategory : MonoBehaviour
 
     public void OnClose()
     {
-        if (DataManager.Instance.jalnenixState.typeGiftCategory == GIFT_CATEGORY.DAILY)
+        if (DataManager.Instance.jalnenixState.typeGiftCategory == TYPE_GIFT_CATEGORY.DAILY)
         {
             PlayerPrefs.SetString(DataInfo.KEY_SHOW_GIFT_DAILY, DataInfo.YES);
         }

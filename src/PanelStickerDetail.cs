@@ -7,6 +7,7 @@ using TMPro;
 using Lean.Localization;
 using UnityEngine.Analytics;
 using System;
+using StaticConfig;
 
 /// <summary>
 /// Screen for one sticker topic: builds the sticker album when unlocked, or a shadowed preview with

@@ -2,14 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Lean.Localization;
-using RalteNoTransport;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
-using Firebase.DynamicLinks;
 
 /// <summary>
 /// Code-entry panel with a 60-second resend countdown.

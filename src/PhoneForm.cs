@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RalteNoTransport;
 using TMPro;
 using Lean.Localization;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
-using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using Lean.Localization;
 using UnityEngine;

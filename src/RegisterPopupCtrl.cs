@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using EAbTestingIAP = ENGLISH_JALNENIX.AB_TESTING_OPTIMIZE_IAP;
 public class RegisterPopupCtrl : MonoBehaviour
 {
 

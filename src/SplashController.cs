@@ -78,7 +78,7 @@ public class SplashController : MonoBehaviour
     /// </summary>
     void SetURL()
     {
-        if(AppConfig.GetInstance().mServer == Server.PRODUCTION)
+        if(AppConfig.GetInstance().mServer == EServerDefine.E_SERVER_PRO)
         {            
             LocalPathUtils.mainURL = "https://api.service.example/api/";
             LocalPathUtils.domain = "https://static.service.example";

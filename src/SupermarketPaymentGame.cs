@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BabyHeo;
 using DG.Tweening;
 using PaymentGame;
 using Cysharp.Threading.Tasks;

@@ -324,7 +324,7 @@ public class TrackingDataController : MonoBehaviour
         // added earlier.
         StoryData storyData = storyDatas.Find(x => x.idStory.Equals(dataStory.idStory));
         Debug.Log("story Find: " + storyData);
-        if (typeTracking == TYPE_STORY.CHUPGIUONG)
+        if (typeTracking == TYPE_STORY.AUDIO)
         {
             if (storyData.hasTrackingAudio)
             {

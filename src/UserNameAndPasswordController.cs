@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RalteNoTransport;
 using TMPro;
 using Lean.Localization;
 using DG.Tweening;
-using Firebase.Messaging;
 
 /// <summary>
 /// Login form state; ToShowDefault clears both fields and hides the error.

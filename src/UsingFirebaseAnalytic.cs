@@ -1008,24 +1008,6 @@ public class UsingFirebaseAnalytic : MonoBehaviour
         }
     }
     /// <summary>
-    /// Each member is sent as a string equal to its own name by TrackingRegisterResultPhaser1.
-    /// Renaming a member does not change what is sent, but the case label string must be kept in
-    /// step with the enum.
-    /// </summary>
-    public enum REGISTER_RESULT_SOURCE
-    {
-        PopUpClickKhuyenMai,
-        PopupLimit,
-        Report,
-        PopUpFull,
-        PopUpSticker,
-        HomeScreen,
-        Liveclass,
-        Math,
-        Story,
-        other
-    }
-    /// <summary>
     /// Public, so Unity serialises it. The value set in the inspector is the starting source until
     /// SetSourceRegisterResult is called.
     /// </summary>

@@ -71,7 +71,7 @@ public class iSpeekAttribute : MonoBehaviour
         if (mNumOfRetry == 0)
         {
             RequestListHomonym();
-            if (typePanel == TYPE_ISPEAK_PANEL.TOP)
+            if (typePanel == TYPE_ISPEAK_PANEL.IS_SHOW)
             {
                 mIspeakPanel.GetComponent<RectTransform>().localScale = new Vector3(0.3f, 0.3f, 1);
                 mIspeakPanel.gameObject.SetActive(true);
@@ -84,7 +84,7 @@ public class iSpeekAttribute : MonoBehaviour
         if (mNumOfRetry == 0)
         {
             UnityEngine.Debug.Log("play on shot");
-            if (typeSpeakStart == TYPE_SPEAK_VOICE_START.ISPEAK)
+            if (typeSpeakStart == TYPE_SPEAK_VOICE_START.IS_SPEAK_VOICE)
             {
                 this.PostEvent(EventISpeakID.OnSpeakVoiceStart, mISpeakVoice);
             }
@@ -107,7 +107,7 @@ public class iSpeekAttribute : MonoBehaviour
             this.PostEvent(EventISpeakID.OnSpeakRepeat, 0);
             float listLen = mRepeatVoice.length;
             yield return new WaitForSeconds(listLen + 2);
-            if (typePanel == TYPE_ISPEAK_PANEL.TOP)
+            if (typePanel == TYPE_ISPEAK_PANEL.IS_SHOW)
             {
                 mIspeakPanel.transform.GetChild(0).GetComponent<Image>().color = Color.white;
             }
@@ -198,7 +198,7 @@ public class iSpeekAttribute : MonoBehaviour
                 if (mNumOfRetry < 1)
                 {
                     mNumOfRetry++;
-                    if (typePanel == TYPE_ISPEAK_PANEL.TOP)
+                    if (typePanel == TYPE_ISPEAK_PANEL.IS_SHOW)
                     {
                         mIspeakPanel.transform.GetChild(0).GetComponent<Image>().color = Color.red;
                     }
@@ -207,7 +207,7 @@ public class iSpeekAttribute : MonoBehaviour
                 }
                 else
                 {
-                    if (typePanel == TYPE_ISPEAK_PANEL.TOP)
+                    if (typePanel == TYPE_ISPEAK_PANEL.IS_SHOW)
                     {
                         mIspeakPanel.transform.GetChild(0).GetComponent<Image>().color = Color.red;
                     }

@@ -1,4 +1,3 @@
-using Active.Core;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

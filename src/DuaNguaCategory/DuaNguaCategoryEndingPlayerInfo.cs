@@ -1,4 +1,3 @@
-using Active.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

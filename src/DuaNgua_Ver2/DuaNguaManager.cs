@@ -48,7 +48,7 @@ namespace DuaNgua_Ver2
 
         [Header("Ending Popup.. fisrt one is player other is fake player")]
         public GameObject popupEnding;
-        public EndingPlayerInfo[] playerStart;
+        public RunnerGame.EndingPlayerInfo[] playerStart;
         [SerializeField]
         float delayEnding = 2f;
         [SerializeField]

@@ -156,7 +156,7 @@ namespace GameMecung
             myRect.anchoredPosition = new Vector3(newpoint.x, newpoint.y, 0);
             // This exact comparison holds because MoveTowards lands on the target once the
             // remaining distance is under one step.
-            if (myRect.anchoredPosition == vTarget)
+            if (myRect.anchoredPosition == (Vector2)vTarget)
             {
 
                 // Once a letter is hit, kipGoNextPoint is false, so the walk stops at the waypoint

@@ -1,6 +1,4 @@
 using System;
-using Content.SelectAnimal.Script;
-using Content.VideoDemo4MomAndKids;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -101,7 +101,7 @@ namespace Lv5_BongRo
         }
 
         /// <summary>
-        /// Per-turn elapsed time; it stops and resets on the limit, when the ball result is null_,
+        /// Per-turn elapsed time; it stops and resets on the limit, when the ball result is NONE,
         /// or after the last question.
         /// </summary>
         public void Timer()
@@ -116,7 +116,7 @@ namespace Lv5_BongRo
                 allowTimer = false;
             }
 
-            if (ballMove.result == Lv5_BongRo.BallAction_Script.Result.null_)
+            if (ballMove.result == STATE_RESULT.NONE)
             {
                 timer = 0;
                 allowTimer = false;
@@ -169,7 +169,7 @@ namespace Lv5_BongRo
             TaskUtil.Delay(this, () =>
             {
                 StartTimeOut();
-                ballMove.SetCanPress(2f);
+                ballMove.SetCanPress(2f, true);
                 allowTimer = true;
             }, turn.questionSounds.length);
 

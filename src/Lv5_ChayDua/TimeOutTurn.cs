@@ -1,4 +1,3 @@
-using Coffee.UIExtensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +29,7 @@ namespace Lv5_ChayDua
             TaskUtil.Delay(this, () =>
             {
                 // A turn already answered, right or wrong, posts no timeout.
-                if (RacingRunControlller.instance.stateChoose == STATE_CHOOSE.DONE ||
+                if (RacingRunControlller.instance.stateChoose == STATE_CHOOSE.CORRECT ||
                     RacingRunControlller.instance.stateChoose == STATE_CHOOSE.WRONG)
                     return;
                 if (gameObject.activeSelf)

@@ -7,17 +7,6 @@ namespace Lv5_NhayBaoBo
     }
 }
 
-namespace Lvl5_MayGapThu
-{
-    public enum RobotState
-    {
-        MOVELEFT,
-        MOVERIGHT,
-        MOVEDOWN,
-        COLLECT,
-    }
-}
-
 namespace RacingGame
 {
     /// <summary>

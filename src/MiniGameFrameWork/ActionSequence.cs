@@ -73,7 +73,7 @@ namespace MiniGameFrameWork {
         /// cursor 3 and calls OnFinish.
         /// </summary>
         public void OnActionFinish (int actionId, eDirection direction) {
-            if (direction == eDirection.DIRECTION_FORWARD) {
+            if (direction == eDirection.DIRECTION_NEXT) {
                 mCurrentAction++;
             } else {
                 mCurrentAction--;

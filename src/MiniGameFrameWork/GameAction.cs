@@ -198,7 +198,7 @@ namespace MiniGameFrameWork
             }
 
             var loopType = LoopType.Restart;
-            if (mTransformAttribute.mLoopType == eAnimTransformLoopType.eLOOP)
+            if (mTransformAttribute.mLoopType == eAnimTransformLoopType.eLOOP_RESTART)
                 loopType = LoopType.Restart;
             else if (mTransformAttribute.mLoopType == eAnimTransformLoopType.eLOOP_YOLO)
                 loopType = LoopType.Yoyo;

@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using JsonHelper = TracingGame.JsonHelper;
 
 namespace RacingGame
 {

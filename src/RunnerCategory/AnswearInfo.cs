@@ -1,4 +1,3 @@
-using LevelPackPlus.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

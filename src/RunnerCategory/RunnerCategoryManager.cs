@@ -1,5 +1,4 @@
 using UnityEngine;
-using Active.Core;
 using UnityEngine.UI;
 using MiniGameFrameWork;
 using System.Collections;

@@ -1,4 +1,3 @@
-using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using MiniGameFrameWork;
 using Newtonsoft.Json;

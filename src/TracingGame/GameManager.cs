@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ZalreLor.AssetPackage;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,55 @@
+// Stand-in for the Unity player: does the player's part of starting the game (DESIGN.md, "The start").
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace PlayerStandIn
+{
+    public static class PlayerMain
+    {
+        public static int Main(string[] args)
+        {
+            string dataPath = Path.Combine(Environment.CurrentDirectory, "PlayerData");
+            for (int i = 0; i < args.Length - 1; i++)
+                if (args[i] == "--data") dataPath = args[i + 1];
+            Directory.CreateDirectory(dataPath);
+
+            StandInServer server = null;
+            int port = StandInServer.DefaultPort();
+            if (!StandInServer.IsRunning(port)) server = StandInServer.Start(port);
+
+            Start(dataPath);
+            var input = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) input.Add(line);
+                input.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+
+            while (!input.IsCompleted)
+            {
+                if (input.TryTake(out string command, 33))
+                    Commands.Run(command);
+                else
+                    EngineHost.Step();
+            }
+            EngineHost.Quit();
+            server?.Dispose();
+            return 0;
+        }
+
+        /// <summary>What the player does before the first frame: the data folder, the scene table, SplashScene.</summary>
+        public static void Start(string dataPath)
+        {
+            EngineHost.Reset(dataPath);
+            SceneTable.Register();
+            SceneManager.LoadScene("SplashScene");
+        }
+    }
+}
