@@ -73,7 +73,7 @@ public class SplashController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only PRODUCTION rewrites the endpoints. For any other server, LocalPathUtils keeps whatever
+    /// Only E_SERVER_PRO rewrites the endpoints. For any other server, LocalPathUtils keeps whatever
     /// values it already holds.
     /// </summary>
     void SetURL()

@@ -45,9 +45,10 @@ namespace PlayerStandIn
         }
 
         /// <summary>What the player does before the first frame: the data folder, the scene table, SplashScene.</summary>
-        public static void Start(string dataPath)
+        public static void Start(string dataPath, Action afterReset = null)
         {
             EngineHost.Reset(dataPath);
+            afterReset?.Invoke();
             SceneTable.Register();
             SceneManager.LoadScene("SplashScene");
         }

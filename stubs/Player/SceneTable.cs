@@ -2,17 +2,33 @@
 // them and the Inspector values that the code needs and cannot get elsewhere. Null serialized references get blank
 // placeholders from the engine stand-in when the scene is built.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace PlayerStandIn
 {
-    public static class SceneTable
+    /// <summary>Marks a builder of SceneTable as the scene of that name.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class SceneAttribute : Attribute
+    {
+        public readonly string Name;
+        public SceneAttribute(string name) { Name = name; }
+    }
+
+    /// <summary>One partial file per scene under Scenes/; each builder is marked [Scene("Name")].</summary>
+    public static partial class SceneTable
     {
         public static void Register()
         {
-            EngineHost.SceneTable["SplashScene"] = SplashScene;
+            foreach (MethodInfo builder in typeof(SceneTable).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                SceneAttribute scene = builder.GetCustomAttribute<SceneAttribute>();
+                if (scene != null)
+                    EngineHost.SceneTable[scene.Name] = (Action)Delegate.CreateDelegate(typeof(Action), builder);
+            }
         }
 
+        [Scene("SplashScene")]
         static void SplashScene()
         {
             AppConfig config = Root<AppConfig>("AppConfig");
@@ -37,7 +53,7 @@ namespace PlayerStandIn
         }
 
         /// <summary>The canvas every scene has, tagged PopupRoot, with the popup and waiting-cycle singletons.</summary>
-        static GameObject Canvas(string name)
+        internal static GameObject Canvas(string name)
         {
             GameObject canvas = new GameObject(name, typeof(RectTransform), typeof(Canvas));
             canvas.tag = "PopupRoot";
@@ -46,12 +62,12 @@ namespace PlayerStandIn
             return canvas;
         }
 
-        static T Root<T>(string name) where T : Component
+        internal static T Root<T>(string name) where T : Component
         {
             return new GameObject(name).AddComponent<T>();
         }
 
-        static T Child<T>(GameObject parent, string name) where T : Component
+        internal static T Child<T>(GameObject parent, string name) where T : Component
         {
             GameObject child = new GameObject(name, typeof(RectTransform));
             child.transform.SetParent(parent.transform, false);

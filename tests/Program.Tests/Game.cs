@@ -1,15 +1,30 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
+using GameServerStandIn;
+using Newtonsoft.Json.Linq;
+using PlayerStandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Program.Tests
 {
-    /// <summary>Starts the game the way the player does, in a fresh data folder of its own.</summary>
+    /// <summary>Starts the game the way the player does, in a fresh data folder of its own, against the
+    /// server stand-in running in this process.</summary>
     public static class Game
     {
+        static StandInServer server;
+        static readonly HttpClient http = new HttpClient();
+
+        /// <summary>Every line the game logged since the last Start.</summary>
+        public static readonly List<string> Log = new List<string>();
+
+        public static StandInServer Server => server ??= StandInServer.Start();
+
         public static string NewDataFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
@@ -27,9 +42,53 @@ namespace Program.Tests
             return path;
         }
 
+        /// <summary>A data folder holding the user id, profile id and token of a sign-in, as the game stores them.</summary>
+        public static string SignedInDataFolder(string username = "parent01", string password = "secret01")
+        {
+            JObject info = Post("login", ("username", username), ("password", password));
+            JToken data = info;
+            return DataFolderWith(() =>
+            {
+                PlayerPrefs.SetInt(DataInfo.KEY_USER_ID, (int)data["info"]["id"]);
+                PlayerPrefs.SetInt(DataInfo.KEY_PROFILE_ID, (int)data["users"][0]["id"]);
+                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, (string)data["access_token"][0]["token"]);
+            });
+        }
+
+        /// <summary>POSTs to the server stand-in with the parameters in headers, as APIRequest sends them.</summary>
+        public static JObject Post(string path, params (string name, string value)[] headers)
+        {
+            _ = Server;
+            var request = new HttpRequestMessage(HttpMethod.Post, LocalPathUtils.mainURL + path);
+            foreach (var (name, value) in headers) request.Headers.TryAddWithoutValidation(name, value);
+            request.Content = new FormUrlEncodedContent(new Dictionary<string, string>());
+            string body = http.Send(request).Content.ReadAsStringAsync().Result;
+            return JObject.Parse(body);
+        }
+
+        /// <summary>Starts the program as the player does: data folder, scene table, SplashScene.</summary>
         public static void Start(string dataPath)
         {
-            PlayerStandIn.PlayerMain.Start(dataPath);
+            _ = Server;
+            Log.Clear();
+            PlayerMain.Start(dataPath, () => Application.logMessageReceived += (message, stack, type) => Log.Add(message));
+        }
+
+        /// <summary>Runs frames until that scene is the active one; false if it wasn't reached in time.</summary>
+        public static bool RunUntilScene(string name, float maxGameSeconds = 60)
+        {
+            return EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == name, maxGameSeconds);
+        }
+
+        /// <summary>A player input line: click Type.Method [argument], type Type.field text, wait seconds, say text.</summary>
+        public static void Do(string command)
+        {
+            Commands.Run(command);
+        }
+
+        public static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
         }
     }
 }

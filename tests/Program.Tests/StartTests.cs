@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The start chain: SplashScene, the server's config, then FirstScene or Home.</summary>
+    public class StartTests
+    {
+        [Fact]
+        public void OldProfileKeysAreCopiedOnlyWhenValid()
+        {
+            Game.Start(Game.DataFolderWith(() =>
+            {
+                PlayerPrefs.SetInt("jalnenixKeyProfile.profileid", 7);
+                PlayerPrefs.SetString("jalnenixKeyProfile.token", "old-token");
+            }));
+            Assert.Equal(7, PlayerPrefs.GetInt(DataInfo.KEY_PROFILE_ID, -1));
+            Assert.Equal("old-token", PlayerPrefs.GetString(DataInfo.KEY_TOKEN, ""));
+
+            Game.Start(Game.DataFolderWith(() =>
+            {
+                PlayerPrefs.SetInt(DataInfo.KEY_PROFILE_ID, 3);
+                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, "current");
+                PlayerPrefs.SetInt("jalnenixKeyProfile.profileid", 0);
+                PlayerPrefs.SetString("jalnenixKeyProfile.token", "");
+            }));
+            Assert.Equal(3, PlayerPrefs.GetInt(DataInfo.KEY_PROFILE_ID, -1));
+            Assert.Equal("current", PlayerPrefs.GetString(DataInfo.KEY_TOKEN, ""));
+        }
+
+        [Fact]
+        public void FreshDataFolderGoesToFirstScene()
+        {
+            Game.Start(Game.NewDataFolder());
+            Assert.True(Game.RunUntilScene("FirstScene"));
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/getConfig"));
+        }
+
+        [Fact]
+        public void KnownTokenGoesHome()
+        {
+            Game.Start(Game.SignedInDataFolder());
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/validateToken"));
+        }
+
+        [Fact]
+        public void UnknownTokenGoesToFirstScene()
+        {
+            Game.Start(Game.DataFolderWith(() =>
+            {
+                PlayerPrefs.SetInt(DataInfo.KEY_USER_ID, 1);
+                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, "not-a-token");
+            }));
+            Assert.True(Game.RunUntilScene("FirstScene"));
+        }
+    }
+}
