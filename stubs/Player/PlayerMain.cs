@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
@@ -21,6 +23,7 @@ namespace PlayerStandIn
             StandInServer server = null;
             int port = StandInServer.DefaultPort();
             if (!StandInServer.IsRunning(port)) server = StandInServer.Start(port);
+            UseServerPort(port);
 
             Start(dataPath);
             var input = new BlockingCollection<string>();
@@ -42,6 +45,14 @@ namespace PlayerStandIn
             EngineHost.Quit();
             server?.Dispose();
             return 0;
+        }
+
+        /// <summary>Points the game's own server URLs (LocalPathUtils, on this machine) at the stand-in's port.</summary>
+        public static void UseServerPort(int port)
+        {
+            foreach (FieldInfo field in typeof(LocalPathUtils).GetFields(BindingFlags.Public | BindingFlags.Static))
+                if (field.FieldType == typeof(string) && field.GetValue(null) is string url)
+                    field.SetValue(null, Regex.Replace(url, @"^(https?://127\.0\.0\.1:)\d+", "${1}" + port));
         }
 
         /// <summary>What the player does before the first frame: the data folder, the scene table, SplashScene.</summary>

@@ -23,7 +23,18 @@ namespace Program.Tests
         /// <summary>Every line the game logged since the last Start.</summary>
         public static readonly List<string> Log = new List<string>();
 
-        public static StandInServer Server => server ??= StandInServer.Start();
+        public static StandInServer Server
+        {
+            get
+            {
+                if (server == null)
+                {
+                    server = StandInServer.Start();
+                    PlayerMain.UseServerPort(server.Port);
+                }
+                return server;
+            }
+        }
 
         public static string NewDataFolder()
         {
