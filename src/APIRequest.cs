@@ -376,7 +376,7 @@ public class APIRequest : MonoBehaviour
     public IEnumerator ApiGetTuDongAm(string listDA)
     {
         WWWForm form = new WWWForm();
-        using (UnityWebRequest www = UnityWebRequest.Post("https://api.learning-service.example/api/wordsInfo", form))
+        using (UnityWebRequest www = UnityWebRequest.Post(LocalPathUtils.mainURL + "wordsInfo", form))
         {
             www.SetRequestHeader("word", listDA);
             www.SetRequestHeader("lang", GetLanguageString());

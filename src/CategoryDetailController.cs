@@ -113,7 +113,7 @@ public class CategoryDetailController : StatusManagerWhilePlayingGame
                 }
                 else
                 {
-                    this.mGamePlaceholder.SetActive(false);
+                    this.mGamePlaceholder?.SetActive(false);
                 }
 
                 if (platformId == 101)
@@ -128,7 +128,7 @@ public class CategoryDetailController : StatusManagerWhilePlayingGame
 
                     // The loaded mini game is found by its "miniGame" tag. Without it no end or
                     // point handlers get registered, and NextStep is never called back.
-                    GameObject gameObject = GameObject.FindGameObjectWithTag("miniGame");
+                    GameObject gameObject = mGamePlaceholder;
                     if (gameObject && gameObject.TryGetComponent<MiniGameFrameWork.EduMiniGame>(out MiniGameFrameWork.EduMiniGame game))
                     {
                         game.SetGameId(id);

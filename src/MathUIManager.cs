@@ -115,6 +115,8 @@ public class MathUIManager : MonoBehaviour
     
     private void OnDestroy()
     {
+        // The dispatcher outlives the scene: drop this manager's listeners so the next visit's are the ones called.
+        if (EventDispatcher.Instance) EventDispatcher.Instance.ClearAllListener();
         LoaddingSnow = null; LoaddingMath = null;
         PanelPopUpLock = null; PanelLevelLock = null;
     }

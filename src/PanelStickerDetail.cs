@@ -123,7 +123,7 @@ public class PanelStickerDetail : MonoBehaviour {
 					for(int j = 0 ; j < APIRequest.instance.dataListStickerTopic[i].stickers.Count ; j++){
 						if(j < 6){
 							GameObject img = mListShadowStickers.transform.GetChild(j).gameObject;
-							HomeManager.instance.LoadImage(APIRequest.instance.dataListStickerTopic[i].stickers[j].filePath,  img);
+							Define.LoadImage(APIRequest.instance.dataListStickerTopic[i].stickers[j].filePath,  img);
 							img.GetComponent<Image>().material = mShadowMat;
 						}
 					}

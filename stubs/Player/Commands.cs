@@ -45,7 +45,12 @@ namespace PlayerStandIn
                 ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) }
                 : new object[0];
             Debug.Log("click " + target);
-            method.Invoke(component, arguments);
+            // Inside the next frame, as the event system runs: a scene load asked for there waits for the frame's end.
+            EngineHost.Post(() =>
+            {
+                try { method.Invoke(component, arguments); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            });
         }
 
         public static void TypeText(string target)

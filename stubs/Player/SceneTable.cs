@@ -46,10 +46,14 @@ namespace PlayerStandIn
             Root<SoundManager>("SoundManager");
             Root<TrackingDataController>("TrackingDataController");
             Root<EventISpeekManager>("EventISpeekManager");
-            Root<CasePushNotificationCtrls>("CasePushNotificationCtrls");
+            Root<EventDispatcher>("EventDispatcher");
+            Root<CasePushNotificationCtrls>("CasePushNotificationCtrls").userNotificationAll = ReminderTexts();   // Scenes/Home.cs
             GameObject canvas = Canvas("Canvas");
             SplashController splash = Root<SplashController>("SplashController");
             splash.CanvasTranform = canvas.transform;
+            GameObject banner = EngineHost.CreatePrefab("PanelBanner", typeof(RectTransform), typeof(PanelBanner));
+            EngineHost.CreatePrefab("Banner", typeof(RectTransform)).transform.SetParent(banner.transform, false);
+            splash.PanelBanner = banner;
         }
 
         /// <summary>The canvas every scene has, tagged PopupRoot, with the popup and waiting-cycle singletons.</summary>

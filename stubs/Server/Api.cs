@@ -270,6 +270,13 @@ namespace GameServerStandIn
             Account acc = Store.ByUsername(name) ?? Store.ByPhone(name) ?? Store.ByEmail(name);
             if (acc == null || string.IsNullOrEmpty(acc.Password) || acc.Password != req["password"])
                 return Message(0, "Wrong username or password");
+            if (acc.OfflineChannel)
+            {
+                var partner = Message(1, "Please complete your profile");
+                partner["isOfflineChannel"] = "1";
+                partner["token"] = Store.IssueToken(acc);
+                return partner;
+            }
             return SignIn(acc, req, "Login successful");
         }
 
@@ -469,6 +476,7 @@ namespace GameServerStandIn
             acc.FullName = fullName;
             if (!string.IsNullOrEmpty(req["phone"])) acc.Phone = req["phone"];
             if (acc.Profiles.Count > 0) acc.Profiles[0].Name = fullName;
+            acc.OfflineChannel = false;
             Store.AddDevice(acc, req);
             return UserReply(acc, Store.IssueToken(acc), "Account created", 0);
         }

@@ -32,6 +32,7 @@ namespace GameServerStandIn
         public string Username = "", Password = "", Phone = "", Email = "", FullName = "", Address = "", Birthday = "";
         public string ActiveCode = "", VoucherId = "", IsVoucher = "0", ActiveState = "", AttachPhone = "";
         public string CreatedAt = "", UpdatedAt = "";
+        public bool OfflineChannel;   // a partner's account: its first login asks for the profile (createAccount)
         public readonly List<Profile> Profiles = new List<Profile>();
         public readonly List<Device> Devices = new List<Device>();
     }
@@ -82,6 +83,7 @@ namespace GameServerStandIn
                     FullName = (string)a["full_name"] ?? "",
                     Birthday = (string)a["birthday"] ?? "",
                     PhoneValidated = string.IsNullOrEmpty((string)a["phone"]) ? 0 : 1,
+                    OfflineChannel = (bool?)a["offline_channel"] ?? false,
                     CreatedAt = Now(),
                     UpdatedAt = Now()
                 };

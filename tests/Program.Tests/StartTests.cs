@@ -39,8 +39,8 @@ namespace Program.Tests
         [Fact]
         public void KnownTokenGoesHome()
         {
+            SplashController.isDoneBanner = false;
             Game.Start(Game.SignedInDataFolder());
-            SplashController.isDoneBanner = true;
             Assert.True(Game.RunUntilScene("Home"));
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/validateToken"));
         }

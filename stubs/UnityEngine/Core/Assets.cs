@@ -108,7 +108,13 @@ namespace UnityEngine
         }
         public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.SetDone(); return op; }
         public static void UnloadAsset(Object assetToUnload) { }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindAll(type, true).ToArray(); }
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            List<Object> l = Engine.FindAll(type, true);
+            Object[] r = (Object[])Array.CreateInstance(type, l.Count);   // an array of the asked type, as Unity's: callers cast it
+            l.CopyTo(r);
+            return r;
+        }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             List<Object> l = Engine.FindAll(typeof(T), true);
@@ -134,6 +140,7 @@ namespace UnityEngine
     {
         static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
         readonly Dictionary<string, string[]> m_Prefabs = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<string, JObject> m_PrefabSpecs = new Dictionary<string, JObject>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, string> m_Texts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
@@ -184,6 +191,7 @@ namespace UnityEngine
                 {
                     List<string> types = new List<string>();
                     if (kv.Value is JArray arr) foreach (JToken t in arr) types.Add((string)t);
+                    if (kv.Value is JObject spec) b.m_PrefabSpecs[Key(kv.Key)] = spec;   // the richer form: see PrefabSpec
                     b.m_Prefabs[Key(kv.Key)] = types.ToArray();
                 }
             if (o["texts"] is JObject tx)
@@ -258,7 +266,13 @@ namespace UnityEngine
                     if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogWarning("AssetBundle '" + this.name + "': unknown component type " + c);
                     else types.Add(t);
                 }
-                GameObject g = EngineHost.CreatePrefab(k, types.ToArray());
+                GameObject g = m_PrefabSpecs.TryGetValue(k, out JObject spec) ? PrefabSpec.Build(k, spec, this.name) : EngineHost.CreatePrefab(k, types.ToArray());
+                // a TextAsset field left empty gets the bundle's text of the same name (the Inspector's wiring)
+                foreach (Component c in g.GetComponentsInChildren<Component>(true))
+                    foreach (System.Reflection.FieldInfo f in Cloner.Fields(c.GetType()))
+                        if (f.FieldType == typeof(TextAsset) && m_Texts.TryGetValue(Key(f.Name), out string named)
+                            && (!(f.GetValue(c) is TextAsset ta) || string.IsNullOrEmpty(ta.text)))
+                            f.SetValue(c, new TextAsset(named) { name = f.Name });
                 o = type == typeof(GameObject) || type == typeof(Object) ? (Object)g : g.GetComponent(type);
             }
             else if ((type == typeof(TextAsset) || type == typeof(Object)) && m_Texts.TryGetValue(k, out text))
@@ -316,5 +330,105 @@ namespace UnityEngine
             s_Loaded.Remove(this);
         }
         public AsyncOperation UnloadAsync(bool unloadAllLoadedObjects) { Unload(unloadAllLoadedObjects); AsyncOperation op = new AsyncOperation(); op.SetDone(); return op; }
+    }
+
+    // A prefab entry may also be an object, for prefabs whose scripts need Inspector values or child objects:
+    // {"components":["Type",..], "tag":"T", "active":true, "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
+    // A field's JSON is read as the field's type (Newtonsoft); a UnityEngine.Object there (also inside lists and nested
+    // serializable classes) is written as a path from the prefab root ("" = the root, "A/B" = a child): that object, or its
+    // component of the asked type. Null serialized references left over get blank placeholders as usual.
+    static class PrefabSpec
+    {
+        internal static GameObject Build(string name, JObject spec, string bundle)
+        {
+            GameObject root;
+            Engine.s_AssetDepth++;
+            try
+            {
+                root = Make(name, spec, bundle);
+                Newtonsoft.Json.JsonSerializer json = new Newtonsoft.Json.JsonSerializer();
+                json.Converters.Add(new PathConverter(root));
+                SetFields(root, spec, json, bundle);
+                Fill(root);   // placeholders last, so that they never stand in for a child or value the spec gives
+            }
+            finally { Engine.s_AssetDepth--; }
+            return root;
+        }
+
+        static void Fill(GameObject root)
+        {
+            List<Component> all = new List<Component>();   // the spec's own objects only, not the placeholders made here
+            Collect(root, all);
+            foreach (Component c in all) Placeholders.Fill(c, 0);
+        }
+
+        static void Collect(GameObject g, List<Component> all)
+        {
+            all.AddRange(g.m_Components);
+            foreach (Transform t in g.transform.m_Children) Collect(t.gameObject, all);
+        }
+
+        static GameObject Make(string name, JObject spec, string bundle)
+        {
+            List<Type> types = new List<Type>();
+            if (spec["components"] is JArray arr)
+                foreach (JToken c in arr)
+                {
+                    Type t = AssetBundle.ResolveType((string)c);
+                    if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogWarning("AssetBundle '" + bundle + "': unknown component type " + c);
+                    else types.Add(t);
+                }
+            GameObject g = new GameObject(name, true, null, types.Exists(t => t == typeof(RectTransform) || t.Namespace != null && t.Namespace.StartsWith("UnityEngine.UI")));
+            foreach (Type t in types) g.AddComponent(t);
+            if (spec["tag"] != null) g.tag = (string)spec["tag"];
+            if (spec["children"] is JArray children)
+                foreach (JToken c in children)
+                {
+                    GameObject child = Make((string)c["name"] ?? "Child", (JObject)c, bundle);
+                    Engine.Reparent(child.transform, g.transform);
+                }
+            if (spec["active"] != null && !(bool)spec["active"]) g.SetActive(false);
+            return g;
+        }
+
+        static void SetFields(GameObject g, JObject spec, Newtonsoft.Json.JsonSerializer json, string bundle)
+        {
+            if (spec["fields"] is JObject fields)
+                foreach (KeyValuePair<string, JToken> kv in fields)
+                {
+                    Component c = null;
+                    foreach (Component x in g.GetComponents<Component>())
+                        if (x.GetType().FullName == kv.Key || x.GetType().Name == kv.Key) c = x;
+                    if (c == null) { Debug.LogWarning("AssetBundle '" + bundle + "': no component " + kv.Key + " on " + g.name); continue; }
+                    foreach (KeyValuePair<string, JToken> f in (JObject)kv.Value)
+                    {
+                        System.Reflection.FieldInfo fi = Array.Find(Cloner.Fields(c.GetType()), x => x.Name == f.Key);
+                        if (fi == null) Debug.LogWarning("AssetBundle '" + bundle + "': no field " + kv.Key + "." + f.Key);
+                        else fi.SetValue(c, f.Value.ToObject(fi.FieldType, json));
+                    }
+                }
+            if (spec["children"] is JArray children)
+                for (int i = 0; i < children.Count; i++)
+                    SetFields(g.transform.Find((string)children[i]["name"] ?? "Child").gameObject, (JObject)children[i], json, bundle);
+        }
+
+        class PathConverter : Newtonsoft.Json.JsonConverter
+        {
+            readonly GameObject m_Root;
+            public PathConverter(GameObject root) { m_Root = root; }
+            public override bool CanConvert(Type t) { return typeof(Object).IsAssignableFrom(t); }
+            public override bool CanWrite { get { return false; } }
+            public override void WriteJson(Newtonsoft.Json.JsonWriter w, object v, Newtonsoft.Json.JsonSerializer s) { }
+            public override object ReadJson(Newtonsoft.Json.JsonReader r, Type t, object existing, Newtonsoft.Json.JsonSerializer s)
+            {
+                string path = r.Value as string;
+                if (path == null) return null;
+                Transform tr = path.Length == 0 ? m_Root.transform : m_Root.transform.Find(path);
+                if (tr == null) { Debug.LogWarning("Prefab " + m_Root.name + ": no child " + path); return null; }
+                if (t == typeof(GameObject) || t == typeof(Object)) return tr.gameObject;
+                if (typeof(Component).IsAssignableFrom(t)) return tr.GetComponent(t);
+                return Resources.CreateBlank(t, path);   // art and sound: a blank asset named by the path
+            }
+        }
     }
 }

@@ -69,6 +69,9 @@ namespace UnityEngine
             if (h != null) h(text);
         }
 
+        /// <summary>A press of the left mouse button (a tap on the screen) in the next frame: Input.GetMouseButtonDown(0).</summary>
+        public static void PressMouse() { Input.s_PressFrame = Time.frameCount + 1; }
+
         public static GameObject CreatePrefab(string name, params Type[] components)
         {
             Engine.s_AssetDepth++;

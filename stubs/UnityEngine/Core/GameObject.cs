@@ -101,11 +101,11 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
-            Component c = GetComponent(type);
+            Component c = GetComponent(type);   // the object it is called on is searched even when inactive
             if (c != null) return c;
             foreach (Transform ch in m_Transform.m_Children)
             {
+                if (!includeInactive && !ch.m_GameObject.activeInHierarchy) continue;
                 c = ch.m_GameObject.GetComponentInChildren(type, includeInactive);
                 if (c != null) return c;
             }

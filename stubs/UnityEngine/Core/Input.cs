@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no device here: nothing is ever pressed or touched).
+// Stand-in for the Unity engine: Input (no device here: nothing is pressed or touched, except a left-button press that the host asks for with EngineHost.PressMouse).
 using System;
 
 namespace UnityEngine
@@ -57,7 +57,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        internal static int s_PressFrame = -1;   // the frame of a press that the host asked for (EngineHost.PressMouse)
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_PressFrame; }
         public static bool GetMouseButtonUp(int button) { return false; }
         public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }

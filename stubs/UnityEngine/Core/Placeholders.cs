@@ -54,6 +54,7 @@ namespace UnityEngine
                 }
                 return null;
             }
+            if (t.IsAbstract && typeof(Component).IsAssignableFrom(t)) t = OnlyConcrete(t) ?? t;   // e.g. TMP_Text: the scene holds its one concrete kind
             if (t == typeof(Object) || t.IsAbstract && t.FullName != "UnityEngine.Texture") return null;
             if (t == typeof(GameObject))
             {
@@ -67,6 +68,19 @@ namespace UnityEngine
             Object a = Resources.CreateBlank(t, name);
             if (a is ScriptableObject && depth + 1 < MaxDepth) FillObject(a, null, depth + 1, 0);
             return a;
+        }
+
+        // the single non-abstract subclass of an abstract component type in its own assembly, or null
+        static Type OnlyConcrete(Type t)
+        {
+            Type found = null;
+            foreach (Type x in t.Assembly.GetTypes())
+                if (!x.IsAbstract && t.IsAssignableFrom(x))
+                {
+                    if (found != null) return null;
+                    found = x;
+                }
+            return found;
         }
 
         static GameObject Child(GameObject owner, string name, Type component, int depth)

@@ -281,7 +281,11 @@ namespace UnityEngine.Networking
         public bool removeFileOnAbort { get; set; }
         public DownloadHandlerFile(string path) { this.path = path; }
 
-        internal override void Deliver(byte[] body, bool success) { File.WriteAllBytes(path, body); }
+        internal override void Deliver(byte[] body, bool success)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));   // missing folders are made, as Unity does
+            File.WriteAllBytes(path, body);
+        }
         internal override void OnAbort()
         {
             if (removeFileOnAbort && File.Exists(path)) File.Delete(path);

@@ -1,0 +1,261 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The categories library (video, story and game tabs), one item played in CategoryDetail, the daily
+    /// play counter, and the supermarket world.</summary>
+    public class CategoryTests
+    {
+        /// <summary>A new account of its own (so server points don't mix between tests), signed in, at Home, then
+        /// the Categories button as the player taps it.</summary>
+        static int OpenCategories(Action storeBefore = null, int vipDays = 0)
+        {
+            string email = "ctg" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+            var account = Game.Post("loginByEmailPassword", ("email", email), ("password", "secret01"));
+            if (vipDays > 0) Game.Server.GrantVipDays((int)account["info"]["id"], vipDays);
+            string folder = Game.SignedInDataFolder(email, "secret01");
+            if (storeBefore != null)
+            {
+                EngineHost.Reset(folder);
+                storeBefore();
+                PlayerPrefs.Save();
+            }
+            Game.Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            if (HomeManager.instance != null && HomeManager.instance.isActiveAndEnabled)
+            {
+                Assert.True(EngineHost.RunUntil(() => APIRequest.instance.dataCategories != null, 30));
+                Game.Do("click HomeManager.OnClickBtnCategory");
+            }
+            else
+            {
+                // Home is not built yet: what its Start, InitData, Loadding and the Categories button do.
+                Define.checkNewDay();
+                DataManager.Instance.GetNumGameCategory();
+                DataManager.Instance.jalnenixKeyProfile.vipDay = APIRequest.instance.userInfo.info.days_vip;
+                APIRequest.instance.StartCoroutine(APIRequest.instance.ApiGetListMainCategory_V2("1",
+                    APIRequest.instance.userInfo.users[0].id.ToString(), ok => { }));
+                Assert.True(EngineHost.RunUntil(() => APIRequest.instance.dataCategories != null, 30));
+                DataManager.Instance.jalnenixKeyBool.isLearnFromCategory = false;
+                CategoryTabRecentPlay.categoryType = -1;
+                Define.loadScene(Define.SCENE_CATEGORIES);
+            }
+            Assert.True(Game.RunUntilScene("Categories"));
+            Game.Do("wait 1");
+            return APIRequest.instance.userInfo.users[0].id;
+        }
+
+        [Fact]
+        public void TabsListTheServersCategoriesAndBackGoesHome()
+        {
+            OpenCategories();
+
+            Game.Do("click CategoryManager.OnClickBtnCtgType 1");
+            var videos = UnityEngine.Object.FindObjectsOfType<CategoryItem>().Where(i => i.id != -1).ToList();
+            Assert.Equal(new[] { 9001 }, videos.Select(i => i.id));
+            Assert.Equal(TYPE_TAB_CATEGORY.VIDEO, DataManager.Instance.jalnenixState.typeTabCategory);
+
+            Game.Do("click CategoryManager.OnClickBtnCtgType 2");
+            Game.Do("wait 0.5");
+            var stories = UnityEngine.Object.FindObjectsOfType<StoryItem>().Select(s => s.idStory).OrderBy(i => i).ToList();
+            Assert.Equal(new[] { 9002, 9004 }, stories);
+
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            var games = UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().Select(g => g.id).OrderBy(i => i).ToList();
+            Assert.Equal(new[] { 101, 102, 103 }, games);
+            Assert.Equal(TYPE_TAB_CATEGORY.GAME, DataManager.Instance.jalnenixState.typeTabCategory);
+
+            Game.Do("click CategoryManager.OnClickBack");
+            Assert.True(Game.RunUntilScene("Home"));
+        }
+    
+        [Fact]
+        public void VideoItemPlaysToItsEndAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 1");
+            Game.Do("click CategoryItem.OnClickItemButton");
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<VideoGame>() != null, 30));
+            Assert.True(System.IO.File.Exists(LocalPathUtils.GetCategoryDetailItemData("9001") + ".mp4"));
+
+            Assert.True(Game.RunUntilScene("Categories", 60));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9001));
+            Assert.False(System.IO.Directory.Exists(LocalPathUtils.GetCategoryDetailFolder()));
+            Assert.Contains(9001, CategoryPointData.idStepCompleted);
+        }
+    
+        [Fact]
+        public void GameTabPlayLowersTheDailyCounter()
+        {
+            OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            Assert.Equal("3/5", NumPlayText());
+
+            Game.Do("click CategoryItemGameUnit.OnClickItemGame");
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay == 2, 30));
+            Assert.Equal(2, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY));
+        }
+
+        static string NumPlayText()
+        {
+            var field = typeof(CategoryManager).GetField("txtNumPlayFree", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return ((TMPro.TextMeshProUGUI)field.GetValue(Game.Find<CategoryManager>())).text;
+        }
+
+        [Fact]
+        public void NumPlayButtonShowsOutOfPlaysAtZeroAndEarnMoreOtherwise()
+        {
+            string today = DateTime.Now.ToLocalTime().ToString();
+            OpenCategories(() =>
+            {
+                PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, today);
+                PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, 0);
+            });
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            Assert.Equal("0/5", NumPlayText());
+            Game.Do("click CategoryManager.OnClickNumPlay");
+            Assert.NotNull(Game.Find<PanelOutOfNumCategory>());
+            Assert.Null(Game.Find<PanelEarnPlayCategory>());
+
+            OpenCategories(() =>
+            {
+                PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, today);
+                PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, 1);
+                PlayerPrefs.SetString(DataInfo.KEY_HAS_LEARNED_A_DAY, DataInfo.NO);
+            });
+            Game.Do("click CategoryManager.OnClickNumPlay");
+            Assert.Null(Game.Find<PanelOutOfNumCategory>());
+            Assert.NotNull(Game.Find<PanelEarnPlayCategory>());
+        }
+
+        static void ClickListen()
+        {
+            var field = typeof(StoryDetailPanel).GetField("listenButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            ((UnityEngine.UI.Button)field.GetValue(Game.Find<StoryDetailPanel>())).onClick.Invoke();
+        }
+
+        static GameObject RejectPanel()
+        {
+            var field = typeof(StoryDetailPanel).GetField("rejectPanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return (GameObject)field.GetValue(Game.Find<StoryDetailPanel>());
+        }
+
+        static void OpenStory(int id)
+        {
+            Game.Do("click CategoryManager.OnClickBtnCtgType 2");
+            Game.Do("wait 0.5");
+            UnityEngine.Object.FindObjectsOfType<StoryItem>().First(s => s.idStory == id).ShowDetailPanel();
+            Game.Do("wait 0.1");
+            Assert.NotNull(Game.Find<StoryDetailPanel>());
+        }
+
+        [Fact]
+        public void VipStoryIsRefusedToAFreeUserAndOpensForVip()
+        {
+            OpenCategories();
+            OpenStory(9004);
+            ClickListen();
+            Game.Do("wait 1");
+            Assert.True(RejectPanel().activeSelf);
+            Assert.Equal("Categories", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            Game.Do("click StoryDetailPanel.OnBack");
+            OpenStory(9002);
+            ClickListen();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+
+            OpenCategories(vipDays: 30);
+            OpenStory(9004);
+            ClickListen();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+        }
+    
+        [Fact]
+        public void SupermarketLobbyLoadsItsBundlesAndAStallGameLowersTheCounter()
+        {
+            OpenCategories();
+            Game.Do("click CategoryManager.OnClickMarketGames");
+            Assert.True(Game.RunUntilScene("SupperMarketGame", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketLobyGame>() != null, 30));
+            Assert.True(System.IO.File.Exists(LocalPathUtils.GetMarketGamesData("1", "SupermarketGame_1")));
+            Assert.Equal(3, Game.Find<SupermarketLobyGame>()._limitCharacter);   // from the lobby bundle's config text
+
+            // The stall game's own prefab content (check-list popup, clips) is not in the stand-in bundle: stop once
+            // it is built, before its intro needs that content.
+            Game.Do("click LobbyGame.LobbyGameManager.StarGame 0");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<BuyItemsGame>() != null, 1.5f));
+            Assert.Equal(2, DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay);
+        }
+    
+        /// <summary>The daily counter as the game tab shows it ("left/max", max = login 3 + per lesson 2 from the
+        /// server config): the first login of all gives the login bonus; the same day reloads the stored count; a new
+        /// day (its flag set) starts again from the login bonus, with the flag unset it keeps the stored count; a play never takes it below 0; a finished lesson adds 2.</summary>
+        [Theory]
+        [InlineData(null, null, -1, "3/5")]
+        [InlineData(0, "YES", 1, "1/5")]
+        [InlineData(-1, "YES", 1, "3/5")]
+        [InlineData(-1, "NO", 1, "1/5")]
+        public void DailyCounterFollowsTheLoginDay(int? daysAgo, string flag, int stored, string shown)
+        {
+            OpenCategories(() =>
+            {
+                if (daysAgo != null)
+                    PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, DateTime.Now.ToLocalTime().AddDays(daysAgo.Value).ToString());
+                if (flag != null) PlayerPrefs.SetString(DataInfo.KEY_HAS_SET_COUNT_GAME_CATEGORY, flag);
+                if (stored >= 0) PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, stored);
+            });
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            Assert.Equal(shown, NumPlayText());
+        }
+
+        [Fact]
+        public void PlaysStopAtZeroAndALessonAddsItsReward()
+        {
+            OpenCategories(() =>
+            {
+                PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, DateTime.Now.ToLocalTime().ToString());
+                PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, 1);
+            });
+            DataManager.Instance.SaveNumGameCategory();
+            DataManager.Instance.SaveNumGameCategory();
+            Assert.Equal(0, DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay);
+            Assert.Equal(0, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, -1));
+            DataManager.Instance.SetNumGameCategory();
+            Assert.Equal(2, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, -1));
+        }
+
+        [Fact]
+        public void MarketBundlesOfOtherVersionsAreDeleted()
+        {
+            OpenCategories(() =>
+            {
+                System.IO.Directory.CreateDirectory(LocalPathUtils.GetMarketGamesData("0", ""));
+                System.IO.Directory.CreateDirectory(LocalPathUtils.GetMarketGamesData("1", ""));
+                System.IO.File.WriteAllText(LocalPathUtils.GetMarketGamesData("1", "old.txt"), "kept");
+            });
+            Game.Do("click CategoryManager.OnClickMarketGames");
+            Assert.True(Game.RunUntilScene("SupperMarketGame", 10));
+            Assert.True(EngineHost.RunUntil(() => System.IO.File.Exists(LocalPathUtils.GetMarketGamesData("1", "SupermarketLobyGame")), 30));
+            Assert.False(System.IO.Directory.Exists(LocalPathUtils.GetMarketGamesData("0", "")));
+            Assert.True(System.IO.File.Exists(LocalPathUtils.GetMarketGamesData("1", "old.txt")));
+        }
+    
+        [Fact]
+        public void SupermarketLobbyCloseReturnsToCategories()
+        {
+            OpenCategories();
+            Game.Do("click CategoryManager.OnClickMarketGames");
+            Assert.True(Game.RunUntilScene("SupperMarketGame", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketLobyGame>() != null, 30));
+            Game.Do("wait 3");
+            Game.Do("click SupermarketLobyGame.CloseGame");   // the lobby's exit: quit sound, then its end callback
+            Assert.True(Game.RunUntilScene("Categories", 10));
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>Live class: the list (liveClass/list), a class's detail and the VIP gate, joining (liveClass/detail,
+    /// then the Game scene additively with LiveClassControler), reactions, points and the ranking.</summary>
+    public class LiveClassTests
+    {
+        /// <summary>A new account of its own (so VIP days and reactions don't leak between tests), signed in.</summary>
+        internal static (string folder, int userId, int profileId) NewAccount(bool vip)
+        {
+            string email = "live" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+            var created = Game.Post("loginByEmailPassword", ("email", email), ("password", "pw123456"));
+            int userId = (int)created["info"]["id"];
+            if (vip) Game.Server.GrantVipDays(userId, 30);
+            string folder = Game.SignedInDataFolder(email, "pw123456");
+            return (folder, userId, Game.Server.ProfileOf(userId));
+        }
+
+        /// <summary>From the start to Home, then the live-class button (HomeManager.OnClickListInfoLiveClass).</summary>
+        internal static void OpenLiveClassList(string folder, int type = 0)
+        {
+            Game.Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            Game.Do("click HomeManager.OnClickListInfoLiveClass " + type);
+            Assert.True(Game.RunUntilScene("HomeLiveClass"));
+            Game.Do("wait 1");
+        }
+
+        static GameLiveClass.ItemTopicLiveClassUser Card(int liveId)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameLiveClass.ItemTopicLiveClassUser>()
+                .First(c => (string)typeof(GameLiveClass.ItemTopicLiveClassUser).GetField("idTopicLiveClass",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c) == liveId.ToString());
+        }
+
+        static void Press(Component c)
+        {
+            c.GetComponent<Button>().onClick.Invoke();
+            EngineHost.Step();
+        }
+
+        [Fact]
+        public void ListShowsEveryClass()
+        {
+            var (folder, _, _) = NewAccount(false);
+            OpenLiveClassList(folder);
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/list"));
+            Assert.Equal(new[] { 7001, 7002, 7003 }, APIRequest.instance.dataListInfoLiveClass.data.Select(d => d.id).Take(3));
+            Assert.NotNull(Card(7001));
+            Assert.NotNull(Card(7002));
+            Assert.NotNull(Card(7003));
+        }
+
+        /// <summary>A free user may open an upcoming or live class and only the first replay; a later replay shows
+        /// the unlock pop-up, which leads to the purchase screen. A VIP opens every class.</summary>
+        [Fact]
+        public void FreeUserOpensUpcomingLiveAndFirstReplayOnly()
+        {
+            var (free, _, _) = NewAccount(false);
+            OpenLiveClassList(free);
+
+            Press(Card(7003));
+            PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
+            Assert.True(detail.btnChuaDenGio.activeSelf);       // tomorrow: "not yet"
+            Assert.False(detail.BtnThamGiaLiveClass.activeSelf);
+            Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
+            Game.Do("wait 0.5");
+
+            Press(Card(7002));
+            detail = Game.Find<PanelDetailTopicLiveClass>();
+            Assert.True(detail.ImageLive.activeSelf);
+            Assert.True(detail.BtnThamGiaLiveClass.activeSelf);  // live now, well inside its slot
+            Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
+            Game.Do("wait 0.5");
+
+            Press(Card(7001));
+            Assert.True(Game.Find<PanelDetailTopicLiveClass>().PhatLai.activeSelf);
+            Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
+            Game.Do("wait 0.5");
+
+            Press(Card(7004));
+            Assert.Null(Game.Find<PanelDetailTopicLiveClass>());
+            Assert.NotNull(Game.Find<PopupLiveClassUnlockVIP>());
+            Game.Do("click PopupLiveClassUnlockVIP.UnlockLiveClassNow");
+            Assert.True(Game.RunUntilScene("HomeAccount", 5));
+            Assert.Equal(CHANNEL_TO_MHBL_FROM_SCENE.LIVECLASS, DataManager.Instance.jalnenixState.channelMHBLFromAnother);
+
+            var (vip, _, _) = NewAccount(true);
+            OpenLiveClassList(vip);
+            Press(Card(7004));
+            Assert.Null(Game.Find<PopupLiveClassUnlockVIP>());
+            Assert.True(Game.Find<PanelDetailTopicLiveClass>().PhatLai.activeSelf);
+        }
+
+        [Fact]
+        public void VipJoinsReplayPlaysItsGamesAndSendsPointReactionAndRanking()
+        {
+            var (folder, _, profile) = NewAccount(true);
+            float length = UnityEngine.Video.VideoPlayer.UrlVideoLength;
+            UnityEngine.Video.VideoPlayer.UrlVideoLength = 60;
+            try
+            {
+                OpenLiveClassList(folder);
+                Press(Card(7001));
+                PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
+                Assert.True(detail.PhatLai.activeSelf);
+                Press(detail.BtnXemLai.GetComponent<Button>());
+                Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 20));
+                Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/detail"));
+                Assert.Equal("HomeLiveClass", SceneManager.GetActiveScene().name);
+                Game.Do("wait 0.5");
+                LiveClassControler live = Game.Find<LiveClassControler>();
+                int flowers = int.Parse(live.textNumberOfFlower.text);
+
+                int reacts = Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact"));
+                Game.Do("click LiveClassControler.OnClickButtonTangHoa");
+                Game.Do("click LiveClassControler.OnClickButtonTangHoa");   // within 0.5 s: ignored
+                Game.Do("click LiveClassControler.OnClickItemVote");
+                Game.Do("wait 0.6");
+                Assert.Equal(reacts + 1, Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact")));
+                // the first game (5401, choose the picture) appears at 5 s of the video; the first answer is right
+                Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.BindingDatasGame1>() != null, 15));
+                Game.Do("wait 1");
+                Game.Do("click Game_1_Demo.Game1Form.OnClickButton_0");
+                Game.Do("wait 15");
+
+                Assert.Equal(100f, Game.Server.LiveClassPoint(profile, 7001, 5401));
+                Assert.Contains(APIRequest.instance.rankingLiveClass.data, r => r.profileid == profile);
+                Assert.Equal(flowers + 1, int.Parse(live.textNumberOfFlower.text));
+
+                // the video's end: the final panel with the cup of the average score (100: the top cup), then Home
+                Assert.True(EngineHost.RunUntil(() => Game.Find<PanelFinalLiveClass>() != null, 40));
+                Assert.True(Game.Find<PanelFinalLiveClass>().listCupFinal[2].activeSelf);
+                Assert.True(Game.RunUntilScene("Home", 15));
+            }
+            finally
+            {
+                UnityEngine.Video.VideoPlayer.UrlVideoLength = length;
+            }
+        }
+    }
+}

@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The sticker album (HomeSticker): topics from getStickerTopics, the level lock, a topic's page with
+    /// its saved sticker positions (updateUserSetting/getUserSetting), choosing the next sticker and its limits.</summary>
+    public class StickerTests
+    {
+        /// <summary>From the start to Home, then the sticker button (HomeManager.OnClickButtonSticker).</summary>
+        static void OpenAlbum(string folder)
+        {
+            Game.Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            Assert.True(EngineHost.RunUntil(() => APIRequest.instance.dataHome != null, 10));   // the roadmap's levels
+            Game.Do("click HomeManager.OnClickButtonSticker True");
+            Assert.True(Game.RunUntilScene("HomeSticker"));
+            Game.Do("wait 1");
+        }
+
+        static TopicSticker[] Topics()
+        {
+            return UnityEngine.Object.FindObjectsOfType<TopicSticker>().OrderBy(t => t.idTopic).ToArray();
+        }
+
+        static PanelStickerDetail OpenTopic(int index)
+        {
+            Topics()[index].OnClickTopic(false);
+            Game.Do("wait 1");
+            return Game.Find<PanelStickerDetail>();
+        }
+
+        [Fact]
+        public void FreeUserSeesTopicsLockedAboveLevelAndTheBanner()
+        {
+            var (free, _, _) = LiveClassTests.NewAccount(false);
+            OpenAlbum(free);
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/getStickerTopics"));
+            TopicSticker[] topics = Topics();
+            Assert.Equal(new[] { 1, 2 }, topics.Select(t => t.idTopic));
+            Assert.False(topics[0].mLockPanel.activeSelf);   // level 1 topic, starting level 1
+            Assert.Equal("0/5 stickers >>", topics[0].transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.True(topics[1].mLockPanel.activeSelf);    // level 2 topic
+            Game.Do("wait 3");
+            Assert.NotNull(Game.Find<BannerSticker>());
+
+            PanelStickerDetail locked = OpenTopic(1);
+            Assert.False(locked.mIsUnlocked);
+            Assert.True(locked.mLockPanel.activeSelf);
+            Assert.Equal(0, locked.ListItemStickerParent.transform.childCount);
+            Assert.Equal("0/1 stickers >>", locked.mLockTopicDetail.text);
+
+            var (vip, _, _) = LiveClassTests.NewAccount(true);
+            OpenAlbum(vip);
+            Game.Do("wait 3");
+            Assert.Null(Game.Find<BannerSticker>());
+        }
+
+        /// <summary>A sticker moved on the page is saved when leaving it and placed there again when it opens;
+        /// a saved position outside the page (|x| &gt; 600) falls back to the sticker's default.</summary>
+        [Fact]
+        public void StickerPositionIsSavedAndReadBack()
+        {
+            var (folder, _, profile) = LiveClassTests.NewAccount(false);
+            OpenAlbum(folder);
+            PanelStickerDetail page = OpenTopic(0);
+            Assert.True(page.mIsUnlocked);
+            Assert.Equal(5, page.ListItemStickerParent.transform.childCount);
+            RectTransform first = (RectTransform)page.ListItemStickerParent.transform.GetChild(0);
+            RectTransform second = (RectTransform)page.ListItemStickerParent.transform.GetChild(1);
+            first.anchoredPosition = new Vector2(120, -40);
+            second.anchoredPosition = new Vector2(700, 10);
+            Game.Do("click PanelStickerDetail.OnClickBack");
+            Game.Do("wait 1");
+            Assert.Null(Game.Find<PanelStickerDetail>());
+            Assert.Contains("[120.0,-40.0,0.0]", Game.Server.Setting(profile, "SETTING_STICKER_POSITION", "1"));
+
+            page = OpenTopic(0);
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/getUserSetting"));
+            Assert.Equal(new Vector2(120, -40), ((RectTransform)page.ListItemStickerParent.transform.GetChild(0)).anchoredPosition);
+            Assert.Equal(Vector2.zero, ((RectTransform)page.ListItemStickerParent.transform.GetChild(1)).anchoredPosition);
+        }
+
+        /// <summary>Choosing a locked sticker: the choose pop-up while under 2 a day and 8 a week, else the daily or
+        /// the weekly limit pop-up; going to the lesson stores the choice in sp.json and opens Home.</summary>
+        [Fact]
+        public void ChoosingStickerRespectsDailyAndWeeklyLimits()
+        {
+            var (folder, _, _) = LiveClassTests.NewAccount(false);
+            OpenAlbum(folder);
+            PanelStickerDetail page = OpenTopic(0);
+            Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<StickerImgCtrl>().Length);
+
+            PlayerPrefs.SetInt("weekStarted", 1);
+            PlayerPrefs.SetInt("WeeklyStickerCount", 8);
+            Game.Do("click StickerImgCtrl.OnClick");
+            Assert.True(page.mWeeklyLimitPopup.activeSelf);
+            Assert.False(page.mUnlockStickerPopup.activeSelf);
+            page.HideAllLimitPopup();
+
+            PlayerPrefs.SetInt("WeeklyStickerCount", 7);
+            PlayerPrefs.SetInt("StickerCheckDay", DateTime.Now.DayOfYear);
+            PlayerPrefs.SetInt("numOfUnlockSticker", 2);
+            Game.Do("click StickerImgCtrl.OnClick");
+            Assert.True(page.mDailyLimitPopup.activeSelf);
+            Assert.False(page.mUnlockStickerPopup.activeSelf);
+            page.HideAllLimitPopup();
+
+            PlayerPrefs.SetInt("StickerCheckDay", DateTime.Now.DayOfYear - 1);   // a new day resets the daily count
+            Game.Do("click StickerImgCtrl.OnClick");
+            Assert.True(page.mUnlockStickerPopup.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("numOfUnlockSticker"));
+            int chosen = Game.Find<StickerImgCtrl>().mId;
+
+            Game.Do("click PanelStickerDetail.OnGoToLession");
+            Assert.True(Game.RunUntilScene("Home", 5));
+            string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "sp.json"));
+            Assert.Contains("\"mChoosedSticker\":" + chosen, saved);
+        }
+
+        static void SetPrivate(object target, string name, object value)
+        {
+            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>The Tet event opens only on days 35 to 51 of the year (DateTime.Now): on another day, such as
+        /// the day this runs when so, it stays closed, gives no envelope and hides its sticker icon.</summary>
+        [Fact]
+        public void TetEventFollowsItsDaysOfTheYear()
+        {
+            var (folder, _, _) = LiveClassTests.NewAccount(false);
+            Game.Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            int day = DateTime.Now.DayOfYear;
+            bool eventDay = day >= 35 && day <= 51;
+            Game.Do("click TetEventManager.CheckAndEnableEvent");
+            TetEventManager tet = TetEventManager.Instance;
+            Assert.Equal(eventDay, tet.IsEventAvalable());
+            Assert.Equal(eventDay, tet.mStickerIcon.activeSelf);
+            Assert.Equal(eventDay ? 1 : 0, tet.GetAvailableOpen());
+            Assert.Equal(eventDay ? day : 0, PlayerPrefs.GetInt("RewardDay", 0));
+        }
+
+        /// <summary>With the event open as InitDeviceProfile leaves it on an event day (one envelope), one more
+        /// envelope may be added a day; opening one unlocks a random event sticker, uploads it (luckyMoney/save)
+        /// and uses the envelope; when every event sticker is out, nothing opens.</summary>
+        [Fact]
+        public void TetEnvelopesOpenEventStickersAndUploadThem()
+        {
+            var (folder, _, profile) = LiveClassTests.NewAccount(false);
+            Game.Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            TetEventManager tet = TetEventManager.Instance;
+            tet.mListSticker = new System.Collections.Generic.List<int> { 31, 32 };   // the event's stickers (Inspector)
+            tet.SyncListUnlockedFromProfile(new System.Collections.Generic.List<int>());
+            SetPrivate(tet, "mIsEventAvalable", true);
+            SetPrivate(tet, "mIsInitDone", true);
+            SetPrivate(tet, "mAvailbleOpen", 1);
+
+            Game.Do("click TetEventManager.CheckAndEnableEvent");
+            Assert.True(tet.mStickerIcon.activeSelf);
+            Game.Do("click TetEventManager.OnClickHomeIcon");
+            Assert.True(tet.mMainMenu.activeSelf);
+
+            tet.Add1MoreValue();
+            tet.Add1MoreValue();
+            Assert.Equal(2, tet.GetAvailableOpen());   // only one extra envelope a day
+            Assert.Equal(1, tet.GetDailyAddValue());
+
+            int first = tet.OpenLixi();
+            Game.Do("wait 0.2");
+            Assert.Contains(first, new[] { 31, 32 });
+            Assert.Equal(1, tet.GetAvailableOpen());
+            Assert.Equal(first, tet.GetUnpinSticker());
+            int second = tet.OpenLixi();
+            Game.Do("wait 0.2");
+            Assert.Equal(31 + 32 - first, second);
+            Assert.True(tet.IsUnlockedAll());
+            Assert.Equal(-1, tet.OpenLixi());
+            Assert.Equal(0, tet.GetAvailableOpen());
+
+            var info = Game.Post("profile/info", ("profileid", profile.ToString()), ("token", PlayerPrefs.GetString(DataInfo.KEY_TOKEN, "")));
+            Assert.Equal(new[] { first, second }, info["data"]["eventStickers"].Select(t => int.Parse((string)t)));
+        }
+    }
+}
