@@ -126,8 +126,8 @@ public class CategoryDetailController : StatusManagerWhilePlayingGame
                 {
                     yield return StartCoroutine(LoadMiniGame(localPathGame, gameRoot));
 
-                    // The loaded mini game is found by its "miniGame" tag. Without it no end or
-                    // point handlers get registered, and NextStep is never called back.
+                    // The loaded mini game is the placeholder that LoadMiniGame made (still inactive, so
+                    // a tag search can't find it). Without it no end or point handlers get registered.
                     GameObject gameObject = mGamePlaceholder;
                     if (gameObject && gameObject.TryGetComponent<MiniGameFrameWork.EduMiniGame>(out MiniGameFrameWork.EduMiniGame game))
                     {

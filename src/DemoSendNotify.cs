@@ -24,6 +24,7 @@ public class DemoSendNotify : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
     }
 
     void Start()

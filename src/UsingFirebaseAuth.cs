@@ -33,4 +33,12 @@ public class UsingFirebaseAuth : MonoBehaviour
             Destroy(this);
         }
     }
+
+    /// <summary>
+    /// Firebase is ready: copies the Remote Config values that the is... checks read.
+    /// </summary>
+    private void Start()
+    {
+        DataManager.Instance.GetRemoteConfigJalnenix();
+    }
 }

@@ -131,6 +131,7 @@ namespace GameServerStandIn
         public string LastOtp(string phone) { return api.Store.LastOtp(phone); }
         public float? PartPoint(int profileId, int partId) { return api.Store.PartPoint(profileId, partId); }
         public float? CategoryPoint(int profileId, int stepId) { return api.Store.CategoryPoint(profileId, stepId); }
+        public float? CategoryPoint(int profileId, string stepId) { return api.Store.CategoryPoint(profileId, stepId); }
         public float? LiveClassPoint(int profileId, int liveId, int gameId) { return api.Store.LiveClassPoint(profileId, liveId, gameId); }
         public IReadOnlyList<int> UnlockedStickers(int profileId) { return api.Store.UnlockedStickers(profileId); }
         public string Setting(int profileId, string hash, string key) { return api.Store.Setting(profileId, hash, key); }

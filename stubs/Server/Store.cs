@@ -216,12 +216,15 @@ namespace GameServerStandIn
             }
         }
 
-        public float? CategoryPoint(int profileId, int stepId)
+        public float? CategoryPoint(int profileId, int stepId) { return CategoryPoint(profileId, stepId.ToString()); }
+
+        // a step id as the game sends it: a number for a category item, a text id for a supermarket stall game
+        public float? CategoryPoint(int profileId, string stepId)
         {
             lock (Gate)
             {
                 Profile p = ProfileById(profileId.ToString());
-                return p != null && p.CategoryPoints.TryGetValue(stepId.ToString(), out float v) ? v : (float?)null;
+                return p != null && p.CategoryPoints.TryGetValue(stepId, out float v) ? v : (float?)null;
             }
         }
 

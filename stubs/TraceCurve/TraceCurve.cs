@@ -145,16 +145,16 @@ namespace TraceCurve
 
         /// <summary>
         /// What a child tracing the due stroke correctly does: one stroke along its points. It goes to this letter if it
-        /// takes input, else to the letter of the scene that does (so the player's "click" reaches the active letter).
+        /// takes input and has strokes left, else to the letter of the scene that does (so the player's "click" reaches the active letter).
         /// </summary>
         public void TraceCurrentGeometry()
         {
             TraceInput target = this;
-            if (!isActiveAndEnabled)
+            if (!isActiveAndEnabled || _geometryIndex >= Geometries.Count)   // a letter already traced takes no more strokes
             {
                 target = null;
                 foreach (TraceInput input in FindObjectsOfType<TraceInput>())
-                    if (input.isActiveAndEnabled) { target = input; break; }
+                    if (input.isActiveAndEnabled && input._geometryIndex < input.Geometries.Count) { target = input; break; }
                 if (target == null) return;
             }
             List<Geometry> geometries = target.Geometries;

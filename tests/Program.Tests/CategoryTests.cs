@@ -66,7 +66,7 @@ namespace Program.Tests
 
             Game.Do("click CategoryManager.OnClickBtnCtgType 3");
             var games = UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().Select(g => g.id).OrderBy(i => i).ToList();
-            Assert.Equal(new[] { 101, 102, 103 }, games);
+            Assert.Equal(new[] { 101, 102, 103, 104, 105 }, games);
             Assert.Equal(TYPE_TAB_CATEGORY.GAME, DataManager.Instance.jalnenixState.typeTabCategory);
 
             Game.Do("click CategoryManager.OnClickBack");
@@ -186,13 +186,156 @@ namespace Program.Tests
             Assert.True(System.IO.File.Exists(LocalPathUtils.GetMarketGamesData("1", "SupermarketGame_1")));
             Assert.Equal(3, Game.Find<SupermarketLobyGame>()._limitCharacter);   // from the lobby bundle's config text
 
-            // The stall game's own prefab content (check-list popup, clips) is not in the stand-in bundle: stop once
-            // it is built, before its intro needs that content.
+            // The stall game's play to its end is BuyItemsStallPlayedToTheEndUploadsItsPoint; here only its start.
             Game.Do("click LobbyGame.LobbyGameManager.StarGame 0");
             Assert.True(EngineHost.RunUntil(() => Game.Find<BuyItemsGame>() != null, 1.5f));
             Assert.Equal(2, DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay);
         }
     
+        /// <summary>BuyItemsGame from the lobby: a shelf item not on the shopping list is refused (nothing bought),
+        /// every listed item tapped on the shelf goes to the cart, the check-list popup opens, and the close button
+        /// ends the game done: its point (100) reaches the server under the game's text step id, the lobby comes back.</summary>
+        [Fact]
+        public void BuyItemsStallPlayedToTheEndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickMarketGames");
+            Assert.True(Game.RunUntilScene("SupperMarketGame", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketLobyGame>() != null, 30));
+            Game.Do("wait 1");
+            Game.Do("click LobbyGame.LobbyGameManager.StarGame 0");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<CheckNote>() != null && Game.Find<CheckNote>().GetListBuyItems().Count == 2
+                && Game.Find<Stall>().transform.childCount == 9, 5));
+            var list = Game.Find<CheckNote>().GetListBuyItems().Select(g => g.GetComponent<ItemBuy>()).ToList();
+            ItemSelling[] Shelf() => Game.Find<Stall>().GetComponentsInChildren<ItemSelling>();
+
+            ItemSelling wrong = Shelf().FirstOrDefault(i => list.All(b => b.GetSpriteNameItemBuy() != i.GetSpriteName()));
+            if (wrong != null)
+            {
+                wrong.OnButtonReleased();
+                Game.Do("wait 0.3");
+                Assert.DoesNotContain(list, b => b.IsBought());
+                Assert.Empty(Game.Find<Stall>().GetListItemSelected());
+                Assert.Equal(9, Shelf().Length);
+            }
+
+            foreach (ItemBuy entry in list)
+            {
+                Shelf().First(i => i.GetSpriteName() == entry.GetSpriteNameItemBuy()).OnButtonReleased();
+                Game.Do("wait 0.3");
+                Assert.True(entry.IsBought());
+            }
+            Assert.Equal(2, Game.Find<Cart>().GetComponentsInChildren<ItemSelling>().Length);
+            var popup = Game.Find<BuyItemsGame>().transform.Find("ChecklistPopup");
+            Assert.True(EngineHost.RunUntil(() => popup.gameObject.activeSelf, 5));
+            Assert.Equal(2, popup.Find("ChecklistItem").childCount);
+
+            Game.Do("click BuyItemsGame.OnCloseButtionPressed");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_buyItem") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_buyItem"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<BuyItemsGame>());
+            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+        }
+
+        /// <summary>The category runner (item 101) from the game tab: its one card is drawn from the bundle's content,
+        /// nobody collects it, the round's time runs out and ends the game wrong; its point (0) reaches the server and
+        /// the player is back in Categories.</summary>
+        [Fact]
+        public void CategoryRunnerRunsOutOfTimeAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 101).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
+            Game.Do("wait 0.1");
+            Assert.Equal("cat", Game.Find<MiniGameFrameWork.EduMiniGame>().mListTurnContents[0]);
+            Assert.Null(Game.Server.CategoryPoint(profile, 101));
+
+            Assert.True(Game.RunUntilScene("Categories", 60));
+            Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
+        }
+
+        /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
+        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, and
+        /// the story's point (100, no reading asked) reaches the server before the player is back in Categories.</summary>
+        [Fact]
+        public void StoryItemTurnsItsPagesToTheEndAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            OpenStory(9002);
+            ClickListen();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() != null
+                && Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform.childCount > 0, 30));
+            Transform leaves = Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform;
+            Assert.Equal(4, leaves.childCount);
+            Assert.Equal("The little cat", leaves.GetChild(1).GetComponent<StoryGame.StoryPageCtrl>().mStoryName.text);
+            Assert.Null(Game.Server.CategoryPoint(profile, 9002));
+
+            Assert.True(Game.RunUntilScene("Categories", 60));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9002));
+        }
+
+        /// <summary>The horse race (item 104) from the game tab: it waits on its guide until the player taps, then runs;
+        /// its card is drawn from the bundle's content, nobody collects it, the time runs out and the game ends wrong:
+        /// its point (0) reaches the server and the player is back in Categories.</summary>
+        [Fact]
+        public void HorseRaceStartsOnATapRunsOutOfTimeAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 104).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<DuaNguaCategory.DuaNguaCategoryManager>() != null, 30));
+            var edu = Game.Find<MiniGameFrameWork.EduMiniGame>();
+            Game.Do("wait 5");
+            Assert.Equal("horse", edu.mListTurnContents[0]);
+            Assert.NotEqual(MiniGameFrameWork.GameState.State_GamePlay, edu.GetGameState());
+            Assert.Null(Game.Server.CategoryPoint(profile, 104));
+
+            EngineHost.PressMouse();
+            Game.Do("wait 0.1");
+            Assert.Equal(MiniGameFrameWork.GameState.State_GamePlay, edu.GetGameState());
+            Assert.True(Game.RunUntilScene("Categories", 60));
+            Assert.Equal(0f, Game.Server.CategoryPoint(profile, 104));
+        }
+
+        /// <summary>The space ship (item 105) from the game tab: it names its cards from its content list, flies its
+        /// rounds (nothing collected), brings the boss, and two taps on the attack button empty the boss's blood and show
+        /// the outro ranking for no card collected (the player last: 0 coins, the others 4 and 2). The game has no end
+        /// report to the category framework, so no point is sent and the player stays in CategoryDetail.</summary>
+        [Fact]
+        public void SpaceShipBeatsTheBossOnTwoTapsAndShowsItsRanking()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 105).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Category_LaiTauVuTru.GameManager>() != null, 30));
+            Transform root = Game.Find<Category_LaiTauVuTru.GameManager>().transform;
+            string first = root.Find("Begin/A0/Text").GetComponent<UnityEngine.UI.Text>().text;
+            Assert.Contains(first, new[] { "sun", "moon", "star" });
+            Assert.NotEqual(first, root.Find("Begin/A1/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            Assert.True(EngineHost.RunUntil(() => root.Find("BossGuide").gameObject.activeSelf, 90));
+            var blood = root.Find("BossTime/Blood/Slider").GetComponent<UnityEngine.UI.Slider>();
+            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Game.Do("wait 2");
+            Assert.Equal(1f, blood.value);
+            Assert.False(root.Find("Outtro").gameObject.activeSelf);
+            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Assert.True(EngineHost.RunUntil(() => root.Find("Outtro").gameObject.activeSelf, 10));
+            Assert.Equal("0 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("4 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("2 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            Game.Do("wait 5");
+            Assert.Equal("CategoryDetail", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Null(Game.Server.CategoryPoint(profile, 105));
+        }
+
         /// <summary>The daily counter as the game tab shows it ("left/max", max = login 3 + per lesson 2 from the
         /// server config): the first login of all gives the login bonus; the same day reloads the stored count; a new
         /// day (its flag set) starts again from the login bonus, with the flag unset it keeps the stored count; a play never takes it below 0; a finished lesson adds 2.</summary>

@@ -92,7 +92,10 @@ namespace Program.Tests
             Assert.Equal(3, DataManager.Instance.jalnenixKeyInt.numberStar);
             Assert.True(EngineHost.RunUntil(() => Game.Server.PartPoint(profileId, 10011) != null, 10));
             Assert.Equal(87.5f, Game.Server.PartPoint(profileId, 10011));
-            Assert.Contains(Game.Server.Log, l => l.Contains("/api/uppoint") && l.Contains("\"5001\":{"));
+            // the steps JSON that uppoint sends holds each step's point
+            string upPoint = Game.Server.Log.Last(l => l.Contains("/api/uppoint"));
+            foreach (string step in new[] { "\"5001\":{\"point\":50.0", "\"5002\":{\"point\":100.0", "\"5003\":{\"point\":100.0", "\"5004\":{\"point\":100.0" })
+                Assert.Contains(step, upPoint);
             Assert.True(Game.RunUntilScene("Home", 15)); // DataManager.GoToHome after the stars
         }
 

@@ -99,7 +99,7 @@ namespace Program.Tests
             Assert.Equal(new[] { 10011, 10012, 10013 }, home.listPart.Select(p => p.GetComponent<Home_Part>().idPart));
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/lesson"));
             Assert.True(home.listPart[0].GetComponent<Home_Part>().btnPart.interactable);     // the first part is open
-            Assert.False(home.listPart[2].GetComponent<Home_Part>().GachNgang.activeSelf);   // no report tile after a type-1 lesson
+            Assert.Equal("4", Game.Find<PartReport>().textNumber.text);   // a type-0 lesson ends with its report tile
         }
     
         /// <summary>Opens lesson 1001's parts and clicks its first part (new for this account); true if the part started.</summary>
@@ -226,7 +226,7 @@ namespace Program.Tests
             Assert.Equal(25, PlayerPrefs.GetInt("LevelId"));
             Assert.Equal(2, PlayerPrefs.GetInt("level"));
             Assert.Equal("2", HomeManager.instance.TextLevel.text);
-            Assert.Equal(new[] { 2001 }, HomeManager.instance.listLesson.Select(l => l.GetComponent<Home_Lesson>().idLesson));
+            Assert.Equal(new[] { 2001, 243 }, HomeManager.instance.listLesson.Select(l => l.GetComponent<Home_Lesson>().idLesson));
         }
     
         [Theory]
@@ -258,6 +258,350 @@ namespace Program.Tests
                 case "report": Assert.True(units); Assert.Contains(Game.Log, l => l.StartsWith("OpenURL: ") && l.Contains("weeklyReport.html?profileid=")); break;
             }
             Assert.Equal(type == "1" ? "1" : "0", UsingFirebaseAuth.instance.mTypeNotify);   // 2, 3 and 4 are handled once
+        }
+    
+        /// <summary>Goes Home (Remote Config set as given), opens that lesson's parts and clicks its report tile.</summary>
+        static void OpenReport(string folder, int lessonId, bool lockVer2 = true)
+        {
+            Game.Start(folder);
+            Firebase.RemoteConfig.FirebaseRemoteConfig.SetValueForTest("lock_report_l1_ver2", lockVer2 ? "true" : "false");
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            Assert.True(EngineHost.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0, 30));
+            EngineHost.RunFor(1);
+            Lesson(lessonId).OnClickLesson();
+            EngineHost.RunFor(1);
+            Assert.True(HomeManager.instance.PanelPart.activeSelf);
+            Game.Do("click PartReport.OnclickPartReport");
+            EngineHost.RunFor(2);
+        }
+
+        [Fact]
+        public void ReportTileAfterTheLessonsPartsOpensTheLessonReport()
+        {
+            var account = NewAccount();
+            UpPoint(account.profileId, account.token, 10011, 75);
+            JObject reply = Game.Post("uppoint", ("profileid", account.profileId.ToString()), ("token", account.token), ("partid", "10012"), ("point", "60"),
+                ("steps", "{\"s1\":{\"typeGame\":\"speaking\",\"result\":{\"r1\":{\"content\":\"hello\",\"point\":70},\"r2\":{\"content\":\"hello\",\"point\":85},\"r3\":{\"content\":\"bye\",\"point\":40}}}}"));
+            Assert.Equal(1, (int)reply["resultCode"]);
+            OpenReport(account.folder, 1001);
+
+            PartReport tile = Game.Find<PartReport>();
+            Assert.Equal("4", tile.textNumber.text);                       // numbered after the three parts
+            Assert.Contains(Game.Server.Log, l => l.Contains("/api/endTerm/teacherComment"));
+            Assert.Contains(Game.Server.Log, l => l.Contains("/api/lessonreport"));
+            PanelLessonReport report = Game.Find<PanelLessonReport>();
+            Assert.NotNull(report);
+            Assert.Null(Game.Find<PanelCuoikyReport>());                    // 1001 is no final test
+            Assert.Same(HomeManager.instance.PanelPart.transform, report.transform.parent);
+            Assert.Equal("3", report.textNumberTuVung.text);               // three rounds
+            Assert.Equal("1", report.textNumberMauCau.text);               // one step
+            Assert.True(report.Speaking.activeSelf);
+            Assert.False(report.Listen.activeSelf);
+            // rows by content, each the truncated mean of its attempts: hello (70, 85) 77, bye 40; the skill 58.5: three stars
+            var rows = report.Speaking.transform.Cast<Transform>().Where(t => t.name.StartsWith("LineSpeakReport"))
+                .Select(t => t.GetChild(0).GetComponent<UnityEngine.UI.Text>().text + "=" + t.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(new[] { "hello=77", "bye=40" }, rows);
+            Assert.Equal(3, report.listStarSpeak.Count(star => star.activeSelf));
+            // a free user's first lesson: the lock overlay instead of the share button
+            Assert.True(report.objRemoteTrue.activeSelf);
+            Assert.False(report.btnKhoeNgay.activeSelf);
+
+            // a second tap on the tile opens no second report
+            Game.Do("click PartReport.OnclickPartReport");
+            EngineHost.RunFor(1);
+            Assert.Single(Object.FindObjectsOfType<PanelLessonReport>());
+
+            // back: the report closes onto the lesson's parts (no lesson was finished: no sticker reward)
+            Game.Do("click PanelLessonReport.OnBackLessonReport");
+            EngineHost.RunFor(0.5f);
+            Assert.Null(Game.Find<PanelLessonReport>());
+            Assert.Null(Game.Find<PanelAddSticker>());
+            Assert.True(HomeManager.instance.PanelPart.activeSelf);
+        }
+
+        [Fact]
+        public void FinalTestLessonGetsTheTermReportWithTheTeachersComment()
+        {
+            var account = NewAccount();
+            Game.Server.GrantVipDays(account.userId, 30);      // lesson 1004 without the parent gate
+            JObject reply = Game.Post("uppoint", ("profileid", account.profileId.ToString()), ("token", account.token), ("partid", "10041"), ("point", "50"),
+                ("steps", "{\"s1\":{\"typeGame\":\"listen\",\"result\":{\"r1\":{\"content\":\"cat\",\"point\":0.5},\"r2\":{\"content\":\"cat\",\"point\":3},\"r3\":{\"content\":\"dog\",\"point\":1}}}}"));
+            Assert.Equal(1, (int)reply["resultCode"]);
+            OpenReport(account.folder, 1004);      // the Vietnamese build (config enable 1); FINAL_TEST_ID_LIST holds 1004
+
+            PanelCuoikyReport report = Game.Find<PanelCuoikyReport>();
+            Assert.NotNull(report);
+            Assert.Null(Game.Find<PanelLessonReport>());
+            // listening is pass/fail per content: cat passed once (100), dog never (0): 50, silver
+            var rows = report.ListenParent.transform.Cast<Transform>().Select(t => t.GetChild(0).GetComponent<UnityEngine.UI.Text>().text + (t.GetChild(2).gameObject.activeSelf ? "+" : "-"));
+            Assert.Equal(new[] { "cat+", "dog-" }, rows);
+            Assert.Equal("50", report.totalPointCert.GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal("Listening: 3 stars.", report.teacherCommnetListen.GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal(new[] { "Good work this term" }, report.TeacherCommentParent.transform.Cast<Transform>().Select(t => t.GetChild(1).GetComponent<UnityEngine.UI.Text>().text));
+        }
+
+        [Theory]
+        // lesson, VIP, registered (form v1), lock already shown, Remote Config lock_report_l1_ver2, English build, locked
+        [InlineData(1001, false, true, false, true, false, true)]    // a free user's first lesson: locked once...
+        [InlineData(1001, false, true, true, true, false, false)]    // ...then open
+        [InlineData(1001, true, true, false, true, false, false)]    // VIP: open
+        [InlineData(1001, false, false, true, true, false, true)]    // not registered: lessons 1-3 stay locked
+        [InlineData(1004, false, false, false, false, true, true)]   // a later lesson, not registered, ver2 off: locked
+        [InlineData(1004, false, false, false, true, true, false)]   // ver2 on: open
+        [InlineData(1004, true, false, false, false, true, false)]   // VIP counts as registered: open
+        public void LessonReportLockOverlay(int lesson, bool vip, bool registered, bool shownBefore, bool lockVer2, bool english, bool locked)
+        {
+            var account = NewAccount(() =>
+            {
+                if (registered) PlayerPrefs.SetString(DataInfo.REGISTER_FORM_V1_SUCCESS, DataInfo.YES);
+                if (shownBefore) PlayerPrefs.SetString(DataInfo.SHOW_LOCK_REPORT_L1, DataInfo.YES);
+                if (english) FileBasedPrefs.SetString(DataInfo.KEY_SET_LANGUAGE_DONE, "English");
+            });
+            if (vip) Game.Server.GrantVipDays(account.userId, 30);
+            if (lesson == 1004)      // it and the lessons before it done: no gate, no weekly window
+                foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10031, 10041 }) UpPoint(account.profileId, account.token, part, 90);
+            OpenReport(account.folder, lesson, lockVer2);
+
+            PanelLessonReport report = Game.Find<PanelLessonReport>();
+            Assert.NotNull(report);               // 1004 is a final test only in the Vietnamese build
+            Assert.Equal(locked, report.objRemoteTrue.activeSelf);
+            Assert.Equal(!locked, report.btnKhoeNgay.activeSelf);
+            Assert.Equal(vip, report.btnKhoeNgay.transform.GetChild(0).gameObject.activeSelf);   // the VIP or the free share label
+            if (lesson == 1001 && registered && !vip) Assert.Equal(DataInfo.YES, PlayerPrefs.GetString(DataInfo.SHOW_LOCK_REPORT_L1));
+        }
+
+        [Theory]
+        // days since the last stamp (-1: none), reset flags set, category games left, free maths parts left, VIP -> games, maths parts after Home
+        [InlineData(-1, false, 0, 0, false, 3, 2)]   // first run: the login bonus (CATEGORY_GAME_LOGIN 3) and two maths parts
+        [InlineData(0, true, 1, 1, false, 1, 1)]     // same day: both counts kept
+        [InlineData(1, true, 0, 0, false, 3, 2)]     // a new day: the bonus again and the maths quota back
+        [InlineData(1, false, 0, 0, false, 0, 0)]    // a new day without the flags set on the first run: no reset
+        public void NewDayResetsTheCategoryAllowanceAndTheFreeMathsQuota(int daysAgo, bool flags, int games, int maths, bool vip, int gamesAfter, int mathsAfter)
+        {
+            string stamp = System.DateTime.Now.AddDays(-daysAgo).ToString();
+            var account = NewAccount(() =>
+            {
+                if (daysAgo < 0) return;
+                PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, stamp);
+                PlayerPrefs.SetString(DataInfo.KEY_TIME_UNLOCK_PART_MATH, stamp);
+                PlayerPrefs.SetString(DataInfo.KEY_HAS_SET_COUNT_GAME_CATEGORY, flags ? DataInfo.YES : DataInfo.NO);
+                PlayerPrefs.SetString(DataInfo.KEY_HAS_SET_MAX_PART_MATH, flags ? DataInfo.YES : DataInfo.NO);
+                PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY, games);
+                PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_PART_FREE_USER_MATH, maths);
+            });
+            if (vip) Game.Server.GrantVipDays(account.userId, 30);
+            GoHome(account.folder);
+
+            Assert.Equal(gamesAfter, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY));
+            Assert.Equal(gamesAfter, DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay);
+            Assert.Equal(mathsAfter, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_PART_FREE_USER_MATH));
+            bool stamped = daysAgo != 0 && (daysAgo < 0 || flags);
+            Assert.Equal(stamped ? System.DateTime.Now.Date : System.DateTime.Parse(stamp).Date,
+                System.DateTime.Parse(PlayerPrefs.GetString(DataInfo.KEY_TIME_LOGIN_CATEGORY)).Date);
+            if (stamped) Assert.Equal(DataInfo.NO, PlayerPrefs.GetString(DataInfo.KEY_SHOW_GIFT_DAILY));   // the daily gift shows again
+        }
+
+        [Fact]
+        public void IdleOnTheTrialLessonsPartsShowsTheStudyWarning()
+        {
+            GoHome(NewAccount().folder);
+            Lesson(1001).OnClickLesson();                             // L1U01B01, nothing played yet
+            EngineHost.RunFor(5);
+            Assert.Null(Game.Find<PanelPopUpCanhBaoHocTap>());
+            EngineHost.RunFor(1.5f);                                  // 5.5 s on the parts
+            PanelPopUpCanhBaoHocTap warning = Game.Find<PanelPopUpCanhBaoHocTap>();
+            Assert.NotNull(warning);
+            Assert.Same(HomeManager.instance.PanelPart.transform, warning.transform.parent);
+            Game.Do("click PanelPopUpCanhBaoHocTap.DestroyObject");  // stay: the parts remain
+            EngineHost.RunFor(1);
+            Assert.Null(Game.Find<PanelPopUpCanhBaoHocTap>());
+            Assert.True(HomeManager.instance.PanelPart.activeSelf);
+            Assert.False(HomeManager.instance.GetValueShowWarningKQHT());
+
+            // its first part already played, or the trial unit completed: no warning
+            foreach (var (account, firstPartDone) in new[] { (NewAccount(), true), (NewAccount(() => PlayerPrefs.SetInt("CompleteUnitTrial", 1)), false) })
+            {
+                if (firstPartDone) UpPoint(account.profileId, account.token, 10011, 60);
+                GoHome(account.folder);
+                Lesson(1001).OnClickLesson();
+                EngineHost.RunFor(7);
+                Assert.True(HomeManager.instance.PanelPart.activeSelf);
+                Assert.Null(Game.Find<PanelPopUpCanhBaoHocTap>());
+            }
+        }
+    
+        [Fact]
+        public void InboxListsTheRemindersAlreadySentUnreadFirstAndMarksOneRead()
+        {
+            UserNotificationSent Sent(int id, string title, int hoursAgo, bool read) => new UserNotificationSent
+            {
+                id = id, title = title, subTitle = "", content = title + "!", timeSent = System.DateTime.Now.AddHours(-hoursAgo).ToString(),
+                eventTracking = "", type = TYPE_NOTIFICATION.US_1, isReaded = read
+            };
+            var sent = new UserNotificationsSent
+            {
+                userNotificationSents = new System.Collections.Generic.List<UserNotificationSent>
+                {
+                    Sent(101, "Old, read", 30, true), Sent(102, "Old, unread", 20, false), Sent(103, "New, unread", 2, false),
+                    Sent(104, "Not yet sent", -5, false)
+                }
+            };
+            GoHome(NewAccount(() => PlayerPrefs.SetString(DataInfo.DATA_INFO_NOTIFICATION_SENT, JsonUtility.ToJson(sent))).folder);
+
+            // the parent area, through the gate (the three digits it speaks)
+            Game.Do("click HomeManager.OnClickInfoParent 0");
+            PanelBoMe gate = Game.Find<PanelBoMe>();
+            string[] words = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
+            foreach (var said in new[] { gate.TextNum_1, gate.TextNum_2, gate.TextNum_3 })
+            {
+                int digit = System.Array.FindIndex(words, w => Lean.Localization.LeanLocalization.GetTranslationText("number/" + w) == said.text);
+                gate.Input.transform.Find(digit.ToString()).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineHost.Step();
+            }
+            Assert.True(Game.RunUntilScene("HomeAccount", 10));
+            EngineHost.RunFor(1);
+
+            Game.Do("click PanelAccountDetail.OnClickNotifyBtn");
+            EngineHost.RunFor(0.5f);
+            NotifyLocalController[] rows = Game.Find<NofifyForm>().GetComponentsInChildren<NotifyLocalController>();
+            Assert.Equal(new[] { 103, 102, 101 }, rows.Select(r => r.id));   // sent ones only: unread first, newest first
+            rows[1].ReadNotify();
+            var stored = JsonUtility.FromJson<UserNotificationsSent>(PlayerPrefs.GetString(DataInfo.DATA_INFO_NOTIFICATION_SENT));
+            Assert.True(stored.userNotificationSents.Single(n => n.id == 102).isReaded);
+            Assert.False(stored.userNotificationSents.Single(n => n.id == 103).isReaded);
+        }
+
+        /// <summary>Home, then that one-part lesson (exercise 5005, choose the mother) played to its end and back Home.</summary>
+        static void FinishOnePartLesson(string folder, int lessonId)
+        {
+            GoHome(folder);
+            Lesson(lessonId).OnClickLesson();
+            EngineHost.RunFor(1);
+            Game.Do("click Home_Part.OnclickPart");
+            Assert.True(Game.RunUntilScene("Game", 20));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.Game1Form>() != null, 30));
+            Game_1_Demo.Game1Form form = Game.Find<Game_1_Demo.Game1Form>();
+            Assert.True(EngineHost.RunUntil(() => !form.btn[0].enabled || !form.btn[0].gameObject.activeInHierarchy, 10));   // the question plays
+            Assert.True(EngineHost.RunUntil(() => form.btn[0].enabled && form.btn[0].gameObject.activeInHierarchy, 20));
+            Game.Do("click Game_1_Demo.Game1Form.OnClickButton_0");    // mother
+            Assert.True(Game.RunUntilScene("PartRating", 30));
+            Assert.True(Game.RunUntilScene("Home", 30));
+        }
+
+        [Fact]
+        public void FinishingALessonOpensItsReportThenTheStickerReward()
+        {
+            var account = NewAccount();
+            Game.Server.GrantVipDays(account.userId, 30);
+            foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10031 }) UpPoint(account.profileId, account.token, part, 90);
+            FinishOnePartLesson(account.folder, 1004);
+
+            // back on the lesson's parts, the report opens by itself (1004 is a final test: the term report)
+            Assert.True(EngineHost.RunUntil(() => Game.Find<PanelCuoikyReport>() != null, 30));
+            Assert.True(DataManager.Instance.jalnenixKeyBool.isShowUnlockPart);
+            Game.Do("click PanelCuoikyReport.OnBackLessonReport");
+            EngineHost.RunFor(0.5f);
+            Assert.Null(Game.Find<PanelCuoikyReport>());
+            PanelAddSticker reward = Game.Find<PanelAddSticker>();   // not lesson 243: no rate-app pop-up, the sticker box
+            Assert.NotNull(reward);
+            Assert.Null(Game.Find<PanelRateApp>());
+            Assert.Same(HomeManager.instance.HomeParent.transform, reward.transform.parent);
+            EngineHost.RunFor(2.5f);
+            Assert.True(reward.mStickerImg.activeSelf);              // the box breaks open
+        }
+
+        [Theory]
+        [InlineData(false, 2, "sticker")]     // star index 2 (three lit) or lower: on to the sticker reward
+        [InlineData(false, 3, "store")]       // higher: the second step asks for a store review
+        [InlineData(true, 0, "sticker")]      // asked once per install: straight to the sticker reward
+        public void FinishingLesson243AsksForARatingOnce(bool askedBefore, int stars, string next)
+        {
+            var account = NewAccount(() =>
+            {
+                PlayerPrefs.SetInt("LevelId", 25);
+                PlayerPrefs.SetInt("level", 2);
+                PlayerPrefs.SetString("TextLevel", "2");
+                if (askedBefore) PlayerPrefs.SetInt("ShowPanelRate", 1);
+            });
+            Game.Server.GrantVipDays(account.userId, 30);
+            UpPoint(account.profileId, account.token, 20011, 90);     // lesson 2001 done
+            FinishOnePartLesson(account.folder, 243);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<PanelLessonReport>() != null, 30));
+            Game.Do("click PanelLessonReport.OnBackLessonReport");
+            EngineHost.RunFor(0.5f);
+
+            PanelRateApp rate = Game.Find<PanelRateApp>();
+            Assert.Equal(!askedBefore, rate != null);
+            Assert.Equal(1, PlayerPrefs.GetInt("ShowPanelRate"));
+            if (rate != null)
+            {
+                Assert.Null(Game.Find<PanelAddSticker>());
+                Game.Do("click PanelRateApp.OnClickChooseStart " + stars);
+                EngineHost.RunFor(0.5f);
+                Assert.Equal(stars + 1, rate.listStarEnable.Count(s => s.activeSelf));
+            }
+            if (next == "store")
+            {
+                Assert.True(rate.step2.activeSelf && !rate.step1.activeSelf);
+                Assert.Null(Game.Find<PanelAddSticker>());
+                Game.Do("click PanelRateApp.OnClickQuit");
+                EngineHost.RunFor(0.5f);
+            }
+            Assert.Null(Game.Find<PanelRateApp>());
+            Assert.NotNull(Game.Find<PanelAddSticker>());
+        }
+
+        [Theory]
+        [InlineData(false, false, false, true)]    // a Vietnamese free user who has not started lesson 1: the full-screen offer
+        [InlineData(true, false, false, false)]    // VIP: none
+        [InlineData(false, true, false, false)]    // part 1 of lesson 1 begun: none
+        [InlineData(false, false, true, false)]    // the English build: none
+        public void FullScreenOfferOnHomeForNewFreeVietnameseUsers(bool vip, bool startedLesson1, bool english, bool shown)
+        {
+            var account = NewAccount(() =>
+            {
+                PlayerPrefs.SetInt("Tutorial", 1);    // the intro already seen
+                if (startedLesson1) PlayerPrefs.SetString(CONDITION_PUSH.LEARN_PART_1_LESSION_1.ToString(), DataInfo.YES);
+                if (english) FileBasedPrefs.SetString(DataInfo.KEY_SET_LANGUAGE_DONE, "English");
+            });
+            if (vip) Game.Server.GrantVipDays(account.userId, 30);
+            GoHome(account.folder);
+
+            PopUpFull offer = Game.Find<PopUpFull>();
+            Assert.Equal(shown, offer != null);
+            Assert.Equal(!shown, HomeManager.instance.BtnCategory.activeSelf);
+            if (!shown) return;
+            Assert.Equal(DataInfo.YES, PlayerPrefs.GetString(DataInfo.SHOW_ANIM_BOX_NEW_HOME));
+            Game.Do("click PopUpFull.OnClickDestroy");
+            EngineHost.RunFor(0.5f);
+            Assert.Null(Game.Find<PopUpFull>());
+            Assert.True(HomeManager.instance.BtnCategory.activeSelf);
+
+            // the next Home load of the session (an even one) shows no offer
+            Game.Do("click HomeManager.OnClickButtonLevel");
+            Assert.True(Game.RunUntilScene("HomeLevel", 5));
+            Game.Find<PanelLevel>().listLevel[0].GetComponent<Home_Level>().OnClickButtonLevel();
+            Assert.True(Game.RunUntilScene("Home", 5));
+            Assert.True(EngineHost.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0, 30));
+            EngineHost.RunFor(1);
+            Assert.Null(Game.Find<PopUpFull>());
+        }
+
+        [Fact]
+        public void HomeIconsShowTheReportButtonEarlyInTheWeekAndTheGiftToFreeUsers()
+        {
+            bool newWeek = System.DateTime.Today.DayOfWeek == System.DayOfWeek.Monday || System.DateTime.Today.DayOfWeek == System.DayOfWeek.Tuesday;
+            foreach (bool vip in new[] { false, true })
+            {
+                var account = NewAccount();
+                if (vip) Game.Server.GrantVipDays(account.userId, 30);
+                GoHome(account.folder);
+                PanelUnitIconsController icons = HomeManager.instance.iconsController;
+                Assert.Equal(newWeek, icons.reportBtn.activeSelf);
+                Assert.Equal(!vip, icons.gift.activeSelf);
+                Assert.Equal(icons.btnGroupLocalPos[newWeek ? "gift_have_report" : "gift_not_report"], (Vector3)icons.gift.GetComponent<RectTransform>().anchoredPosition);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Program.Tests
     {
         /// <summary>Home, then the part as Home_Part.OnclickPart leaves it (lesson parts, the part's exercises, the ids
         /// in DataManager), then scene Game.</summary>
-        static void OpenPart(int part, string partCode)
+        static void OpenPart(int part, string partCode, int lesson = 1002)
         {
             Game.Start(Game.SignedInDataFolder());
             SplashController.isDoneBanner = true;
@@ -20,9 +20,9 @@ namespace Program.Tests
             DataManager data = DataManager.Instance;
             data.jalnenixKeyInt.idLevel = 24;
             data.jalnenixKeyInt.idUnit = 101;
-            data.jalnenixKeyInt.idLesson = 1002;
+            data.jalnenixKeyInt.idLesson = lesson;
             bool? parts = null, games = null;
-            HomeManager.instance.CallApiListPart(1002, ok => parts = ok);
+            HomeManager.instance.CallApiListPart(lesson, ok => parts = ok);
             Assert.True(EngineHost.RunUntil(() => parts != null, 10));
             data.jalnenixKeyInt.idPart = part;
             data.jalnenixKeyString.part_Code = partCode;
@@ -151,6 +151,211 @@ namespace Program.Tests
             Assert.Equal(0, Step(5103).result["0"].point);
             Assert.Equal(100, Step(5103).result["1"].point);
             Assert.Equal(50, Step(5103).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The letters that take a stroke now: input on and not yet traced (a traced letter's painter is off;
+        /// its input may come back on, as it answers the next letter's index too).</summary>
+        static string Traceable()
+        {
+            return string.Concat(Object.FindObjectsOfType<TraceCurve.TraceInput>().Where(t => t.isActiveAndEnabled && t.GetComponent<TraceCurve.TracePainter>().enabled).Select(t => t.gameObject.name.Substring(0, 1)));
+        }
+
+        [Fact]
+        public void TracingTakesTheLettersAndWordsInTheirOrder()
+        {
+            OpenPart(10021, "L1U01B02P01");
+            Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.StartsWith("Total times load a game part")), 60));
+            Game.Do("click StatusManagerWhilePlayingGame.NextStep 5101");   // the story step, as the next button skips it
+            Assert.True(EngineHost.RunUntil(() => Traceable() == "c", 30));
+            // a stroke on the "t" before its turn: the letter takes no input, nothing is scored
+            TraceCurve.TraceInput t = Object.FindObjectsOfType<TraceCurve.TraceInput>().First(i => i.gameObject.name.StartsWith("t"));
+            t.BeginTrace(new Vector2(-50, 0));
+            for (int x = -25; x <= 50; x += 25) t.TraceTo(new Vector2(x, 0));
+            t.EndTrace();
+            EngineHost.RunFor(2);
+            Assert.Equal("c", Traceable());
+            Assert.Empty(Step(5102).result);
+            foreach (string letter in "catsun".Select(c => c.ToString()))
+            {
+                Assert.True(EngineHost.RunUntil(() => Traceable() == letter, 15), "due: " + letter + ", traceable: " + Traceable());
+                Game.Do("click TraceCurve.TraceInput.TraceCurrentGeometry");
+                EngineHost.RunFor(0.2f);
+            }
+            Assert.True(EngineHost.RunUntil(() => Step(5102).result.Count == 2, 15));
+            Assert.Equal(new[] { "cat", "sun" }, new[] { Step(5102).result["0"].content, Step(5102).result["1"].content });
+            Assert.Equal(100, Step(5102).result["1"].point);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerGame.RunnerGameManager>() != null, 15));   // the part goes on
+            Assert.Equal(100, Step(5102).point);
+        }
+
+        /// <summary>Basketball (inside an EduMiniGame): a turn with no throw before LimitTimeout times out, is scored 0
+        /// by the mini-game and the next question comes; after the last one the ending shows, with the time-out rate.</summary>
+        [Fact]
+        public void BasketballTimesOutEachTurnWithoutAThrow()
+        {
+            OpenPart(10052, "L1U02B02P02", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_BongRo.Basketball_GameManager>() != null, 60));
+            Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
+            Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
+            Assert.Equal(0, game.currentQuestion);
+            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 1, 10));   // LimitTimeout: the turn is over
+            Assert.False(game.slider.activeSelf);
+            Assert.Equal(0, Step(5105).result["0"].point);
+            Assert.Equal("sun", game.getAnswerOfTurn());
+            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 2, 15));
+            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 5));
+            Assert.Equal("100%", TrackingDataController.Instance.rateTimeOut);
+            Assert.Equal(0, Step(5105).point);
+            Assert.Equal("100%", Step(5105).rateTimeOut);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The horse race: running into a turn's wrong answer scores it as wrong and brings obstacles, into the
+        /// right one scores it and brings coins; the last turn's answer brings the finish line, and crossing it shows the
+        /// leaderboard. (No physics engine here: the test makes the collisions the horse would have.)</summary>
+        [Fact]
+        public void HorseRaceScoresTheAnswerItRunsIntoAndFinishes()
+        {
+            OpenPart(10053, "L1U02B02P03", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(1);
+            DuaNgua_Ver2.DuaNguaManager race = Game.Find<DuaNgua_Ver2.DuaNguaManager>();
+            GameObject horse = Game.Find<DuaNgua_Ver2.DuaNguaPlayer>().gameObject;
+            void RunInto(string path)
+            {
+                horse.SendMessage("OnTriggerEnter2D", race.transform.Find(path).GetComponent<Collider2D>());
+                EngineHost.RunFor(0.5f);
+            }
+            Transform moving1 = race.transform.Find("Moving1"), moving2 = race.transform.Find("Moving2");
+            RunInto("Turn0/Wrong");
+            Assert.False(race.transform.Find("LaneUp").GetComponent<UnityEngine.UI.Button>().interactable);   // the horse is slowed
+            Assert.True(EngineHost.RunUntil(() => moving1.childCount > 0, 5));
+            Assert.All(moving1.Cast<Transform>(), t => Assert.Equal("Respawn", t.gameObject.tag));   // obstacles
+            RunInto("Turn0/Right");   // the turn is over: its answers take no more hits
+            RunInto("Turn1/Right");
+            Assert.True(EngineHost.RunUntil(() => moving2.childCount > 0, 5));
+            Assert.All(moving2.Cast<Transform>(), t => Assert.Equal("JalnenixCoin", t.gameObject.tag));   // coins
+            RunInto("Turn2/Right");
+            Assert.Equal(new[] { 0, 100, 100 }, new[] { "0", "1", "2" }.Select(t => (int)Step(5106).result[t].point));
+            Assert.True(EngineHost.RunUntil(() => moving2.GetComponentInChildren<DuaNgua_Ver2.DuaNguaFinishObj>() != null, 5));
+            horse.SendMessage("OnTriggerEnter2D", moving2.GetComponentInChildren<DuaNgua_Ver2.DuaNguaFinishObj>().GetComponent<Collider2D>());
+            Assert.True(EngineHost.RunUntil(() => race.popupEnding.activeSelf, 10));
+            Assert.Equal(66, Step(5106).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The maze (free order): the child picks a cell, the character walks there and takes the letter it
+        /// runs into; a letter not in the word counts for nothing, the word's letters count in any order, and the last
+        /// one opens the door and sends the right answer. (No physics engine: the test makes the touch.)</summary>
+        [Fact]
+        public void MazeTakesTheWordsLettersInAnyOrderAndOpensTheDoor()
+        {
+            OpenPart(10054, "L1U02B02P04", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(1);
+            GameMecung.GameMeCungManager maze = Game.Find<GameMecung.GameMeCungManager>();
+            GameObject character = Game.Find<GameMecung.PlayerControler>().gameObject;
+            string Word() { return string.Concat(maze.listTextContents.Select(t => string.IsNullOrEmpty(t.text) ? "_" : t.text)); }
+            void WalkInto(int cell, string letter)
+            {
+                maze.transform.Find("Grid/Cell" + cell).GetComponent<GameMecung.GridStat>().OnPlayerClick();
+                character.SendMessage("OnTriggerEnter2D", maze.transform.Find("Letter" + letter).GetComponent<Collider2D>());
+                EngineHost.RunFor(3);
+            }
+            WalkInto(1, "X");
+            Assert.Equal("___", Word());
+            WalkInto(2, "T");
+            Assert.Equal("__t", Word());
+            Assert.False(maze.DoorOpen.activeSelf);
+            WalkInto(3, "C");
+            WalkInto(4, "A");
+            Assert.Equal("cat", Word());
+            Assert.True(maze.DoorOpen.activeSelf);
+            Assert.Equal(100, Step(5107).result["0"].point);
+            Assert.Equal(100, Step(5107).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The sack race: each turn the child says the word; a good answer (3 stars) jumps three slots, a turn
+        /// failed twice (one retry) falls one slot and counts as timed out; at the last slot each turn's best speaking
+        /// score goes to the mini-game as that turn's score.</summary>
+        [Fact]
+        public void SackRaceJumpsBySpokenScoreAndReportsEachTurnsBest()
+        {
+            OpenPart(10055, "L1U02B02P05", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_NhayBaoBo.GameController>() != null, 60));
+            Lv5_NhayBaoBo.GameController race = Game.Find<Lv5_NhayBaoBo.GameController>();
+            int Listening() { return Game.Log.Count(l => l.StartsWith("START RECORD")); }
+            Assert.True(EngineHost.RunUntil(() => Listening() == 1, 30));
+            Game.Do("say cat");
+            Assert.True(EngineHost.RunUntil(() => race.curSlot == 3, 20));   // three stars: three slots
+            Assert.Equal(100, race.listScoreTurn[0]);
+            Assert.True(EngineHost.RunUntil(() => Listening() == 2, 30));
+            Game.Do("say moon");   // "sun" said badly (25, under 30): one more try
+            Assert.True(EngineHost.RunUntil(() => Listening() == 3, 30));
+            EngineHost.RunFor(8);   // nothing said: the turn is failed
+            Assert.True(EngineHost.RunUntil(() => race.isEndGame(), 20));   // a fall: one slot
+            Assert.Equal(4, race.curSlot);
+            Assert.True(EngineHost.RunUntil(() => Step(5108).result.Count == 2, 20));
+            Assert.Equal("50%", TrackingDataController.Instance.rateTimeOut);
+            Assert.Equal(100, Step(5108).result["0"].point);
+            Assert.Equal(25, Step(5108).result["1"].point);   // the turn's best try
+            Assert.Equal(62, Step(5108).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The claw machine: the claw goes down on the button and brings up the ball it touches; a letter not
+        /// in the word goes back among the balls, a word's letter fills its slot, and when every slot is filled the
+        /// round ends with the right answer. (No physics engine: the test makes the touch.)</summary>
+        [Fact]
+        public void ClawMachineFillsTheWordWithTheLettersItCatches()
+        {
+            OpenPart(10056, "L1U02B02P06", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(1);
+            Transform claw = Game.Find<Lvl5_MayGapThu.Maygapthu_GameManager>().transform;
+            GameObject robot = claw.Find("Robot").gameObject;
+            string Word() { return string.Concat(claw.Find("Result").Cast<Transform>().Select(t => t.name)); }
+            void Catch(string ball)
+            {
+                claw.Find("Button").gameObject.SendMessage("OnMouseDown");
+                EngineHost.RunFor(0.3f);
+                robot.SendMessage("OnTriggerEnter2D", claw.GetComponentsInChildren<Collider2D>().First(c => c.name == "Ball" + ball));
+                EngineHost.RunFor(7);
+            }
+            Catch("X");
+            Assert.Equal("cat", Word());   // no slot filled (a filled slot is renamed ".")
+            Assert.Equal(claw.Find("Balls"), claw.GetComponentsInChildren<Collider2D>(true).First(c => c.name == "BallX").transform.parent);
+            Catch("A");
+            Assert.Equal("c.t", Word());
+            Catch("T");
+            Assert.Empty(Step(5109).result);
+            Catch("C");
+            Assert.Equal("...", Word());
+            Assert.True(EngineHost.RunUntil(() => Step(5109).result.Count == 1, 10));
+            Assert.Equal(100, Step(5109).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The space ship: a coin caught scores 2 points, and when the time runs out before the three fruits
+        /// were caught the game sends the wrong answer and shows its ending. (No physics engine: the test makes the
+        /// touch.)</summary>
+        [Fact]
+        public void SpaceShipSendsAWrongAnswerWhenTheTimeRunsOut()
+        {
+            OpenPart(10057, "L1U02B02P07", 1005);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(1);
+            Lv5_LaiVutru.ManaSpace space = Game.Find<Lv5_LaiVutru.ManaSpace>();
+            space.transform.Find("Track/Coin").gameObject.SendMessage("OnTriggerEnter2D", space.transform.Find("Ship").GetComponent<Collider2D>());
+            Assert.Equal("2", space.textScore.text);
+            Assert.Empty(Step(5110).result);
+            Assert.False(space.onEnding.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => space.onEnding.activeSelf, 25));   // timeOut (20 s from the start)
+            Assert.True(EngineHost.RunUntil(() => Step(5110).result.Count == 1, 5));
+            Assert.Equal(0, Step(5110).result["0"].point);
+            Assert.Equal(0, Step(5110).point);
             Assert.True(PartEnded());
         }
     }

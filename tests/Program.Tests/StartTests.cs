@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +56,25 @@ namespace Program.Tests
                 PlayerPrefs.SetString(DataInfo.KEY_TOKEN, "not-a-token");
             }));
             Assert.True(Game.RunUntilScene("FirstScene"));
+        }
+
+        [Fact]
+        public void ComingBackAfterMoreThanTwoHoursRestartsAtSplash()
+        {
+            SplashController.isDoneBanner = false;
+            Game.Start(Game.SignedInDataFolder());
+            Assert.True(Game.RunUntilScene("Home"));
+            FieldInfo lastMinimize = typeof(APIRequest).GetField("lastMinimize", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            EngineHost.Focus(false);
+            lastMinimize.SetValue(APIRequest.instance, (DateTime?)DateTime.Now.AddHours(-1));
+            EngineHost.Focus(true);
+            Assert.False(Game.RunUntilScene("SplashScene", 5));
+
+            EngineHost.Focus(false);
+            lastMinimize.SetValue(APIRequest.instance, (DateTime?)DateTime.Now.AddHours(-2.1));
+            EngineHost.Focus(true);
+            Assert.True(Game.RunUntilScene("SplashScene"));
         }
     }
 }

@@ -17,6 +17,7 @@ namespace PlayerStandIn
             GameObject canvas = Canvas("Canvas");
             GameObject camera = new GameObject("Main Camera", typeof(Camera));
             camera.tag = "MainCamera";
+            Root<FullScreen>("FullScreen").scalers = new[] { Child<CanvasScaler>(canvas, "Scaler") };   // the tracing game turns the screen
 
             GameObject managerObject = new GameObject("GameManager", typeof(RectTransform));
             StatusManagerWhilePlayingGame manager = managerObject.AddComponent<StatusManagerWhilePlayingGame>();

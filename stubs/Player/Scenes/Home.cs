@@ -19,6 +19,7 @@ namespace PlayerStandIn
             home.isTestQuayManHinh = true;
             home.mIsWin7_Build = false;
             home.fullScreen = full;
+            Root<DemoSendNotify>("DemoSendNotify");
             home.canvas2 = Child<CanvasScaler>(canvas, "Canvas2");
             home.PanelHome = Child<PanelUnitIconsController>(canvas, "PanelHome").gameObject;
             home.iconsController = home.PanelHome.GetComponent<PanelUnitIconsController>();
@@ -54,6 +55,12 @@ namespace PlayerStandIn
             home.PanelPopUpUserFree = EngineHost.CreatePrefab("PanelPopUpUserFree", typeof(PanelPopUpUserFree));
             home.PanelParentLock = ParentGatePrefab();   // the keypad gate: HomeAccount.cs
             home.panelToCategory = EngineHost.CreatePrefab("PanelToCategory", typeof(CategoryPopUpNotifyLocked));
+            home.PanelLessonReportPrefab = LessonReportPrefab();
+            home.PanelCuoikyReportPrefab = CuoikyReportPrefab();
+            home.PanelRateAppPrefab = RateAppPrefab();
+            home.PanelAddStickerPrefab = AddStickerPrefab();
+            home.PopUpFull = EngineHost.CreatePrefab("PopUpFull", typeof(RectTransform), typeof(Image), typeof(PopUpFull));
+            home.PanelPopupWarrningKQHTPrefab = EngineHost.CreatePrefab("PanelPopUpCanhBaoHocTap", typeof(RectTransform), typeof(PanelPopUpCanhBaoHocTap));
 
             Loadding loadding = Root<Loadding>("Loadding");
             loadding.PanelHome = home.PanelHome;
@@ -173,6 +180,118 @@ namespace PlayerStandIn
             PrefabChild(r.Star, "StarBg");
             WithChildren(r.Star, "Stars", 3);
             return report;
+        }
+
+        static GameObject[] Stars(GameObject parent, string name, int count)
+        {
+            GameObject group = WithChildren(parent, name, count);
+            var stars = new GameObject[count];
+            for (int i = 0; i < count; i++) stars[i] = group.transform.GetChild(i).gameObject;
+            return stars;
+        }
+
+        /// <summary>A report row: content text, score text, a pass mark, then a fail mark (speaking rows: the model-sound button).</summary>
+        static GameObject ReportLine(string name, bool speak = false)
+        {
+            GameObject line = EngineHost.CreatePrefab(name, typeof(RectTransform));
+            PrefabChild(line, "Content", typeof(Text));
+            PrefabChild(line, "Point", typeof(Text));
+            PrefabChild(line, "Pass");
+            if (speak) PrefabChild(line, "Sound", typeof(ButtonPhatAmChuan));
+            else PrefabChild(line, "Fail");
+            return line;
+        }
+
+        /// <summary>The share button: child 0 for VIP, child 1 for free users (both hidden until the report picks one).</summary>
+        static GameObject ShareButton(GameObject report)
+        {
+            return WithChildren(report, "BtnKhoeNgay", 2);
+        }
+
+        static GameObject LessonReportPrefab()
+        {
+            GameObject report = EngineHost.CreatePrefab("PanelLessonReport", typeof(RectTransform), typeof(PanelLessonReport));
+            PanelLessonReport r = report.GetComponent<PanelLessonReport>();
+            report.tag = "LessonReport";
+            r.objRemoteTrue = PrefabChild(report, "LockOverlay");
+            r.objRemoteTrue.SetActive(false);
+            r.btnKhoeNgay = ShareButton(report);
+            r.listStar = Stars(report, "Stars", 3);
+            r.listStarListen = Stars(report, "StarsListen", 5);
+            r.listStarSpeak = Stars(report, "StarsSpeak", 5);
+            r.listStarWrite = Stars(report, "StarsWrite", 5);
+            r.listStarRead = Stars(report, "StarsRead", 5);
+            foreach (string skill in new[] { "Listen", "Speaking", "Writing", "Reading" }) typeof(PanelLessonReport).GetField(skill).SetValue(r, PrefabChild(report, skill, typeof(RectTransform)));
+            r.Listen.SetActive(false); r.Speaking.SetActive(false); r.Writing.SetActive(false); r.Reading.SetActive(false);
+            r.ListenParent = PrefabChild(r.Listen, "Rows", typeof(RectTransform));
+            r.ReadParent = PrefabChild(r.Reading, "Rows", typeof(RectTransform));
+            r.WriteParent = PrefabChild(r.Writing, "Rows", typeof(RectTransform));
+            r.LineListenReport = ReportLine("LineListenReport");
+            r.LineSpeakReport = ReportLine("LineSpeakReport", true);
+            r.sliderHoc = PrefabChild(report, "SliderHoc");
+            PrefabChild(r.sliderHoc, "Fill", typeof(UnityEngine.UI.ProceduralImage.ProceduralImage));
+            r.imgAvarta = PrefabChild(report, "Avatar", typeof(Image));
+            return report;
+        }
+
+        static GameObject CuoikyReportPrefab()
+        {
+            GameObject report = EngineHost.CreatePrefab("PanelCuoikyReport", typeof(RectTransform), typeof(PanelCuoikyReport));
+            PanelCuoikyReport r = report.GetComponent<PanelCuoikyReport>();
+            report.tag = "LessonReport";
+            r.btnKhoeNgay = ShareButton(report);
+            r.listStar = Stars(report, "Stars", 3);
+            r.listStarListen = Stars(report, "StarsListen", 5);
+            r.listStarSpeak = Stars(report, "StarsSpeak", 5);
+            r.listStarWrite = Stars(report, "StarsWrite", 5);
+            r.listStarRead = Stars(report, "StarsRead", 5);
+            r.listStarListenTonghop = Stars(report, "StarsListenAll", 5);
+            r.listStarSpeakTonghop = Stars(report, "StarsSpeakAll", 5);
+            r.listStarReadTonghop = Stars(report, "StarsReadAll", 5);
+            r.Listen = PrefabChild(report, "Listen", typeof(RectTransform));
+            r.Speaking = PrefabChild(report, "Speaking", typeof(RectTransform));
+            r.ReadingAndWriting = PrefabChild(report, "ReadingAndWriting", typeof(RectTransform));
+            r.Listen.SetActive(false); r.Speaking.SetActive(false); r.ReadingAndWriting.SetActive(false);
+            r.ListenParent = PrefabChild(r.Listen, "Rows", typeof(RectTransform));
+            r.SpeakParent = PrefabChild(r.Speaking, "Rows", typeof(RectTransform));
+            r.ReadAndWriteParent = PrefabChild(r.ReadingAndWriting, "Rows", typeof(RectTransform));
+            r.TeacherCommentParent = PrefabChild(report, "TeacherComment", typeof(RectTransform));
+            r.LineListenReport = ReportLine("LineListenReport");
+            r.LineSpeakReport = ReportLine("LineSpeakReport", true);
+            r.LineTeacherComment = ReportLine("LineTeacherComment");
+            r.teacherCommnetListen = PrefabChild(report, "CommentListen", typeof(TMPro.TextMeshProUGUI));
+            r.teacherCommnetSpeak = PrefabChild(report, "CommentSpeak", typeof(TMPro.TextMeshProUGUI));
+            r.teacherCommnetReadAndWrite = PrefabChild(report, "CommentReadAndWrite", typeof(TMPro.TextMeshProUGUI));
+            r.nameChildren = PrefabChild(report, "Name", typeof(TMPro.TextMeshProUGUI));
+            r.totalPointCert = PrefabChild(report, "TotalPoint", typeof(TMPro.TextMeshProUGUI));
+            r.level = PrefabChild(report, "Level", typeof(TMPro.TextMeshProUGUI));
+            r.certImage = PrefabChild(report, "Certificate", typeof(Image));
+            r.imgAvarta = PrefabChild(report, "Avatar", typeof(Image));
+            r.certOption = new Sprite[3];
+            r.slideOption = new Sprite[3];
+            return report;
+        }
+
+        static GameObject RateAppPrefab()
+        {
+            GameObject rate = EngineHost.CreatePrefab("PanelRateApp", typeof(RectTransform), typeof(PanelRateApp));
+            PanelRateApp r = rate.GetComponent<PanelRateApp>();
+            r.listStarEnable = Stars(rate, "Stars", 5);
+            r.step1 = PrefabChild(rate, "Step1");
+            r.step2 = PrefabChild(rate, "Step2");
+            r.step2.SetActive(false);
+            return rate;
+        }
+
+        static GameObject AddStickerPrefab()
+        {
+            GameObject panel = EngineHost.CreatePrefab("PanelAddSticker", typeof(RectTransform), typeof(PanelAddSticker));
+            PanelAddSticker p = panel.GetComponent<PanelAddSticker>();
+            p.mStickerBox = PrefabChild(panel, "StickerBox", typeof(Animator));
+            p.mStickerImg = PrefabChild(panel, "StickerImage", typeof(Image));
+            p.mListConfestiVFX = PrefabChild(panel, "Confetti");
+            PrefabChild(p.mListConfestiVFX, "Confetti0", typeof(ParticleSystem));
+            return panel;
         }
 
         /// <summary>The notice pop-up: popUp1's child 2 is its button, with the label as child 0.</summary>

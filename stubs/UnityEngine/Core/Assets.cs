@@ -168,6 +168,14 @@ namespace UnityEngine
                 t = a.GetType(fullName);
                 if (t != null) return t;
             }
+            // an assembly the game references but has not touched yet (Unity loads all scripts up front)
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (System.Reflection.AssemblyName r in a.IsDynamic ? new System.Reflection.AssemblyName[0] : a.GetReferencedAssemblies())
+                {
+                    if (Array.Exists(AppDomain.CurrentDomain.GetAssemblies(), x => x.FullName == r.FullName)) continue;
+                    try { t = System.Reflection.Assembly.Load(r).GetType(fullName); } catch (Exception) { t = null; }
+                    if (t != null) return t;
+                }
             foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -333,10 +341,10 @@ namespace UnityEngine
     }
 
     // A prefab entry may also be an object, for prefabs whose scripts need Inspector values or child objects:
-    // {"components":["Type",..], "tag":"T", "active":true, "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
+    // {"components":["Type",..], "tag":"T", "active":true, "disabled":["Type",..], "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
     // A field's JSON is read as the field's type (Newtonsoft); a UnityEngine.Object there (also inside lists and nested
     // serializable classes) is written as a path from the prefab root ("" = the root, "A/B" = a child): that object, or its
-    // component of the asked type. Null serialized references left over get blank placeholders as usual.
+    // component of the asked type; null keeps the reference empty. Null serialized references left over get blank placeholders as usual.
     static class PrefabSpec
     {
         internal static GameObject Build(string name, JObject spec, string bundle)
@@ -348,8 +356,10 @@ namespace UnityEngine
                 root = Make(name, spec, bundle);
                 Newtonsoft.Json.JsonSerializer json = new Newtonsoft.Json.JsonSerializer();
                 json.Converters.Add(new PathConverter(root));
-                SetFields(root, spec, json, bundle);
+                List<KeyValuePair<Component, System.Reflection.FieldInfo>> nulls = new List<KeyValuePair<Component, System.Reflection.FieldInfo>>();
+                SetFields(root, spec, json, bundle, nulls);
                 Fill(root);   // placeholders last, so that they never stand in for a child or value the spec gives
+                foreach (KeyValuePair<Component, System.Reflection.FieldInfo> n in nulls) n.Value.SetValue(n.Key, null);   // a reference the spec leaves empty on purpose
             }
             finally { Engine.s_AssetDepth--; }
             return root;
@@ -387,11 +397,14 @@ namespace UnityEngine
                     GameObject child = Make((string)c["name"] ?? "Child", (JObject)c, bundle);
                     Engine.Reparent(child.transform, g.transform);
                 }
+            if (spec["disabled"] is JArray off)   // Behaviours saved unticked in the Inspector
+                foreach (Behaviour b in g.GetComponents<Behaviour>())
+                    foreach (JToken c in off) if (b.GetType().FullName == (string)c || b.GetType().Name == (string)c) b.m_Enabled = false;
             if (spec["active"] != null && !(bool)spec["active"]) g.SetActive(false);
             return g;
         }
 
-        static void SetFields(GameObject g, JObject spec, Newtonsoft.Json.JsonSerializer json, string bundle)
+        static void SetFields(GameObject g, JObject spec, Newtonsoft.Json.JsonSerializer json, string bundle, List<KeyValuePair<Component, System.Reflection.FieldInfo>> nulls)
         {
             if (spec["fields"] is JObject fields)
                 foreach (KeyValuePair<string, JToken> kv in fields)
@@ -404,12 +417,13 @@ namespace UnityEngine
                     {
                         System.Reflection.FieldInfo fi = Array.Find(Cloner.Fields(c.GetType()), x => x.Name == f.Key);
                         if (fi == null) Debug.LogWarning("AssetBundle '" + bundle + "': no field " + kv.Key + "." + f.Key);
+                        else if (f.Value.Type == JTokenType.Null) nulls.Add(new KeyValuePair<Component, System.Reflection.FieldInfo>(c, fi));
                         else fi.SetValue(c, f.Value.ToObject(fi.FieldType, json));
                     }
                 }
             if (spec["children"] is JArray children)
                 for (int i = 0; i < children.Count; i++)
-                    SetFields(g.transform.Find((string)children[i]["name"] ?? "Child").gameObject, (JObject)children[i], json, bundle);
+                    SetFields(g.transform.Find((string)children[i]["name"] ?? "Child").gameObject, (JObject)children[i], json, bundle, nulls);
         }
 
         class PathConverter : Newtonsoft.Json.JsonConverter

@@ -362,6 +362,16 @@ namespace UnityEngine
             }
         }
 
+        internal static void RunFocus(bool focus)
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (mb.m_Destroyed || !mb.m_Awoken) continue;
+                MethodInfo m = Messages.Table(mb.GetType()).OnApplicationFocus;
+                if (m != null) Messages.Call(mb, m, new object[] { focus });
+            }
+        }
+
         // wakes the components created while a scene was being built, in creation order
         internal static void WakeDeferred(List<MonoBehaviour> list)
         {

@@ -178,6 +178,12 @@ namespace UnityEngine
             return done();
         }
 
+        // the player's window loses (false) or gets back (true) the focus: OnApplicationFocus to every component
+        public static void Focus(bool focus)
+        {
+            Engine.RunFocus(focus);
+        }
+
         public static void Quit()
         {
             Engine.RunQuit();

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal sealed class MessageTable
     {
-        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnApplicationFocus;
     }
 
     internal static class Messages
@@ -26,6 +26,7 @@ namespace UnityEngine
                 Awake = Find(t, "Awake", 0), OnEnable = Find(t, "OnEnable", 0), Start = Find(t, "Start", 0),
                 Update = Find(t, "Update", 0), LateUpdate = Find(t, "LateUpdate", 0), FixedUpdate = Find(t, "FixedUpdate", 0),
                 OnDisable = Find(t, "OnDisable", 0), OnDestroy = Find(t, "OnDestroy", 0), OnApplicationQuit = Find(t, "OnApplicationQuit", 0),
+                OnApplicationFocus = Find(t, "OnApplicationFocus", -1),
             };
             s_Tables[t] = m;
             return m;
