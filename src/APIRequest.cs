@@ -376,7 +376,7 @@ public class APIRequest : MonoBehaviour
     public IEnumerator ApiGetTuDongAm(string listDA)
     {
         WWWForm form = new WWWForm();
-        using (UnityWebRequest www = UnityWebRequest.Post(LocalPathUtils.mainURL + "wordsInfo", form))
+        using (UnityWebRequest www = UnityWebRequest.Post(LocalPathUtils.API_WORDS_INFO, form))
         {
             www.SetRequestHeader("word", listDA);
             www.SetRequestHeader("lang", GetLanguageString());

@@ -81,6 +81,8 @@ public static class LocalPathUtils
     public static string API_GET_LIST_INFO_LIVE_CLASS_V2 = string.Concat(mainURL, "liveClass/list");
     public static string API_BUY_PACKAGE_v2 = string.Concat(mainURL, "orderPackageStep2");
     public static string CATEGORY_V2 = string.Concat(mainURL, "categoryv2/list");
+    // The homophone service (APIRequest.ApiGetTuDongAm); production has its own host (SplashController.SetURL).
+    public static string API_WORDS_INFO = string.Concat(mainURL, "wordsInfo");
     public static string API_MARKET_GAMES = string.Concat(mainURL, "supermarketgame/list");
     public static string API_SAVE_TRACKING = string.Concat(mainURL, "saveTracking");
 

@@ -150,6 +150,7 @@ public class SplashController : MonoBehaviour
 
             LocalPathUtils.API_BUY_PACKAGE_v2 = string.Concat(LocalPathUtils.mainURL, "orderPackageStep2");
             LocalPathUtils.CATEGORY_V2 = string.Concat(LocalPathUtils.mainURL, "categoryv2/list");
+            LocalPathUtils.API_WORDS_INFO = "https://api.learning-service.example/api/wordsInfo";
 
             LocalPathUtils.API_MARKET_GAMES = string.Concat(LocalPathUtils.mainURL, "supermarketgame/list");
             LocalPathUtils.API_SAVE_TRACKING = string.Concat(LocalPathUtils.mainURL, "saveTracking");

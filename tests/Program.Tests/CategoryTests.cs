@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
@@ -235,6 +236,61 @@ namespace Program.Tests
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_buyItem"));
             Game.Do("wait 0.5");
             Assert.Null(Game.Find<BuyItemsGame>());
+            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+        }
+
+        /// <summary>The supermarket lobby after the given account opened Categories, the stall at that index started.</summary>
+        static void StartStall(int index)
+        {
+            Game.Do("click CategoryManager.OnClickMarketGames");
+            Assert.True(Game.RunUntilScene("SupperMarketGame", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketLobyGame>() != null, 30));
+            Game.Do("wait 1");
+            Game.Do("click LobbyGame.LobbyGameManager.StarGame " + index);
+        }
+
+        /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner touching an
+        /// item while the belt still moves is refused (no price); the first item reaching the screen edge stops the belt,
+        /// each item scanned adds its price and jumps into the check list; with every item drawn and scanned the bill
+        /// shows, the money tap opens the check list, and the close button ends the game done: its point reaches the server.</summary>
+        [Fact]
+        public void PaymentStallScansAndPaysToTheEndAndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            StartStall(1);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
+            var game = Game.Find<SupermarketPaymentGame>();
+            Transform belt = game.conveyor.GetComponent<PaymentGame.Conveyor>().spawnItem.transform;
+            Collider2D scanner = game.transform.Find("barcodeScanner").GetComponent<Collider2D>();
+            Text price = game.transform.Find("PriceNumber").GetComponent<Text>();
+            Assert.True(EngineHost.RunUntil(() => belt.childCount == 1, 5));
+            Assert.True(game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed > 0);
+
+            var first = belt.GetChild(0).GetComponent<PaymentGame.ItemScan>();
+            first.SendMessage("OnTriggerEnter2D", scanner);
+            Assert.False(first.scanSuccess);
+            Assert.Equal("0.000", price.text);
+
+            Assert.True(EngineHost.RunUntil(() => belt.childCount == 2, 5));
+            var items = belt.Cast<Transform>().Select(t => t.GetComponent<PaymentGame.ItemScan>()).ToList();
+            Assert.NotEqual(items[0].itemName, items[1].itemName);
+            first.SendMessage("OnTriggerEnter2D", game.transform.Find("ScreenEdge").GetComponent<Collider2D>());
+            Assert.Equal(0f, game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed);
+            foreach (var item in items) item.SendMessage("OnTriggerEnter2D", scanner);
+            Assert.All(items, i => Assert.True(i.scanSuccess));
+            Assert.Equal(items.Sum(i => i.price) + ".000", price.text);
+
+            Transform checklist = game.checklistPopup.transform.Find("ChecklistItem");
+            Assert.True(EngineHost.RunUntil(() => checklist.childCount == 2 && belt.childCount == 0, 5));
+            Game.Do("wait 1");
+            Game.Do("click SupermarketPaymentGame.OnClickMoney");
+            Assert.True(EngineHost.RunUntil(() => game.checklistPopup.activeSelf, 10));
+
+            Game.Do("click SupermarketPaymentGame.CloseGame");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Payment") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Payment"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<SupermarketPaymentGame>());
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
         }
 
