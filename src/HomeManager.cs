@@ -266,6 +266,7 @@ public class HomeManager : MonoBehaviour
             UsingFirebaseAnalytic.instance.HomeScreenView();
             SaveImageThemes();
             ChangeDomainThai();
+            StartCoroutine(CheckNewVersion());
             RegisterLoginController.isShowLoginPanelNow = false;
         }
 

@@ -12,31 +12,6 @@ namespace Program.Tests
     /// <summary>The parent area (HomeAccount, behind the parent gate), the subscription order and the painting exit.</summary>
     public class AccountTests
     {
-        /// <summary>A new account of its own (so tests don't share server state), signed in: its data folder and ids.</summary>
-        static (string folder, int userId, int profileId, string token) NewAccount(string deviceId = "account-tests")
-        {
-            JObject info = Game.Post("createNewUser", ("deviceid", deviceId), ("level", "1"));
-            int userId = (int)info["info"]["id"];
-            int profileId = (int)info["users"][0]["id"];
-            string token = (string)info["access_token"][0]["token"];
-            string folder = Game.DataFolderWith(() =>
-            {
-                PlayerPrefs.SetInt(DataInfo.KEY_USER_ID, userId);
-                PlayerPrefs.SetInt(DataInfo.KEY_PROFILE_ID, profileId);
-                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, token);
-            });
-            return (folder, userId, profileId, token);
-        }
-
-        static void GoHome(string folder)
-        {
-            Game.Start(folder);
-            SplashController.isDoneBanner = true;
-            Assert.True(Game.RunUntilScene("Home"));
-            Assert.True(EngineHost.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0, 30));
-            EngineHost.RunFor(1);
-        }
-
         /// <summary>Opens the parent gate from Home (the parent button, or a purchase entry with index 1).</summary>
         static PanelBoMe OpenGate(int index)
         {
@@ -63,7 +38,7 @@ namespace Program.Tests
         /// <summary>From Home through the gate into HomeAccount, its panel filled in.</summary>
         static PanelAccountDetail OpenAccount(string folder, int index = 0)
         {
-            GoHome(folder);
+            Game.GoHome(folder);
             PanelBoMe gate = OpenGate(index);
             foreach (int d in SpokenDigits(gate)) Tap(gate, d);
             Assert.True(Game.RunUntilScene("HomeAccount", 10));
@@ -82,8 +57,8 @@ namespace Program.Tests
         [Fact]
         public void ParentGateOpensTheAccountOnlyForTheSpokenDigits()
         {
-            var account = NewAccount();
-            GoHome(account.folder);
+            var account = Game.NewAccount();
+            Game.GoHome(account.folder);
 
             PanelBoMe gate = OpenGate(0);
             int[] digits = SpokenDigits(gate);
@@ -108,7 +83,7 @@ namespace Program.Tests
         [InlineData(true)]
         public void AccountPanelShowsTheVipMarksOnlyForAVipAccount(bool vip)
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             if (vip) Game.Server.GrantVipDays(account.userId, 30);
             PanelAccountDetail panel = OpenAccount(account.folder);
 
@@ -123,7 +98,7 @@ namespace Program.Tests
         [Fact]
         public void ActivationCodeShowsFailedSuccessAndUsedPanels()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             OpenAccount(account.folder);
             Game.Do("click PanelAccountDetail.OnclikNhapMaKichHoat");
             ActiveCodeController popup = Game.Find<ActiveCodeController>();
@@ -166,7 +141,7 @@ namespace Program.Tests
         [Fact]
         public void ReportEntryOpensTheWeeklyReportOfTheProfile()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             OpenAccount(account.folder, 2);                                 // the report entry passes index 2 through the gate
             Assert.Contains(Game.Log, l => l.StartsWith("OpenURL: ") && l.Contains("weeklyReport.html?profileid=" + account.profileId + "&lang=vi"));
         }
@@ -179,7 +154,7 @@ namespace Program.Tests
         [Fact]
         public void SavedProfileNameIsWhatTheNextProfileCallReturns()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             OpenAccount(account.folder);
             Game.Do("click PanelAccountDetail.OnClickShowProfile");
             Game.Do("click EditForm.EditCurrentProfile");
@@ -201,7 +176,7 @@ namespace Program.Tests
         [Fact]
         public void UserSettingsSaveTheNameRefuseABadEmailAndChangeThePhoneWithItsCode()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             string phone = "09" + account.userId.ToString("D8");
             OpenAccount(account.folder);
             Game.Do("click PanelAccountDetail.OnClickUserConfig");
@@ -243,7 +218,7 @@ namespace Program.Tests
         [Fact]
         public void DeletedDeviceIsGoneFromTheNextList()
         {
-            var account = NewAccount("account-first-device");
+            var account = Game.NewAccount("account-first-device");
             string phone = "08" + account.userId.ToString("D8");
             Game.Post("getOtp", ("phone", phone));
             Game.Post("checkOtp", ("phone", phone), ("otp", Game.Server.LastOtp(phone)));
@@ -269,7 +244,7 @@ namespace Program.Tests
         [Fact]
         public void SettingsSwitchSubtitlesGenderAndLanguage()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             Game.Server.GrantVipDays(account.userId, 5);
             PanelAccountDetail panel = OpenAccount(account.folder);
             Assert.True(panel.MGM.activeSelf);
@@ -299,7 +274,7 @@ namespace Program.Tests
         [Fact]
         public void LogOutClearsTheSavedKeysAndOpensFirstScene()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             OpenAccount(account.folder);
             Game.Do("click PanelAccountDetail.OnClickUserConfig");
             Game.Do("click UserConfigForm.OnClickBtnLogOut");
@@ -314,7 +289,7 @@ namespace Program.Tests
         [Fact]
         public void SubscriptionOrderIsSentButLeavesTheAccountFree()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             string user = "userid=" + account.userId;
             OpenAccount(account.folder, 1);                                 // a purchase entry: the order panel opens at once
             Assert.NotNull(Game.Find<RegisterPanelCtrl>());
@@ -368,7 +343,7 @@ namespace Program.Tests
         [Fact]
         public void EnglishPackagePanelListsTheServerPackagesAndChecksItsForm()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             PanelAccountDetail panel = OpenAccount(account.folder);
             Game.Do("click PanelAccountDetail.OnClickUserConfig");
             Game.Do("click UserConfigForm.OnClickBtnLanguage");
@@ -404,7 +379,7 @@ namespace Program.Tests
         [Fact]
         public void LeavingTheOrderPanelAsksOnceThenReturnsToTheSceneOfEntry()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             OpenAccount(account.folder, 1);
             RegisterPanelCtrl panel = Game.Find<RegisterPanelCtrl>();
             Game.Do("click RegisterPanelCtrl.OnQuit");                      // first quit: the keep-user reminder
@@ -426,7 +401,7 @@ namespace Program.Tests
         [Fact]
         public void PaintingExitSavesThePaintingAndReturnsToThePreviousScene()
         {
-            GoHome(NewAccount().folder);
+            Game.GoHome(Game.NewAccount().folder);
             // The painting fragment has no scene that the game loads: its objects, as such a scene would hold them.
             var paint = new GameObject("MobilePaint").AddComponent<unitycoder_MobilePaint.MobilePaint>();
             paint.paintColor = Color.red;

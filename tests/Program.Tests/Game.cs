@@ -66,6 +66,33 @@ namespace Program.Tests
             });
         }
 
+        /// <summary>A new account of its own (so tests don't share server state), signed in: its data folder and ids.</summary>
+        public static (string folder, int userId, int profileId, string token) NewAccount(string deviceId = "tests", Action storeBefore = null)
+        {
+            JObject info = Post("createNewUser", ("deviceid", deviceId), ("level", "1"));
+            int userId = (int)info["info"]["id"];
+            int profileId = (int)info["users"][0]["id"];
+            string token = (string)info["access_token"][0]["token"];
+            string folder = DataFolderWith(() =>
+            {
+                PlayerPrefs.SetInt(DataInfo.KEY_USER_ID, userId);
+                PlayerPrefs.SetInt(DataInfo.KEY_PROFILE_ID, profileId);
+                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, token);
+                storeBefore?.Invoke();
+            });
+            return (folder, userId, profileId, token);
+        }
+
+        /// <summary>Starts the game in that data folder and runs it until Home has built its lessons.</summary>
+        public static void GoHome(string folder)
+        {
+            Start(folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(RunUntilScene("Home"));
+            Assert.True(EngineHost.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0, 30));
+            EngineHost.RunFor(1);
+        }
+
         /// <summary>POSTs to the server stand-in with the parameters in headers, as APIRequest sends them.</summary>
         public static JObject Post(string path, params (string name, string value)[] headers)
         {

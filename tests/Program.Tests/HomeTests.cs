@@ -9,37 +9,25 @@ namespace Program.Tests
     /// <summary>The English roadmap at Home, the level picker, reports, pop-ups and notifications.</summary>
     public class HomeTests
     {
-        /// <summary>A new account of its own (so tests don't share progress), signed in: its data folder.</summary>
-        static (string folder, int userId, int profileId, string token) NewAccount(System.Action storeBefore = null)
+        [Theory]
+        [InlineData("99.0.0", true)]
+        [InlineData("0.1.0", false)]
+        [InlineData("not a version", false)]
+        public void UpdatePromptOnlyForANewerServerVersion(string serverVersion, bool shown)
         {
-            JObject info = Game.Post("createNewUser", ("deviceid", "home-tests"), ("level", "1"));
-            int userId = (int)info["info"]["id"];
-            int profileId = (int)info["users"][0]["id"];
-            string token = (string)info["access_token"][0]["token"];
-            string folder = Game.DataFolderWith(() =>
-            {
-                PlayerPrefs.SetInt(DataInfo.KEY_USER_ID, userId);
-                PlayerPrefs.SetInt(DataInfo.KEY_PROFILE_ID, profileId);
-                PlayerPrefs.SetString(DataInfo.KEY_TOKEN, token);
-                storeBefore?.Invoke();
-            });
-            return (folder, userId, profileId, token);
-        }
-
-        static void GoHome(string folder)
-        {
-            Game.Start(folder);
+            Game.Start(Game.NewAccount().folder);
             SplashController.isDoneBanner = true;
             Assert.True(Game.RunUntilScene("Home"));
-            Assert.True(EngineHost.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0, 30));
-            EngineHost.RunFor(1);
+            APIRequest.instance.dataConfig.data.configs.Find(c => c.key == "CURRENT_VERSION").value = serverVersion;
+            EngineHost.RunFor(5);
+            Assert.Equal(shown, HomeManager.instance.PanelUpdatePopup.activeSelf);
         }
 
         [Fact]
         public void HomeBuildsTheUnitsAndLessonsOfTheSavedLevel()
         {
-            var account = NewAccount();
-            GoHome(account.folder);
+            var account = Game.NewAccount();
+            Game.GoHome(account.folder);
             HomeManager home = HomeManager.instance;
             Assert.Equal(5, home.listLesson.Count);
             Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 }, home.listLesson.Select(l => l.GetComponent<Home_Lesson>().idLesson));
@@ -67,11 +55,11 @@ namespace Program.Tests
         [Fact]
         public void StarsFollowTheLessonPointsAndTheNextLessonOpens()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             foreach (int part in new[] { 10011, 10012, 10013 }) UpPoint(account.profileId, account.token, part, 30);
             foreach (int part in new[] { 10021, 10022, 10023, 10024 }) UpPoint(account.profileId, account.token, part, 79.5f);
             UpPoint(account.profileId, account.token, 10041, 80);
-            GoHome(account.folder);
+            Game.GoHome(account.folder);
 
             Assert.Equal(1, Stars(Lesson(1001)));     // at most 30: one star
             Assert.Equal(2, Stars(Lesson(1002)));     // under 80: two
@@ -90,8 +78,8 @@ namespace Program.Tests
         [Fact]
         public void ClickingALessonBuildsItsParts()
         {
-            var account = NewAccount();
-            GoHome(account.folder);
+            var account = Game.NewAccount();
+            Game.GoHome(account.folder);
             Game.Do("click Home_Lesson.OnClickLesson");
             EngineHost.RunFor(1);
             HomeManager home = HomeManager.instance;
@@ -105,7 +93,7 @@ namespace Program.Tests
         /// <summary>Opens lesson 1001's parts and clicks its first part (new for this account); true if the part started.</summary>
         static bool ClickFirstPart(string folder)
         {
-            GoHome(folder);
+            Game.GoHome(folder);
             Game.Do("click Home_Lesson.OnClickLesson");
             EngineHost.RunFor(1);
             Assert.Equal(3, HomeManager.instance.listPart.Count);
@@ -128,13 +116,13 @@ namespace Program.Tests
                 PlayerPrefs.SetString("TimeUnlockPart24", day);
             };
 
-            Assert.True(ClickFirstPart(NewAccount(counter(1, today)).folder));
-            Assert.False(ClickFirstPart(NewAccount(counter(2, today)).folder));      // PanelPopUpUserFree instead
-            Assert.True(ClickFirstPart(NewAccount(counter(2, "")).folder));           // no window open
-            Assert.True(ClickFirstPart(NewAccount(counter(2, yesterday)).folder));    // a new day resets the count
+            Assert.True(ClickFirstPart(Game.NewAccount(storeBefore: counter(1, today)).folder));
+            Assert.False(ClickFirstPart(Game.NewAccount(storeBefore: counter(2, today)).folder));      // PanelPopUpUserFree instead
+            Assert.True(ClickFirstPart(Game.NewAccount(storeBefore: counter(2, "")).folder));           // no window open
+            Assert.True(ClickFirstPart(Game.NewAccount(storeBefore: counter(2, yesterday)).folder));    // a new day resets the count
             Assert.Equal(0, PlayerPrefs.GetInt("IndexPartMax24", -1));
 
-            var vip = NewAccount(counter(2, today));
+            var vip = Game.NewAccount(storeBefore: counter(2, today));
             Game.Server.GrantVipDays(vip.userId, 30);
             Assert.True(ClickFirstPart(vip.folder));
         }
@@ -165,15 +153,15 @@ namespace Program.Tests
         {
             // free user: the first lesson opens; an unfinished later one asks for the parent gate;
             // the server's cap (API_LESSON_LIMIT 5 up to LEVEL_LOCK_LESSON 1) stops lesson 5 for everyone
-            var free = NewAccount();
-            GoHome(free.folder);
+            var free = Game.NewAccount();
+            Game.GoHome(free.folder);
             Assert.Equal("parts", ClickLesson(1001));
             Assert.Equal("gate", ClickLesson(1002));
             Assert.Equal("cap", ClickLesson(1005));
 
-            var vip = NewAccount();
+            var vip = Game.NewAccount();
             Game.Server.GrantVipDays(vip.userId, 30);
-            GoHome(vip.folder);
+            Game.GoHome(vip.folder);
             Assert.Equal("parts", ClickLesson(1002));
             Assert.Equal("cap", ClickLesson(1005));
         }
@@ -186,13 +174,13 @@ namespace Program.Tests
                 PlayerPrefs.SetString("TimeStartUnlock24", System.DateTime.Now.Date.AddDays(-1).ToString());
                 PlayerPrefs.SetString("TimeEndUnlock24", System.DateTime.Now.Date.AddDays(days - 1).ToString());
             };
-            GoHome(NewAccount(window(2)).folder);
+            Game.GoHome(Game.NewAccount(storeBefore: window(2)).folder);
             Assert.Equal(2, PlayerPrefs.GetInt("TongSoNgayUnLock24"));
             Assert.Equal("week", ClickLesson(1001));
             Assert.Equal(DataInfo.YES, PlayerPrefs.GetString(DataInfo.SHOW_CATEGORY_NEXT_LESSON));
             Assert.Equal("parts", ClickLesson(1001));   // levels 1-2 show the pop-up once
 
-            GoHome(NewAccount(window(5)).folder);       // five days or more: the window is cleared
+            Game.GoHome(Game.NewAccount(storeBefore: window(5)).folder);       // five days or more: the window is cleared
             Assert.Equal(100, PlayerPrefs.GetInt("TongSoNgayUnLock24"));
             Assert.Equal("parts", ClickLesson(1001));
         }
@@ -200,7 +188,7 @@ namespace Program.Tests
         [Fact]
         public void PickedLevelIsTheOneHomeShowsNext()
         {
-            GoHome(NewAccount().folder);
+            Game.GoHome(Game.NewAccount().folder);
             // a unit picked in the level's list is where Home scrolls to
             Game.Do("click HomeManager.OnClickButtonLevel");
             Assert.True(Game.RunUntilScene("HomeLevel", 5));
@@ -238,7 +226,7 @@ namespace Program.Tests
         [InlineData("4", false, "report")]
         public void NotificationTypeRoutesHome(string type, bool showPayment, string expected)
         {
-            Game.Start(NewAccount().folder);
+            Game.Start(Game.NewAccount().folder);
             SplashController.isDoneBanner = true;
             Assert.True(Game.RunUntilScene("Home"));
             UsingFirebaseAuth.instance.mTypeNotify = type;
@@ -279,7 +267,7 @@ namespace Program.Tests
         [Fact]
         public void ReportTileAfterTheLessonsPartsOpensTheLessonReport()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             UpPoint(account.profileId, account.token, 10011, 75);
             JObject reply = Game.Post("uppoint", ("profileid", account.profileId.ToString()), ("token", account.token), ("partid", "10012"), ("point", "60"),
                 ("steps", "{\"s1\":{\"typeGame\":\"speaking\",\"result\":{\"r1\":{\"content\":\"hello\",\"point\":70},\"r2\":{\"content\":\"hello\",\"point\":85},\"r3\":{\"content\":\"bye\",\"point\":40}}}}"));
@@ -323,7 +311,7 @@ namespace Program.Tests
         [Fact]
         public void FinalTestLessonGetsTheTermReportWithTheTeachersComment()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             Game.Server.GrantVipDays(account.userId, 30);      // lesson 1004 without the parent gate
             JObject reply = Game.Post("uppoint", ("profileid", account.profileId.ToString()), ("token", account.token), ("partid", "10041"), ("point", "50"),
                 ("steps", "{\"s1\":{\"typeGame\":\"listen\",\"result\":{\"r1\":{\"content\":\"cat\",\"point\":0.5},\"r2\":{\"content\":\"cat\",\"point\":3},\"r3\":{\"content\":\"dog\",\"point\":1}}}}"));
@@ -352,7 +340,7 @@ namespace Program.Tests
         [InlineData(1004, true, false, false, false, true, false)]   // VIP counts as registered: open
         public void LessonReportLockOverlay(int lesson, bool vip, bool registered, bool shownBefore, bool lockVer2, bool english, bool locked)
         {
-            var account = NewAccount(() =>
+            var account = Game.NewAccount(storeBefore: () =>
             {
                 if (registered) PlayerPrefs.SetString(DataInfo.REGISTER_FORM_V1_SUCCESS, DataInfo.YES);
                 if (shownBefore) PlayerPrefs.SetString(DataInfo.SHOW_LOCK_REPORT_L1, DataInfo.YES);
@@ -380,7 +368,7 @@ namespace Program.Tests
         public void NewDayResetsTheCategoryAllowanceAndTheFreeMathsQuota(int daysAgo, bool flags, int games, int maths, bool vip, int gamesAfter, int mathsAfter)
         {
             string stamp = System.DateTime.Now.AddDays(-daysAgo).ToString();
-            var account = NewAccount(() =>
+            var account = Game.NewAccount(storeBefore: () =>
             {
                 if (daysAgo < 0) return;
                 PlayerPrefs.SetString(DataInfo.KEY_TIME_LOGIN_CATEGORY, stamp);
@@ -391,7 +379,7 @@ namespace Program.Tests
                 PlayerPrefs.SetInt(DataInfo.KEY_LENGTH_PART_FREE_USER_MATH, maths);
             });
             if (vip) Game.Server.GrantVipDays(account.userId, 30);
-            GoHome(account.folder);
+            Game.GoHome(account.folder);
 
             Assert.Equal(gamesAfter, PlayerPrefs.GetInt(DataInfo.KEY_LENGTH_GAME_CATEGORY));
             Assert.Equal(gamesAfter, DataManager.Instance.jalnenixCategoryConfig.categoryGamePerDay);
@@ -405,7 +393,7 @@ namespace Program.Tests
         [Fact]
         public void IdleOnTheTrialLessonsPartsShowsTheStudyWarning()
         {
-            GoHome(NewAccount().folder);
+            Game.GoHome(Game.NewAccount().folder);
             Lesson(1001).OnClickLesson();                             // L1U01B01, nothing played yet
             EngineHost.RunFor(5);
             Assert.Null(Game.Find<PanelPopUpCanhBaoHocTap>());
@@ -420,10 +408,10 @@ namespace Program.Tests
             Assert.False(HomeManager.instance.GetValueShowWarningKQHT());
 
             // its first part already played, or the trial unit completed: no warning
-            foreach (var (account, firstPartDone) in new[] { (NewAccount(), true), (NewAccount(() => PlayerPrefs.SetInt("CompleteUnitTrial", 1)), false) })
+            foreach (var (account, firstPartDone) in new[] { (Game.NewAccount(), true), (Game.NewAccount(storeBefore: () => PlayerPrefs.SetInt("CompleteUnitTrial", 1)), false) })
             {
                 if (firstPartDone) UpPoint(account.profileId, account.token, 10011, 60);
-                GoHome(account.folder);
+                Game.GoHome(account.folder);
                 Lesson(1001).OnClickLesson();
                 EngineHost.RunFor(7);
                 Assert.True(HomeManager.instance.PanelPart.activeSelf);
@@ -447,7 +435,7 @@ namespace Program.Tests
                     Sent(104, "Not yet sent", -5, false)
                 }
             };
-            GoHome(NewAccount(() => PlayerPrefs.SetString(DataInfo.DATA_INFO_NOTIFICATION_SENT, JsonUtility.ToJson(sent))).folder);
+            Game.GoHome(Game.NewAccount(storeBefore: () => PlayerPrefs.SetString(DataInfo.DATA_INFO_NOTIFICATION_SENT, JsonUtility.ToJson(sent))).folder);
 
             // the parent area, through the gate (the three digits it speaks)
             Game.Do("click HomeManager.OnClickInfoParent 0");
@@ -475,7 +463,7 @@ namespace Program.Tests
         /// <summary>Home, then that one-part lesson (exercise 5005, choose the mother) played to its end and back Home.</summary>
         static void FinishOnePartLesson(string folder, int lessonId)
         {
-            GoHome(folder);
+            Game.GoHome(folder);
             Lesson(lessonId).OnClickLesson();
             EngineHost.RunFor(1);
             Game.Do("click Home_Part.OnclickPart");
@@ -492,7 +480,7 @@ namespace Program.Tests
         [Fact]
         public void FinishingALessonOpensItsReportThenTheStickerReward()
         {
-            var account = NewAccount();
+            var account = Game.NewAccount();
             Game.Server.GrantVipDays(account.userId, 30);
             foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10031 }) UpPoint(account.profileId, account.token, part, 90);
             FinishOnePartLesson(account.folder, 1004);
@@ -517,7 +505,7 @@ namespace Program.Tests
         [InlineData(true, 0, "sticker")]      // asked once per install: straight to the sticker reward
         public void FinishingLesson243AsksForARatingOnce(bool askedBefore, int stars, string next)
         {
-            var account = NewAccount(() =>
+            var account = Game.NewAccount(storeBefore: () =>
             {
                 PlayerPrefs.SetInt("LevelId", 25);
                 PlayerPrefs.SetInt("level", 2);
@@ -559,14 +547,14 @@ namespace Program.Tests
         [InlineData(false, false, true, false)]    // the English build: none
         public void FullScreenOfferOnHomeForNewFreeVietnameseUsers(bool vip, bool startedLesson1, bool english, bool shown)
         {
-            var account = NewAccount(() =>
+            var account = Game.NewAccount(storeBefore: () =>
             {
                 PlayerPrefs.SetInt("Tutorial", 1);    // the intro already seen
                 if (startedLesson1) PlayerPrefs.SetString(CONDITION_PUSH.LEARN_PART_1_LESSION_1.ToString(), DataInfo.YES);
                 if (english) FileBasedPrefs.SetString(DataInfo.KEY_SET_LANGUAGE_DONE, "English");
             });
             if (vip) Game.Server.GrantVipDays(account.userId, 30);
-            GoHome(account.folder);
+            Game.GoHome(account.folder);
 
             PopUpFull offer = Game.Find<PopUpFull>();
             Assert.Equal(shown, offer != null);
@@ -594,9 +582,9 @@ namespace Program.Tests
             bool newWeek = System.DateTime.Today.DayOfWeek == System.DayOfWeek.Monday || System.DateTime.Today.DayOfWeek == System.DayOfWeek.Tuesday;
             foreach (bool vip in new[] { false, true })
             {
-                var account = NewAccount();
+                var account = Game.NewAccount();
                 if (vip) Game.Server.GrantVipDays(account.userId, 30);
-                GoHome(account.folder);
+                Game.GoHome(account.folder);
                 PanelUnitIconsController icons = HomeManager.instance.iconsController;
                 Assert.Equal(newWeek, icons.reportBtn.activeSelf);
                 Assert.Equal(!vip, icons.gift.activeSelf);

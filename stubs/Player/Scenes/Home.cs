@@ -20,6 +20,8 @@ namespace PlayerStandIn
             home.mIsWin7_Build = false;
             home.fullScreen = full;
             Root<DemoSendNotify>("DemoSendNotify");
+            home.PanelUpdatePopup = ChildObject(canvas, "PanelUpdatePopup");
+            home.PanelUpdatePopup.SetActive(false);
             home.canvas2 = Child<CanvasScaler>(canvas, "Canvas2");
             home.PanelHome = Child<PanelUnitIconsController>(canvas, "PanelHome").gameObject;
             home.iconsController = home.PanelHome.GetComponent<PanelUnitIconsController>();
