@@ -503,7 +503,7 @@ public class NumberController : MonoBehaviour
         tweenTime[1] = Progress.transform.GetChild(1).GetComponent<Slider>().DOValue(0, 15f).OnComplete(() =>
         {
             Progress.SetActive(true);
-            SoundManager.instance.PlayClip(GameDataPool.resources[gameId.ToString()].allAudio[$"audio"].First(a => a.resourceName.Equals((roundHienTai).ToString())).audio);
+            SoundManager.instance.PlayClip(GameDataPool.resources[gameId.ToString()].allAudio[$"audio"].First(a => a.resourceName.Equals(idStep.ToString())).audio);
             Progress.transform.GetChild(0).GetComponent<Slider>().value = 1;
             Progress.transform.GetChild(1).GetComponent<Slider>().value = 1;
             

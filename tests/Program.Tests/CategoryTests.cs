@@ -294,6 +294,93 @@ namespace Program.Tests
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
         }
 
+        /// <summary>The toy stall (lobby index 2): the note asks for one toy at a time; a toy of another name tapped on
+        /// the moving shelf is refused (nothing bought, the toy stays); the asked toy tapped goes to the cart and the next
+        /// one is asked; with the config's 2 toys bought the check list opens and the close button ends the game done.</summary>
+        [Fact]
+        public void ToyStallBuysTheAskedToysAndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            StartStall(2);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<buyToy.ToyController>() != null
+                && Game.Find<buyToy.ToyController>().GetListBuyToys().Count == 1, 5));
+            var toys = Game.Find<buyToy.ToyController>();
+            Transform row = toys.transform.Find("Row0");
+            buyToy.ToySelling OnShelf(Func<string, bool> name) =>
+                row.GetComponentsInChildren<buyToy.ToySelling>().FirstOrDefault(t => name(t.name) && t.transform.position.x < 8);
+
+            string asked = toys.GetListBuyToys().Last().name;
+            buyToy.ToySelling wrong = null;
+            Assert.True(EngineHost.RunUntil(() => (wrong = OnShelf(n => n != asked)) != null, 30));
+            wrong.OnButtonReleased();
+            Game.Do("wait 0.2");
+            Assert.False(toys.GetListBuyToys().Last().GetComponent<buyToy.ToyBuy>().IsBought());
+            Assert.Equal(row, wrong.transform.parent);
+            Assert.Empty(toys.GetListToySelected());
+
+            for (int n = 0; n < 2; n++)
+            {
+                asked = toys.GetListBuyToys().Last().name;
+                buyToy.ToySelling right = null;
+                Assert.True(EngineHost.RunUntil(() => (right = OnShelf(x => x == asked)) != null, 40));
+                right.OnButtonReleased();
+                Game.Do("wait 0.2");
+                Assert.Equal(Game.Find<buyToy.ToyCart>().transform, right.transform.parent);
+            }
+            Assert.Equal(2, toys.GetListBuyToys().Count);
+            Assert.True(Game.Find<buyToy.BuyToysGame>().IsGameDone());
+            var popup = Game.Find<buyToy.BuyToysGame>().transform.Find("ChecklistPopup");
+            Assert.True(EngineHost.RunUntil(() => popup.gameObject.activeSelf, 5));
+            Assert.Equal(2, popup.Find("ChecklistItem").childCount);
+
+            Game.Do("click buyToy.BuyToysGame.OnCloseButtionPressed");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_BuyToy") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_BuyToy"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<buyToy.BuyToysGame>());
+        }
+
+        /// <summary>The candy stall (lobby index 3): a cup of one colour comes; a ball of the other colour falling into it
+        /// is refused (nothing collected); holding that cup's colour button drops balls, each of them in the cup counts,
+        /// the config's 3 end the game with the result list, and the close button ends it done: its point reaches the server.</summary>
+        [Fact]
+        public void CandyStallFillsTheCupsToTheEndAndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            StartStall(3);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<candyShop.Cup>() != null, 5));
+            var shop = Game.Find<candyShop.CandyShop>();
+            var cup = Game.Find<candyShop.Cup>();
+            Transform balls = Game.Find<candyShop.BallsController>().transform;
+            string[] colours = { "red", "blue" };   // the level's items, one button each in order
+            candyShop.ControlButton Button(string colour) =>
+                shop.transform.Find("ControllerBoard/button_" + Array.IndexOf(colours, colour)).GetComponent<candyShop.ControlButton>();
+            Collider2D[] Drop(string colour, int count)
+            {
+                Button(colour).OnButtonPressed();
+                Assert.True(EngineHost.RunUntil(() => balls.Cast<Transform>().Count(b => b.name == colour && b.gameObject.activeSelf) >= count, 5));
+                Button(colour).OnButtonReleased();
+                return balls.Cast<Transform>().Where(b => b.name == colour).Take(count).Select(b => b.GetComponent<Collider2D>()).ToArray();
+            }
+
+            string other = colours.First(c => c != cup.name);
+            cup.SendMessage("OnTriggerEnter2D", Drop(other, 1)[0]);
+            Assert.Empty(shop.listItemCollected);
+            Assert.False(shop.m_bIsGameDone);
+
+            foreach (Collider2D ball in Drop(cup.name, 3)) cup.SendMessage("OnTriggerEnter2D", ball);
+            Assert.Equal(3, shop.listItemCollected[cup.name]);
+            Assert.True(shop.m_bIsGameDone);
+            Transform list = shop.transform.Find("ResultPopup/ListItemCollected");
+            Assert.True(EngineHost.RunUntil(() => list.gameObject.activeInHierarchy && list.childCount == 1, 5));
+
+            Game.Do("click candyShop.CandyShop.CloseGame");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_CandyShop") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_CandyShop"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<candyShop.CandyShop>());
+        }
+
         /// <summary>The category runner (item 101) from the game tab: its one card is drawn from the bundle's content,
         /// nobody collects it, the round's time runs out and ends the game wrong; its point (0) reaches the server and
         /// the player is back in Categories.</summary>

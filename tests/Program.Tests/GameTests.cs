@@ -99,6 +99,179 @@ namespace Program.Tests
             Assert.True(Game.RunUntilScene("Home", 15)); // DataManager.GoToHome after the stars
         }
 
+        /// <summary>Part 10012, type 6 (letter writing, from Resources): a letter not written within its two
+        /// 15-second bars scores 0 and the part goes on.</summary>
+        [Fact]
+        public void LetterNotWrittenInTimeScoresZero()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10012);
+            NumberController letter = WaitFor<NumberController>();
+            Assert.True(EngineHost.RunUntil(() => letter.Round.text == "1/1", 5)); // round 1 of 1 is on
+            Game.Do("wait 20");
+            Assert.True(letter.Progress.activeSelf); // the bar shows again for the second 15 seconds
+            Assert.NotNull(Game.Find<NumberController>());
+            WaitFor<VideoGame>(15);
+            Assert.Equal(0, APIRequest.instance.upPoint.steps["5006"].point);
+            Assert.Equal(0, APIRequest.instance.upPoint.steps["5006"].result["1"].point);
+        }
+
+        /// <summary>Part 10012: a video step (type 7) plays to its end and counts 100 points, with the pause button
+        /// hidden while it plays.</summary>
+        [Fact]
+        public void VideoStepPlaysToItsEndForFullPoints()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10012);
+            StatusManagerWhilePlayingGame manager = WaitFor<StatusManagerWhilePlayingGame>();
+            VideoGame video = WaitFor<VideoGame>(60); // after the letter step's time-out
+            Assert.False(manager.buttonPause.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => video.IsPlaying, 20));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<VideoGame>() == null, 300));
+            Assert.Equal(100, APIRequest.instance.upPoint.steps["5007"].point);
+            Assert.NotNull(Game.Find<GameSpeechController>());
+        }
+
+        /// <summary>Part 10012, type 8 (pronunciation) on the player's `say`: a wrong word (no shared letter) is
+        /// asked again, a near word (right first sound) scores 51-80, the right word scores 100 at once; the step's
+        /// point is the average of its words.</summary>
+        [Fact]
+        public void PronunciationStepScoresWhatThePlayerSays()
+        {
+            OpenPart(NewAccountDataFolder(), 1001, 10012);
+            StatusManagerWhilePlayingGame manager = WaitFor<StatusManagerWhilePlayingGame>();
+            GameSpeechController speech = WaitFor<GameSpeechController>(300); // after the letter and video steps
+            GameISpeakManager ispeak = Game.Find<GameISpeakManager>();
+            if (ispeak.isShowGuide) ispeak.StartFirstStep();
+            bool Listening() => speech.btnVoice.gameObject.activeInHierarchy && speech.btnVoice.interactable;
+            void NextTurn()
+            {
+                Assert.True(EngineHost.RunUntil(() => !Listening(), 30));
+                Assert.True(EngineHost.RunUntil(Listening, 30));
+            }
+            Assert.True(EngineHost.RunUntil(Listening, 30));
+            Game.Do("say cat");
+            Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.Contains("Doc lan nua")), 30)); // read it again
+            NextTurn();
+            Game.Do("say hx");
+            System.Collections.Generic.Dictionary<string, InfoPerRound> result = APIRequest.instance.upPoint.steps["5008"].result;
+            Assert.True(EngineHost.RunUntil(() => result.ContainsKey("1"), 30));
+            float near = result["1"].point;
+            Assert.InRange(near, 51, 80);
+            NextTurn();
+            Game.Do("say Apple");
+            Assert.True(EngineHost.RunUntil(() => result.ContainsKey("2"), 5)); // scored at once
+            Assert.Equal(100f, result["2"].point);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<GameSpeechController>() == null, 30));
+            Assert.Equal((int)(near + 100) / 2, APIRequest.instance.upPoint.steps["5008"].point);
+        }
+
+        /// <summary>Part 10012, type 12 (reading, after the other steps pass unplayed): with two pictures, a wrong
+        /// tap then the right one scores 0 (the last possible tap counts nothing); the part then ends.</summary>
+        [Fact]
+        public void ReadingStepScoresNothingForTheLastPossibleTap()
+        {
+            OpenPart(NewAccountDataFolder(), 1001, 10012);
+            GameISpeakManager ispeak = WaitFor<GameISpeakManager>(300);
+            if (ispeak.isShowGuide) ispeak.StartFirstStep();
+           
+            Game12Form form = WaitFor<Game12Form>(600);
+            WaitForTurn(form.btn[0]);
+            Game.Do("click Game12Form.OnClickButton_1");   // "ann"
+            Game.Do("wait 1");
+            Game.Do("click Game12Form.OnClickButton_0");   // "tom"
+            Assert.True(Game.RunUntilScene("PartRating", 30));
+            Assert.Equal(0, APIRequest.instance.upPoint.steps["5012"].point);
+            Assert.Equal(0, APIRequest.instance.upPoint.steps["5008"].point); // nothing said: no points
+            Assert.Equal(100, APIRequest.instance.upPoint.steps["5007"].point);
+        }
+
+        /// <summary>Taps a picture of the type-13 step (its listener is added when the round is built).</summary>
+        static void TapPicture(Game2NewController game, string content)
+        {
+            Assert.True(EngineHost.RunUntil(() => game.ItemTranform.childCount > 0, 10));
+            game.ItemTranform.GetComponentsInChildren<ItemGame2New>().First(i => i.content == content).GetComponent<Button>().onClick.Invoke();
+        }
+
+        /// <summary>Part 10013, type 13 (tap the right picture): a wrong tap costs nothing, the right one gives the
+        /// round 100; the step then goes on to the flash cards.</summary>
+        [Fact]
+        public void TapStepScoresTheRightPicture()
+        {
+            OpenPart(NewAccountDataFolder(), 1001, 10013);
+            Game2NewController game = WaitFor<Game2NewController>();
+            Assert.True(EngineHost.RunUntil(() => game.Round.text == "1/1", 5));
+            TapPicture(game, "cat");
+            Game.Do("wait 2");
+            Assert.NotNull(Game.Find<Game2NewController>());
+            TapPicture(game, "dog");
+            WaitFor<GameFlashCardManager>(10);
+            Assert.Equal(100, APIRequest.instance.upPoint.steps["5013"].point);
+        }
+
+        /// <summary>Part 10013, type 14 (flash cards): each card's word plays; the cards turn by themselves every
+        /// 5 seconds up to the last; "next" on the last goes back to the first, with "back" off there.</summary>
+        [Fact]
+        public void FlashCardsTurnByThemselvesAndWrapAround()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10013);
+            TapPicture(WaitFor<Game2NewController>(), "dog");
+            GameFlashCardManager cards = WaitFor<GameFlashCardManager>(10);
+            Assert.True(EngineHost.RunUntil(() => cards.ParentImagesContent.transform.childCount == 2, 2));
+            AudioSource Word(int card) => cards.ParentImagesContent.transform.GetChild(card).GetChild(0).GetComponent<AudioSource>();
+            Button back = cards.btnPrev.GetComponent<Button>();
+            Assert.NotNull(Word(1).clip);
+            Assert.False(back.interactable);
+            Assert.True(EngineHost.RunUntil(() => Word(1).isPlaying, 7)); // turned by itself
+            Assert.True(back.interactable);
+            cards.OnClickNext();                                          // past the last: the first again
+            Assert.False(back.interactable);
+            Assert.True(EngineHost.RunUntil(() => Word(0).isPlaying, 2));
+        }
+
+        /// <summary>Part 10013, types 15 and 16 (flash cards and the presentation have no end of their own: the
+        /// test moves the part on, as the step's skip would): the presentation shows and reads its question; the
+        /// karaoke video (type 16) shows the back icon instead of pause and, at its end, leaves the part for Home.</summary>
+        [Fact]
+        public void PresentationThenKaraokeEndsThePartAtHome()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10013);
+            TapPicture(WaitFor<Game2NewController>(), "dog");
+            WaitFor<GameFlashCardManager>(10);
+            StatusManagerWhilePlayingGame manager = Game.Find<StatusManagerWhilePlayingGame>();
+            manager.NextStep(5014);
+            GameThuyetTrinhManager talk = WaitFor<GameThuyetTrinhManager>(2);
+            Assert.True(EngineHost.RunUntil(() => talk.textQuestion.text == "This is my family.", 2));
+            Assert.True(talk.GetComponent<AudioSource>().isPlaying);
+            manager.NextStep(5015);
+            VideoGame karaoke = WaitFor<VideoGame>(2);
+            Assert.Equal(2, karaoke.typeVideo);
+            Assert.True(EngineHost.RunUntil(() => karaoke.IsPlaying, 20));
+            Assert.True(manager.btnBack.transform.GetChild(0).gameObject.activeSelf);
+            Assert.False(manager.buttonPause.activeSelf);
+            Assert.True(Game.RunUntilScene("Home", 300));
+            Assert.False(DataManager.Instance._StartUpPoint);
+        }
+
+        /// <summary>Part 10021, the story book (bundle platform 101, reading asked): the cover is only read to the
+        /// child; each other page is read aloud after its narration: read right it scores 100, with nothing said it
+        /// is asked once more, then scores 0; the story's point is the average of its pages' scores.</summary>
+        [Fact]
+        public void StoryBookScoresEachPageReadAloud()
+        {
+            var account = Game.NewAccount();
+            Game.Server.GrantVipDays(account.userId, 30);   // a free user's day allows no second lesson
+            OpenPart(account.folder, 1002, 10021);
+            WaitFor<StoryGame.StoryCtrl>(60);
+            int Listens() => Game.Log.Count(l => l.Contains("Ispeak_Tracking_start"));
+            Assert.True(EngineHost.RunUntil(() => Listens() == 1, 120)); // the cover is read to the child
+            Game.Do("say The cat likes milk");
+            Assert.True(EngineHost.RunUntil(() => Listens() == 3, 120)); // the last page: nothing said, asked again
+            Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() == null, 120));
+            var result = APIRequest.instance.upPoint.steps["5101"].result;
+            Assert.Equal(100f, result["2"].point);
+            Assert.Equal(0f, result["3"].point);
+            Assert.Equal(50f, APIRequest.instance.upPoint.steps["5101"].point);
+        }
+
         [Fact]
         public void PauseContinueRestartAndQuitThePart()
         {

@@ -166,6 +166,30 @@ namespace Program.Tests
             Assert.Equal("cap", ClickLesson(1005));
         }
 
+        [Theory]
+        [InlineData(0, false, false)]    // a free user who finished the trial unit today: lesson 5 waits a day
+        [InlineData(1, false, true)]     // the next day it opens (and the stored day is cleared)
+        [InlineData(0, true, true)]      // VIP: never locked
+        public void FreeUserWaitsADayAfterTheTrialUnitBeforeLesson5(int daysAgo, bool vip, bool opens)
+        {
+            string day = System.DateTime.Now.Date.AddDays(-daysAgo).ToString();
+            var account = Game.NewAccount(storeBefore: () =>
+            {
+                PlayerPrefs.SetInt("CompleteUnitTrial", 1);
+                PlayerPrefs.SetString("TimeUnlockUnitTraial", day);    // as the end of the trial unit stores it
+                PlayerPrefs.SetString(DataInfo.KEY_SHOW_LIMIT_LESSION + 1005, DataInfo.YES);   // the parent gate already passed for lesson 5
+            });
+            if (vip) Game.Server.GrantVipDays(account.userId, 30);
+            Game.GoHome(account.folder);
+            APIRequest.instance.dataConfig.data.configs.Find(c => c.key == "API_LESSON_LIMIT").value = "-1";   // lift the lesson cap
+            Assert.Equal(5, Lesson(1005).indexLesson);
+
+            Assert.Equal(opens ? "parts" : "", ClickLesson(1005));
+            PanelPopUpThongBaoUnLock popup = Game.Find<PanelPopUpThongBaoUnLock>();
+            Assert.Equal(!opens, popup != null && (popup.popUp2.activeSelf || popup.popUp3.activeSelf));
+            Assert.Equal(vip || !opens ? day : "", PlayerPrefs.GetString("TimeUnlockUnitTraial"));
+        }
+
         [Fact]
         public void WeeklyWindowShowsItsPopupOnceThenOpensAndEndsWhenLongEnough()
         {

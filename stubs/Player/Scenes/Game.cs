@@ -24,6 +24,8 @@ namespace PlayerStandIn
             manager.gameRoot = Child<RectTransform>(managerObject, "GameRoot");
             manager.canvas_2 = Child<Canvas>(managerObject, "Canvas2").transform;
             manager.buttonPause = Child<Button>(managerObject, "ButtonPause").gameObject;
+            manager.btnBack = Child<Button>(managerObject, "ButtonBack").gameObject;
+            Child<RectTransform>(manager.btnBack, "Icon");   // child 0: shown only for the first video
             manager.mDefaultCamera = camera;
             manager.mDefaultCanvas = canvas;
             manager.PanelLiveClass = LiveClassPanel(managerObject, manager.gameRoot.gameObject); // HomeLiveClass.cs
@@ -34,6 +36,11 @@ namespace PlayerStandIn
                 while (manager.listCharacter.Count <= (int)c) manager.listCharacter.Add(null);
                 manager.listCharacter[(int)c] = EngineHost.CreatePrefab(c.ToString(), typeof(RectTransform), typeof(CanvasGroup));
             }
+
+            // the sound list of the SoundManager (built in SplashScene) holds the iSpeak "say it louder" clip
+            SoundManager sound = SoundManager.instance;
+            if (sound != null && sound.clipFx != null && !sound.clipFx.Exists(c => c != null && c.name == sound.DOC_TO_RO_RANG))
+                sound.clipFx.Add(AudioClip.Create(sound.DOC_TO_RO_RANG, 44100, 1, 44100, false));
 
             LoadingPanelController loading = Child<LoadingPanelController>(canvas, "LoadingPanel");
             loading.gameplayController = manager;
@@ -70,6 +77,15 @@ namespace PlayerStandIn
             types[2] = Game2Prefab();
             types[3] = Game3Prefab();
             types[4] = Game4Prefab();
+            types[7] = GameVideoPrefab("VideoGame");
+            types[16] = GameVideoPrefab("VideoKaraoke");
+            types[8] = GameSpeechPrefab();
+            types[12] = Game12Prefab();
+            types[13] = Game13Prefab();
+            types[14] = GameFlashCardPrefab();
+            types[15] = GamePresentationPrefab();
+            EngineHost.ResourcePrefabs["GameVietChuNew_Resource"] = GameLetterWritingPrefab(); // type 6 loads it from Resources
+            EngineHost.ResourcePrefabs["GameVietChuNew_Resource"].SetActive(false);
             foreach (GameObject g in types) if (g != null) g.SetActive(false);
             return types;
         }
@@ -183,6 +199,161 @@ namespace PlayerStandIn
             GameSet(ref game.CircleGuide, EngineHost.CreatePrefab("CircleGuide", typeof(SpriteRenderer)));
             GameSet(ref game.LineRender, EngineHost.CreatePrefab("LineRender", typeof(LineRenderer)));
             GameSet(ref game.VideoNen, GameAssetChild(root, "VideoNen", typeof(RawImage), typeof(VideoPlayer)).GetComponent<RawImage>());
+            return root;
+        }
+
+        /// <summary>A video step (types 7 and 16): the VideoPlayer with its RawImage is child 0 of Video_Game, its
+        /// length Text child 0 of that; tagged Video so the part hides the pause button.</summary>
+        static GameObject GameVideoPrefab(string name)
+        {
+            GameObject root = EngineHost.CreatePrefab(name, typeof(RectTransform), typeof(VideoGame));
+            root.tag = "Video";
+            VideoGame game = root.GetComponent<VideoGame>();
+            GameSet(ref game.Video_Game, GameAssetChild(root, "Video_Game", typeof(RectTransform)));
+            GameObject video = GameAssetChild(game.Video_Game, "Video", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer));
+            video.GetComponent<VideoPlayer>().targetTexture = new RenderTexture(1920, 1080, 0);
+            GameAssetChild(video, "Length", typeof(RectTransform), typeof(Text));
+            return root;
+        }
+
+        /// <summary>The pronunciation step (type 8): GameISpeakManager on the root, GameSpeechController below it.</summary>
+        static GameObject GameSpeechPrefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("GameISpeak", typeof(RectTransform), typeof(GameISpeakManager));
+            GameISpeakManager manager = root.GetComponent<GameISpeakManager>();
+            GameSet(ref manager.guide, GameAssetChild(root, "Guide", typeof(RectTransform)));
+            manager.guide.SetActive(false);
+            GameSpeechController game = GameAssetChild(root, "Speech", typeof(RectTransform), typeof(GameSpeechController)).GetComponent<GameSpeechController>();
+            GameSet(ref manager.gameplay, game.gameObject);
+            GameObject form = game.gameObject;
+            GameSet(ref game.item, GameAssetChild(form, "Item", typeof(RectTransform), typeof(Image)).GetComponent<Image>());
+            GameSet(ref game.Round, GameAssetChild(form, "Round", typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+            GameSet(ref game.ConHayDocTo, GameAssetChild(form, "SpeakAgain", typeof(RectTransform), typeof(Text)));
+            GameSet(ref game.Progress, GameAssetChild(form, "Progress", typeof(RectTransform)));
+            GameTimeBar(game.Progress);
+            GameSet(ref game.Video, GameAssetChild(form, "Video", typeof(RectTransform)));
+            GameAssetChild(game.Video, "Player", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer)).GetComponent<VideoPlayer>().targetTexture = new RenderTexture(1920, 1080, 0);
+            game.Video.SetActive(false);
+            // Voice: three rings (children 0-2)
+            GameSet(ref game.Voice, GameAssetChild(form, "Voice", typeof(RectTransform)));
+            for (int i = 0; i < 3; i++) GameAssetChild(game.Voice, "Ring" + i, typeof(RectTransform), typeof(UnityEngine.UI.ProceduralImage.ProceduralImage));
+            // the microphone button: 0 fill, 1, 2 done, 3 thinking dots (3), 4 sound bars (7), 5 hint
+            GameSet(ref game.btnVoice, GameAssetChild(form, "BtnVoice", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>());
+            GameAssetChild(game.btnVoice.gameObject, "Fill", typeof(RectTransform), typeof(UnityEngine.UI.ProceduralImage.ProceduralImage));
+            GameAssetChild(game.btnVoice.gameObject, "Icon", typeof(RectTransform));
+            GameAssetChild(game.btnVoice.gameObject, "Done", typeof(RectTransform));
+            GameObject dots = GameAssetChild(game.btnVoice.gameObject, "Dots", typeof(RectTransform));
+            for (int i = 0; i < 3; i++) GameAssetChild(dots, "Dot" + i, typeof(RectTransform), typeof(UnityEngine.UI.ProceduralImage.ProceduralImage));
+            GameObject bars = GameAssetChild(game.btnVoice.gameObject, "Bars", typeof(RectTransform));
+            for (int i = 0; i < 7; i++) GameAssetChild(bars, "Bar" + i, typeof(RectTransform));
+            GameAssetChild(game.btnVoice.gameObject, "Hint", typeof(RectTransform));
+            GameSet(ref game.LopPhu, GameAssetChild(form, "Cover", typeof(RectTransform)));
+            // the score panel: star point (0) and owl (1); the 100 mark with its picture
+            GameSet(ref game.Panel100Diem, GameAssetChild(form, "Panel100", typeof(RectTransform)));
+            GameAssetChild(game.Panel100Diem, "StarPoint", typeof(RectTransform));   // moved out at start, so the owl is then child 1
+            GameAssetChild(game.Panel100Diem, "Mark", typeof(RectTransform));
+            GameSet(ref game.ObjOwl, GameAssetChild(game.Panel100Diem, "Owl", typeof(RectTransform)).transform);
+            GameSet(ref game.Obj100d, GameAssetChild(form, "Mark100", typeof(RectTransform)).transform);
+            GameAssetChild(game.Obj100d.gameObject, "Picture", typeof(RectTransform), typeof(UnityEngine.UI.ProceduralImage.ProceduralImage));
+            GameSet(ref game.pointMoveToOwl, GameAssetChild(form, "OwlTarget", typeof(RectTransform)).transform);
+            GameSet(ref game.PointPhaoHoaGiay, GameAssetChild(form, "ConfettiPoint", typeof(RectTransform)).transform);
+            GameSet(ref game.ParticleStarPrefab, EngineHost.CreatePrefab("Stars", typeof(RectTransform), typeof(starFxController)));
+            GameSet(ref game.ParticlePhaoGiay, EngineHost.CreatePrefab("Confetti", typeof(RectTransform)));
+            return root;
+        }
+
+        /// <summary>The letter-writing step (type 6, Resources "GameVietChuNew_Resource").</summary>
+        static GameObject GameLetterWritingPrefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("GameVietChuNew_Resource", typeof(RectTransform), typeof(NumberController));
+            NumberController game = root.GetComponent<NumberController>();
+            GameAssetChild(root, "Characters", typeof(RectTransform));   // child 0: the characters stand here
+            GameSet(ref game.bg, GameAssetChild(root, "Bg", typeof(RectTransform), typeof(Image)).GetComponent<Image>());
+            GameSet(ref game.videoNen, GameAssetChild(root, "VideoNen", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer)).GetComponent<RawImage>());
+            game.videoNen.gameObject.SetActive(false);
+            GameSet(ref game.Round, GameAssetChild(root, "Round", typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+            GameSet(ref game.Progress, GameAssetChild(root, "Progress", typeof(RectTransform)));
+            GameTimeBar(game.Progress);
+            GameSet(ref game.DotPrefab, EngineHost.CreatePrefab("Dot", typeof(RectTransform), typeof(Image)));
+            // one letter shape, at the index of "a": 0 the letter (0 guides per stroke, 1 drawn dots), 1 the
+            // stroke points, 2 the starts, 3 the ends
+            GameObject letter = EngineHost.CreatePrefab("Letter_a", typeof(RectTransform));
+            GameObject shape = GameAssetChild(letter, "Shape", typeof(RectTransform), typeof(Image));
+            GameAssetChild(GameAssetChild(shape, "Guides", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            GameAssetChild(shape, "Dots", typeof(RectTransform));
+            GameAssetChild(GameAssetChild(GameAssetChild(letter, "Points", typeof(RectTransform)), "Stroke0", typeof(RectTransform)), "Point0", typeof(RectTransform), typeof(Image), typeof(BoxCollider2D));
+            GameAssetChild(GameAssetChild(letter, "Starts", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            GameAssetChild(GameAssetChild(letter, "Ends", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            game.listObjectWordPrefab = new List<GameObject> { letter };
+            return root;
+        }
+
+        /// <summary>The reading step (type 12): a choose-the-picture form with a 10-second bar.</summary>
+        static GameObject Game12Prefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("Game12", typeof(RectTransform), typeof(BindingDatasGame12));
+            BindingDatasGame12 game = root.GetComponent<BindingDatasGame12>();
+            Game12Form form = GameAssetChild(root, "Form", typeof(RectTransform), typeof(Game12Form)).GetComponent<Game12Form>();
+            GameBackground(form.gameObject, ref form.bg, ref form.videoRoot);
+            GameSet(ref game.form, form);
+            GameSet(ref form.questsCount, GameAssetChild(form.gameObject, "QuestsCount", typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>());
+            GameSet(ref form.fillbar, GameAssetChild(form.gameObject, "FillBar", typeof(RectTransform), typeof(FillBar_12)).GetComponent<FillBar_12>());
+            GameTimeBar(form.fillbar.progress);
+            GameSet(ref form.fillbar.controller, game);
+            GameSet(ref form.helper, GameHelperChild(form.gameObject));
+            GameSet(ref form.prefabSelection, EngineHost.CreatePrefab("Selection", typeof(Image)));
+            form.image = new List<Image>();
+            form.btn = new List<Button>();
+            GameAnswerButtons(form.itemRoot, form.image, form.btn);
+            return root;
+        }
+
+        /// <summary>Type 13: tap the right pictures (Item: Image, Button, ItemGame2New), with characters and
+        /// selections in their own layers (the code orders the layers from sibling index 2).</summary>
+        static GameObject Game13Prefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("Game2New", typeof(RectTransform), typeof(Game2NewController));
+            Game2NewController game = root.GetComponent<Game2NewController>();
+            GameSet(ref game.bg, GameAssetChild(root, "Bg", typeof(RectTransform), typeof(Image)).GetComponent<Image>());
+            GameSet(ref game.VideoNen, GameAssetChild(root, "VideoNen", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer)).GetComponent<RawImage>());
+            game.VideoNen.gameObject.SetActive(false);
+            GameSet(ref game.ItemTranform, GameAssetChild(root, "Items", typeof(RectTransform)).transform);
+            GameSet(ref game.CharacterTransform, GameAssetChild(root, "Characters", typeof(RectTransform)).transform);
+            GameSet(ref game.SlectionTranform, GameAssetChild(root, "Selections", typeof(RectTransform)).transform);
+            GameSet(ref game.Round, GameAssetChild(root, "Round", typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+            GameSet(ref game.progressBar, GameAssetChild(root, "Progress", typeof(RectTransform)));
+            GameTimeBar(game.progressBar);
+            GameSet(ref game.Item, EngineHost.CreatePrefab("Item", typeof(RectTransform), typeof(Image), typeof(Button), typeof(ItemGame2New)));
+            GameSet(ref game.itemSelection, EngineHost.CreatePrefab("Selection", typeof(RectTransform), typeof(Image)));
+            GameSet(ref game.FingerGuide, EngineHost.CreatePrefab("FingerGuide", typeof(RectTransform), typeof(Image)));
+            return root;
+        }
+
+        /// <summary>Type 14: flash cards, one page each (child 0: Image and AudioSource) in a ScrollSnap's content.</summary>
+        static GameObject GameFlashCardPrefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("FlashCards", typeof(RectTransform), typeof(GameFlashCardManager));
+            GameFlashCardManager game = root.GetComponent<GameFlashCardManager>();
+            GameObject scroll = GameAssetChild(root, "Scroll", typeof(RectTransform), typeof(ScrollRect), typeof(UnityEngine.UI.Extensions.ScrollSnap));
+            GameSet(ref game.ParentImagesContent, GameAssetChild(scroll, "Content", typeof(RectTransform)));
+            scroll.GetComponent<ScrollRect>().content = game.ParentImagesContent.GetComponent<RectTransform>();
+            GameObject card = EngineHost.CreatePrefab("Card", typeof(RectTransform));
+            GameAssetChild(card, "Picture", typeof(RectTransform), typeof(Image), typeof(AudioSource));
+            GameSet(ref game.imageContentPrefab, card);
+            GameSet(ref game.btnPrev, GameAssetChild(root, "BtnPrev", typeof(RectTransform), typeof(Image), typeof(Button)));
+            game.btnPrev.GetComponent<Button>().interactable = false; // off on the first card, as the code leaves it there
+            return root;
+        }
+
+        /// <summary>Type 15: the presentation (its question read by the AudioSource on the root, a picture per
+        /// video that opens VideoGameTT).</summary>
+        static GameObject GamePresentationPrefab()
+        {
+            GameObject root = EngineHost.CreatePrefab("ThuyetTrinh", typeof(RectTransform), typeof(AudioSource), typeof(GameThuyetTrinhManager));
+            GameThuyetTrinhManager game = root.GetComponent<GameThuyetTrinhManager>();
+            GameSet(ref game.textQuestion, GameAssetChild(root, "Question", typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+            GameSet(ref game.ParentImagesContent, GameAssetChild(root, "Pictures", typeof(RectTransform)));
+            GameSet(ref game.ImgVideoPrefab, EngineHost.CreatePrefab("Picture", typeof(RectTransform), typeof(Image), typeof(Button)));
             return root;
         }
 

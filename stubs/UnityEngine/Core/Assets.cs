@@ -42,6 +42,13 @@ namespace UnityEngine
         public Object asset { get { return m_Asset; } }
     }
 
+    public static partial class EngineHost
+    {
+        /// <summary>What a Resources path holds when it is more than an empty prefab: the scene table registers
+        /// the prefab (built with EngineHost.CreatePrefab) under the path the code loads.</summary>
+        public static readonly Dictionary<string, GameObject> ResourcePrefabs = new Dictionary<string, GameObject>();
+    }
+
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -81,6 +88,8 @@ namespace UnityEngine
             string key = systemTypeInstance.FullName + "|" + path;
             Object o;
             if (s_Cache.TryGetValue(key, out o) && o) return o;
+            GameObject registered;
+            if (EngineHost.ResourcePrefabs.TryGetValue(path, out registered) && registered && systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return registered;
             o = CreateBlank(systemTypeInstance, FileName(path));
             if (o != null) s_Cache[key] = o;
             return o;
@@ -341,7 +350,7 @@ namespace UnityEngine
     }
 
     // A prefab entry may also be an object, for prefabs whose scripts need Inspector values or child objects:
-    // {"components":["Type",..], "tag":"T", "active":true, "disabled":["Type",..], "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
+    // {"components":["Type",..], "tag":"T", "position":[x,y,z] (local), "active":true, "disabled":["Type",..], "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
     // A field's JSON is read as the field's type (Newtonsoft); a UnityEngine.Object there (also inside lists and nested
     // serializable classes) is written as a path from the prefab root ("" = the root, "A/B" = a child): that object, or its
     // component of the asked type; null keeps the reference empty. Null serialized references left over get blank placeholders as usual.
@@ -391,6 +400,7 @@ namespace UnityEngine
             GameObject g = new GameObject(name, true, null, types.Exists(t => t == typeof(RectTransform) || t.Namespace != null && t.Namespace.StartsWith("UnityEngine.UI")));
             foreach (Type t in types) g.AddComponent(t);
             if (spec["tag"] != null) g.tag = (string)spec["tag"];
+            if (spec["position"] is JArray at) g.transform.localPosition = new Vector3((float)at[0], (float)at[1], (float)at[2]);   // the Inspector's Transform
             if (spec["children"] is JArray children)
                 foreach (JToken c in children)
                 {
