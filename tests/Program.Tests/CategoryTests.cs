@@ -381,6 +381,39 @@ namespace Program.Tests
             Assert.Null(Game.Find<candyShop.CandyShop>());
         }
 
+        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; the drop box
+        /// touching a car delivers nothing; touching a store's delivery point hands the parcel over, and the config's
+        /// 1 delivery ends the game done: its point reaches the server and the lobby comes back.</summary>
+        [Fact]
+        public void DeliveryStallDeliversToAStoreAndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            StartStall(4);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Delivery>() != null, 5));
+            var game = Game.Find<deliveryGame.Delivery>();
+            var player = Game.Find<deliveryGame.Player>();
+            Transform box = player.transform.Find("DetectedBox");
+            Game.Do("wait 5");
+            EngineHost.Post(() => player.OnLaneClicked("Mid"));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Store>() != null && Game.Find<deliveryGame.Vehicle>() != null, 20));
+
+            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", Game.Find<deliveryGame.Vehicle>().GetComponent<Collider2D>()));
+            Game.Do("wait 0.1");
+            Assert.False(game.m_bIsDelivering);
+            Collider2D point = Game.Find<deliveryGame.Store>().transform.Find("DeliveryPoint").GetComponent<Collider2D>();
+            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", point));
+            Game.Do("wait 0.1");
+            Assert.True(game.m_bIsDelivering);
+            Assert.True(EngineHost.RunUntil(() => game.m_bIsGameDone && !game.m_bIsDelivering, 20));
+
+            Game.Do("click deliveryGame.Delivery.CloseGame");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Delivery") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Delivery"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<deliveryGame.Delivery>());
+            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+        }
+
         /// <summary>The category runner (item 101) from the game tab: its one card is drawn from the bundle's content,
         /// nobody collects it, the round's time runs out and ends the game wrong; its point (0) reaches the server and
         /// the player is back in Categories.</summary>

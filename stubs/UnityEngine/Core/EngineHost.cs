@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: EngineHost, the stand-in-only frame loop that the player, the tests and other stand-ins drive.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
 
@@ -24,8 +25,17 @@ namespace UnityEngine
         // true once the game called Application.Quit
         public static bool QuitRequested { get { return Application.s_QuitRequested; } }
 
+        // the main thread's context, as in the engine: an await started in game code goes on at the next frame
+        sealed class FrameContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { EngineHost.Post(() => d(state)); }
+            public override SynchronizationContext CreateCopy() { return this; }
+        }
+        static readonly FrameContext s_Context = new FrameContext();
+
         public static void Reset(string persistentDataPath)
         {
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             s_InFrame = false;
             Engine.Reset();
             Coroutines.Reset();
@@ -94,6 +104,7 @@ namespace UnityEngine
         {
             if (s_InFrame) return;
             s_InFrame = true;
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             try
             {
                 // 1. posted actions (UniTask continuations, finished async loads)
