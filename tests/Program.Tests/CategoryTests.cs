@@ -433,6 +433,29 @@ namespace Program.Tests
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
         }
 
+        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box shows it and the
+        /// round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
+        [Fact]
+        public void CategoryRunnerCollectsItsCardAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 101).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
+            var turtle = Game.Find<RunnerCategory.PlayerController>();
+            Game.Do("wait 0.1");
+            turtle.SendMessage("OnTriggerEnter2D", turtle.transform.parent.Find("End Intro").GetComponent<Collider2D>());
+            Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.AnswearInfo>() != null, 2));
+
+            var card = Game.Find<RunnerCategory.AnswearInfo>();
+            Assert.Equal("cat", card.content);
+            turtle.SendMessage("OnTriggerEnter2D", card.GetComponent<Collider2D>());
+            Assert.False(card.gameObject.activeSelf);
+            Assert.True(Game.RunUntilScene("Categories", 30));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 101));
+        }
+
         /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
         /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, and
         /// the story's point (100, no reading asked) reaches the server before the player is back in Categories.</summary>
@@ -476,6 +499,28 @@ namespace Program.Tests
             Assert.Equal(MiniGameFrameWork.GameState.State_GamePlay, edu.GetGameState());
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 104));
+        }
+
+        /// <summary>The horse race's win: once running, its card comes in a lane; the horse touching it collects it, the
+        /// round ends right, and its point (100) reaches the server before the player is back in Categories.</summary>
+        [Fact]
+        public void HorseRaceCollectsItsCardAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 104).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<DuaNguaCategory.DuaNguaCategoryManager>() != null, 30));
+            Game.Do("wait 5");
+            EngineHost.PressMouse();
+            Assert.True(EngineHost.RunUntil(() => Game.Find<DuaNguaCategory.DuaNguaCategoryAnswear>() != null, 2));
+
+            var card = Game.Find<DuaNguaCategory.DuaNguaCategoryAnswear>();
+            Assert.True(card.isCorrectAnswear);
+            Game.Find<DuaNguaCategory.DuaNguaCategoryPlayer>().SendMessage("OnTriggerEnter2D", card.GetComponent<Collider2D>());
+            Assert.False(card.gameObject.activeSelf);
+            Assert.True(Game.RunUntilScene("Categories", 30));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 104));
         }
 
         /// <summary>The space ship (item 105) from the game tab: it names its cards from its content list, flies its
