@@ -414,6 +414,48 @@ namespace Program.Tests
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
         }
 
+        /// <summary>The packing stall (lobby index 5): after the guide the belt brings the config's items; an item let go
+        /// over a box of another kind is refused (it bounces off, nothing is packed); each item let go over its own box is
+        /// packed, the config's 2 end the game with the result list, and the close button ends it done: its point reaches
+        /// the server and the lobby comes back.</summary>
+        [Fact]
+        public void PackingStallPacksItemsIntoTheirBoxesAndUploadsItsPoint()
+        {
+            int profile = OpenCategories();
+            StartStall(5);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<packingGame.Packing>() != null, 5));
+            var game = Game.Find<packingGame.Packing>();
+            Transform items = Game.Find<packingGame.ItemController>().transform, boxes = Game.Find<packingGame.BoxController>().transform;
+            void Drop(bool ownBox)
+            {
+                // an item on the belt, dragged over an open box of its own (or another) kind and let go
+                Transform item = null, box = null;
+                Assert.True(EngineHost.RunUntil(() => (box = boxes.Cast<Transform>().FirstOrDefault(b => b.Find("BoxOpen").gameObject.activeSelf
+                    && (item = items.Cast<Transform>().FirstOrDefault(i => i.gameObject.activeSelf && (i.name == b.name) == ownBox)) != null)) != null, 20));
+                item.position = box.position;
+                EngineHost.Post(() => item.SendMessage("OnMouseUp"));
+                Game.Do("wait 1.5");
+            }
+
+            Drop(false);
+            Assert.Empty(game.listItemCollected);
+            Assert.False(game.m_bIsGameDone);
+
+            Drop(true);
+            Drop(true);
+            Assert.Equal(2, game.listItemCollected.Values.Sum());
+            Assert.True(game.m_bIsGameDone);
+            Transform list = game.transform.Find("ResultPopup/ListItemCollected");
+            Assert.True(EngineHost.RunUntil(() => list.gameObject.activeInHierarchy && list.childCount == game.listItemCollected.Count, 5));
+
+            Game.Do("click packingGame.Packing.CloseGame");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Packing") != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Packing"));
+            Game.Do("wait 0.5");
+            Assert.Null(Game.Find<packingGame.Packing>());
+            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+        }
+
         /// <summary>The category runner (item 101) from the game tab: its one card is drawn from the bundle's content,
         /// nobody collects it, the round's time runs out and ends the game wrong; its point (0) reaches the server and
         /// the player is back in Categories.</summary>
