@@ -249,6 +249,24 @@ namespace Program.Tests
             Game.Do("click LobbyGame.LobbyGameManager.StarGame " + index);
         }
 
+        /// <summary>Two stalls in one lobby visit: the shopper taken into a stall walks out when it ends, and the next
+        /// stall starts with another shopper (the lobby's three kinds are walking by then).</summary>
+        [Fact]
+        public void AfterAStallItsShopperLeavesAndTheNextStallTakesAnother()
+        {
+            OpenCategories();
+            StartStall(0);
+            Game.Do("wait 10");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<BuyItemsGame>() != null, 1.5f));
+            Game.Do("click BuyItemsGame.OnCloseButtionPressed");
+            Game.Do("wait 1");
+            Assert.Null(Game.Find<BuyItemsGame>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<LobbyGame.Character>(), c => c.state == LobbyGame.Character.State.EXIT);
+
+            Game.Do("click LobbyGame.LobbyGameManager.StarGame 1");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
+        }
+
         /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner touching an
         /// item while the belt still moves is refused (no price); the first item reaching the screen edge stops the belt,
         /// each item scanned adds its price and jumps into the check list; with every item drawn and scanned the bill
