@@ -231,11 +231,26 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => popup.gameObject.activeSelf, 5));
             Assert.Equal(2, popup.Find("ChecklistItem").childCount);
 
-            Game.Do("click BuyItemsGame.OnCloseButtionPressed");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_buyItem") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_buyItem"));
+            CloseStallDone<BuyItemsGame>(profile, "BuyItemsGame.OnCloseButtionPressed", "sm_buyItem");
+        }
+
+        /// <summary>The game tab's item of that id tapped, as the player taps it: CategoryDetail loads it.</summary>
+        static void OpenGameItem(int id)
+        {
+            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
+            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == id).OnClickItemGame();
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+        }
+
+        /// <summary>A done stall game closed by its close button: its point (100) reaches the server under the game's
+        /// step id, the game is gone and the lobby comes back.</summary>
+        static void CloseStallDone<T>(int profile, string closeButton, string stepId) where T : UnityEngine.Object
+        {
+            Game.Do("click " + closeButton);
+            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, stepId) != null, 5));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, stepId));
             Game.Do("wait 0.5");
-            Assert.Null(Game.Find<BuyItemsGame>());
+            Assert.Null(Game.Find<T>());
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
         }
 
@@ -304,12 +319,7 @@ namespace Program.Tests
             Game.Do("click SupermarketPaymentGame.OnClickMoney");
             Assert.True(EngineHost.RunUntil(() => game.checklistPopup.activeSelf, 10));
 
-            Game.Do("click SupermarketPaymentGame.CloseGame");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Payment") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Payment"));
-            Game.Do("wait 0.5");
-            Assert.Null(Game.Find<SupermarketPaymentGame>());
-            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+            CloseStallDone<SupermarketPaymentGame>(profile, "SupermarketPaymentGame.CloseGame", "sm_Payment");
         }
 
         /// <summary>The toy stall (lobby index 2): the note asks for one toy at a time; a toy of another name tapped on
@@ -351,11 +361,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => popup.gameObject.activeSelf, 5));
             Assert.Equal(2, popup.Find("ChecklistItem").childCount);
 
-            Game.Do("click buyToy.BuyToysGame.OnCloseButtionPressed");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_BuyToy") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_BuyToy"));
-            Game.Do("wait 0.5");
-            Assert.Null(Game.Find<buyToy.BuyToysGame>());
+            CloseStallDone<buyToy.BuyToysGame>(profile, "buyToy.BuyToysGame.OnCloseButtionPressed", "sm_BuyToy");
         }
 
         /// <summary>The candy stall (lobby index 3): a cup of one colour comes; a ball of the other colour falling into it
@@ -392,11 +398,7 @@ namespace Program.Tests
             Transform list = shop.transform.Find("ResultPopup/ListItemCollected");
             Assert.True(EngineHost.RunUntil(() => list.gameObject.activeInHierarchy && list.childCount == 1, 5));
 
-            Game.Do("click candyShop.CandyShop.CloseGame");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_CandyShop") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_CandyShop"));
-            Game.Do("wait 0.5");
-            Assert.Null(Game.Find<candyShop.CandyShop>());
+            CloseStallDone<candyShop.CandyShop>(profile, "candyShop.CandyShop.CloseGame", "sm_CandyShop");
         }
 
         /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; the drop box
@@ -424,12 +426,7 @@ namespace Program.Tests
             Assert.True(game.m_bIsDelivering);
             Assert.True(EngineHost.RunUntil(() => game.m_bIsGameDone && !game.m_bIsDelivering, 20));
 
-            Game.Do("click deliveryGame.Delivery.CloseGame");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Delivery") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Delivery"));
-            Game.Do("wait 0.5");
-            Assert.Null(Game.Find<deliveryGame.Delivery>());
-            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+            CloseStallDone<deliveryGame.Delivery>(profile, "deliveryGame.Delivery.CloseGame", "sm_Delivery");
         }
 
         /// <summary>The packing stall (lobby index 5): after the guide the belt brings the config's items; an item let go
@@ -466,12 +463,7 @@ namespace Program.Tests
             Transform list = game.transform.Find("ResultPopup/ListItemCollected");
             Assert.True(EngineHost.RunUntil(() => list.gameObject.activeInHierarchy && list.childCount == game.listItemCollected.Count, 5));
 
-            Game.Do("click packingGame.Packing.CloseGame");
-            Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, "sm_Packing") != null, 5));
-            Assert.Equal(100f, Game.Server.CategoryPoint(profile, "sm_Packing"));
-            Game.Do("wait 0.5");
-            Assert.Null(Game.Find<packingGame.Packing>());
-            Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
+            CloseStallDone<packingGame.Packing>(profile, "packingGame.Packing.CloseGame", "sm_Packing");
         }
 
         /// <summary>The category runner (item 101) from the game tab: its one card is drawn from the bundle's content,
@@ -481,9 +473,7 @@ namespace Program.Tests
         public void CategoryRunnerRunsOutOfTimeAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
-            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
-            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 101).OnClickItemGame();
-            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            OpenGameItem(101);
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
             Game.Do("wait 0.1");
             Assert.Equal("cat", Game.Find<MiniGameFrameWork.EduMiniGame>().mListTurnContents[0]);
@@ -493,15 +483,13 @@ namespace Program.Tests
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
         }
 
-        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box shows it and the
-        /// round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
+        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box
+        /// shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void CategoryRunnerCollectsItsCardAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
-            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
-            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 101).OnClickItemGame();
-            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            OpenGameItem(101);
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
             var turtle = Game.Find<RunnerCategory.PlayerController>();
             Game.Do("wait 0.1");
@@ -544,9 +532,7 @@ namespace Program.Tests
         public void HorseRaceStartsOnATapRunsOutOfTimeAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
-            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
-            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 104).OnClickItemGame();
-            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            OpenGameItem(104);
             Assert.True(EngineHost.RunUntil(() => Game.Find<DuaNguaCategory.DuaNguaCategoryManager>() != null, 30));
             var edu = Game.Find<MiniGameFrameWork.EduMiniGame>();
             Game.Do("wait 5");
@@ -567,9 +553,7 @@ namespace Program.Tests
         public void HorseRaceCollectsItsCardAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
-            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
-            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 104).OnClickItemGame();
-            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            OpenGameItem(104);
             Assert.True(EngineHost.RunUntil(() => Game.Find<DuaNguaCategory.DuaNguaCategoryManager>() != null, 30));
             Game.Do("wait 5");
             EngineHost.PressMouse();
@@ -591,9 +575,7 @@ namespace Program.Tests
         public void SpaceShipBeatsTheBossOnTwoTapsAndShowsItsRanking()
         {
             int profile = OpenCategories();
-            Game.Do("click CategoryManager.OnClickBtnCtgType 3");
-            UnityEngine.Object.FindObjectsOfType<CategoryItemGameUnit>().First(g => g.id == 105).OnClickItemGame();
-            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            OpenGameItem(105);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Category_LaiTauVuTru.GameManager>() != null, 30));
             Transform root = Game.Find<Category_LaiTauVuTru.GameManager>().transform;
             string first = root.Find("Begin/A0/Text").GetComponent<UnityEngine.UI.Text>().text;
