@@ -344,7 +344,7 @@ public class PanelAccountDetail : MonoBehaviour
         {
             case "English":
                 Instantiate(PanelDangKyMuaPrefabIsReview, gameObject.transform);
-                HomeManager.instance.isBackHome = isBackHome;
+                if (HomeManager.instance != null) HomeManager.instance.isBackHome = isBackHome;
                 UsingFirebaseAnalytic.instance.IAP(chanel);
                 break;
             case "Thai":
@@ -357,12 +357,12 @@ public class PanelAccountDetail : MonoBehaviour
                 break;
             case "Portuguese":
                 Instantiate(PanelDangKyMuaPrefabIsReview, gameObject.transform);
-                HomeManager.instance.isBackHome = isBackHome;
+                if (HomeManager.instance != null) HomeManager.instance.isBackHome = isBackHome;
                 UsingFirebaseAnalytic.instance.IAP(chanel);
                 break;
             case "Spanish":
                 Instantiate(PanelDangKyMuaPrefabIsReview, gameObject.transform);
-                HomeManager.instance.isBackHome = isBackHome;
+                if (HomeManager.instance != null) HomeManager.instance.isBackHome = isBackHome;
                 UsingFirebaseAnalytic.instance.IAP(chanel);
                 break;
             default:
@@ -451,7 +451,7 @@ public class PanelAccountDetail : MonoBehaviour
                 else
                 {
                     Instantiate(PanelDangKyMuaPrefabIsReview, gameObject.transform);
-                    HomeManager.instance.isBackHome = isBackHome;
+                    if (HomeManager.instance != null) HomeManager.instance.isBackHome = isBackHome;
                     UsingFirebaseAnalytic.instance.IAP(chanel);
                 }
                 break;

@@ -372,7 +372,7 @@ public class PanelThanhToan : MonoBehaviour
                 }
                 else
                 {
-                    if(HomeManager.instance.isBackHome)
+                    if(HomeManager.instance != null && HomeManager.instance.isBackHome)
                     {
                         HomeManager.instance.OnClickBackInfoParent();
                         Destroy(gameObject);
@@ -490,20 +490,21 @@ public class PanelThanhToan : MonoBehaviour
 
         int mUserId = PlayerPrefs.GetInt(DataInfo.KEY_USER_ID, -1);
         string mToken = PlayerPrefs.GetString(DataInfo.KEY_TOKEN, "");
-        // users[0] must exist or this throws, even though the value is unused below.
+        // users[0] must exist or this throws.
         string mBirth = APIRequest.instance.userInfo.users[0].birthday;
         string mLessonFinish = "";
         string mPointAvg = "";
         if(APIRequest.instance.profileUser.data != null)
         {
             mLessonFinish = APIRequest.instance.profileUser.data.profileStatistical.lessonFinished.Count.ToString();
-            mPointAvg = ((HomeManager.instance.pointAvg) / APIRequest.instance.profileUser.data.profileStatistical.lessonFinished.Count).ToString();
+            mPointAvg = ((HomeManager.instance != null ? HomeManager.instance.pointAvg : 0) / APIRequest.instance.profileUser.data.profileStatistical.lessonFinished.Count).ToString();
         }
 
         UsingFirebaseAnalytic.instance.GenerateLead("COD", mName, "VND", mPrice);
         // The confirm button stays disabled until CallBackBuyPackage re-enables it, which blocks
         // repeat submissions.
         btnXacNhan.interactable = false;
+        StartCoroutine(APIRequest.instance.ApiBuyPackage(inputDangNhap.text, inputSoDienThoai.text, inputDiaChi.text, mPackageId.ToString(), "1", mUserId.ToString(), mToken, mBirth, mLessonFinish, mPointAvg, "", CallBackBuyPackage));
     }
 
     /// <summary>
@@ -552,7 +553,7 @@ public class PanelThanhToan : MonoBehaviour
 
     public void OnclickCallPhone()
     {
-        HomeManager.instance.PhoneCall();
+        Application.OpenURL("tel:" + "+84900000000");
     }
 
     /// <summary>

@@ -341,17 +341,13 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EnglishPackagePanelListsTheServerPackagesAndChecksItsForm()
+        public void EnglishParentAreaShowsTheAccountAndItsPackagePanelSendsTheChosenOrderUnpaid()
         {
-            var account = Game.NewAccount();
-            PanelAccountDetail panel = OpenAccount(account.folder);
-            Game.Do("click PanelAccountDetail.OnClickUserConfig");
-            Game.Do("click UserConfigForm.OnClickBtnLanguage");
-            Game.Do("click LanguagesController.SetCurrentLanguage English");
-            Game.Do("click LanguagesController.SetLanguageByString");
-            Game.Do("click UserConfigForm.UserConfigBack");
-            panel.ButtonDangKyMua.GetComponent<Button>().onClick.Invoke();    // English: the package panel
-            EngineHost.RunFor(1);
+            var account = Game.NewAccount(storeBefore: () => FileBasedPrefs.SetString(DataInfo.KEY_SET_LANGUAGE_DONE, "English"));
+            PanelAccountDetail panel = OpenAccount(account.folder, 1);     // a purchase entry: English opens the package panel
+            Assert.Equal(LeanLocalization.GetTranslationText("settings/parentsName"), panel.nameText.text);
+            Assert.Equal(account.userId.ToString(), panel.idText.text);
+            Assert.Equal("0 " + LeanLocalization.GetTranslationText("user/VIPdays"), panel.daysVipText.text);
             PanelThanhToan packages = Game.Find<PanelThanhToan>();
             Assert.NotNull(packages);
 
@@ -366,14 +362,23 @@ namespace Program.Tests
             Assert.True(packages.Step3.activeSelf);
             Game.Do("click PanelThanhToan.OnClickXacNhanStep3");
             Assert.Equal("Vui lòng nhập họ tên", packages.textErrorStep3.text);
+            Assert.Equal(0, Requests("orderPackage", "userid=" + account.userId));
             Game.Do("type PanelThanhToan.inputDangNhap Parent Four");
             Game.Do("type PanelThanhToan.inputSoDienThoai 0911000444");
             Game.Do("type PanelThanhToan.inputDiaChi 4 River Street");
             Game.Do("click PanelThanhToan.OnClickXacNhanStep3");
             EngineHost.RunFor(0.5f);
-            Assert.Equal(0, Requests("orderPackage", "userid=" + account.userId));   // this form sends no order (src has no call)
-            Assert.Equal(0, Game.Server.OrderCount(account.userId));
+            Assert.Equal(1, Requests("orderPackage", "packageid=1; type=1; userid=" + account.userId));
+            Assert.Equal(1, Game.Server.OrderCount(account.userId));
             Assert.Equal(0, Game.Server.DaysVip(account.userId));
+            Assert.False(Define.isUserVip());
+            Assert.True(packages.btnXacNhan.interactable);
+
+            Game.Do("click PanelThanhToan.OnClickBackStep 0");               // back: the panel closes, the parent area stays
+            EngineHost.Step();
+            Assert.Null(Game.Find<PanelThanhToan>());
+            Assert.Equal("HomeAccount", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(Game.Log, l => l.StartsWith("NullReferenceException"));
         }
 
         [Fact]
