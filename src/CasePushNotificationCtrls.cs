@@ -122,10 +122,9 @@ public class CasePushNotificationCtrls : MonoBehaviour
         notificationParams.Reschedule = true;
 
         var userNotificationSent = new UserNotificationSent();
-        // The stored id is built as template id + day index + 1. The cancel methods pass this
-        // stored value to manager.CancelNotification, so this formula and the one used for
-        // notification.Id decide whether a cancel finds the scheduled notification.
-        userNotificationSent.id = countNotify + (id + 1);
+        // The stored id is the scheduled id, which the cancel methods pass to
+        // manager.CancelNotification.
+        userNotificationSent.id = countNotify + id;
         // The day index (0 to 6) is kept so a resend can rebuild the same id, title and data key
         // as the first send.
         userNotificationSent.idInList = id;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Lean.Localization;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -64,6 +65,8 @@ namespace Program.Tests
         {
             RegisterLoginController controller = StartAtFirstScene();
             Assert.True(Active(controller.form.onBoarding));
+            var reminders = CasePushNotificationCtrls.instance.userNotificationAllSent.userNotificationSents.ToList();
+            Assert.Equal(7, reminders.Count);                                // a week of evening reminders until sign-up
             Game.Do("click RegisterLoginController.ShowRegister");
             Assert.True(EngineHost.RunUntil(() => Active(controller.form.profile), 10));
             int userId = PlayerPrefs.GetInt(DataInfo.KEY_USER_ID, -1);
@@ -75,6 +78,13 @@ namespace Program.Tests
             Assert.True(Game.RunUntilScene("Home", 10));
             AssertSignedInAs(userId);
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/checkPhoneV2") && line.Contains("phone=" + phone));
+            // Home cancels each one not yet due, by the id it was stored under
+            Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.StartsWith("[Notifications] cancelled ")), 10));
+            foreach (var r in reminders)
+            {
+                Assert.Contains(Game.Log, l => l.StartsWith("[Notifications] scheduled " + r.id + " "));
+                if (DateTime.Parse(r.timeSent) > DateTime.Now) Assert.Contains("[Notifications] cancelled " + r.id, Game.Log);
+            }
         }
 
         [Theory]
