@@ -206,10 +206,11 @@ public class PanelStickerDetail : MonoBehaviour {
 	/// </summary>
 	public void OnUserChooseSticker(int id, Sprite s){
 		DateTime d = DateTime.Now;
-		// The weekly count resets the first time this runs on a Monday, guarded by weekStarted so
-		// later Monday choices do not reset it again.
-		if(d.DayOfWeek == System.DayOfWeek.Monday && PlayerPrefs.GetInt("weekStarted", 0) == 0){
-			PlayerPrefs.SetInt("weekStarted", 1);
+		// The weekly count resets the first time this runs in a new week; weekStarted keeps the day
+		// of year of that week's Monday.
+		var monday = d.Date.AddDays(-(((int)d.DayOfWeek + 6) % 7)).DayOfYear;
+		if(PlayerPrefs.GetInt("weekStarted", 0) != monday){
+			PlayerPrefs.SetInt("weekStarted", monday);
 			PlayerPrefs.SetInt("WeeklyStickerCount", 0);
 		}
 		var count = PlayerPrefs.GetInt("WeeklyStickerCount", 0);

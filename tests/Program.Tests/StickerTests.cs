@@ -95,17 +95,19 @@ namespace Program.Tests
             PanelStickerDetail page = OpenTopic(0);
             Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<StickerImgCtrl>().Length);
 
-            PlayerPrefs.SetInt("weekStarted", 1);
+            DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            PlayerPrefs.SetInt("weekStarted", monday.DayOfYear);            // this week's
             PlayerPrefs.SetInt("WeeklyStickerCount", 8);
             Game.Do("click StickerImgCtrl.OnClick");
             Assert.True(page.mWeeklyLimitPopup.activeSelf);
             Assert.False(page.mUnlockStickerPopup.activeSelf);
             page.HideAllLimitPopup();
 
-            PlayerPrefs.SetInt("WeeklyStickerCount", 7);
+            PlayerPrefs.SetInt("weekStarted", monday.AddDays(-7).DayOfYear);   // last week's: a new week resets the weekly count
             PlayerPrefs.SetInt("StickerCheckDay", DateTime.Now.DayOfYear);
             PlayerPrefs.SetInt("numOfUnlockSticker", 2);
             Game.Do("click StickerImgCtrl.OnClick");
+            Assert.Equal(0, PlayerPrefs.GetInt("WeeklyStickerCount"));
             Assert.True(page.mDailyLimitPopup.activeSelf);
             Assert.False(page.mUnlockStickerPopup.activeSelf);
             page.HideAllLimitPopup();
