@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using UnityEngine;
 using TMPro;
 
@@ -34,11 +36,17 @@ public class PCRegisterLogin : MonoBehaviour
             _loginForm._errorObj.SetActive(true);
             return;
         }
-
+        StartCoroutine(APIRequest.instance.ApiLoginByUserNameAndPassword(username, password, PCLoginSuccess));
     }
     
     void PCLoginSuccess(int res, string res1, string res2)
     {
+        if (res == 1)
+        {
+            UsingFirebaseAnalytic.instance.LoginSuccess("login_by_username_and_password_success");
+            UsingFirebaseAnalytic.instance.LoginAccountSuccess();
+            NextToSceneHome();
+        }
     }
 
 
@@ -67,6 +75,8 @@ public class PCRegisterLogin : MonoBehaviour
         {
             return;
         }
+        // Only 1 signs in; 0 (refused) and 2 (already used) show the server's message.
+        StartCoroutine(APIRequest.instance.ApiLoginByActiveCode(code, userId, (res, res1, phone) => PCActiveCodeSuccess(res == 1, res1)));
     }
 
     void PCActiveCodeSuccess(bool res, string res1)
@@ -74,6 +84,8 @@ public class PCRegisterLogin : MonoBehaviour
         if (res)
         {
             form.activeCode._panelSuccess.SetActive(true);      
+            UsingFirebaseAnalytic.instance.LoginSuccess("login_by_active_code_success");
+            UsingFirebaseAnalytic.instance.ActivedCode("Login_Scene", APIRequest.instance.userInfo.info.is_voucher.Equals("1") ? "VIP2" : "VIP1");
         }
         else
         {
@@ -98,6 +110,20 @@ public class PCRegisterLogin : MonoBehaviour
         string address = _confirmUserInfo.GetAddress();
         var userId = GetIntPlayerPref(DataInfo.KEY_USER_ID);
         string token = GetStringPlayerPref(DataInfo.KEY_TOKEN);
+        StartCoroutine(UpdateUserInfo(userId, token, fullname, phone, address));
+    }
+
+    /// <summary>
+    /// ApiUpdateUserInfo sends one field a request: the full name, the phone, then the address.
+    /// A refusal stops there.
+    /// </summary>
+    IEnumerator UpdateUserInfo(int userId, string token, string fullname, string phone, string address)
+    {
+        bool updated = true;
+        Action<bool, string> next = (res, res1) => updated = res;
+        yield return APIRequest.instance.ApiUpdateUserInfo(userId, token, 0, next, fullName: fullname);
+        if (updated) yield return APIRequest.instance.ApiUpdateUserInfo(userId, token, 1, next, phone);
+        if (updated) yield return APIRequest.instance.ApiUpdateUserInfo(userId, token, 4, UpdateUserInfoSuccess, address: address);
     }
 
     void UpdateUserInfoSuccess(bool res, string res1)

@@ -16,8 +16,10 @@ namespace PlayerStandIn
         public static int Main(string[] args)
         {
             string dataPath = Path.Combine(Environment.CurrentDirectory, "PlayerData");
+            string firstScene = "SplashScene";
             for (int i = 0; i < args.Length - 1; i++)
                 if (args[i] == "--data") dataPath = args[i + 1];
+                else if (args[i] == "--scene") firstScene = args[i + 1];
             Directory.CreateDirectory(dataPath);
 
             StandInServer server = null;
@@ -25,7 +27,7 @@ namespace PlayerStandIn
             if (!StandInServer.IsRunning(port)) server = StandInServer.Start(port);
             UseServerPort(port);
 
-            Start(dataPath);
+            Start(dataPath, null, firstScene);
             var input = new BlockingCollection<string>();
             var reader = new Thread(() =>
             {
@@ -55,13 +57,14 @@ namespace PlayerStandIn
                     field.SetValue(null, Regex.Replace(url, @"^(https?://127\.0\.0\.1:)\d+", "${1}" + port));
         }
 
-        /// <summary>What the player does before the first frame: the data folder, the scene table, SplashScene.</summary>
-        public static void Start(string dataPath, Action afterReset = null)
+        /// <summary>What the player does before the first frame: the data folder, the scene table, the first scene
+        /// (SplashScene unless the build settings name another).</summary>
+        public static void Start(string dataPath, Action afterReset = null, string firstScene = "SplashScene")
         {
             EngineHost.Reset(dataPath);
             afterReset?.Invoke();
             SceneTable.Register();
-            SceneManager.LoadScene("SplashScene");
+            SceneManager.LoadScene(firstScene);
         }
     }
 }

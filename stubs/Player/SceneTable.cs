@@ -31,6 +31,18 @@ namespace PlayerStandIn
         [Scene("SplashScene")]
         static void SplashScene()
         {
+            Managers();
+            GameObject canvas = Canvas("Canvas");
+            SplashController splash = Root<SplashController>("SplashController");
+            splash.CanvasTranform = canvas.transform;
+            GameObject banner = EngineHost.CreatePrefab("PanelBanner", typeof(RectTransform), typeof(PanelBanner));
+            EngineHost.CreatePrefab("Banner", typeof(RectTransform)).transform.SetParent(banner.transform, false);
+            splash.PanelBanner = banner;
+        }
+
+        /// <summary>The managers a first scene holds; each keeps itself across scene loads.</summary>
+        internal static void Managers()
+        {
             AppConfig config = Root<AppConfig>("AppConfig");
             config.mServer = EServerDefine.E_SERVER_LAP;
             config.mLogConfig = ElogConfig.LOG_ON;
@@ -48,12 +60,6 @@ namespace PlayerStandIn
             Root<EventISpeekManager>("EventISpeekManager");
             Root<EventDispatcher>("EventDispatcher");
             Root<CasePushNotificationCtrls>("CasePushNotificationCtrls").userNotificationAll = ReminderTexts();   // Scenes/Home.cs
-            GameObject canvas = Canvas("Canvas");
-            SplashController splash = Root<SplashController>("SplashController");
-            splash.CanvasTranform = canvas.transform;
-            GameObject banner = EngineHost.CreatePrefab("PanelBanner", typeof(RectTransform), typeof(PanelBanner));
-            EngineHost.CreatePrefab("Banner", typeof(RectTransform)).transform.SetParent(banner.transform, false);
-            splash.PanelBanner = banner;
         }
 
         /// <summary>The canvas every scene has, tagged PopupRoot, with the popup and waiting-cycle singletons.</summary>

@@ -104,12 +104,12 @@ namespace Program.Tests
             return JObject.Parse(body);
         }
 
-        /// <summary>Starts the program as the player does: data folder, scene table, SplashScene.</summary>
-        public static void Start(string dataPath)
+        /// <summary>Starts the program as the player does: data folder, scene table, the first scene (SplashScene).</summary>
+        public static void Start(string dataPath, string firstScene = "SplashScene")
         {
             _ = Server;
             Log.Clear();
-            PlayerMain.Start(dataPath, () => Application.logMessageReceived += (message, stack, type) => Log.Add(message));
+            PlayerMain.Start(dataPath, () => Application.logMessageReceived += (message, stack, type) => Log.Add(message), firstScene);
         }
 
         /// <summary>Runs frames until that scene is the active one; false if it wasn't reached in time.</summary>

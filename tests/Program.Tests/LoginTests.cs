@@ -539,32 +539,59 @@ namespace Program.Tests
 
         // ---------------- PC login screens ----------------
 
-        [Fact]
-        public void PCLoginScreensCheckInputAndSwitchPanels()
+        /// <summary>A PC build's first scene: its login screens.</summary>
+        static PCForm StartAtPCLogin()
         {
-            StartAtFirstScene();
-            SceneManager.LoadScene(Define.SCENE_PC_LOGIN);
+            Game.Start(Game.NewDataFolder(), Define.SCENE_PC_LOGIN);
             EngineHost.Step();
-            PCRegisterLogin pc = Game.Find<PCRegisterLogin>();
-            PCForm form = pc.form;
+            return Game.Find<PCRegisterLogin>().form;
+        }
+
+        [Fact]
+        public void PCLoginScreensSignInByPasswordOrByCode()
+        {
+            PCForm form = StartAtPCLogin();
             int logins = RequestsTo("login");
-            Game.Do("type PCLoginForm._inputUsername  ");
-            Game.Do("click PCRegisterLogin.PCLoginByUserNameAndPassword");
+            Game.Do("type PCLoginForm._inputUsername parent01");
+            Game.Do("click PCRegisterLogin.PCLoginByUserNameAndPassword");   // no password
             Assert.True(form.login._errorObj.activeSelf);
             Assert.Equal(logins, RequestsTo("login"));
-
-            Game.Do("click PCRegisterLogin.PCShowActiveCode");
-            Assert.True(Active(form.activeCode) && !Active(form.login));
-            Game.Do("click PCRegisterLogin.PCBackToLogin");
-            Assert.True(Active(form.login) && !Active(form.activeCode));
             Game.Do("click PCRegisterLogin.OnClickPCForgotPassword");
             Assert.True(form.forgotPass.activeSelf && !Active(form.login));
             Game.Do("click PCRegisterLogin.OnClickBackBtn");
+            Game.Do("type PCLoginForm._inputPassword secret01");
+            Game.Do("click PCRegisterLogin.PCLoginByUserNameAndPassword");
+            Assert.True(Game.RunUntilScene("Home", 10));
+            AssertSignedInAs(1);
+
+            // by code: an unknown code is refused; a known one makes an account, whose details the confirm panel sends
+            form = StartAtPCLogin();
             Game.Do("click PCRegisterLogin.PCShowActiveCode");
+            Game.Do("click PCRegisterLogin.PCBackToLogin");
+            Assert.True(Active(form.login) && !Active(form.activeCode));
+            Game.Do("click PCRegisterLogin.PCShowActiveCode");
+            Assert.True(Active(form.activeCode) && !Active(form.login));
+            Game.Do("type PCActiveCodeForm._code NOPE-0000");
+            Game.Do("click PCRegisterLogin.PCLoginByActiveCode");
+            Game.Do("wait 0.5");
+            Assert.Equal("Activation code is invalid", form.activeCode._error.GetComponentInChildren<TMPro.TMP_Text>().text);
+            Assert.Equal(-1, PlayerPrefs.GetInt(DataInfo.KEY_USER_ID, -1));
+            Game.Do("type PCActiveCodeForm._code ACTIVE2024");
+            Game.Do("click PCRegisterLogin.PCLoginByActiveCode");
+            Game.Do("wait 0.5");
+            Assert.True(form.activeCode._panelSuccess.activeSelf);
+            int userId = PlayerPrefs.GetInt(DataInfo.KEY_USER_ID, -1);
             Game.Do("click PCRegisterLogin.GoToConfirmPanel");
             Assert.True(Active(form.confirmInfo) && !Active(form.activeCode));
-            Game.Do("click PCRegisterLogin.NextToSceneHome");
+            string phone = NewPhone();
+            Game.Do("type PCConfirmUserInfo._fullName Le Minh Khoa");
+            Game.Do("type PCConfirmUserInfo._phone " + phone);
+            Game.Do("type PCConfirmUserInfo._address 7 Tran Phu, Da Nang");
+            Game.Do("click PCRegisterLogin.ConfirmUserInfo");
             Assert.True(Game.RunUntilScene("Home", 10));
+            AssertSignedInAs(userId);
+            JObject info = Game.Post("validateToken", ("userid", userId.ToString()), ("token", PlayerPrefs.GetString(DataInfo.KEY_TOKEN, "")));
+            Assert.Equal(("Le Minh Khoa", phone, "7 Tran Phu, Da Nang"), ((string)info["info"]["full_name"], (string)info["info"]["phone"], (string)info["info"]["address"]));
         }
     }
 }

@@ -9,6 +9,7 @@ namespace PlayerStandIn
         [Scene("PCLogin")]
         static void PCLogin()
         {
+            Managers();   // a PC build's first scene (the player's --scene PCLogin)
             GameObject canvas = Canvas("Canvas");
             PCRegisterLogin controller = Child<PCRegisterLogin>(canvas, "PCRegisterLogin");
             PCForm form = controller.form = LoginPanel<PCForm>(controller.gameObject, "PCForm", true);
