@@ -13,6 +13,9 @@ namespace PlayerStandIn
 {
     public static class PlayerMain
     {
+        /// <summary>The server stand-in's state, kept in the data folder so that the next start with it goes on.</summary>
+        public const string StateFile = "StandInServer.json";
+
         public static int Main(string[] args)
         {
             string dataPath = Path.Combine(Environment.CurrentDirectory, "PlayerData");
@@ -22,7 +25,7 @@ namespace PlayerStandIn
 
             StandInServer server = null;
             int port = StandInServer.DefaultPort();
-            if (!StandInServer.IsRunning(port)) server = StandInServer.Start(port);
+            if (!StandInServer.IsRunning(port)) server = StandInServer.Start(port, Path.Combine(dataPath, StateFile));
             UseServerPort(port);
 
             Start(dataPath);

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -12,14 +13,17 @@ namespace GameServerStandIn
     {
         public readonly Store Store = new Store();
         readonly Content data;
+        readonly string stateFile;   // null: the state is kept in memory only
         readonly Action<string> log;
         readonly Dictionary<string, Func<Request, JToken>> routes;
 
-        public Api(string dataFolder, Action<string> log)
+        public Api(string dataFolder, string stateFile, Action<string> log)
         {
             this.log = log;
+            this.stateFile = stateFile;
             data = new Content(dataFolder);
-            Store.Seed(data.Accounts);
+            if (stateFile != null && File.Exists(stateFile)) Store.Load(stateFile);
+            else Store.Seed(data.Accounts);
             routes = new Dictionary<string, Func<Request, JToken>>(StringComparer.OrdinalIgnoreCase)
             {
                 // config and start-up
@@ -108,15 +112,22 @@ namespace GameServerStandIn
             {
                 string name = path.Substring(5).Trim('/');
                 if (routes.TryGetValue(name, out var handler))
-                    lock (Store.Gate) return Reply.Json(handler(req));
+                    lock (Store.Gate) return Saved(handler(req));
                 return Reply.NotFound(path);
             }
             const string partner = "service/offlineChannel/createAccount";
             if (path.TrimEnd('/').EndsWith(partner, StringComparison.OrdinalIgnoreCase))
-                lock (Store.Gate) return Reply.Json(PartnerCreateAccount(req));
+                lock (Store.Gate) return Saved(PartnerCreateAccount(req));
             if (req.Method == "GET" || req.Method == "HEAD")
                 return data.Media(path) ?? Reply.NotFound(path);
             return Reply.NotFound(path);
+        }
+
+        /// <summary>The reply, once what the request changed is in the state file.</summary>
+        Reply Saved(JToken reply)
+        {
+            if (stateFile != null) Store.Save(stateFile);
+            return Reply.Json(reply);
         }
 
         // ====================== shared reply shapes ======================
@@ -502,6 +513,7 @@ namespace GameServerStandIn
                 Account other = Store.ByPhone(req["phone"]);
                 if (other != null && other != acc) return Message(0, "Phone number is used by another account");
                 acc.Phone = req["phone"];
+                acc.PhoneValidated = Store.VerifiedPhones.Contains(acc.Phone) ? 1 : acc.PhoneValidated;
             }
             else if (req.Has("username"))
             {

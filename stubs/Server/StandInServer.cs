@@ -35,10 +35,11 @@ namespace GameServerStandIn
             return int.TryParse(env, out int p) && p > 0 ? p : FallbackPort;
         }
 
-        /// <summary>Starts a server on 127.0.0.1:port (0 = the setting, see DefaultPort). Throws if the port is taken.</summary>
-        public static StandInServer Start(int port = 0)
+        /// <summary>Starts a server on 127.0.0.1:port (0 = the setting, see DefaultPort). Throws if the port is taken.
+        /// With a state file it starts from what that file holds (if it exists) and writes each change to it.</summary>
+        public static StandInServer Start(int port = 0, string stateFile = null)
         {
-            return new StandInServer(port <= 0 ? DefaultPort() : port);
+            return new StandInServer(port <= 0 ? DefaultPort() : port, stateFile);
         }
 
         /// <summary>True when something already accepts connections on 127.0.0.1:port.</summary>
@@ -58,11 +59,11 @@ namespace GameServerStandIn
             }
         }
 
-        StandInServer(int port)
+        StandInServer(int port, string stateFile)
         {
             if (IsRunning(port)) throw new InvalidOperationException("Port " + port + " is already in use on 127.0.0.1");
             Port = port;
-            api = new Api(DataFolder(), Write);
+            api = new Api(DataFolder(), stateFile, Write);
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();

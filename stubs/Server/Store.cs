@@ -1,9 +1,11 @@
-// Stand-in for the game's server: what it keeps in memory for the run (accounts, profiles, tokens, OTPs, codes,
-// points, settings, devices, orders, notification reads, live-class reactions).
+// Stand-in for the game's server: what it keeps (accounts, profiles, tokens, OTPs, codes, points, settings, devices,
+// orders, notification reads, live-class reactions), in memory or also in a state file that a later run reads again.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace GameServerStandIn
@@ -45,7 +47,7 @@ namespace GameServerStandIn
 
     sealed class Store
     {
-        public readonly object Gate = new object();
+        [JsonIgnore] public readonly object Gate = new object();
         public readonly List<Account> Accounts = new List<Account>();
         public readonly Dictionary<string, int> Tokens = new Dictionary<string, int>();          // token -> account id
         public readonly Dictionary<string, string> Otps = new Dictionary<string, string>();      // phone -> last OTP
@@ -54,7 +56,8 @@ namespace GameServerStandIn
         public readonly List<Order> Orders = new List<Order>();
         public readonly HashSet<string> ReadNotifies = new HashSet<string>();
         public readonly Dictionary<int, List<string>> Reacts = new Dictionary<int, List<string>>();
-        int nextAccountId = 1000, nextProfileId = 5000;
+        [JsonProperty] int nextAccountId = 1000, nextProfileId = 5000;
+        string saved;   // the text last read from or written to the state file
 
         public static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
@@ -104,6 +107,22 @@ namespace GameServerStandIn
                 Accounts.Add(acc);
                 nextAccountId = Math.Max(nextAccountId, acc.Id + 1);
             }
+        }
+
+        /// <summary>Takes the state a former run saved in that file (in place of the seed).</summary>
+        public void Load(string file)
+        {
+            saved = File.ReadAllText(file);
+            JsonConvert.PopulateObject(saved, this);
+        }
+
+        /// <summary>Writes the state to that file when it differs from what the file holds.</summary>
+        public void Save(string file)
+        {
+            string text = JsonConvert.SerializeObject(this, Formatting.Indented);
+            if (text == saved) return;
+            File.WriteAllText(file, text);
+            saved = text;
         }
 
         public Account NewAccount(string level, string birthday)
