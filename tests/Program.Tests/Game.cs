@@ -36,6 +36,14 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>A new server stand-in in place of the running one, as a new player run starts it: its state in that
+        /// file (null: in memory).</summary>
+        public static void RestartServer(string stateFile)
+        {
+            server?.Dispose();
+            server = StandInServer.Start(0, stateFile);
+        }
+
         public static string NewDataFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));

@@ -61,9 +61,12 @@ namespace Program.Tests
         // ---------------- trial sign-up ----------------
 
         [Fact]
-        public void TrialSignUpWithANewPhoneGoesHome()
+        public void TrialSignUpWithANewPhoneGoesHomeAndAgainAtTheNextStart()
         {
+            string state = System.IO.Path.Combine(Game.NewDataFolder(), PlayerStandIn.PlayerMain.StateFile);
+            Game.RestartServer(state);
             RegisterLoginController controller = StartAtFirstScene();
+            string folder = Application.persistentDataPath;
             Assert.True(Active(controller.form.onBoarding));
             var reminders = CasePushNotificationCtrls.instance.userNotificationAllSent.userNotificationSents.ToList();
             Assert.Equal(7, reminders.Count);                                // a week of evening reminders until sign-up
@@ -85,6 +88,10 @@ namespace Program.Tests
                 Assert.Contains(Game.Log, l => l.StartsWith("[Notifications] scheduled " + r.id + " "));
                 if (DateTime.Parse(r.timeSent) > DateTime.Now) Assert.Contains("[Notifications] cancelled " + r.id, Game.Log);
             }
+            // the next run: a new server from the saved state takes the saved token
+            Game.RestartServer(state);
+            Game.GoHome(folder);
+            Game.RestartServer(null);
         }
 
         [Theory]
@@ -495,6 +502,7 @@ namespace Program.Tests
             Game.Do("click PhoneValidateController.ConfirmOTP");
             Assert.True(EngineHost.RunUntil(() => Game.Find<PopupManager>().okDialogObject.activeSelf, 10));
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/updateUserInfo") && line.Contains("phone=" + phone));
+            Assert.Equal(1, APIRequest.instance.userInfo.info.phone_validated);
             Game.Do("click PopupManager.DismissDialog true");
             Assert.True(Game.RunUntilScene("Home", 10));
             Assert.Equal("", PhoneValidateController.phoneNumbers);
