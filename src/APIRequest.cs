@@ -1972,6 +1972,7 @@ public class APIRequest : MonoBehaviour
                         int stickerId = int.Parse(item);
                         listEventSticker.Add(stickerId);
                     }
+                    TetEventManager.Instance.SyncListUnlockedFromProfile(listEventSticker);
                 }
 
                 // Update trứng nếu hoàn thành bài

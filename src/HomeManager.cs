@@ -238,6 +238,7 @@ public class HomeManager : MonoBehaviour
         // Win32 ShowWindow with 3 maximises the active window.
         ShowWindow(GetActiveWindow(), 3);
         LocalStickerProfile.Instance.LoadProfile();
+        TetEventManager.Instance.CheckAndEnableEvent();
         if (DataManager.Instance.jalnenixKeyBool.isBuildAndroidNative_IOS == false)
         {
             // The block runs only when isBuildAndroidNative_IOS is false.

@@ -13,7 +13,7 @@ public class TetEventListLixiMenu : MonoBehaviour
 
     public void OnEnable()
     {
-
+        mText.text = TetEventManager.Instance.GetAvailableOpen().ToString();
     }
 
     public void OnlickBack()
@@ -25,7 +25,19 @@ public class TetEventListLixiMenu : MonoBehaviour
 
     public void OnClickLixi()
     {
-        
+        // With no envelope left, or every event sticker already out, the tap opens nothing.
+        if (TetEventManager.Instance.GetAvailableOpen() <= 0)
+        {
+            return;
+        }
+        int stickerId = TetEventManager.Instance.OpenLixi();
+        if (stickerId == -1)
+        {
+            return;
+        }
+        mOpenLixiMenu.GetComponent<TetEventOpenLixiMenu>().SetUnlockedSticker(stickerId);
+        this.gameObject.SetActive(false);
+        mOpenLixiMenu.SetActive(true);
     }
     void Update()
     {

@@ -41,7 +41,7 @@ namespace PlayerStandIn
             Root<UsingFirebaseAuth>("UsingFirebaseAuth");
             Root<UsingFirebaseAnalytic>("UsingFirebaseAnalytic");
             Root<LorrorixGameLoader>("LorrorixGameLoader");
-            Root<TetEventManager>("TetEventManager");
+            TetEvent(Root<TetEventManager>("TetEventManager"));   // Scenes/HomeSticker.cs
             Root<SmGameCtrl>("SmGameCtrl");
             Root<SoundManager>("SoundManager");
             Root<TrackingDataController>("TrackingDataController");

@@ -129,8 +129,9 @@ namespace Program.Tests
             target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
 
-        /// <summary>The Tet event opens only on days 35 to 51 of the year (DateTime.Now): on another day, such as
-        /// the day this runs when so, it stays closed, gives no envelope and hides its sticker icon.</summary>
+        /// <summary>The Tet event opens only on days 35 to 51 of the year (DateTime.Now), checked as Home starts: on
+        /// an event day it shows the day's pop-up and gives one envelope; on another day, such as the day this runs
+        /// when so, it stays closed, gives no envelope and hides its sticker icon.</summary>
         [Fact]
         public void TetEventFollowsItsDaysOfTheYear()
         {
@@ -140,55 +141,51 @@ namespace Program.Tests
             Assert.True(Game.RunUntilScene("Home"));
             int day = DateTime.Now.DayOfYear;
             bool eventDay = day >= 35 && day <= 51;
-            Game.Do("click TetEventManager.CheckAndEnableEvent");
             TetEventManager tet = TetEventManager.Instance;
             Assert.Equal(eventDay, tet.IsEventAvalable());
             Assert.Equal(eventDay, tet.mStickerIcon.activeSelf);
+            Assert.Equal(eventDay, tet.mHomePopup.activeSelf);
             Assert.Equal(eventDay ? 1 : 0, tet.GetAvailableOpen());
             Assert.Equal(eventDay ? day : 0, PlayerPrefs.GetInt("RewardDay", 0));
         }
 
-        /// <summary>With the event open as InitDeviceProfile leaves it on an event day (one envelope), one more
-        /// envelope may be added a day; opening one unlocks a random event sticker, uploads it (luckyMoney/save)
-        /// and uses the envelope; when every event sticker is out, nothing opens.</summary>
+        /// <summary>On an event day as InitDeviceProfile leaves it (the pop-up, one envelope), with event sticker 5
+        /// already out on the profile (profile/info's eventStickers): the pop-up opens the event menu, then the
+        /// envelope list (1 envelope); an envelope opens sticker 6 into the open-envelope menu, uploads it
+        /// (luckyMoney/save) and is used up. A tap with no envelope left opens nothing; one more envelope may be
+        /// added a day, and with every event sticker out it opens nothing.</summary>
         [Fact]
         public void TetEnvelopesOpenEventStickersAndUploadThem()
         {
-            var (folder, _, profile) = LiveClassTests.NewAccount(false);
-            Game.Start(folder);
-            SplashController.isDoneBanner = true;
-            Assert.True(Game.RunUntilScene("Home"));
+            var (folder, _, profile, token) = Game.NewAccount();
+            Game.Post("luckyMoney/save", ("profileid", profile.ToString()), ("token", token), ("stickerid", "5"));
+            Game.GoHome(folder);
             TetEventManager tet = TetEventManager.Instance;
-            tet.mListSticker = new System.Collections.Generic.List<int> { 31, 32 };   // the event's stickers (Inspector)
-            tet.SyncListUnlockedFromProfile(new System.Collections.Generic.List<int>());
-            SetPrivate(tet, "mIsEventAvalable", true);
-            SetPrivate(tet, "mIsInitDone", true);
+            Assert.True(tet.IsStickerUnlocked(5));
+            SetPrivate(tet, "mIsEventAvalable", true);   // the date (DateTime.Now) on days 35 to 51
             SetPrivate(tet, "mAvailbleOpen", 1);
-
-            Game.Do("click TetEventManager.CheckAndEnableEvent");
-            Assert.True(tet.mStickerIcon.activeSelf);
-            Game.Do("click TetEventManager.OnClickHomeIcon");
-            Assert.True(tet.mMainMenu.activeSelf);
-
-            tet.Add1MoreValue();
-            tet.Add1MoreValue();
-            Assert.Equal(2, tet.GetAvailableOpen());   // only one extra envelope a day
-            Assert.Equal(1, tet.GetDailyAddValue());
-
-            int first = tet.OpenLixi();
+            tet.mHomePopup.SetActive(true);
+            Game.Do("click TetEventPopupMenu.OnOpenLixi");
+            Game.Do("click TetEventHomeMenu.OnclickOpenLixi");
+            TetEventListLixiMenu list = Game.Find<TetEventListLixiMenu>();
+            Assert.Equal("1", list.mText.text);
+            Game.Do("click TetEventListLixiMenu.OnClickLixi");
             Game.Do("wait 0.2");
-            Assert.Contains(first, new[] { 31, 32 });
-            Assert.Equal(1, tet.GetAvailableOpen());
-            Assert.Equal(first, tet.GetUnpinSticker());
-            int second = tet.OpenLixi();
-            Game.Do("wait 0.2");
-            Assert.Equal(31 + 32 - first, second);
-            Assert.True(tet.IsUnlockedAll());
-            Assert.Equal(-1, tet.OpenLixi());
+            Assert.Equal(6, Game.Find<TetEventOpenLixiMenu>().mUnlockedStickerID);
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/luckyMoney/save") && line.Contains("stickerid=6"));
             Assert.Equal(0, tet.GetAvailableOpen());
 
-            var info = Game.Post("profile/info", ("profileid", profile.ToString()), ("token", PlayerPrefs.GetString(DataInfo.KEY_TOKEN, "")));
-            Assert.Equal(new[] { first, second }, info["data"]["eventStickers"].Select(t => int.Parse((string)t)));
+            list.gameObject.SetActive(true);
+            Assert.Equal("0", list.mText.text);
+            Game.Do("click TetEventListLixiMenu.OnClickLixi");
+            Assert.True(list.gameObject.activeSelf);
+            tet.Add1MoreValue();
+            tet.Add1MoreValue();
+            Assert.Equal(1, tet.GetAvailableOpen());   // only one extra envelope a day
+            Game.Do("click TetEventListLixiMenu.OnClickLixi");
+            Assert.True(tet.IsUnlockedAll());
+            Assert.True(list.gameObject.activeSelf);
+            Assert.Equal(1, tet.GetAvailableOpen());
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the scene file HomeSticker (the sticker album): its root objects, the prefabs the album
 // instantiates and the Inspector values the code needs.
 using System;
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,6 +63,43 @@ namespace PlayerStandIn
             d.mListShadowStickers = StickerAsset(page, "ShadowStickers", typeof(RectTransform));
             for (int i = 0; i < 6; i++) StickerAsset(d.mListShadowStickers, "Shadow" + i, typeof(Image));
             return page;
+        }
+
+        /// <summary>TetEventManager's Inspector values (SplashScene, kept across scenes): the event's sticker ids (ones the
+        /// server's sticker data holds) and its menus, hidden until the event shows them: the day's pop-up, the event menu,
+        /// the envelope list, the open-envelope menu and the sticker pages (one page, a TetStickerCtrl per event sticker).</summary>
+        internal static void TetEvent(TetEventManager tet)
+        {
+            tet.mListSticker = new List<int> { 5, 6 };
+            GameObject canvas = Child<Canvas>(tet.gameObject, "TetCanvas").gameObject;
+            TetEventHomeMenu main = Menu<TetEventHomeMenu>(canvas, "EventMenu");
+            TetEventListLixiMenu list = Menu<TetEventListLixiMenu>(canvas, "ListLixiMenu");
+            TetEventOpenLixiMenu open = Menu<TetEventOpenLixiMenu>(canvas, "OpenLixiMenu");
+            TetEventPopupMenu popup = Menu<TetEventPopupMenu>(canvas, "HomePopup");
+            SticketListMenu pages = Menu<SticketListMenu>(canvas, "StickerMenu");
+            tet.mMainMenu = main.gameObject;
+            tet.mListLixiMenu = list.gameObject;
+            tet.mHomePopup = popup.gameObject;
+            tet.mStickerMenu = pages.gameObject;
+            main.mListLixiMenu = list.gameObject;
+            main.mStickerListMenu = pages.gameObject;
+            list.mOpenLixiMenu = open.gameObject;
+            list.mMainEventMenu = main.gameObject;
+            open.mListStickerMenu = pages.gameObject;
+            popup.mHomeEventMenu = main.gameObject;
+            pages.mMainEventMenu = main.gameObject;
+            pages.mUnpinSticker = ChildObject(ChildObject(pages.gameObject, "PinPanel"), "UnpinSticker");
+            pages.mScrollView = Child<ScrollRect>(pages.gameObject, "ScrollView").gameObject;
+            GameObject page = ChildObject(pages.gameObject, "Page1");
+            foreach (int id in tet.mListSticker) Child<TetStickerCtrl>(page, "Sticker" + id).mStickerID = id;
+            pages.mListStickerPage = new List<GameObject> { page };
+        }
+
+        static T Menu<T>(GameObject canvas, string name) where T : Component
+        {
+            GameObject menu = ChildObject(canvas, name);
+            menu.SetActive(false);
+            return menu.AddComponent<T>();
         }
 
         static GameObject StickerAsset(GameObject parent, string name, params Type[] components)
