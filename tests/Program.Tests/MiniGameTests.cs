@@ -48,6 +48,13 @@ namespace Program.Tests
                 || Game.Log.Any(l => l.Contains("'PartRating'")), seconds);
         }
 
+        /// <summary>Waits for the part to load, then moves it past those steps (as the next button does).</summary>
+        static void SkipTo(params int[] steps)
+        {
+            Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.StartsWith("Total times load a game part")), 60));
+            foreach (int step in steps) Game.Do("click StatusManagerWhilePlayingGame.NextStep " + step);
+        }
+
         static StepInfo Step(int exercise) { return APIRequest.instance.upPoint.steps[exercise.ToString()]; }
 
         [Fact]
@@ -194,7 +201,7 @@ namespace Program.Tests
         [Fact]
         public void BasketballTimesOutEachTurnWithoutAThrow()
         {
-            OpenPart(10052, "L1U02B02P02", 1005);
+            OpenPart(10042, "L1U02B01P02", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_BongRo.Basketball_GameManager>() != null, 60));
             Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
             Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
@@ -217,7 +224,7 @@ namespace Program.Tests
         [Fact]
         public void HorseRaceScoresTheAnswerItRunsIntoAndFinishes()
         {
-            OpenPart(10053, "L1U02B02P03", 1005);
+            OpenPart(10043, "L1U02B01P03", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             DuaNgua_Ver2.DuaNguaManager race = Game.Find<DuaNgua_Ver2.DuaNguaManager>();
@@ -251,7 +258,7 @@ namespace Program.Tests
         [Fact]
         public void MazeTakesTheWordsLettersInAnyOrderAndOpensTheDoor()
         {
-            OpenPart(10054, "L1U02B02P04", 1005);
+            OpenPart(10044, "L1U02B01P04", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             GameMecung.GameMeCungManager maze = Game.Find<GameMecung.GameMeCungManager>();
@@ -283,7 +290,7 @@ namespace Program.Tests
         [Fact]
         public void SackRaceJumpsBySpokenScoreAndReportsEachTurnsBest()
         {
-            OpenPart(10055, "L1U02B02P05", 1005);
+            OpenPart(10045, "L1U02B01P05", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_NhayBaoBo.GameController>() != null, 60));
             Lv5_NhayBaoBo.GameController race = Game.Find<Lv5_NhayBaoBo.GameController>();
             int Listening() { return Game.Log.Count(l => l.StartsWith("START RECORD")); }
@@ -307,11 +314,12 @@ namespace Program.Tests
 
         /// <summary>The claw machine: the claw goes down on the button and brings up the ball it touches; a letter not
         /// in the word goes back among the balls, a word's letter fills its slot, and when every slot is filled the
-        /// round ends with the right answer. (No physics engine: the test makes the touch.)</summary>
+        /// round ends with the right answer; the part goes on to the space ship. (No physics engine: the test makes the
+        /// touch.)</summary>
         [Fact]
         public void ClawMachineFillsTheWordWithTheLettersItCatches()
         {
-            OpenPart(10056, "L1U02B02P06", 1005);
+            OpenPart(10025, "L1U01B02P05");
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             Transform claw = Game.Find<Lvl5_MayGapThu.Maygapthu_GameManager>().transform;
@@ -335,16 +343,17 @@ namespace Program.Tests
             Assert.Equal("...", Word());
             Assert.True(EngineHost.RunUntil(() => Step(5109).result.Count == 1, 10));
             Assert.Equal(100, Step(5109).point);
-            Assert.True(PartEnded());
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_LaiVutru.ManaSpace>() != null, 15));
         }
 
         /// <summary>The space ship: a coin caught scores 2 points, and when the time runs out before the three fruits
-        /// were caught the game sends the wrong answer and shows its ending. (No physics engine: the test makes the
-        /// touch.)</summary>
+        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car. (No physics
+        /// engine: the test makes the touch.)</summary>
         [Fact]
         public void SpaceShipSendsAWrongAnswerWhenTheTimeRunsOut()
         {
-            OpenPart(10057, "L1U02B02P07", 1005);
+            OpenPart(10025, "L1U01B02P05");
+            SkipTo(5109);
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             Lv5_LaiVutru.ManaSpace space = Game.Find<Lv5_LaiVutru.ManaSpace>();
@@ -356,6 +365,33 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Step(5110).result.Count == 1, 5));
             Assert.Equal(0, Step(5110).result["0"].point);
             Assert.Equal(0, Step(5110).point);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<CarHitLetter.CarHitLetterMaster>() != null, 15));
+        }
+
+        /// <summary>The car hits the letters (its master reports through the mini-game's send-answer object): a letter
+        /// out of the word's order counts for nothing, the word's letters in order fill the box, and the last one sends
+        /// the right answer and ends the part. (No physics engine: the test makes the touch.)</summary>
+        [Fact]
+        public void CarHitsTheWordsLettersInOrderAndEndsThePart()
+        {
+            OpenPart(10025, "L1U01B02P05");
+            SkipTo(5109, 5110);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 30));
+            Transform car = Game.Find<CarHitLetter.CarHitLetterMaster>().transform;
+            CarHitLetter.CarHitLetterPlayer player = car.GetComponentInChildren<CarHitLetter.CarHitLetterPlayer>();
+            Assert.True(EngineHost.RunUntil(() => player.canMove, 10));
+            void Hit(string letter)
+            {
+                player.SendMessage("OnTriggerEnter2D", car.Find("Letter" + letter).GetComponent<Collider2D>());
+                EngineHost.RunFor(1.5f);
+            }
+            Hit("A");
+            Assert.Equal(0, player.nowIdCorrect());
+            Hit("C"); Hit("A");
+            Assert.Empty(Step(5111).result);
+            Hit("T");
+            Assert.True(EngineHost.RunUntil(() => Step(5111).result.Count == 1, 5));
+            Assert.Equal(100, Step(5111).point);
             Assert.True(PartEnded());
         }
     }
