@@ -135,9 +135,10 @@ namespace Program.Tests
             Assert.NotNull(Game.Find<PanelEarnPlayCategory>());
         }
 
-        static void ClickListen()
+        /// <summary>The story panel's listen button, or its speak button.</summary>
+        static void ClickListen(string button = "listenButton")
         {
-            var field = typeof(StoryDetailPanel).GetField("listenButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var field = typeof(StoryDetailPanel).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             ((UnityEngine.UI.Button)field.GetValue(Game.Find<StoryDetailPanel>())).onClick.Invoke();
         }
 
@@ -506,7 +507,8 @@ namespace Program.Tests
 
         /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
         /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, and
-        /// the story's point (100, no reading asked) reaches the server before the player is back in Categories.</summary>
+        /// the story's point (100, no reading asked) reaches the server before the player is back in Categories. Its speak
+        /// button opens the read-aloud item (9003), which asks the child to read.</summary>
         [Fact]
         public void StoryItemTurnsItsPagesToTheEndAndItsPointReachesTheServer()
         {
@@ -523,6 +525,11 @@ namespace Program.Tests
 
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9002));
+
+            OpenStory(9002);
+            ClickListen("speakingButton");
+            Assert.True(Game.RunUntilScene("CategoryDetail", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.StartsWith("START RECORD")), 60));
         }
 
         /// <summary>The horse race (item 104) from the game tab: it waits on its guide until the player taps, then runs;

@@ -227,13 +227,16 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Word(0).isPlaying, 2));
         }
 
-        /// <summary>Part 10013, types 15 and 16 (flash cards and the presentation have no end of their own: the
-        /// test moves the part on, as the step's skip would): the presentation shows and reads its question; the
-        /// karaoke video (type 16) shows the back icon instead of pause and, at its end, leaves the part for Home.</summary>
+        /// <summary>Part 10013, type 15 (flash cards and the presentation have no end of their own: the test moves the
+        /// part on, as the step's skip would): the presentation shows and reads its question, and the part ends at
+        /// PartRating; with parts 1 and 2 done before, lesson 1001 is finished by playing and Home opens lesson 2.</summary>
         [Fact]
-        public void PresentationThenKaraokeEndsThePartAtHome()
+        public void PresentationEndsTheLastPartAndLesson1001IsFinished()
         {
-            OpenPart(Game.SignedInDataFolder(), 1001, 10013);
+            var account = Game.NewAccount();
+            foreach (int part in new[] { 10011, 10012 })
+                Game.Post("uppoint", ("profileid", account.profileId.ToString()), ("token", account.token), ("partid", part.ToString()), ("point", "90"));
+            OpenPart(account.folder, 1001, 10013);
             TapPicture(WaitFor<Game2NewController>(), "dog");
             WaitFor<GameFlashCardManager>(10);
             StatusManagerWhilePlayingGame manager = Game.Find<StatusManagerWhilePlayingGame>();
@@ -242,7 +245,22 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => talk.textQuestion.text == "This is my family.", 2));
             Assert.True(talk.GetComponent<AudioSource>().isPlaying);
             manager.NextStep(5015);
-            VideoGame karaoke = WaitFor<VideoGame>(2);
+            Assert.True(Game.RunUntilScene("PartRating", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Server.PartPoint(account.profileId, 10013) != null, 10));
+            Assert.True(Game.RunUntilScene("Home", 30));
+            Home_Lesson Lesson(int id) => HomeManager.instance.listLesson.Select(l => l.GetComponent<Home_Lesson>()).FirstOrDefault(l => l.idLesson == id);
+            Assert.True(EngineHost.RunUntil(() => Lesson(1001)?.isLessonCompleted == true, 10));
+            Assert.False(Lesson(1002).LockAndStar.activeSelf);   // the next lesson is open
+        }
+
+        /// <summary>The song activity (type 3, a video part of its own): the karaoke video (type 16) shows the back icon
+        /// instead of pause and, at its end, leaves the part for Home unscored.</summary>
+        [Fact]
+        public void KaraokeActivityEndsAtHome()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1006, 10061);
+            VideoGame karaoke = WaitFor<VideoGame>(30);
+            StatusManagerWhilePlayingGame manager = Game.Find<StatusManagerWhilePlayingGame>();
             Assert.Equal(2, karaoke.typeVideo);
             Assert.True(EngineHost.RunUntil(() => karaoke.IsPlaying, 20));
             Assert.True(manager.btnBack.transform.GetChild(0).gameObject.activeSelf);

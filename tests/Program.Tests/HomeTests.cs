@@ -57,8 +57,8 @@ namespace Program.Tests
         {
             var account = Game.NewAccount();
             foreach (int part in new[] { 10011, 10012, 10013 }) UpPoint(account.profileId, account.token, part, 30);
-            foreach (int part in new[] { 10021, 10022, 10023, 10024 }) UpPoint(account.profileId, account.token, part, 79.5f);
-            UpPoint(account.profileId, account.token, 10041, 80);
+            foreach (int part in new[] { 10021, 10022, 10023, 10024, 10025 }) UpPoint(account.profileId, account.token, part, 79.5f);
+            foreach (int part in new[] { 10041, 10042, 10043, 10044, 10045 }) UpPoint(account.profileId, account.token, part, 80);
             Game.GoHome(account.folder);
 
             Assert.Equal(1, Stars(Lesson(1001)));     // at most 30: one star
@@ -372,7 +372,7 @@ namespace Program.Tests
             });
             if (vip) Game.Server.GrantVipDays(account.userId, 30);
             if (lesson == 1004)      // it and the lessons before it done: no gate, no weekly window
-                foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10031, 10041 }) UpPoint(account.profileId, account.token, part, 90);
+                foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10025, 10031, 10041, 10042, 10043, 10044, 10045 }) UpPoint(account.profileId, account.token, part, 90);
             OpenReport(account.folder, lesson, lockVer2);
 
             PanelLessonReport report = Game.Find<PanelLessonReport>();
@@ -484,13 +484,13 @@ namespace Program.Tests
             Assert.False(stored.userNotificationSents.Single(n => n.id == 103).isReaded);
         }
 
-        /// <summary>Home, then that one-part lesson (exercise 5005, choose the mother) played to its end and back Home.</summary>
-        static void FinishOnePartLesson(string folder, int lessonId)
+        /// <summary>Home, then that lesson's last part (exercise 5005, choose the mother) played to its end and back Home.</summary>
+        static void FinishLastPart(string folder, int lessonId)
         {
             Game.GoHome(folder);
             Lesson(lessonId).OnClickLesson();
             EngineHost.RunFor(1);
-            Game.Do("click Home_Part.OnclickPart");
+            HomeManager.instance.listPart.Last().GetComponent<Home_Part>().OnclickPart();
             Assert.True(Game.RunUntilScene("Game", 20));
             Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.Game1Form>() != null, 30));
             Game_1_Demo.Game1Form form = Game.Find<Game_1_Demo.Game1Form>();
@@ -506,8 +506,9 @@ namespace Program.Tests
         {
             var account = Game.NewAccount();
             Game.Server.GrantVipDays(account.userId, 30);
-            foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10031 }) UpPoint(account.profileId, account.token, part, 90);
-            FinishOnePartLesson(account.folder, 1004);
+            foreach (int part in new[] { 10011, 10012, 10013, 10021, 10022, 10023, 10024, 10025, 10031, 10042, 10043, 10044, 10045 })
+                UpPoint(account.profileId, account.token, part, 90);
+            FinishLastPart(account.folder, 1004);
 
             // back on the lesson's parts, the report opens by itself (1004 is a final test: the term report)
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelCuoikyReport>() != null, 30));
@@ -538,7 +539,7 @@ namespace Program.Tests
             });
             Game.Server.GrantVipDays(account.userId, 30);
             UpPoint(account.profileId, account.token, 20011, 90);     // lesson 2001 done
-            FinishOnePartLesson(account.folder, 243);
+            FinishLastPart(account.folder, 243);
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelLessonReport>() != null, 30));
             Game.Do("click PanelLessonReport.OnBackLessonReport");
             EngineHost.RunFor(0.5f);

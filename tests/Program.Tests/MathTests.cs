@@ -57,21 +57,19 @@ namespace Program.Tests
             Assert.Equal(1, (int)r["resultCode"]);
         }
 
-        /// <summary>What the server sends for that config key, as if it had sent another value.</summary>
-        static void ServerConfig(string key, string value)
+        static void ScoreLessons1To3(Account a)
         {
-            APIRequest.instance.dataConfig.data.configs.Find(c => c.key == key).value = value;
+            foreach (int part in new[] { 30111, 30112, 30121, 30131 }) Score(a, part);
         }
 
         /// <summary>Starts the program in that folder, goes Home and taps the maths button; waits for the lesson road.</summary>
-        static MathManager EnterMath(string folder, Action atHome = null)
+        static MathManager EnterMath(string folder)
         {
             Game.Start(folder);
             Firebase.RemoteConfig.FirebaseRemoteConfig.SetValueForTest("jalnenix_math_active", "true");
             SplashController.isDoneBanner = true;
             Assert.True(Game.RunUntilScene("Home"));
             EngineHost.RunFor(3);
-            atHome?.Invoke();
             Game.Do("click HomeManager.OnClickButtonMath");
             return WaitForLessons();
         }
@@ -109,7 +107,7 @@ namespace Program.Tests
             int courseRequests = Requests("getCourseMathInfo");
             MathManager math = EnterMath(NewAccount().Folder);
             Assert.Equal(courseRequests + 1, Requests("getCourseMathInfo"));
-            Assert.Equal(new[] { 3011, 3012 }, math.mathLessons.Select(l => l.idLesson));
+            Assert.Equal(new[] { 3011, 3012, 3013, 3014, 3015 }, math.mathLessons.Select(l => l.idLesson));
             Assert.True(math.mathLessons[0].isCurrentActive);
             Assert.False(math.mathLessons[1].isCurrentActive);
 
@@ -192,7 +190,7 @@ namespace Program.Tests
         [Fact]
         public void WeeklyLessonLimitHoldsUntilTheStoredMondayPasses()
         {
-            // lesson 1 finished this week (start point 1), one lesson a week allowed: lesson 2 waits for Monday
+            // lessons 1-3 finished this week (start point 1), MATH_LESSON_PER_WEEK 3: lesson 4 waits for Monday
             string nextMonday = DateTime.Today.AddDays(3).ToString();
             Account a = NewAccount(() =>
             {
@@ -200,26 +198,26 @@ namespace Program.Tests
                 PlayerPrefs.SetInt(DataInfo.KEY_ID_LEVEL_START_WEEK_MATH, 1);
                 PlayerPrefs.SetString(DataInfo.KEY_MONDAY_MATH, nextMonday);
             });
-            Score(a, 30111); Score(a, 30112);
-            MathManager math = EnterMath(a.Folder, () => ServerConfig("MATH_LESSON_PER_WEEK", "1"));
-            Assert.True(math.mathLessons[1].isCurrentActive);
-            Assert.False(OpenLesson(math, 1));
+            ScoreLessons1To3(a);
+            MathManager math = EnterMath(a.Folder);
+            Assert.True(math.mathLessons[3].isCurrentActive);
+            Assert.False(OpenLesson(math, 3));
             Assert.Equal(STATE_POPUP_MATH.LIMIT_LESSON_PER_WEEK, Popup());
             Assert.Equal(nextMonday, PlayerPrefs.GetString(DataInfo.KEY_MONDAY_MATH));
 
-            // the stored Monday has come: the week's start point is cleared and lesson 2 opens
+            // the stored Monday has come: the week's start point is cleared and lesson 4 opens
             a = NewAccount(() =>
             {
                 FreePartsLeftToday(2)();
                 PlayerPrefs.SetInt(DataInfo.KEY_ID_LEVEL_START_WEEK_MATH, 1);
                 PlayerPrefs.SetString(DataInfo.KEY_MONDAY_MATH, DateTime.Today.ToString());
             });
-            Score(a, 30111); Score(a, 30112);
-            math = EnterMath(a.Folder, () => ServerConfig("MATH_LESSON_PER_WEEK", "1"));
+            ScoreLessons1To3(a);
+            math = EnterMath(a.Folder);
             Assert.False(PlayerPrefs.HasKey(DataInfo.KEY_ID_LEVEL_START_WEEK_MATH));
             Assert.Equal("", PlayerPrefs.GetString(DataInfo.KEY_MONDAY_MATH));
-            Assert.True(OpenLesson(math, 1));
-            Assert.Equal(new[] { 30121 }, math.mathParts.Select(p => p.idPart));
+            Assert.True(OpenLesson(math, 3));
+            Assert.Equal(new[] { 30141 }, math.mathParts.Select(p => p.idPart));
             Assert.Null(Popup());
         }
 
@@ -227,12 +225,14 @@ namespace Program.Tests
         public void LessonBeyondTheProductLimitSendsTheUserToCategories()
         {
             Account a = NewAccount(FreePartsLeftToday(2));
-            Score(a, 30111); Score(a, 30112);
+            ScoreLessons1To3(a);
+            Score(a, 30141);
             Game.Server.GrantVipDays(a.UserId, 30);
-            // the server's API_LESSON_LIMIT_MATH caps lesson 2 (for VIP users too)
-            MathManager math = EnterMath(a.Folder, () => ServerConfig("API_LESSON_LIMIT_MATH", "2"));
+            // the server's API_LESSON_LIMIT_MATH (5) caps lesson 5 (for VIP users too)
+            MathManager math = EnterMath(a.Folder);
             Assert.True(Define.isUserVip());
-            Assert.False(OpenLesson(math, 1));
+            Assert.True(math.mathLessons[4].isCurrentActive);
+            Assert.False(OpenLesson(math, 4));
             Assert.Equal(STATE_POPUP_MATH.LIMIT_LESSON_NOT_ENOUGH_PRODUCT, Popup());
             Assert.NotEmpty(APIRequest.instance.dataCategories.data);
             Game.Do("click MathPopup.OnAction");

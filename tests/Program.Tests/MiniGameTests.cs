@@ -201,7 +201,7 @@ namespace Program.Tests
         [Fact]
         public void BasketballTimesOutEachTurnWithoutAThrow()
         {
-            OpenPart(10042, "L1U02B01P02", 1004);
+            OpenPart(10042, "L1U02B01P01", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_BongRo.Basketball_GameManager>() != null, 60));
             Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
             Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
@@ -224,7 +224,7 @@ namespace Program.Tests
         [Fact]
         public void HorseRaceScoresTheAnswerItRunsIntoAndFinishes()
         {
-            OpenPart(10043, "L1U02B01P03", 1004);
+            OpenPart(10043, "L1U02B01P02", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             DuaNgua_Ver2.DuaNguaManager race = Game.Find<DuaNgua_Ver2.DuaNguaManager>();
@@ -258,7 +258,7 @@ namespace Program.Tests
         [Fact]
         public void MazeTakesTheWordsLettersInAnyOrderAndOpensTheDoor()
         {
-            OpenPart(10044, "L1U02B01P04", 1004);
+            OpenPart(10044, "L1U02B01P03", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             GameMecung.GameMeCungManager maze = Game.Find<GameMecung.GameMeCungManager>();
@@ -290,7 +290,7 @@ namespace Program.Tests
         [Fact]
         public void SackRaceJumpsBySpokenScoreAndReportsEachTurnsBest()
         {
-            OpenPart(10045, "L1U02B01P05", 1004);
+            OpenPart(10045, "L1U02B01P04", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_NhayBaoBo.GameController>() != null, 60));
             Lv5_NhayBaoBo.GameController race = Game.Find<Lv5_NhayBaoBo.GameController>();
             int Listening() { return Game.Log.Count(l => l.StartsWith("START RECORD")); }

@@ -43,8 +43,8 @@ namespace PlayerStandIn
             // unit cars: the lessons go two levels below the car (Home_Unit.GetParent)
             home.listCarUnitPrefab = new[] { UnitCar("CarUnit3"), UnitCar("CarUnit4"), UnitCar("CarUnit5") };
             GameObject activityCar = UnitCar("CarActivity");
-            GameObject activityRow = PrefabChild(activityCar, "Car");
-            PrefabChild(activityRow, "Wheel"); PrefabChild(activityRow, "Top");
+            GameObject activityRow = activityCar.transform.GetChild(0).gameObject;   // the activities go on its child 2
+            PrefabChild(activityRow, "Top");
             PrefabChild(activityRow, "Activities");
             home.listCarUniActivityPrefab = new[] { activityCar };
             home.LessonPrefab = LessonPrefab();
