@@ -1,16 +1,18 @@
 // Stand-in for the engine's event system: turns the player's input lines into the calls a touch would make.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 namespace PlayerStandIn
 {
     public static class Commands
     {
-        /// <summary>click Type.Method [argument] | type Type.field text | wait seconds | say text</summary>
+        /// <summary>click Type.Method [arguments] | type Type.field text | wait seconds | say text | press object |
+        /// drag object object | screen (Targets.cs says how a type or an object is named)</summary>
         public static void Run(string line)
         {
             line = line.Trim();
@@ -25,6 +27,9 @@ namespace PlayerStandIn
                     case "say": EngineHost.Say(rest); break;
                     case "click": Click(rest); break;
                     case "type": TypeText(rest); break;
+                    case "press": Press(rest); break;
+                    case "drag": Drag(rest); break;
+                    case "screen": ScreenList.Print(); break;
                     default: Debug.LogError("Unknown command: " + line); break;
                 }
             }
@@ -37,13 +42,16 @@ namespace PlayerStandIn
 
         public static void Click(string target)
         {
-            string[] parts = target.Split(new[] { ' ' }, 2);
-            (Component component, string member) = Find(parts[0]);
-            MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .First(m => m.Name == member && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
-            object[] arguments = parts.Length > 1
-                ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) }
-                : new object[0];
+            (string spec, string rest) = Targets.FirstWord(target);
+            int dot = spec.LastIndexOf('.');
+            Component component = Targets.Component(spec.Substring(0, dot));
+            string member = spec.Substring(dot + 1);
+            var methods = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == member).ToList();
+            // the words as arguments, or (as before) the rest of the line as a method's one argument
+            (MethodInfo method, object[] arguments) = methods.Select(m => (m, Targets.Arguments(m, Targets.Words(rest))))
+                .Concat(methods.Select(m => (m, rest.Length > 0 ? Targets.Arguments(m, new[] { rest }) : null)))
+                .FirstOrDefault(c => c.Item2 != null);
+            if (method == null) throw new ArgumentException("No " + component.GetType().Name + "." + member + " takes: " + rest);
             Debug.Log("click " + target);
             // Inside the next frame, as the event system runs: a scene load asked for there waits for the frame's end.
             EngineHost.Post(() =>
@@ -55,22 +63,37 @@ namespace PlayerStandIn
 
         public static void TypeText(string target)
         {
-            string[] parts = target.Split(new[] { ' ' }, 2);
-            (Component component, string member) = Find(parts[0]);
-            object field = component.GetType().GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            (string spec, string text) = Targets.FirstWord(target);
+            int dot = spec.LastIndexOf('.');
+            Component component = Targets.Component(spec.Substring(0, dot));
+            object field = component.GetType().GetField(spec.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(component);
-            field.GetType().GetProperty("text").SetValue(field, parts.Length > 1 ? parts[1] : "");
+            field.GetType().GetProperty("text").SetValue(field, text);
         }
 
-        static (Component, string) Find(string typeAndMember)
+        /// <summary>A tap on the object: the button goes down in one frame and up in the next.</summary>
+        public static void Press(string target)
         {
-            int dot = typeAndMember.LastIndexOf('.');
-            string typeName = typeAndMember.Substring(0, dot);
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
-                ?? throw new ArgumentException("No type " + typeName);
-            Component component = (Component)UnityEngine.Object.FindObjectOfType(type)
-                ?? throw new ArgumentException("No active " + typeName);
-            return (component, typeAndMember.Substring(dot + 1));
+            GameObject over = Targets.Object(Targets.Words(target)[0]);
+            Debug.Log("press " + Targets.PathOf(over));
+            PointerEventData data = null;
+            EngineHost.Post(() => data = PointerInput.Down(over));
+            EngineHost.Step();
+            EngineHost.Post(() => PointerInput.Up(data, over));
+        }
+
+        /// <summary>Presses the first object, moves onto the second in the next frame and lets go there in the one after.</summary>
+        public static void Drag(string target)
+        {
+            List<string> words = Targets.Words(target);
+            GameObject from = Targets.Object(words[0]), to = Targets.Object(words[1]);
+            Debug.Log("drag " + Targets.PathOf(from) + " onto " + Targets.PathOf(to));
+            PointerEventData data = null;
+            EngineHost.Post(() => data = PointerInput.Down(from));
+            EngineHost.Step();
+            EngineHost.Post(() => PointerInput.Move(data, to));
+            EngineHost.Step();
+            EngineHost.Post(() => PointerInput.Up(data, to));
         }
     }
 }

@@ -60,6 +60,8 @@ namespace PlayerStandIn
         {
             EngineHost.Reset(dataPath);
             afterReset?.Invoke();
+            SceneManager.sceneLoaded += (scene, mode) => Debug.Log("[scene] loaded " + scene.name + " (" + mode + ")");
+            SceneManager.sceneUnloaded += scene => Debug.Log("[scene] unloaded " + scene.name);
             SceneTable.Register();
             SceneManager.LoadScene("SplashScene");
         }

@@ -4,6 +4,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace PlayerStandIn
 {
@@ -52,7 +53,9 @@ namespace PlayerStandIn
             SplashController splash = Root<SplashController>("SplashController");
             splash.CanvasTranform = canvas.transform;
             GameObject banner = EngineHost.CreatePrefab("PanelBanner", typeof(RectTransform), typeof(PanelBanner));
-            EngineHost.CreatePrefab("Banner", typeof(RectTransform)).transform.SetParent(banner.transform, false);
+            GameObject content = EngineHost.CreatePrefab("Banner", typeof(RectTransform));
+            content.transform.SetParent(banner.transform, false);
+            EngineHost.CreatePrefab("Image", typeof(Image)).transform.SetParent(content.transform, false);   // PanelBanner.LoadImage
             splash.PanelBanner = banner;
         }
 
