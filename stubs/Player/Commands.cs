@@ -82,15 +82,19 @@ namespace PlayerStandIn
             EngineHost.Post(() => PointerInput.Up(data, over));
         }
 
-        /// <summary>Presses the first object, moves onto the second in the next frame and lets go there in the one after.</summary>
+        /// <summary>Presses the first object and starts moving it in the next frame; in the one after, the pointer is over
+        /// the second (looked up then: a drag may show its target) and lets go there in the frame after that.</summary>
         public static void Drag(string target)
         {
             List<string> words = Targets.Words(target);
-            GameObject from = Targets.Object(words[0]), to = Targets.Object(words[1]);
-            Debug.Log("drag " + Targets.PathOf(from) + " onto " + Targets.PathOf(to));
+            GameObject from = Targets.Object(words[0]);
+            Debug.Log("drag " + Targets.PathOf(from) + " onto " + words[1]);
             PointerEventData data = null;
             EngineHost.Post(() => data = PointerInput.Down(from));
             EngineHost.Step();
+            EngineHost.Post(() => PointerInput.Move(data, from));
+            EngineHost.Step();
+            GameObject to = Targets.Object(words[1]);
             EngineHost.Post(() => PointerInput.Move(data, to));
             EngineHost.Step();
             EngineHost.Post(() => PointerInput.Up(data, to));

@@ -44,7 +44,7 @@ namespace PlayerStandIn
                     }
                 }
                 // a UI object with game scripts is a panel or tile the code shows (the click command reaches it)
-                if (what.Count == 0 && string.IsNullOrWhiteSpace(text) && !(g.transform is RectTransform && scripts.Count > 0)) continue;
+                if (what.Count == 0 && string.IsNullOrWhiteSpace(text) && !(scripts.Count > 0 && g.GetComponentInParent<Canvas>() != null)) continue;
                 string shown = string.IsNullOrWhiteSpace(text) ? "" : "  \"" + Shorten(text) + "\"";
                 Debug.Log(("[screen] " + Targets.PathOf(g) + shown + "  " + string.Join(", ", what.Concat(scripts))).TrimEnd());
             }

@@ -96,13 +96,13 @@ namespace PlayerStandIn
             return (spec.Substring(0, open), spec.Substring(open + 1, spec.Length - open - 2));
         }
 
-        /// <summary>The line's first word and the text after it.</summary>
+        /// <summary>The line's first word and the text after the space that follows it (kept as typed).</summary>
         public static (string, string) FirstWord(string line)
         {
             string first = Words(line).FirstOrDefault() ?? "";
             int end = line.IndexOf(first, StringComparison.Ordinal) + first.Length;
             if (line.Length > end && line[end] == '"') end++;
-            return (first, line.Substring(end).Trim());
+            return (first, line.Length > end ? line.Substring(end + 1) : "");
         }
 
         /// <summary>Splits an input line into words; "double quotes" and [brackets] keep their spaces.</summary>

@@ -19,7 +19,7 @@ namespace PlayerStandIn
             camera.tag = "MainCamera";
             Root<FullScreen>("FullScreen").scalers = new[] { Child<CanvasScaler>(canvas, "Scaler") };   // the tracing game turns the screen
 
-            GameObject managerObject = new GameObject("GameManager", typeof(RectTransform));
+            GameObject managerObject = new GameObject("GameManager", typeof(RectTransform), typeof(Canvas));   // the games' canvas (their drags read its scale)
             StatusManagerWhilePlayingGame manager = managerObject.AddComponent<StatusManagerWhilePlayingGame>();
             manager.gameRoot = Child<RectTransform>(managerObject, "GameRoot");
             manager.canvas_2 = Child<Canvas>(managerObject, "Canvas2").transform;
