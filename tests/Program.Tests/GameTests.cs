@@ -79,12 +79,7 @@ namespace Program.Tests
             Game_4.BindingDatasGame4 game4 = WaitFor<Game_4.BindingDatasGame4>(30);
             Assert.True(EngineHost.RunUntil(() => game4.form.rootPre.GetComponentInChildren<Game_4.Choice>() != null, 20));
             Game.Do("wait 0.5");
-            Game_4.Choice piece = game4.form.rootPre.GetComponentInChildren<Game_4.Choice>();
-            PointerEventData drag4 = Drag(piece.gameObject);
-            piece.OnBeginDrag(drag4);
-            Game.Do("wait 0.2");
-            game4.form.rootRes.GetComponentInChildren<Game_4.AnswerPlace>().OnDrop(drag4);
-            piece.OnEndDrag(drag4);
+            Game.Do("drag Game_4.Choice Game_4.AnswerPlace");   // the slot shows once the drag has begun
 
             Assert.True(Game.RunUntilScene("PartRating", 30));
             Assert.Equal(50, APIRequest.instance.upPoint.steps["5001"].point);
