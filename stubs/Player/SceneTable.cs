@@ -55,6 +55,7 @@ namespace PlayerStandIn
             GameObject banner = EngineHost.CreatePrefab("PanelBanner", typeof(RectTransform), typeof(PanelBanner));
             GameObject content = EngineHost.CreatePrefab("Banner", typeof(RectTransform));
             content.transform.SetParent(banner.transform, false);
+            content.transform.SetAsFirstSibling();   // before the placeholders of PanelBanner's own fields
             EngineHost.CreatePrefab("Image", typeof(Image)).transform.SetParent(content.transform, false);   // PanelBanner.LoadImage
             splash.PanelBanner = banner;
         }
