@@ -41,6 +41,8 @@ namespace UnityEngine
             Coroutines.Reset();
             Invoker.Reset();
             Time.Reset();
+            Input.Reset();
+            ResetInput();
             Screen.Reset();
             Random.Reset();
             PlayerPrefs.Reset();
@@ -78,9 +80,6 @@ namespace UnityEngine
             Action<string> h = Heard;
             if (h != null) h(text);
         }
-
-        /// <summary>A press of the left mouse button (a tap on the screen) in the next frame: Input.GetMouseButtonDown(0).</summary>
-        public static void PressMouse() { Input.s_PressFrame = Time.frameCount + 1; }
 
         public static GameObject CreatePrefab(string name, params Type[] components)
         {
@@ -136,6 +135,9 @@ namespace UnityEngine
                     finally { Time.s_InFixed = false; }
                     Coroutines.RunPhase(Coroutines.WaitKind.FixedUpdate);
                 }
+                // contacts the host asked for, then the mouse on colliders (input events come before Update)
+                RunContacts();
+                RunMouse();
                 // 6. Update
                 Engine.RunMessage(m => m.Update);
                 // 7. coroutines

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Input (no device here: nothing is pressed or touched, except a left-button press that the host asks for with EngineHost.PressMouse).
+// Stand-in for the Unity engine: Input (no device here: nothing is touched; a key or mouse button is pressed only when the host asks, EngineHost.PressKey/PressMouse).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -38,7 +39,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        internal static Vector3 s_MousePosition;
+        public static Vector3 mousePosition { get { return s_MousePosition; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static bool mousePresent { get { return true; } }
         public static bool anyKey { get { return false; } }
@@ -50,16 +52,19 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool GetKey(KeyCode key) { return false; }
+        // the frame each key (a mouse button is KeyCode.Mouse0..2) went down and the frame it came up, as the host pressed it
+        internal static readonly Dictionary<KeyCode, int> s_Down = new Dictionary<KeyCode, int>(), s_Up = new Dictionary<KeyCode, int>();
+        internal static void Reset() { s_Down.Clear(); s_Up.Clear(); s_MousePosition = Vector3.zero; }
+        static int Frame(Dictionary<KeyCode, int> frames, KeyCode key) { int f; return frames.TryGetValue(key, out f) ? f : -1; }
+        public static bool GetKey(KeyCode key) { int d = Frame(s_Down, key); return d >= 0 && d <= Time.frameCount && Time.frameCount < Frame(s_Up, key); }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return Frame(s_Down, key) == Time.frameCount; }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return Frame(s_Up, key) == Time.frameCount; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        internal static int s_PressFrame = -1;   // the frame of a press that the host asked for (EngineHost.PressMouse)
-        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_PressFrame; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }

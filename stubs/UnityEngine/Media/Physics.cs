@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: rigidbodies, colliders and 2D physics queries (bodies hold their values and are not simulated; overlap queries test colliders' bounds).
+// Stand-in for the Unity engine: rigidbodies, colliders and 2D physics queries (bodies hold their values and are not simulated; overlap queries test colliders' bounds; contacts are the host's, EngineHost.Contact).
 using System;
 using System.Collections.Generic;
 
@@ -40,7 +40,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        [SerializeField] bool m_IsTrigger;   // a bundle's prefab sets it by this name
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get; set; }
         public bool usedByEffector { get; set; }
 

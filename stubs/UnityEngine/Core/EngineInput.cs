@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine: the input and physics events that the host delivers in a frame (a key or mouse press,
+// the mouse on a collider's object, two colliders meeting), as the engine's input system and physics would.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        static readonly List<Action> s_Contacts = new List<Action>();
+        static GameObject s_MouseObject, s_MouseTarget;
+
+        static void ResetInput() { s_Contacts.Clear(); s_MouseObject = s_MouseTarget = null; }
+
+        /// <summary>A key (or mouse button, KeyCode.Mouse0..2) goes down in the next frame and comes up <paramref name="frames"/>
+        /// frames later: Input.GetKeyDown that first frame, GetKey while it is held, GetKeyUp the frame it comes up.</summary>
+        public static void PressKey(KeyCode key, int frames = 1)
+        {
+            int down = Time.frameCount + 1;
+            Input.s_Down[key] = down;
+            Input.s_Up[key] = down + Math.Max(1, frames);
+        }
+
+        /// <summary>A tap of the left mouse button on the screen in the next frame: Input.GetMouseButtonDown(0), then Up.</summary>
+        public static void PressMouse() { PressKey(KeyCode.Mouse0); }
+
+        /// <summary>The left button pressed on an object's collider in the next frame and let go the frame after, or, with
+        /// <paramref name="dragTo"/>, moved onto that object a frame later and let go there: its scripts get OnMouseDown,
+        /// OnMouseDrag each frame it is held, OnMouseUp, and OnMouseUpAsButton when let go over its own collider.</summary>
+        public static void PressMouse(GameObject on, GameObject dragTo = null)
+        {
+            if (on.GetComponent<Collider2D>() == null && on.GetComponent<Collider>() == null)
+                throw new ArgumentException(on.name + " has no collider: the mouse can't hit it");
+            PressKey(KeyCode.Mouse0, dragTo == null ? 1 : 2);
+            s_MouseObject = on;
+            s_MouseTarget = dragTo;
+            Input.s_MousePosition = ScreenPoint(on);
+        }
+
+        static Vector3 ScreenPoint(GameObject g)
+        {
+            Camera cam = Camera.main;
+            return cam != null ? cam.WorldToScreenPoint(g.transform.position) : g.transform.position;
+        }
+
+        static void RunMouse()
+        {
+            if (s_MouseObject == null) return;
+            GameObject on = s_MouseObject;
+            if (Input.GetMouseButtonDown(0)) Messages.Send(on, "OnMouseDown", null);
+            else if (s_MouseTarget != null && Input.GetMouseButton(0)) Input.s_MousePosition = ScreenPoint(s_MouseTarget);
+            if (Input.GetMouseButton(0)) { Messages.Send(on, "OnMouseDrag", null); return; }
+            if (!Input.GetMouseButtonUp(0)) return;
+            Messages.Send(on, "OnMouseUp", null);
+            Collider2D own = on.GetComponent<Collider2D>();
+            if (s_MouseTarget == null || own != null && own.bounds.Contains(new Vector3(s_MouseTarget.transform.position.x, s_MouseTarget.transform.position.y, own.bounds.center.z)))
+                Messages.Send(on, "OnMouseUpAsButton", null);
+            s_MouseObject = s_MouseTarget = null;
+        }
+
+        /// <summary>Two colliders meet (<paramref name="enter"/>) or part in the next frame's physics step, reported as the
+        /// physics engine reports it: OnTriggerEnter2D/Exit2D with the other collider when either is a trigger, else
+        /// OnCollisionEnter2D/Exit2D with a Collision2D for the other; to the scripts on each collider's object, and on its
+        /// Rigidbody2D's object when that is a parent.</summary>
+        public static void Contact(Collider2D a, Collider2D b, bool enter)
+        {
+            s_Contacts.Add(() => { Report(a, b, enter); Report(b, a, enter); });
+        }
+
+        static void Report(Collider2D self, Collider2D other, bool enter)
+        {
+            if (self == null || other == null) return;
+            bool trigger = self.isTrigger || other.isTrigger;
+            string message = (trigger ? "OnTrigger" : "OnCollision") + (enter ? "Enter2D" : "Exit2D");
+            object argument = trigger ? other : (object)new Collision2D { collider = other };
+            Messages.Send(self.gameObject, message, argument);
+            Rigidbody2D body = self.GetComponentInParent<Rigidbody2D>();
+            if (body != null && body.gameObject != self.gameObject) Messages.Send(body.gameObject, message, argument);
+        }
+
+        static void RunContacts()
+        {
+            Action[] contacts = s_Contacts.ToArray();
+            s_Contacts.Clear();
+            foreach (Action c in contacts) c();
+        }
+    }
+}
