@@ -12,7 +12,8 @@ namespace PlayerStandIn
     public static class Commands
     {
         /// <summary>click Type.Method [arguments] | type Type.field text | wait seconds | say text | press object |
-        /// drag object object | screen (Targets.cs says how a type or an object is named)</summary>
+        /// drag object object | screen | key Name [seconds] | mouse [object [object]] | touch object object |
+        /// untouch object object (Targets.cs says how a type or an object is named)</summary>
         public static void Run(string line)
         {
             line = line.Trim();
@@ -30,6 +31,10 @@ namespace PlayerStandIn
                     case "press": Press(rest); break;
                     case "drag": Drag(rest); break;
                     case "screen": ScreenList.Print(); break;
+                    case "key": Key(rest); break;
+                    case "mouse": Mouse(rest); break;
+                    case "touch": Touch(rest, true); break;
+                    case "untouch": Touch(rest, false); break;
                     default: Debug.LogError("Unknown command: " + line); break;
                 }
             }
@@ -69,6 +74,34 @@ namespace PlayerStandIn
             object field = component.GetType().GetField(spec.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(component);
             field.GetType().GetProperty("text").SetValue(field, text);
+        }
+
+        // key Name [seconds]: that key goes down in the next frame and is held that long (one frame if not said)
+        public static void Key(string rest)
+        {
+            string[] parts = rest.Split(' ');
+            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[0], true);
+            float seconds = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 0f;
+            Debug.Log("key " + rest);
+            EngineHost.PressKey(key, (int)Math.Ceiling(seconds / EngineHost.FrameStep - 1e-4));
+        }
+
+        // mouse [object [object]]: a left-button tap on the screen, or on that object's collider (dragged onto the other)
+        public static void Mouse(string rest)
+        {
+            List<string> names = Targets.Words(rest);
+            Debug.Log("mouse " + rest);
+            if (names.Count == 0) EngineHost.PressMouse();
+            else EngineHost.PressMouse(Targets.Object(names[0]), names.Count > 1 ? Targets.Object(names[1]) : null);
+        }
+
+        // touch A B / untouch A B: the two objects' colliders meet / part
+        public static void Touch(string rest, bool enter)
+        {
+            Collider2D[] colliders = Targets.Words(rest).Select(n => Targets.Object(n).GetComponent<Collider2D>()
+                ?? throw new ArgumentException(n + " has no Collider2D")).ToArray();
+            Debug.Log((enter ? "touch " : "untouch ") + rest);
+            EngineHost.Contact(colliders[0], colliders[1], enter);
         }
 
         /// <summary>A tap on the object: the button goes down in one frame and up in the next.</summary>
