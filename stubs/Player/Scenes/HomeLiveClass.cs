@@ -25,21 +25,27 @@ namespace PlayerStandIn
             live.popupUnlockVIPNow = EngineHost.CreatePrefab("PopupLiveClassUnlockVIP", typeof(RectTransform), typeof(PopupLiveClassUnlockVIP));
             live.bannerUpgradeVIPNow = EngineHost.CreatePrefab("BannerLiveClassUnlockVIP", typeof(RectTransform), typeof(BannerLiveClassUnlockVIP));
             live.PanelPopUpPanelThongBao = EngineHost.CreatePrefab("PanelPopUpThongBao", typeof(RectTransform), typeof(PanelPopUpThongBaoUnLock));
+            // the paged list (ShowPage): its parent, its card, and the previous/next buttons, each a Button in child 0
+            live.TopicLiveClassParent = Child<RectTransform>(live.gameObject, "Topics").gameObject;
+            live.ItemListLiveClassPrefab = LiveCellPrefab(typeof(ItemTopicLiveClass));
+            live.mPreviousBtnPref = LivePageButton("BtnPreviousPage");
+            live.mNextBtnPref = LivePageButton("BtnNextPage");
 
             EnhancedScrollerLiveClassController list = Child<EnhancedScrollerLiveClassController>(live.gameObject, "Scroller");
             list.scroller = list.gameObject.AddComponent<EnhancedScroller>();
-            list.cellViewPrefab = LiveCellPrefab().GetComponent<ItemTopicLiveClassUser>();
+            list.cellViewPrefab = LiveCellPrefab(typeof(ItemTopicLiveClassUser)).GetComponent<ItemTopicLiveClassUser>();
             list.cellViewNext = EngineHost.CreatePrefab("BtnNext", typeof(RectTransform), typeof(Button), typeof(NextAndPreviousLiveClassItem)).GetComponent<NextAndPreviousLiveClassItem>();
             list.cellViewPrevious = EngineHost.CreatePrefab("BtnPrevious", typeof(RectTransform), typeof(Button), typeof(NextAndPreviousLiveClassItem)).GetComponent<NextAndPreviousLiveClassItem>();
             SetField(live, "enhancedScrollerLiveClassController", list);
         }
 
-        /// <summary>The class card: a Button over the cover, times in children 2 and 3 of its time group, the live
-        /// icon's label in child 0, the gift count in child 0 of the score group, three stars each with child 0.</summary>
-        static GameObject LiveCellPrefab()
+        /// <summary>The class card (the scroller's or the paged list's type): a Button over the cover, times in children 2
+        /// and 3 of its time group, the live icon's label in child 0, the gift count in child 0 of the score group, three
+        /// stars each with child 0.</summary>
+        static GameObject LiveCellPrefab(Type card)
         {
-            GameObject cell = EngineHost.CreatePrefab("ItemTopicLiveClassUser", typeof(RectTransform), typeof(Button), typeof(ItemTopicLiveClassUser));
-            ItemTopicLiveClassUser item = cell.GetComponent<ItemTopicLiveClassUser>();
+            GameObject cell = EngineHost.CreatePrefab(card.Name, typeof(RectTransform), typeof(Button), card);
+            Component item = cell.GetComponent(card);
             SetField(item, "Bg", LiveAsset(cell, "Bg", typeof(ProceduralImage)));
             SetField(item, "ImgTitle", LiveAsset(cell, "ImgTitle", typeof(ProceduralImage)));
             GameObject icon = LiveAsset(cell, "IconLive", typeof(RectTransform));
@@ -60,6 +66,13 @@ namespace PlayerStandIn
             }
             SetField(item, "listStar", stars);
             return cell;
+        }
+
+        static GameObject LivePageButton(string name)
+        {
+            GameObject button = EngineHost.CreatePrefab(name, typeof(RectTransform));
+            LiveAsset(button, "Button", typeof(Image), typeof(Button));
+            return button;
         }
 
         /// <summary>The detail panel of one class: texts, line images, join and replay buttons, the "not yet" button
