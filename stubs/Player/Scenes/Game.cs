@@ -34,7 +34,7 @@ namespace PlayerStandIn
             foreach (CharacterID.TypeChar c in Enum.GetValues(typeof(CharacterID.TypeChar)))
             {
                 while (manager.listCharacter.Count <= (int)c) manager.listCharacter.Add(null);
-                manager.listCharacter[(int)c] = EngineHost.CreatePrefab(c.ToString(), typeof(RectTransform), typeof(CanvasGroup));
+                manager.listCharacter[(int)c] = EngineHost.CreatePrefab(c.ToString(), typeof(RectTransform), typeof(CanvasGroup), typeof(SkeletonGraphic));   // a Spine character
             }
 
             // the sound list of the SoundManager (built in SplashScene) holds the iSpeak "say it louder" clip
