@@ -37,10 +37,12 @@ namespace PlayerStandIn
                 manager.listCharacter[(int)c] = EngineHost.CreatePrefab(c.ToString(), typeof(RectTransform), typeof(CanvasGroup), typeof(SkeletonGraphic));   // a Spine character
             }
 
-            // the sound list of the SoundManager (built in SplashScene) holds the iSpeak "say it louder" clip
+            // the sound list of the SoundManager (built in SplashScene) holds the iSpeak "say it louder" clip and the guide's voice
             SoundManager sound = SoundManager.instance;
-            if (sound != null && sound.clipFx != null && !sound.clipFx.Exists(c => c != null && c.name == sound.DOC_TO_RO_RANG))
-                sound.clipFx.Add(AudioClip.Create(sound.DOC_TO_RO_RANG, 44100, 1, 44100, false));
+            if (sound != null && sound.clipFx != null)
+                foreach (string clip in new[] { sound.DOC_TO_RO_RANG, sound.ISPEAK_GUIDE_GAME })
+                    if (clip != null && !sound.clipFx.Exists(c => c != null && c.name == clip))
+                        sound.clipFx.Add(AudioClip.Create(clip, 44100, 1, 44100, false));
 
             LoadingPanelController loading = Child<LoadingPanelController>(canvas, "LoadingPanel");
             loading.gameplayController = manager;
@@ -221,8 +223,12 @@ namespace PlayerStandIn
         {
             GameObject root = EngineHost.CreatePrefab("GameISpeak", typeof(RectTransform), typeof(GameISpeakManager));
             GameISpeakManager manager = root.GetComponent<GameISpeakManager>();
-            GameSet(ref manager.guide, GameAssetChild(root, "Guide", typeof(RectTransform)));
+            GameSet(ref manager.guide, GameAssetChild(root, "Guide", typeof(RectTransform), typeof(ISpeakTutorialController)));
             manager.guide.SetActive(false);
+            // the guide (the first three iSpeak steps in the Vietnamese build): the owl talks, a 3-2-1 countdown starts the first step
+            ISpeakTutorialController tutorial = manager.guide.GetComponent<ISpeakTutorialController>();
+            GameSet(ref tutorial.owl, GameAssetChild(manager.guide, "Owl", typeof(RectTransform), typeof(Animator)));
+            for (int i = 1; i <= 3; i++) tutorial.imgNum.Add(GameAssetChild(manager.guide, "Number" + i, typeof(RectTransform), typeof(Image)).GetComponent<Image>());
             GameSpeechController game = GameAssetChild(root, "Speech", typeof(RectTransform), typeof(GameSpeechController)).GetComponent<GameSpeechController>();
             GameSet(ref manager.gameplay, game.gameObject);
             GameObject form = game.gameObject;
