@@ -69,9 +69,9 @@ namespace Program.Tests
             WaitForTurn(form2.btn[0]);
             Game.Do("click Game_2.Game2Form.OnClickButton_0");
 
-            // 3: drag the cat onto the place
+            // 3: drag the cat onto the place once the question audio has finished (the owl plays "true", then the step ends)
             GameKeoThaController drag = WaitFor<GameKeoThaController>(30);
-            Assert.True(EngineHost.RunUntil(() => drag.transformAns.childCount > 0, 10));
+            Assert.True(EngineHost.RunUntil(() => drag.transformAns.childCount > 0 && drag.CheckKeoItem, 20));
             GameObject cat = drag.transformAns.GetComponentsInChildren<ItemDragDropGameKeoTha>().First(i => i.transform.GetChild(0).GetComponent<Text>().text.ToLower() == "true").gameObject;
             Game.Find<PlaceDropGameKeoTha>().OnDrop(Drag(cat));
 
