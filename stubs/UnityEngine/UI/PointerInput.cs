@@ -22,16 +22,11 @@ namespace UnityEngine.EventSystems
             data.eligibleForClick = true;
             data.delta = Vector2.zero;
             data.dragging = false;
-            data.useDragThreshold = true;
-            data.pressPosition = data.position;
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler);
             GameObject click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
             data.pointerPress = pressed != null ? pressed : click;
             data.rawPointerPress = over;
             data.pointerClick = click;
-            data.clickTime = Time.unscaledTime;
-            data.clickCount = 1;
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
             if (data.pointerDrag != null) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
             return data;
@@ -90,17 +85,13 @@ namespace UnityEngine.EventSystems
             var entered = new List<GameObject>();
             for (Transform t = over.transform; t != null; t = t.parent) entered.Add(t.gameObject);
             for (Transform t = data.pointerEnter != null ? data.pointerEnter.transform : null; t != null && !entered.Contains(t.gameObject); t = t.parent)
-            {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
-                data.hovered.Remove(t.gameObject);
-            }
             GameObject left = data.pointerEnter;
             data.pointerEnter = over;
             foreach (GameObject g in entered)
             {
                 if (left != null && left.transform.IsChildOf(g.transform)) break;
                 ExecuteEvents.Execute(g, data, ExecuteEvents.pointerEnterHandler);
-                data.hovered.Add(g);
             }
         }
 
