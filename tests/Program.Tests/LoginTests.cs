@@ -180,7 +180,8 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Active(controller.form.profile), 10));
             int userId = PlayerPrefs.GetInt(DataInfo.KEY_USER_ID, -1);
             OfflineInputUserNameAndPassword offline = controller.form.profile.phone.formInputUserPass;
-            offline.gameObject.SetActive(true);   // its button in the phone step
+            Game.Do("press BtnOfflineUser");   // its button in the phone step
+            Assert.True(Active(offline));
 
             Game.Do("type OfflineInputUserNameAndPassword.username kid" + userId);
             Game.Do("type OfflineInputUserNameAndPassword.password  ");

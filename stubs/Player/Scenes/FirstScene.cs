@@ -28,6 +28,8 @@ namespace PlayerStandIn
             phone.step1 = LoginObject(phone.gameObject, "Step1", true);
             phone.step2 = LoginObject(phone.gameObject, "Step2", false);
             phone.formInputUserPass = LoginPanel<OfflineInputUserNameAndPassword>(phone.gameObject, "OfflineUser");
+            // the phone step's button that shows the user-name form (its Inspector listener)
+            Child<Button>(phone.step1, "BtnOfflineUser").onClick.AddListener(() => phone.formInputUserPass.gameObject.SetActive(true));
             phone.PopUpPhone = EngineHost.CreatePrefab("PopUpKetNoiDienThoai", typeof(RectTransform), typeof(PopUpKetNoiDienThoai));
             profile.loginThai = LoginPanel<UserNameAndPasswordController>(profile.gameObject, "LoginThai");
             AgeCategoryController ages = LoginPanel<AgeCategoryController>(profile.Age, "AgeCategory", true);
