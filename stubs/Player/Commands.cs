@@ -12,7 +12,7 @@ namespace PlayerStandIn
     public static class Commands
     {
         /// <summary>click Type.Method [arguments] | type Type.field text | wait seconds | say text | press object |
-        /// drag object object | screen | key Name [seconds] | mouse [object [object]] | touch object object |
+        /// drag object object | screen | key Name [seconds] | mouse [object [object [seconds]]] | touch object object |
         /// untouch object object (Targets.cs says how a type or an object is named)</summary>
         public static void Run(string line)
         {
@@ -86,13 +86,16 @@ namespace PlayerStandIn
             EngineHost.PressKey(key, (int)Math.Ceiling(seconds / EngineHost.FrameStep - 1e-4));
         }
 
-        // mouse [object [object]]: a left-button tap on the screen, or on that object's collider (dragged onto the other)
+        // mouse [object [object [seconds]]]: a left-button tap on the screen, or on that object's collider (dragged onto the
+        // other, held there that long)
         public static void Mouse(string rest)
         {
             List<string> names = Targets.Words(rest);
             Debug.Log("mouse " + rest);
+            float seconds = names.Count > 2 ? float.Parse(names[2], CultureInfo.InvariantCulture) : 0f;
             if (names.Count == 0) EngineHost.PressMouse();
-            else EngineHost.PressMouse(Targets.Object(names[0]), names.Count > 1 ? Targets.Object(names[1]) : null);
+            else EngineHost.PressMouse(Targets.Object(names[0]), names.Count > 1 ? Targets.Object(names[1]) : null,
+                (int)Math.Ceiling(seconds / EngineHost.FrameStep - 1e-4));
         }
 
         // touch A B / untouch A B: the two objects' colliders meet / part

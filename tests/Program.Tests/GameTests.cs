@@ -110,6 +110,22 @@ namespace Program.Tests
             Assert.Equal(0, APIRequest.instance.upPoint.steps["5006"].result["1"].point);
         }
 
+        /// <summary>Part 10012, type 6: a tap on the pen lets go before its dots (-3), then the pen is held while the
+        /// pointer goes down on the first dot and over the second: the stroke writes the letter, scored 97.</summary>
+        [Fact]
+        public void LetterTracedInAStrokeScoresLessItsFailedTry()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10012);
+            NumberController letter = WaitFor<NumberController>();
+            Assert.True(EngineHost.RunUntil(() => letter.Round.text == "1/1", 5));
+            Game.Do("mouse Pen");
+            Game.Do("wait 0.5");
+            Game.Do("mouse Pen Point1 0.5");
+            Game.Do("drag Point0 Point1");
+            WaitFor<VideoGame>(5);
+            Assert.Equal(97, APIRequest.instance.upPoint.steps["5006"].point);
+        }
+
         /// <summary>Part 10012: a video step (type 7) plays to its end and counts 100 points, with the pause button
         /// hidden while it plays.</summary>
         [Fact]

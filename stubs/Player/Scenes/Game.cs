@@ -282,13 +282,15 @@ namespace PlayerStandIn
             GameTimeBar(game.Progress);
             GameSet(ref game.DotPrefab, EngineHost.CreatePrefab("Dot", typeof(RectTransform), typeof(Image)));
             // one letter shape, at the index of "a": 0 the letter (0 guides per stroke, 1 drawn dots), 1 the
-            // stroke points, 2 the starts, 3 the ends
+            // stroke points (BallCheck dots, the first pressed, the next passed over), 2 the starts (the pen the
+            // mouse drags), 3 the ends
             GameObject letter = EngineHost.CreatePrefab("Letter_a", typeof(RectTransform));
             GameObject shape = GameAssetChild(letter, "Shape", typeof(RectTransform), typeof(Image));
             GameAssetChild(GameAssetChild(shape, "Guides", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
             GameAssetChild(shape, "Dots", typeof(RectTransform));
-            GameAssetChild(GameAssetChild(GameAssetChild(letter, "Points", typeof(RectTransform)), "Stroke0", typeof(RectTransform)), "Point0", typeof(RectTransform), typeof(Image), typeof(BoxCollider2D));
-            GameAssetChild(GameAssetChild(letter, "Starts", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            GameObject points = GameAssetChild(GameAssetChild(letter, "Points", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            for (int i = 0; i < 2; i++) GameAssetChild(points, "Point" + i, typeof(RectTransform), typeof(Image), typeof(BoxCollider2D), typeof(BallCheck));
+            GameAssetChild(GameAssetChild(GameAssetChild(letter, "Starts", typeof(RectTransform)), "Stroke0", typeof(RectTransform)), "Pen", typeof(RectTransform), typeof(BoxCollider2D), typeof(DragCheck));
             GameAssetChild(GameAssetChild(letter, "Ends", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
             game.listObjectWordPrefab = new List<GameObject> { letter };
             return root;

@@ -25,13 +25,14 @@ namespace UnityEngine
         public static void PressMouse() { PressKey(KeyCode.Mouse0); }
 
         /// <summary>The left button pressed on an object's collider in the next frame and let go the frame after, or, with
-        /// <paramref name="dragTo"/>, moved onto that object a frame later and let go there: its scripts get OnMouseDown,
-        /// OnMouseDrag each frame it is held, OnMouseUp, and OnMouseUpAsButton when let go over its own collider.</summary>
-        public static void PressMouse(GameObject on, GameObject dragTo = null)
+        /// <paramref name="dragTo"/>, moved onto that object a frame later and let go there (<paramref name="heldFrames"/> after
+        /// the press, if more than 2): its scripts get OnMouseDown, OnMouseDrag each frame it is held, OnMouseUp, and
+        /// OnMouseUpAsButton when let go over its own collider.</summary>
+        public static void PressMouse(GameObject on, GameObject dragTo = null, int heldFrames = 0)
         {
             if (on.GetComponent<Collider2D>() == null && on.GetComponent<Collider>() == null)
                 throw new ArgumentException(on.name + " has no collider: the mouse can't hit it");
-            PressKey(KeyCode.Mouse0, dragTo == null ? 1 : 2);
+            PressKey(KeyCode.Mouse0, dragTo == null ? 1 : Math.Max(2, heldFrames));
             s_MouseObject = on;
             s_MouseTarget = dragTo;
             Input.s_MousePosition = ScreenPoint(on);
