@@ -229,6 +229,9 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => cards.ParentImagesContent.transform.childCount == 2, 2));
             AudioSource Word(int card) => cards.ParentImagesContent.transform.GetChild(card).GetChild(0).GetComponent<AudioSource>();
             Button back = cards.btnPrev.GetComponent<Button>();
+            StatusManagerWhilePlayingGame manager = Game.Find<StatusManagerWhilePlayingGame>();
+            Assert.False(manager.buttonPause.activeSelf);   // found by its tag: the back icon instead of pause
+            Assert.True(manager.btnBack.transform.GetChild(0).gameObject.activeSelf);
             Assert.NotNull(Word(1).clip);
             Assert.False(back.interactable);
             Assert.True(EngineHost.RunUntil(() => Word(1).isPlaying, 7)); // turned by itself

@@ -24,7 +24,10 @@ namespace PlayerStandIn
             manager.gameRoot = Child<RectTransform>(managerObject, "GameRoot");
             manager.canvas_2 = Child<Canvas>(managerObject, "Canvas2").transform;
             manager.buttonPause = Child<Button>(managerObject, "ButtonPause").gameObject;
+            manager.buttonPause.AddComponent<Image>();   // the story greys it
             manager.btnBack = Child<Button>(managerObject, "ButtonBack").gameObject;
+            manager.buttonPause.tag = "BtnPause";   // the flash cards, presentation and story look them up by tag
+            manager.btnBack.tag = "BtnBackActivity";
             Child<RectTransform>(manager.btnBack, "Icon");   // child 0: shown only for the first video
             manager.mDefaultCamera = camera;
             manager.mDefaultCanvas = canvas;
