@@ -17,6 +17,7 @@ namespace Program.Tests
             LessonAndPartIdentity.partIdentity.Clear(); // a new run of the program
             StartHome(dataFolder);
             Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<Home_Lesson>().Any(l => l.idLesson == lesson), 10));
+            Game.Do("wait 0.1");   // the cards have started: a hidden one can't be tapped
             Object.FindObjectsOfType<Home_Lesson>().First(l => l.idLesson == lesson).OnClickLesson();
             Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<Home_Part>().Any(p => p.idPart == part), 10));
             Object.FindObjectsOfType<Home_Part>().First(p => p.idPart == part).OnclickPart();

@@ -46,6 +46,7 @@ namespace PlayerStandIn
             GameObject activityRow = activityCar.transform.GetChild(0).gameObject;   // the activities go on its child 2
             PrefabChild(activityRow, "Top");
             PrefabChild(activityRow, "Activities");
+            PrefabChild(activityRow, "Bottom");   // after the row: Home_Lesson.Start hides child 0 (here a card) of a last row
             home.listCarUniActivityPrefab = new[] { activityCar };
             home.LessonPrefab = LessonPrefab();
             home.LessonActivityPrefab = LessonCard(EngineHost.CreatePrefab("LessonActivity"));
