@@ -53,6 +53,10 @@ namespace Program.Tests
             Assert.True(locked.mLockPanel.activeSelf);
             Assert.Equal(0, locked.ListItemStickerParent.transform.childCount);
             Assert.Equal("0/1 stickers >>", locked.mLockTopicDetail.text);
+            Game.Do("click PanelStickerDetail.OnClickBack");   // no sticker to save: straight back to the album
+            Game.Do("wait 1");
+            Assert.Null(Game.Find<PanelStickerDetail>());
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));
 
             var (vip, _, _) = LiveClassTests.NewAccount(true);
             OpenAlbum(vip);

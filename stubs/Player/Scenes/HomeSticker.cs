@@ -18,7 +18,7 @@ namespace PlayerStandIn
             GameObject canvas = Canvas("Canvas");
             GameObject canvas2 = new GameObject("Canvas2", typeof(RectTransform), typeof(Canvas));
             PanelSticker panel = Child<PanelSticker>(canvas, "PanelSticker");
-            panel.Canvas = canvas;
+            panel.Canvas = panel.gameObject;   // a topic page opens under the album, and its back reads PanelSticker there
             panel.Canvas2 = canvas2;
             panel.TopicStickerParent = Child<RectTransform>(panel.gameObject, "Topics").gameObject;
             panel.mListContent = panel.TopicStickerParent;
