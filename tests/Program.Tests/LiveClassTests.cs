@@ -70,6 +70,7 @@ namespace Program.Tests
             PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
             Assert.True(detail.btnChuaDenGio.activeSelf);       // tomorrow: "not yet"
             Assert.False(detail.BtnThamGiaLiveClass.activeSelf);
+            Assert.False(detail.BtnXemLai.activeInHierarchy);
             Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
             Game.Do("wait 0.5");
 
@@ -81,7 +82,7 @@ namespace Program.Tests
             Game.Do("wait 0.5");
 
             Press(Card(7001));
-            Assert.True(Game.Find<PanelDetailTopicLiveClass>().PhatLai.activeSelf);
+            Assert.True(Game.Find<PanelDetailTopicLiveClass>().BtnXemLai.activeInHierarchy);   // over: the replay
             Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
             Game.Do("wait 0.5");
 

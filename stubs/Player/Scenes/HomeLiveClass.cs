@@ -75,8 +75,8 @@ namespace PlayerStandIn
             return button;
         }
 
-        /// <summary>The detail panel of one class: texts, line images, join and replay buttons, the "not yet" button
-        /// with its announcement AudioSource.</summary>
+        /// <summary>The detail panel of one class: texts, line images, join and replay buttons (the replay in PhatLai),
+        /// the "not yet" button with its announcement AudioSource.</summary>
         static GameObject LiveDetailPanelPrefab()
         {
             GameObject panel = EngineHost.CreatePrefab("PanelDetailTopicLiveClass", typeof(RectTransform), typeof(PanelDetailTopicLiveClass));
@@ -91,7 +91,6 @@ namespace PlayerStandIn
             d.TextTimeline2 = LiveAsset(panel, "TextTimeline2", typeof(Text));
             d.BtnThamGiaLiveClass = LiveAsset(panel, "BtnThamGiaLiveClass", typeof(Image), typeof(Button));
             d.BtnThamGiaLiveClass.SetActive(false);
-            d.BtnXemLai = LiveAsset(panel, "BtnXemLai", typeof(Image), typeof(Button));
             d.btnChuaDenGio = LiveAsset(panel, "btnChuaDenGio", typeof(AudioSource));
             d.btnChuaDenGio.SetActive(false);
             d.BtnTime = LiveAsset(panel, "BtnTime", typeof(RectTransform));
@@ -99,6 +98,7 @@ namespace PlayerStandIn
             d.BgImgContent = LiveAsset(panel, "BgImgContent", typeof(Image));
             d.PhatTrucTiep = LiveAsset(panel, "PhatTrucTiep", typeof(RectTransform));
             d.PhatLai = LiveAsset(panel, "PhatLai", typeof(RectTransform));
+            d.BtnXemLai = LiveAsset(d.PhatLai, "BtnXemLai", typeof(Image), typeof(Button));   // a past class shows the replay
             d.ImageLive = LiveAsset(panel, "ImageLive", typeof(RectTransform));
             foreach (GameObject g in new[] { d.PhatTrucTiep, d.PhatLai, d.ImageLive }) g.SetActive(false);
             return panel;
