@@ -58,6 +58,22 @@ namespace Program.Tests
             Assert.NotNull(Card(7003));
         }
 
+        /// <summary>Eleven classes: ten on the first page, then "next" shows the eleventh, "previous" the first ten again.</summary>
+        [Fact]
+        public void ListTurnsToItsSecondPageAndBack()
+        {
+            var (folder, _, _) = NewAccount(false);
+            OpenLiveClassList(folder);
+            Assert.Throws<InvalidOperationException>(() => Card(7011));
+            Game.Do("click NextAndPreviousLiveClassItem[btnNextPage].OnBtnClicked");
+            Game.Do("wait 0.5");
+            Assert.NotNull(Card(7011));
+            Assert.Throws<InvalidOperationException>(() => Card(7001));
+            Game.Do("click NextAndPreviousLiveClassItem[btnPrevious].OnBtnClicked");
+            Game.Do("wait 0.5");
+            Assert.NotNull(Card(7001));
+        }
+
         /// <summary>A free user may open an upcoming or live class and only the first replay; a later replay shows
         /// the unlock pop-up, which leads to the purchase screen. A VIP opens every class.</summary>
         [Fact]
