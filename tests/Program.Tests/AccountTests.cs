@@ -95,6 +95,22 @@ namespace Program.Tests
             Assert.Same(panel.spriteDefaultNoti[1], panel.iconNoti.sprite);   // the unread-notifications badge
         }
 
+        /// <summary>The notices (OnClickNotifyBtn) list the local reminders already delivered, not those still to come.</summary>
+        [Fact]
+        public void NotificationsListTheRemindersAlreadySent()
+        {
+            UserNotificationSent Sent(int id, int days) => new UserNotificationSent { id = id, title = "Start lesson 1", content = "", timeSent = DateTime.Now.AddDays(days).ToString() };
+            var sent = new UserNotificationsSent { userNotificationSents = new System.Collections.Generic.List<UserNotificationSent> { Sent(200, -1), Sent(201, 1) } };
+            var account = Game.NewAccount(storeBefore: () => PlayerPrefs.SetString(DataInfo.DATA_INFO_NOTIFICATION_SENT, JsonUtility.ToJson(sent)));
+            OpenAccount(account.folder);
+            Game.Do("click PanelAccountDetail.OnClickNotifyBtn");
+            Game.Do("wait 1");
+            int[] rows = UnityEngine.Object.FindObjectsOfType<NotifyLocalController>().Select(r => r.id).ToArray();
+            Assert.Contains(200, rows);
+            Assert.DoesNotContain(201, rows);
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));
+        }
+
         [Fact]
         public void ActivationCodeShowsFailedSuccessAndUsedPanels()
         {

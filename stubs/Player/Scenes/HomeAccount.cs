@@ -128,6 +128,8 @@ namespace PlayerStandIn
             NofifyForm f = form.GetComponent<NofifyForm>();
             f.prefab = EngineHost.CreatePrefab("NotifyCard", typeof(RectTransform), typeof(NotifyCardController));
             f.prefabNotifyLocal = EngineHost.CreatePrefab("NotifyLocal", typeof(RectTransform), typeof(NotifyLocalController));
+            f.prefabNotifyLocal.GetComponent<NotifyLocalController>().nofifyForm = f;   // the form, not a blank form of its own
+            AccTidy(f.prefabNotifyLocal);
             return AccTidy(form);
         }
 
