@@ -506,9 +506,9 @@ namespace Program.Tests
         }
 
         /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
-        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, and
-        /// the story's point (100, no reading asked) reaches the server before the player is back in Categories. Its speak
-        /// button opens the read-aloud item (9003), which asks the child to read.</summary>
+        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, which
+        /// shows, and the story's point (100, no reading asked) reaches the server before the player is back in
+        /// Categories. Its speak button opens the read-aloud item (9003), which asks the child to read.</summary>
         [Fact]
         public void StoryItemTurnsItsPagesToTheEndAndItsPointReachesTheServer()
         {
@@ -525,6 +525,7 @@ namespace Program.Tests
 
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9002));
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));   // the end page (EndPageCtrl) shown
 
             OpenStory(9002);
             ClickListen("speakingButton");

@@ -299,6 +299,7 @@ namespace Program.Tests
             Game.Do("say The cat likes milk");
             Assert.True(EngineHost.RunUntil(() => Listens() == 3, 120)); // the last page: nothing said, asked again
             Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() == null, 120));
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));   // the end page shown
             var result = APIRequest.instance.upPoint.steps["5101"].result;
             Assert.Equal(100f, result["2"].point);
             Assert.Equal(0f, result["3"].point);

@@ -27,6 +27,7 @@ namespace PlayerStandIn
             for (int i = 0; i < 8; i++) controller.GameType.Add(null);
             controller.videoTexture = new RenderTexture();
             controller.GameType[7] = VideoGamePrefab(controller.videoTexture);
+            StoryConfetti();   // Game.cs
 
             CategoryDetailLoader loader = Child<CategoryDetailLoader>(canvas, "Loading");
             loader.DetailController = controller;

@@ -91,8 +91,15 @@ namespace PlayerStandIn
             types[15] = GamePresentationPrefab();
             EngineHost.ResourcePrefabs["GameVietChuNew_Resource"] = GameLetterWritingPrefab(); // type 6 loads it from Resources
             EngineHost.ResourcePrefabs["GameVietChuNew_Resource"].SetActive(false);
+            StoryConfetti();
             foreach (GameObject g in types) if (g != null) g.SetActive(false);
             return types;
+        }
+
+        /// <summary>The confetti a story's end page loads from Resources (EndPageCtrl): its particles and their renderer.</summary>
+        internal static void StoryConfetti()
+        {
+            EngineHost.ResourcePrefabs["ConfettiBlastRainbow"] = EngineHost.CreatePrefab("ConfettiBlastRainbow", typeof(ParticleSystem), typeof(ParticleSystemRenderer));
         }
 
         /// <summary>An asset child of a prefab (a part of its hierarchy).</summary>
