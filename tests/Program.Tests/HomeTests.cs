@@ -538,7 +538,8 @@ namespace Program.Tests
                 if (askedBefore) PlayerPrefs.SetInt("ShowPanelRate", 1);
             });
             Game.Server.GrantVipDays(account.userId, 30);
-            UpPoint(account.profileId, account.token, 20011, 90);     // lesson 2001 done
+            foreach (int part in new[] { 20011, 20012 })
+                UpPoint(account.profileId, account.token, part, 90);  // lesson 2001 done
             FinishLastPart(account.folder, 243);
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelLessonReport>() != null, 30));
             Game.Do("click PanelLessonReport.OnBackLessonReport");
