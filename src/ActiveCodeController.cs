@@ -232,7 +232,7 @@ public class ActiveCodeController : MonoBehaviour
 
     public void OnclickCallPhone()
     {
-        HomeManager.instance.PhoneCall();
+        Application.OpenURL("tel:" + "+84900000000");
     }
 
 

@@ -103,6 +103,9 @@ namespace Program.Tests
             Game.Do("click PanelAccountDetail.OnclikNhapMaKichHoat");
             ActiveCodeController popup = Game.Find<ActiveCodeController>();
 
+            Game.Do("click ActiveCodeController.OnclickCallPhone");         // the hotline
+            Assert.Contains("OpenURL: tel:+84900000000", Game.Log);
+
             Game.Do("click ActiveCodeController.OnClickXacNhan");           // nothing typed: refused before any request
             Assert.True(popup.activeFail.gameObject.activeSelf);
             Assert.Equal(0, Requests("activeCode", "userid=" + account.userId));
