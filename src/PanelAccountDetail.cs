@@ -218,7 +218,7 @@ public class PanelAccountDetail : MonoBehaviour
             Debug.Log(gameObject.transform.childCount);
             if (gameObject.transform.childCount == 9)
             {
-                HomeManager.instance.OnClickBackInfoParent();
+                BackToHome();
             }
         }
     }

@@ -142,6 +142,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void EscapeLeavesTheAccountForHomeOnlyWithNoPanelOpenOverIt()
+        {
+            OpenAccount(Game.NewAccount().folder);
+            Game.Do("click PanelAccountDetail.OnClickShowProfile");
+            Game.Do("key Escape");
+            EngineHost.RunFor(1);
+            Assert.Equal("HomeAccount", SceneManager.GetActiveScene().name);
+            Game.Do("click EditForm.ProfileBack");
+            Game.Do("key Escape");
+            Assert.True(Game.RunUntilScene("Home", 10));
+            Assert.DoesNotContain(Game.Log, l => l.StartsWith("NullReferenceException"));
+        }
+
+        [Fact]
         public void ReportEntryOpensTheWeeklyReportOfTheProfile()
         {
             var account = Game.NewAccount();

@@ -19,11 +19,21 @@ namespace PlayerStandIn
             FullScreen full = Root<FullScreen>("FullScreen");
             full.scalers = new[] { Child<CanvasScaler>(canvas, "Scaler") };
 
+            // Nine children while no panel is opened over it (its Escape counts them): the fields grouped.
             PanelAccountDetail panel = Child<PanelAccountDetail>(canvas, "PanelAccountDetail");
             GameObject p = panel.gameObject;
-            panel.ButtonDangKyMua = Child<Button>(p, "ButtonDangKyMua").gameObject;
-            panel.vipIconAboveAvatar = Child<RectTransform>(p, "VipIcon").gameObject;
+            GameObject info = Child<RectTransform>(p, "Info").gameObject;
+            panel.avatar = Child<Image>(info, "Avatar");
+            panel.nameText = Child<TextMeshProUGUI>(info, "Name");
+            panel.idText = Child<TextMeshProUGUI>(info, "Id");
+            panel.daysVipText = Child<TextMeshProUGUI>(info, "DaysVip");
+            panel.vipIconAboveAvatar = Child<RectTransform>(info, "VipIcon").gameObject;
             panel.vipIconAboveAvatar.SetActive(false);
+            panel.BtnNotify = Child<Button>(p, "BtnNotify").gameObject;
+            panel.iconNoti = Child<Image>(panel.BtnNotify, "Icon");
+            panel.btnActiveCode = Child<Button>(p, "BtnActiveCode").gameObject;
+            panel.btnNhapMaKichHoat = Child<Button>(panel.btnActiveCode, "BtnNhapMaKichHoat").gameObject;
+            panel.ButtonDangKyMua = Child<Button>(p, "ButtonDangKyMua").gameObject;
             panel.MGM = Child<Button>(p, "MGM").gameObject;
             panel.MGM.SetActive(false);
             panel.Canvas2 = Child<CanvasScaler>(canvas, "Canvas2").gameObject;
@@ -37,6 +47,9 @@ namespace PlayerStandIn
             panel.notifyPanelPrefab = NotifyPrefab();
             panel.PanelRegister_Option_1_Resource = RegisterPanelPrefab("PanelRegister_Option_1");
             panel.PanelRegister_Option_1_Resource_RemoteTrue = RegisterPanelPrefab("PanelRegister_Option_1_RemoteTrue");
+            panel.PanelRegister_Option_2_Resource = EngineHost.CreatePrefab("PanelRegister_Option_2", typeof(RectTransform));
+            panel.PanelGoiCuocUniWebViewNew_Resource = EngineHost.CreatePrefab("PanelGoiCuocUniWebViewNew", typeof(RectTransform));
+            panel.KetQuaHocTapPrefab = EngineHost.CreatePrefab("PanelKetQuaHocTap", typeof(RectTransform));
             panel.PanelDangKyMuaPrefabIsReview = ThanhToanPrefab();
             panel.MHBLForm2 = MHBLForm2Prefab();
             panel.MHBLForm3 = EngineHost.CreatePrefab("MHBLForm3", typeof(RectTransform), typeof(MHBLForm3Controller));
