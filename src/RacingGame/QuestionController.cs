@@ -241,9 +241,9 @@ namespace RacingGame
             DeliverPoint(_currentQuestion, textQuestion, score, 0, "Question", null);
 
             //final point
-            if (_currentQuestion == (QuestionList.Count - 1))
+            if (_currentQuestion == QuestionList.Count)
             {
-                mFinalPoint = mTotalPoint / (QuestionList.Count - 1);
+                mFinalPoint = mTotalPoint / QuestionList.Count;
                 DeliverFinalPoint(mFinalPoint, Mathf.RoundToInt(_currentTime), "Question", null);
             }
 

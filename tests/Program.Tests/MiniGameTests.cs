@@ -106,7 +106,7 @@ namespace Program.Tests
             questions.btnRight.onClick.Invoke();   // the sun is on the right: right
             Assert.Equal(0, Step(5100).result["1"].point);
             Assert.Equal(100, Step(5100).result["2"].point);
-            Assert.Equal(0, Step(5100).point);   // the final point is taken after the second-to-last answer
+            Assert.Equal(50, Step(5100).point);   // the average of both answers
             Assert.True(PartEnded(60));
         }
     
