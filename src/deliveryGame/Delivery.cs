@@ -236,7 +236,7 @@ namespace deliveryGame
 
         private void Update()
         {
-
+            base.Update();
         }
 
         #endregion

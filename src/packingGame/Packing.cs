@@ -172,6 +172,7 @@ namespace packingGame
 
         private void Update()
         {
+            base.Update();
         }
 
         /// <summary>

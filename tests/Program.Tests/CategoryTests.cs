@@ -244,12 +244,13 @@ namespace Program.Tests
         }
 
         /// <summary>A done stall game closed by its close button: its point (100) reaches the server under the game's
-        /// step id, the game is gone and the lobby comes back.</summary>
+        /// step id, its play time is reported, the game is gone and the lobby comes back.</summary>
         static void CloseStallDone<T>(int profile, string closeButton, string stepId) where T : UnityEngine.Object
         {
             Game.Do("click " + closeButton);
             Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, stepId) != null, 5));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, stepId));
+            Assert.Contains(Game.Log, l => l.StartsWith("SM: Done game") && !l.EndsWith(" time = 0"));   // its play time counted
             Game.Do("wait 0.5");
             Assert.Null(Game.Find<T>());
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
