@@ -2150,8 +2150,7 @@ public class HomeManager : MonoBehaviour
                                         }
 
                                         // listLesson[j + 1] is read only when j is not the last
-                                        // lesson in this branch. The free-user branch below has no
-                                        // such guard, so finishing the last lesson there throws.
+                                        // lesson.
                                         Home_Lesson lesson = listLesson[j + 1].GetComponent<Home_Lesson>();
                                         if (!lesson.isLessonCompleted)
                                         {
@@ -2282,9 +2281,9 @@ public class HomeManager : MonoBehaviour
                                         UsingFirebaseAnalytic.instance.CompletedUnit(currentNameLesson, DataManager.Instance.jalnenixKeyString.lesson_Code);
                                     }
 
-                                    Home_Lesson lesson = listLesson[j + 1].GetComponent<Home_Lesson>();
-                                    if (!lesson.isLessonCompleted)
+                                    if (j < listLesson.Count - 1 && !listLesson[j + 1].GetComponent<Home_Lesson>().isLessonCompleted)
                                     {
+                                        Home_Lesson lesson = listLesson[j + 1].GetComponent<Home_Lesson>();
                                         lesson.LockAndStar.SetActive(false);
                                         lesson.nameLesson.color = new Color32(53, 74, 84, 255);
                                         lesson.DesLesson.color = new Color32(53, 74, 84, 255);
@@ -2370,8 +2369,11 @@ public class HomeManager : MonoBehaviour
                                     }
                                     listLesson[j].transform.parent.GetChild(1).gameObject.SetActive(false);
                                     listLesson[j].transform.parent.GetChild(0).GetChild(0).gameObject.SetActive(true);
-                                    indexMove = listLesson[j + 1].transform.parent.parent.parent.parent.GetSiblingIndex();
-                                    OnClickLessonInLevelDetail(indexMove);
+                                    if (j < listLesson.Count - 1)
+                                    {
+                                        indexMove = listLesson[j + 1].transform.parent.parent.parent.parent.GetSiblingIndex();
+                                        OnClickLessonInLevelDetail(indexMove);
+                                    }
                                     listLesson[j].GetComponent<Home_Lesson>().FillStar();
                                     break;
                                 }

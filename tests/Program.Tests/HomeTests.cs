@@ -525,10 +525,11 @@ namespace Program.Tests
         }
 
         [Theory]
-        [InlineData(false, 2, "sticker")]     // star index 2 (three lit) or lower: on to the sticker reward
-        [InlineData(false, 3, "store")]       // higher: the second step asks for a store review
-        [InlineData(true, 0, "sticker")]      // asked once per install: straight to the sticker reward
-        public void FinishingLesson243AsksForARatingOnce(bool askedBefore, int stars, string next)
+        [InlineData(false, 2, "sticker", true)]     // star index 2 (three lit) or lower: on to the sticker reward
+        [InlineData(false, 3, "store", true)]       // higher: the second step asks for a store review
+        [InlineData(true, 0, "sticker", true)]      // asked once per install: straight to the sticker reward
+        [InlineData(false, 2, "sticker", false)]    // a free user: the last lesson of the level opens no next one
+        public void FinishingLesson243AsksForARatingOnce(bool askedBefore, int stars, string next, bool vip)
         {
             var account = Game.NewAccount(storeBefore: () =>
             {
@@ -536,8 +537,9 @@ namespace Program.Tests
                 PlayerPrefs.SetInt("level", 2);
                 PlayerPrefs.SetString("TextLevel", "2");
                 if (askedBefore) PlayerPrefs.SetInt("ShowPanelRate", 1);
+                if (!vip) PlayerPrefs.SetString(DataInfo.KEY_SHOW_LIMIT_LESSION + 243, DataInfo.YES);   // its parent gate passed
             });
-            Game.Server.GrantVipDays(account.userId, 30);
+            if (vip) Game.Server.GrantVipDays(account.userId, 30);
             UpPoint(account.profileId, account.token, 20011, 90);     // lesson 2001 done
             FinishLastPart(account.folder, 243);
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelLessonReport>() != null, 30));
