@@ -669,8 +669,8 @@ public class HomeManager : MonoBehaviour
         }
 
         StartCoroutine(APIRequest.instance.ApiSaveLogReport(
-            DataManager.Instance.jalnenixKeyProfile.deviceId,
             DataManager.Instance.jalnenixKeyProfile.userId,
+            DataManager.Instance.jalnenixKeyProfile.deviceId,
             DataManager.Instance.jalnenixKeyInt.idLesson.ToString()
         ));
     }

@@ -78,6 +78,19 @@ namespace Program.Tests
             Assert.Equal(account.userId.ToString(), panel.idText.text);
         }
 
+        [Fact]
+        public void LessonGateAnsweredShowsTheFullScreenOfferAndLogsItForTheUser()
+        {
+            var account = Game.NewAccount();
+            Game.GoHome(account.folder);
+            PanelBoMe gate = OpenGate(10);                                  // the gate an unfinished lesson raises
+            foreach (int d in SpokenDigits(gate)) Tap(gate, d);
+            EngineHost.RunFor(0.5f);
+            Assert.NotNull(Game.Find<PopUpFull>());
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, Requests("saveLogReport", "userid=" + account.userId + ";"));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
