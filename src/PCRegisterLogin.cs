@@ -47,6 +47,11 @@ public class PCRegisterLogin : MonoBehaviour
             UsingFirebaseAnalytic.instance.LoginAccountSuccess();
             NextToSceneHome();
         }
+        else if (res == 0)
+        {
+            form.login._errorObj.GetComponentInChildren<TMP_Text>().text = res1;
+            form.login._errorObj.SetActive(true);
+        }
     }
 
 
@@ -134,7 +139,9 @@ public class PCRegisterLogin : MonoBehaviour
         }
     }
 
-    public void NextToSceneHome() {
+    public async void NextToSceneHome() {
+        await APIRequest.instance.TaskGetConfig(SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetString("Gender", "0"),
+         PlayerPrefs.GetString("Sub_UnSub", "0"), Application.platform.ToString());
         Define.loadScene(Define.SCENE_HOME);
     }
 

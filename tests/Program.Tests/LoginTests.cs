@@ -567,10 +567,15 @@ namespace Program.Tests
             Game.Do("click PCRegisterLogin.OnClickPCForgotPassword");
             Assert.True(form.forgotPass.activeSelf && !Active(form.login));
             Game.Do("click PCRegisterLogin.OnClickBackBtn");
+            Game.Do("type PCLoginForm._inputPassword wrong01");
+            Game.Do("click PCRegisterLogin.PCLoginByUserNameAndPassword");
+            Game.Do("wait 0.5");
+            Assert.Equal("Wrong username or password", form.login._errorObj.GetComponentInChildren<TMPro.TMP_Text>().text);
             Game.Do("type PCLoginForm._inputPassword secret01");
             Game.Do("click PCRegisterLogin.PCLoginByUserNameAndPassword");
             Assert.True(Game.RunUntilScene("Home", 10));
             AssertSignedInAs(1);
+            Assert.NotNull(APIRequest.instance.dataConfig);   // the server config, fetched before Home as the splash screen does
 
             // by code: an unknown code is refused; a known one makes an account, whose details the confirm panel sends
             form = StartAtPCLogin();
