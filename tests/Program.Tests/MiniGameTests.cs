@@ -370,7 +370,7 @@ namespace Program.Tests
 
         /// <summary>The car hits the letters (its master reports through the mini-game's send-answer object): a letter
         /// out of the word's order counts for nothing, the word's letters in order fill the box, and the last one sends
-        /// the right answer and ends the part. (No physics engine: the test makes the touch.)</summary>
+        /// the right answer and ends the part.</summary>
         [Fact]
         public void CarHitsTheWordsLettersInOrderAndEndsThePart()
         {
@@ -382,7 +382,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => player.canMove, 10));
             void Hit(string letter)
             {
-                player.SendMessage("OnTriggerEnter2D", car.Find("Letter" + letter).GetComponent<Collider2D>());
+                Game.Do("touch Player Letter" + letter);
                 EngineHost.RunFor(1.5f);
             }
             Hit("A");
