@@ -402,9 +402,10 @@ namespace Program.Tests
             CloseStallDone<candyShop.CandyShop>(profile, "candyShop.CandyShop.CloseGame", "sm_CandyShop");
         }
 
-        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; the drop box
-        /// touching a car delivers nothing; touching a store's delivery point hands the parcel over, and the config's
-        /// 1 delivery ends the game done: its point reaches the server and the lobby comes back.</summary>
+        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; running into
+        /// a car ahead in its lane crashes the scooter and delivers nothing; its drop box touching a store's delivery point
+        /// hands the parcel over, and the config's 1 delivery ends the game done: its point reaches the server and the
+        /// lobby comes back.</summary>
         [Fact]
         public void DeliveryStallDeliversToAStoreAndUploadsItsPoint()
         {
@@ -413,16 +414,18 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Delivery>() != null, 5));
             var game = Game.Find<deliveryGame.Delivery>();
             var player = Game.Find<deliveryGame.Player>();
-            Transform box = player.transform.Find("DetectedBox");
             Game.Do("wait 5");
-            EngineHost.Post(() => player.OnLaneClicked("Mid"));
+            Game.Do("click deliveryGame.Player.OnLaneClicked Mid");
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Store>() != null && Game.Find<deliveryGame.Vehicle>() != null, 20));
 
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", Game.Find<deliveryGame.Vehicle>().GetComponent<Collider2D>()));
+            Game.Do("click deliveryGame.Player.OnLaneClicked " + new[] { "Bottom", "Mid", "Top" }[(int)Game.Find<deliveryGame.Vehicle>().m_laneID]);
+            Game.Do("wait 1");
+            Game.Do("touch Player Vehicle(Clone)");
             Game.Do("wait 0.1");
+            Assert.True(player.m_bIsDoingAnimation);
             Assert.False(game.m_bIsDelivering);
-            Collider2D point = Game.Find<deliveryGame.Store>().transform.Find("DeliveryPoint").GetComponent<Collider2D>();
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", point));
+            Game.Do("wait 2");
+            Game.Do("touch DetectedBox DeliveryPoint");
             Game.Do("wait 0.1");
             Assert.True(game.m_bIsDelivering);
             Assert.True(EngineHost.RunUntil(() => game.m_bIsGameDone && !game.m_bIsDelivering, 20));
