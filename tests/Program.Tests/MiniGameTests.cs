@@ -147,13 +147,13 @@ namespace Program.Tests
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5101");   // the story step, as the next button skips it
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5102");   // the tracing step
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 30));
-            RunnerGame.RunnerGameManager runner = Game.Find<RunnerGame.RunnerGameManager>();
             EngineHost.RunFor(1);
-            runner.GameTimeOut();   // turn 1 runs out of time
-            EngineHost.RunFor(1);
-            RunnerGame.AnswearInfo sun = new GameObject("sun").AddComponent<RunnerGame.AnswearInfo>();
-            sun.content = "sun";
-            runner.GetAnswear(sun);   // turn 2: the only word is collected
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 6");
+            Game.Do("mouse");   // the tap that ends the guide
+            Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 1, 40));   // turn 1 runs out of time
+            Game.Do("wait 6");
+            Game.Do("touch Player Sun");   // turn 2: the only word is collected
             Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 2, 10));
             Assert.Equal(0, Step(5103).result["0"].point);
             Assert.Equal(100, Step(5103).result["1"].point);
