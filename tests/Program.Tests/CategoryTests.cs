@@ -487,22 +487,25 @@ namespace Program.Tests
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
         }
 
-        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box
-        /// shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
+        /// <summary>The category runner's win: past the intro and the start tap the turtle's card comes, running into it
+        /// collects it, the box shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void CategoryRunnerCollectsItsCardAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
             OpenGameItem(101);
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
-            var turtle = Game.Find<RunnerCategory.PlayerController>();
             Game.Do("wait 0.1");
-            turtle.SendMessage("OnTriggerEnter2D", turtle.transform.parent.Find("End Intro").GetComponent<Collider2D>());
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 1");
+            Game.Do("mouse");   // the start tap: the turtle runs, the ground scrolls and spawns
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.AnswearInfo>() != null, 2));
 
             var card = Game.Find<RunnerCategory.AnswearInfo>();
             Assert.Equal("cat", card.content);
-            turtle.SendMessage("OnTriggerEnter2D", card.GetComponent<Collider2D>());
+            Game.Do("wait 0.5");
+            Game.Do("touch Player Answer(Clone)");
+            Game.Do("wait 0.1");
             Assert.False(card.gameObject.activeSelf);
             Assert.True(Game.RunUntilScene("Categories", 30));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 101));
