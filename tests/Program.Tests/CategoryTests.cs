@@ -581,9 +581,9 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship (item 105) from the game tab: it names its cards from its content list, flies its
-        /// rounds (nothing collected), brings the boss, and two taps on the attack button empty the boss's blood and show
-        /// the outro ranking for no card collected (the player last: 0 coins, the others 4 and 2). The game has no end
-        /// report to the category framework, so no point is sent and the player stays in CategoryDetail.</summary>
+        /// rounds (the ship catches one card), brings the boss, and two taps on the attack button empty the boss's blood
+        /// in time and show the outro ranking for one card (the player last: 10 coins, the others 14 and 12); its point
+        /// (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void SpaceShipBeatsTheBossOnTwoTapsAndShowsItsRanking()
         {
@@ -595,6 +595,8 @@ namespace Program.Tests
             Assert.Contains(first, new[] { "sun", "moon", "star" });
             Assert.NotEqual(first, root.Find("Begin/A1/Text").GetComponent<UnityEngine.UI.Text>().text);
 
+            Assert.True(EngineHost.RunUntil(() => root.Find("Game/Items/DapAn") != null, 60));
+            Game.Do("touch Momo Items/DapAn");   // the ship catches the round's card: 10 coins
             Assert.True(EngineHost.RunUntil(() => root.Find("BossGuide").gameObject.activeSelf, 90));
             var blood = root.Find("BossTime/Blood/Slider").GetComponent<UnityEngine.UI.Slider>();
             Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
@@ -603,13 +605,23 @@ namespace Program.Tests
             Assert.False(root.Find("Outtro").gameObject.activeSelf);
             Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
             Assert.True(EngineHost.RunUntil(() => root.Find("Outtro").gameObject.activeSelf, 10));
-            Assert.Equal("0 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("4 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("2 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("10 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("14 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("12 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
 
-            Game.Do("wait 5");
-            Assert.Equal("CategoryDetail", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Null(Game.Server.CategoryPoint(profile, 105));
+            Assert.True(Game.RunUntilScene("Categories", 30));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 105));
+        }
+
+        /// <summary>The space ship's loss: the boss left to its own slow attacks, the game's time runs out first and ends
+        /// it wrong; its point (0) reaches the server and the player is back in Categories.</summary>
+        [Fact]
+        public void SpaceShipRunsOutOfTimeWithoutAttacksAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            OpenGameItem(105);
+            Assert.True(Game.RunUntilScene("Categories", 120));
+            Assert.Equal(0f, Game.Server.CategoryPoint(profile, 105));
         }
 
         /// <summary>The daily counter as the game tab shows it ("left/max", max = login 3 + per lesson 2 from the
