@@ -136,9 +136,8 @@ namespace Lv5_LaiVutru
             {
                 if(!isTap){
                     v = Input.mousePosition;
-                    // Taps left of x = 667 screen pixels steer left, others steer right; the split
-                    // is in raw pixels, so it moves with screen resolution.
-                    if (v.x < 667f)
+                    // Taps left of the screen's middle steer left, others steer right.
+                    if (v.x < Screen.width / 2f)
                     {
                         space.DOLocalMoveX((PosMove.localPosition.x), 0.2f).OnStart(PlayerStartMove);
                     }
