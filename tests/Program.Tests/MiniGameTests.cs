@@ -347,8 +347,7 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship: a coin caught scores 2 points, and when the time runs out before the three fruits
-        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car. (No physics
-        /// engine: the test makes the touch.)</summary>
+        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car.</summary>
         [Fact]
         public void SpaceShipSendsAWrongAnswerWhenTheTimeRunsOut()
         {
@@ -357,7 +356,8 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             Lv5_LaiVutru.ManaSpace space = Game.Find<Lv5_LaiVutru.ManaSpace>();
-            space.transform.Find("Track/Coin").gameObject.SendMessage("OnTriggerEnter2D", space.transform.Find("Ship").GetComponent<Collider2D>());
+            Game.Do("touch Ship Coin");
+            Game.Do("wait 0.1");
             Assert.Equal("2", space.textScore.text);
             Assert.Empty(Step(5110).result);
             Assert.False(space.onEnding.activeSelf);
@@ -366,6 +366,26 @@ namespace Program.Tests
             Assert.Equal(0, Step(5110).result["0"].point);
             Assert.Equal(0, Step(5110).point);
             Assert.True(EngineHost.RunUntil(() => Game.Find<CarHitLetter.CarHitLetterMaster>() != null, 15));
+        }
+
+        /// <summary>The space ship's win: a tap right of the screen's middle starts the flight, and the fruit each row
+        /// shows is the one asked for then; the ship catching the three sends the right answer.</summary>
+        [Fact]
+        public void SpaceShipCatchesTheThreeFruitsAndSendsTheRightAnswer()
+        {
+            OpenPart(10025, "L1U01B02P05");
+            SkipTo(5109);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(2);
+            Transform track = Game.Find<Lv5_LaiVutru.ManaSpace>().transform.Find("Track");
+            Game.Do("mouse Ship");
+            foreach (string fruit in new[] { "Item0", "Item2", "Item1" })
+            {
+                Assert.True(EngineHost.RunUntil(() => track.Find(fruit).gameObject.activeSelf, 10));
+                Game.Do("touch Ship " + fruit);
+            }
+            Assert.True(EngineHost.RunUntil(() => Step(5110).result.Count == 1, 10));
+            Assert.Equal(100, Step(5110).point);
         }
 
         /// <summary>The car hits the letters (its master reports through the mini-game's send-answer object): a letter

@@ -350,7 +350,7 @@ namespace UnityEngine
     }
 
     // A prefab entry may also be an object, for prefabs whose scripts need Inspector values or child objects:
-    // {"components":["Type",..], "tag":"T", "position":[x,y,z] (local), "active":true, "disabled":["Type",..], "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
+    // {"components":["Type",..], "tag":"T", "position":[x,y,z] (local), "scale":[x,y,z], "active":true, "disabled":["Type",..], "fields":{"Type":{"field":json}}, "children":[{"name":"N", same keys}]}.
     // A field's JSON is read as the field's type (Newtonsoft); a UnityEngine.Object there (also inside lists and nested
     // serializable classes) is written as a path from the prefab root ("" = the root, "A/B" = a child): that object, or its
     // component of the asked type; null keeps the reference empty. Null serialized references left over get blank placeholders as usual.
@@ -401,6 +401,7 @@ namespace UnityEngine
             foreach (Type t in types) g.AddComponent(t);
             if (spec["tag"] != null) g.tag = (string)spec["tag"];
             if (spec["position"] is JArray at) g.transform.localPosition = new Vector3((float)at[0], (float)at[1], (float)at[2]);   // the Inspector's Transform
+            if (spec["scale"] is JArray sc) g.transform.localScale = new Vector3((float)sc[0], (float)sc[1], (float)sc[2]);
             if (spec["children"] is JArray children)
                 foreach (JToken c in children)
                 {
