@@ -403,9 +403,10 @@ namespace Program.Tests
             CloseStallDone<candyShop.CandyShop>(profile, "candyShop.CandyShop.CloseGame", "sm_CandyShop");
         }
 
-        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; the drop box
-        /// touching a car delivers nothing; touching a store's delivery point hands the parcel over, and the config's
-        /// 1 delivery ends the game done: its point reaches the server and the lobby comes back.</summary>
+        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; running into
+        /// a car ahead in its lane crashes the scooter and delivers nothing; its drop box touching a store's delivery point
+        /// hands the parcel over, and the config's 1 delivery ends the game done: its point reaches the server and the
+        /// lobby comes back.</summary>
         [Fact]
         public void DeliveryStallDeliversToAStoreAndUploadsItsPoint()
         {
@@ -414,16 +415,18 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Delivery>() != null, 5));
             var game = Game.Find<deliveryGame.Delivery>();
             var player = Game.Find<deliveryGame.Player>();
-            Transform box = player.transform.Find("DetectedBox");
             Game.Do("wait 5");
-            EngineHost.Post(() => player.OnLaneClicked("Mid"));
+            Game.Do("click deliveryGame.Player.OnLaneClicked Mid");
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Store>() != null && Game.Find<deliveryGame.Vehicle>() != null, 20));
 
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", Game.Find<deliveryGame.Vehicle>().GetComponent<Collider2D>()));
+            Game.Do("click deliveryGame.Player.OnLaneClicked " + new[] { "Bottom", "Mid", "Top" }[(int)Game.Find<deliveryGame.Vehicle>().m_laneID]);
+            Game.Do("wait 1");
+            Game.Do("touch Player Vehicle(Clone)");
             Game.Do("wait 0.1");
+            Assert.True(player.m_bIsDoingAnimation);
             Assert.False(game.m_bIsDelivering);
-            Collider2D point = Game.Find<deliveryGame.Store>().transform.Find("DeliveryPoint").GetComponent<Collider2D>();
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", point));
+            Game.Do("wait 2");
+            Game.Do("touch DetectedBox DeliveryPoint");
             Game.Do("wait 0.1");
             Assert.True(game.m_bIsDelivering);
             Assert.True(EngineHost.RunUntil(() => game.m_bIsGameDone && !game.m_bIsDelivering, 20));
@@ -485,22 +488,25 @@ namespace Program.Tests
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
         }
 
-        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box
-        /// shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
+        /// <summary>The category runner's win: past the intro and the start tap the turtle's card comes, running into it
+        /// collects it, the box shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void CategoryRunnerCollectsItsCardAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
             OpenGameItem(101);
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
-            var turtle = Game.Find<RunnerCategory.PlayerController>();
             Game.Do("wait 0.1");
-            turtle.SendMessage("OnTriggerEnter2D", turtle.transform.parent.Find("End Intro").GetComponent<Collider2D>());
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 1");
+            Game.Do("mouse");   // the start tap: the turtle runs, the ground scrolls and spawns
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.AnswearInfo>() != null, 2));
 
             var card = Game.Find<RunnerCategory.AnswearInfo>();
             Assert.Equal("cat", card.content);
-            turtle.SendMessage("OnTriggerEnter2D", card.GetComponent<Collider2D>());
+            Game.Do("wait 0.5");
+            Game.Do("touch Player Answer(Clone)");
+            Game.Do("wait 0.1");
             Assert.False(card.gameObject.activeSelf);
             Assert.True(Game.RunUntilScene("Categories", 30));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 101));
@@ -576,9 +582,9 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship (item 105) from the game tab: it names its cards from its content list, flies its
-        /// rounds (nothing collected), brings the boss, and two taps on the attack button empty the boss's blood and show
-        /// the outro ranking for no card collected (the player last: 0 coins, the others 4 and 2). The game has no end
-        /// report to the category framework, so no point is sent and the player stays in CategoryDetail.</summary>
+        /// rounds (the ship catches one card), brings the boss, and two taps on the attack button empty the boss's blood
+        /// in time and show the outro ranking for one card (the player last: 10 coins, the others 14 and 12); its point
+        /// (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void SpaceShipBeatsTheBossOnTwoTapsAndShowsItsRanking()
         {
@@ -590,6 +596,8 @@ namespace Program.Tests
             Assert.Contains(first, new[] { "sun", "moon", "star" });
             Assert.NotEqual(first, root.Find("Begin/A1/Text").GetComponent<UnityEngine.UI.Text>().text);
 
+            Assert.True(EngineHost.RunUntil(() => root.Find("Game/Items/DapAn") != null, 60));
+            Game.Do("touch Momo Items/DapAn");   // the ship catches the round's card: 10 coins
             Assert.True(EngineHost.RunUntil(() => root.Find("BossGuide").gameObject.activeSelf, 90));
             var blood = root.Find("BossTime/Blood/Slider").GetComponent<UnityEngine.UI.Slider>();
             Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
@@ -598,13 +606,23 @@ namespace Program.Tests
             Assert.False(root.Find("Outtro").gameObject.activeSelf);
             Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
             Assert.True(EngineHost.RunUntil(() => root.Find("Outtro").gameObject.activeSelf, 10));
-            Assert.Equal("0 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("4 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("2 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("10 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("14 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("12 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
 
-            Game.Do("wait 5");
-            Assert.Equal("CategoryDetail", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Null(Game.Server.CategoryPoint(profile, 105));
+            Assert.True(Game.RunUntilScene("Categories", 30));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 105));
+        }
+
+        /// <summary>The space ship's loss: the boss left to its own slow attacks, the game's time runs out first and ends
+        /// it wrong; its point (0) reaches the server and the player is back in Categories.</summary>
+        [Fact]
+        public void SpaceShipRunsOutOfTimeWithoutAttacksAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            OpenGameItem(105);
+            Assert.True(Game.RunUntilScene("Categories", 120));
+            Assert.Equal(0f, Game.Server.CategoryPoint(profile, 105));
         }
 
         /// <summary>The daily counter as the game tab shows it ("left/max", max = login 3 + per lesson 2 from the

@@ -147,13 +147,13 @@ namespace Program.Tests
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5101");   // the story step, as the next button skips it
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5102");   // the tracing step
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 30));
-            RunnerGame.RunnerGameManager runner = Game.Find<RunnerGame.RunnerGameManager>();
             EngineHost.RunFor(1);
-            runner.GameTimeOut();   // turn 1 runs out of time
-            EngineHost.RunFor(1);
-            RunnerGame.AnswearInfo sun = new GameObject("sun").AddComponent<RunnerGame.AnswearInfo>();
-            sun.content = "sun";
-            runner.GetAnswear(sun);   // turn 2: the only word is collected
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 6");
+            Game.Do("mouse");   // the tap that ends the guide
+            Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 1, 40));   // turn 1 runs out of time
+            Game.Do("wait 6");
+            Game.Do("touch Player Sun");   // turn 2: the only word is collected
             Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 2, 10));
             Assert.Equal(0, Step(5103).result["0"].point);
             Assert.Equal(100, Step(5103).result["1"].point);
@@ -347,8 +347,7 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship: a coin caught scores 2 points, and when the time runs out before the three fruits
-        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car. (No physics
-        /// engine: the test makes the touch.)</summary>
+        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car.</summary>
         [Fact]
         public void SpaceShipSendsAWrongAnswerWhenTheTimeRunsOut()
         {
@@ -357,7 +356,8 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             Lv5_LaiVutru.ManaSpace space = Game.Find<Lv5_LaiVutru.ManaSpace>();
-            space.transform.Find("Track/Coin").gameObject.SendMessage("OnTriggerEnter2D", space.transform.Find("Ship").GetComponent<Collider2D>());
+            Game.Do("touch Ship Coin");
+            Game.Do("wait 0.1");
             Assert.Equal("2", space.textScore.text);
             Assert.Empty(Step(5110).result);
             Assert.False(space.onEnding.activeSelf);
@@ -368,9 +368,29 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<CarHitLetter.CarHitLetterMaster>() != null, 15));
         }
 
+        /// <summary>The space ship's win: a tap right of the screen's middle starts the flight, and the fruit each row
+        /// shows is the one asked for then; the ship catching the three sends the right answer.</summary>
+        [Fact]
+        public void SpaceShipCatchesTheThreeFruitsAndSendsTheRightAnswer()
+        {
+            OpenPart(10025, "L1U01B02P05");
+            SkipTo(5109);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(2);
+            Transform track = Game.Find<Lv5_LaiVutru.ManaSpace>().transform.Find("Track");
+            Game.Do("mouse Ship");
+            foreach (string fruit in new[] { "Item0", "Item2", "Item1" })
+            {
+                Assert.True(EngineHost.RunUntil(() => track.Find(fruit).gameObject.activeSelf, 10));
+                Game.Do("touch Ship " + fruit);
+            }
+            Assert.True(EngineHost.RunUntil(() => Step(5110).result.Count == 1, 10));
+            Assert.Equal(100, Step(5110).point);
+        }
+
         /// <summary>The car hits the letters (its master reports through the mini-game's send-answer object): a letter
         /// out of the word's order counts for nothing, the word's letters in order fill the box, and the last one sends
-        /// the right answer and ends the part. (No physics engine: the test makes the touch.)</summary>
+        /// the right answer and ends the part.</summary>
         [Fact]
         public void CarHitsTheWordsLettersInOrderAndEndsThePart()
         {
@@ -382,7 +402,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => player.canMove, 10));
             void Hit(string letter)
             {
-                player.SendMessage("OnTriggerEnter2D", car.Find("Letter" + letter).GetComponent<Collider2D>());
+                Game.Do("touch Player Letter" + letter);
                 EngineHost.RunFor(1.5f);
             }
             Hit("A");
