@@ -112,7 +112,7 @@ namespace GameServerStandIn
             {
                 string name = path.Substring(5).Trim('/');
                 if (routes.TryGetValue(name, out var handler))
-                    lock (Store.Gate) return Saved(handler(req));
+                    lock (Store.Gate) return handler(req) is JToken reply ? Saved(reply) : Reply.NotFound(path);   // null: no such thing
                 return Reply.NotFound(path);
             }
             const string partner = "service/offlineChannel/createAccount";
@@ -772,7 +772,7 @@ namespace GameServerStandIn
         JToken ExerciseInfo(Request req)
         {
             JObject d = ExerciseData(ParseInt(req["exerciseid"]));
-            if (d == null) return Message(0, "Exercise not found");
+            if (d == null) return null;   // HTTP 404, as a server with no such exercise answers
             var o = Message(1, "");
             o["data"] = d;
             return o;
