@@ -2,8 +2,6 @@
 // panels open, and the Inspector values the code needs. Also the parent-gate prefab (PanelBoMe) that Home opens.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,7 +57,7 @@ namespace PlayerStandIn
             foreach (string key in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0", "Delete", "OK" })
                 AccPart(bome.Input, key, typeof(Image), typeof(Button));
             bome.btnBack = AccPart(content, "Back", typeof(Image), typeof(Button)).GetComponent<Button>();
-            return AccTidy(gate);
+            return gate;
         }
 
         /// <summary>A child of a prefab asset with those components (placeholders filled for its own fields).</summary>
@@ -75,23 +73,6 @@ namespace PlayerStandIn
             GameObject child = AccPart(parent, name, typeof(RectTransform), typeof(T));
             child.SetActive(active);
             return child.GetComponent<T>();
-        }
-
-        /// <summary>Detaches the blank placeholders that a built prefab no longer uses (a field set to an object built
-        /// here instead), so that the copies hold only the wired objects.</summary>
-        static GameObject AccTidy(GameObject root)
-        {
-            foreach (Component c in root.GetComponents<Component>())
-                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
-                    Transform placeholder = root.transform.Find(f.Name);
-                    object v = f.GetValue(c);
-                    GameObject wired = v as GameObject ?? (v as Component)?.gameObject;
-                    if (placeholder != null && placeholder.gameObject != wired) placeholder.SetParent(null, false);
-                }
-            foreach (Transform child in root.transform.Cast<Transform>().ToArray()) AccTidy(child.gameObject);
-            return root;
         }
 
         static Sprite AccBlank(string name)
@@ -118,7 +99,7 @@ namespace PlayerStandIn
             c.otpPanel = AccPart<PanelUsedCode_GetOTP>(popup, "PanelOtp", false);
             c.ConfirmInfoPrefab = EngineHost.CreatePrefab("ConfirmInfomation", typeof(RectTransform), typeof(ConfirmInfomation));
             c.ConfirmInfoPrefab.SetActive(false);
-            return AccTidy(popup);
+            return popup;
         }
 
         /// <summary>The notification inbox: a list root and the row prefabs (server and local notices).</summary>
@@ -128,7 +109,7 @@ namespace PlayerStandIn
             NofifyForm f = form.GetComponent<NofifyForm>();
             f.prefab = EngineHost.CreatePrefab("NotifyCard", typeof(RectTransform), typeof(NotifyCardController));
             f.prefabNotifyLocal = EngineHost.CreatePrefab("NotifyLocal", typeof(RectTransform), typeof(NotifyLocalController));
-            return AccTidy(form);
+            return form;
         }
 
         /// <summary>The profile form: the profile card and the hidden editor (name, birthday, two gender buttons).</summary>
@@ -149,7 +130,7 @@ namespace PlayerStandIn
                 AccPart(b.gameObject, "Check", typeof(RectTransform)).SetActive(false);
                 edit.groupBtn.Add(b);
             }
-            return AccTidy(form);
+            return form;
         }
 
         /// <summary>The settings form: subtitle and gender switches (child 0 is the "on" mark), the user-info list and
@@ -183,7 +164,7 @@ namespace PlayerStandIn
             devices.DevicePrefab = EngineHost.CreatePrefab("Device", typeof(RectTransform), typeof(Device));
 
             f.panelLanguages = EngineHost.CreatePrefab("PanelLanguages", typeof(RectTransform), typeof(LanguagesController));
-            return AccTidy(form);
+            return form;
         }
 
         /// <summary>The subscription panel (RegisterPanelCtrl) with its hidden order form (RegisterPopupCtrl: name,
@@ -212,7 +193,7 @@ namespace PlayerStandIn
             detail.mRegisterPopup = form.gameObject;
             r.mDetailPopup = detail.gameObject;
             r.mKeepUserPopup = AccPart<KeepUserPopupCtrl>(panel, "KeepUserPopup").gameObject;
-            return AccTidy(panel);
+            return panel;
         }
 
         /// <summary>The package panel (PanelThanhToan): four steps, the COD form, a package button prefab.</summary>
@@ -226,7 +207,7 @@ namespace PlayerStandIn
             t.btnGoiCuocPrefab = GoiCuocPrefab();
             t.listIconThanhToan = new[] { AccBlank("Fail"), AccBlank("Done") };
             t.PopUpThanhToanPrefab = EngineHost.CreatePrefab("PopUpThanhToan", typeof(RectTransform), typeof(PopUpThanhToan));
-            return AccTidy(panel);
+            return panel;
         }
 
         /// <summary>A package row: child 0 is its picture; the radio button's child 0 is its "selected" mark.</summary>
@@ -237,7 +218,7 @@ namespace PlayerStandIn
             AccPart(row, "Picture", typeof(RectTransform), typeof(Image)).transform.SetAsFirstSibling();
             g.RadioButton = AccPart(row, "Radio", typeof(RectTransform));
             AccPart(g.RadioButton, "Selected", typeof(RectTransform)).SetActive(false);
-            return AccTidy(row);
+            return row;
         }
 
         /// <summary>Form 2 after an order: user type, then the parent's birth year on a four-slot keypad, then confirm.</summary>
@@ -250,7 +231,7 @@ namespace PlayerStandIn
             for (int i = 0; i < 4; i++) slots.Add(AccPart(keypad, "Digit" + i, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
             typeof(MHBLForm2Controller).GetField("textAges", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, slots);
             typeof(MHBLForm2Controller).GetField("ParentAge", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, keypad);
-            return AccTidy(form);
+            return form;
         }
     }
 }

@@ -34,7 +34,24 @@ namespace UnityEngine
                 }
                 object p = Make(t, f.Name, owner, depth, nesting);
                 if (p != null) f.SetValue(target, p);
+                GameObject blank = p as GameObject ?? (p as Component)?.gameObject;
+                if (blank != null && owner != null && owner.m_IsAsset && Engine.s_Deferred != null) s_Blanks.Add(Tuple.Create(target, f, blank));
             }
+        }
+
+        // the blank children of prefabs made while a scene is built, with the field each fills
+        static readonly List<Tuple<object, FieldInfo, GameObject>> s_Blanks = new List<Tuple<object, FieldInfo, GameObject>>();
+
+        // at the end of the build: the blank children whose fields the scene table has set to its own objects go, so that
+        // a name reaches the table's object
+        internal static void DropReplaced()
+        {
+            foreach (Tuple<object, FieldInfo, GameObject> b in s_Blanks)
+            {
+                object v = b.Item2.GetValue(b.Item1);
+                if (b.Item3 != null && (v as GameObject ?? (v as Component)?.gameObject) != b.Item3) Object.DestroyImmediate(b.Item3);
+            }
+            s_Blanks.Clear();
         }
 
         static object Make(Type t, string name, GameObject owner, int depth, int nesting)

@@ -225,6 +225,7 @@ namespace UnityEngine.SceneManagement
                 {
                     try { if (builder != null) builder(); }
                     catch (Exception e) { Messages.LogException(e); }
+                    Placeholders.DropReplaced();
                     foreach (MonoBehaviour mb in created.ToArray()) Placeholders.Fill(mb, 0);
                 }
                 finally { Engine.s_LoadingScene = savedScene; Engine.s_Deferred = savedDeferred; }
