@@ -86,7 +86,7 @@ namespace PlayerStandIn
             EngineHost.PressKey(key, (int)Math.Ceiling(seconds / EngineHost.FrameStep - 1e-4));
         }
 
-        // mouse [object [object]]: a left-button tap on the screen, or on that object's collider (dragged onto the other)
+        // mouse [object [object]]: a left-button tap on the screen, or over that object (dragged onto the other)
         public static void Mouse(string rest)
         {
             List<string> names = Targets.Words(rest);

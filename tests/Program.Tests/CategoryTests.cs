@@ -283,7 +283,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
         }
 
-        /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner touching an
+        /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner dragged onto an
         /// item while the belt still moves is refused (no price); the first item reaching the screen edge stops the belt,
         /// each item scanned adds its price and jumps into the check list; with every item drawn and scanned the bill
         /// shows, the money tap opens the check list, and the close button ends the game done: its point reaches the server.</summary>
@@ -295,22 +295,23 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
             var game = Game.Find<SupermarketPaymentGame>();
             Transform belt = game.conveyor.GetComponent<PaymentGame.Conveyor>().spawnItem.transform;
-            Collider2D scanner = game.transform.Find("barcodeScanner").GetComponent<Collider2D>();
+            Transform scanner = game.transform.Find("barcodeScanner");
             Text price = game.transform.Find("PriceNumber").GetComponent<Text>();
             Assert.True(EngineHost.RunUntil(() => belt.childCount == 1, 5));
             Assert.True(game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed > 0);
 
             var first = belt.GetChild(0).GetComponent<PaymentGame.ItemScan>();
-            first.SendMessage("OnTriggerEnter2D", scanner);
+            Scan(scanner, belt, 0);
             Assert.False(first.scanSuccess);
             Assert.Equal("0.000", price.text);
 
             Assert.True(EngineHost.RunUntil(() => belt.childCount == 2, 5));
             var items = belt.Cast<Transform>().Select(t => t.GetComponent<PaymentGame.ItemScan>()).ToList();
             Assert.NotEqual(items[0].itemName, items[1].itemName);
-            first.SendMessage("OnTriggerEnter2D", game.transform.Find("ScreenEdge").GetComponent<Collider2D>());
+            Game.Do("touch ItemScan(Clone) ScreenEdge");
             Assert.Equal(0f, game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed);
-            foreach (var item in items) item.SendMessage("OnTriggerEnter2D", scanner);
+            Scan(scanner, belt, 0);
+            Scan(scanner, belt, 1);
             Assert.All(items, i => Assert.True(i.scanSuccess));
             Assert.Equal(items.Sum(i => i.price) + ".000", price.text);
 
@@ -321,6 +322,15 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => game.checklistPopup.activeSelf, 10));
 
             CloseStallDone<SupermarketPaymentGame>(profile, "SupermarketPaymentGame.CloseGame", "sm_Payment");
+        }
+
+        /// <summary>The scanner dragged onto the belt's i-th item (it follows the pointer there) and touching it.</summary>
+        static void Scan(Transform scanner, Transform belt, int item)
+        {
+            Game.Do("mouse barcodeScanner ItemScan(Clone)[" + item + "]");
+            Game.Do("touch barcodeScanner ItemScan(Clone)[" + item + "]");
+            Assert.True(Vector2.Distance(scanner.position, belt.GetChild(item).position) < 0.01f);
+            Game.Do("wait 0.1");
         }
 
         /// <summary>The toy stall (lobby index 2): the note asks for one toy at a time; a toy of another name tapped on
@@ -506,9 +516,9 @@ namespace Program.Tests
         }
 
         /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
-        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, and
-        /// the story's point (100, no reading asked) reaches the server before the player is back in Categories. Its speak
-        /// button opens the read-aloud item (9003), which asks the child to read.</summary>
+        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page (a swipe
+        /// to the right turns one back on the way), and the story's point (100, no reading asked) reaches the server before
+        /// the player is back in Categories. Its speak button opens the read-aloud item (9003), which asks the child to read.</summary>
         [Fact]
         public void StoryItemTurnsItsPagesToTheEndAndItsPointReachesTheServer()
         {
@@ -519,9 +529,14 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() != null
                 && Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform.childCount > 0, 30));
             Transform leaves = Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform;
-            Assert.Equal(4, leaves.childCount);
+            Assert.Equal(5, leaves.childCount);
             Assert.Equal("The little cat", leaves.GetChild(1).GetComponent<StoryGame.StoryPageCtrl>().mStoryName.text);
             Assert.Null(Game.Server.CategoryPoint(profile, 9002));
+            Assert.True(EngineHost.RunUntil(() => leaves.GetChild(3).gameObject.activeSelf && !leaves.GetChild(1).gameObject.activeSelf, 30));
+            Game.Do("mouse Back Front");   // from the left page to the right one
+            Game.Do("wait 0.6");
+            Assert.True(leaves.GetChild(1).gameObject.activeSelf);
+            Assert.False(leaves.GetChild(3).gameObject.activeSelf);
 
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9002));

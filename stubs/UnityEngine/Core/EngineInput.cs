@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the input and physics events that the host delivers in a frame (a key or mouse press,
-// the mouse on a collider's object, two colliders meeting), as the engine's input system and physics would.
+// the mouse over an object, two colliders meeting), as the engine's input system and physics would.
 using System;
 using System.Collections.Generic;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -24,13 +25,12 @@ namespace UnityEngine
         /// <summary>A tap of the left mouse button on the screen in the next frame: Input.GetMouseButtonDown(0), then Up.</summary>
         public static void PressMouse() { PressKey(KeyCode.Mouse0); }
 
-        /// <summary>The left button pressed on an object's collider in the next frame and let go the frame after, or, with
-        /// <paramref name="dragTo"/>, moved onto that object a frame later and let go there: its scripts get OnMouseDown,
-        /// OnMouseDrag each frame it is held, OnMouseUp, and OnMouseUpAsButton when let go over its own collider.</summary>
+        /// <summary>The left button pressed over an object in the next frame and let go the frame after, or, with
+        /// <paramref name="dragTo"/>, moved over that object a frame later (dragging the first along) and let go there:
+        /// Input.mousePosition is over them in turn. Scripts on a collider's object get OnMouseDown, OnMouseDrag each frame
+        /// it is held, OnMouseUp, and OnMouseUpAsButton when let go over its own collider.</summary>
         public static void PressMouse(GameObject on, GameObject dragTo = null)
         {
-            if (on.GetComponent<Collider2D>() == null && on.GetComponent<Collider>() == null)
-                throw new ArgumentException(on.name + " has no collider: the mouse can't hit it");
             PressKey(KeyCode.Mouse0, dragTo == null ? 1 : 2);
             s_MouseObject = on;
             s_MouseTarget = dragTo;
@@ -47,15 +47,26 @@ namespace UnityEngine
         {
             if (s_MouseObject == null) return;
             GameObject on = s_MouseObject;
-            if (Input.GetMouseButtonDown(0)) Messages.Send(on, "OnMouseDown", null);
-            else if (s_MouseTarget != null && Input.GetMouseButton(0)) Input.s_MousePosition = ScreenPoint(s_MouseTarget);
-            if (Input.GetMouseButton(0)) { Messages.Send(on, "OnMouseDrag", null); return; }
+            if (Input.GetMouseButtonDown(0)) { MouseMessage(on, "OnMouseDown"); PointerInput.Over(on, null); }
+            else if (s_MouseTarget != null && Input.GetMouseButton(0))
+            {
+                Input.s_MousePosition = ScreenPoint(s_MouseTarget);
+                PointerInput.Over(s_MouseTarget, on);
+            }
+            if (Input.GetMouseButton(0)) { MouseMessage(on, "OnMouseDrag"); return; }
             if (!Input.GetMouseButtonUp(0)) return;
-            Messages.Send(on, "OnMouseUp", null);
+            MouseMessage(on, "OnMouseUp");
+            PointerInput.Over(s_MouseTarget ?? on, null);
             Collider2D own = on.GetComponent<Collider2D>();
             if (s_MouseTarget == null || own != null && own.bounds.Contains(new Vector3(s_MouseTarget.transform.position.x, s_MouseTarget.transform.position.y, own.bounds.center.z)))
-                Messages.Send(on, "OnMouseUpAsButton", null);
+                MouseMessage(on, "OnMouseUpAsButton");
             s_MouseObject = s_MouseTarget = null;
+        }
+
+        // the OnMouse* messages go only to an object with a collider, as the engine's mouse raycast finds it
+        static void MouseMessage(GameObject on, string message)
+        {
+            if (on.GetComponent<Collider2D>() != null || on.GetComponent<Collider>() != null) Messages.Send(on, message, null);
         }
 
         /// <summary>Two colliders meet (<paramref name="enter"/>) or part in the next frame's physics step, reported as the

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (event data, handler interfaces, EventSystem, EventTrigger,
-// ExecuteEvents, raycasters; only what the game's scripts call). No pointer input is read and nothing is raycast:
-// the player and tests call handlers directly.
+// ExecuteEvents, raycasters; only what the game's scripts call). No pointer input is read: the player and tests call
+// handlers directly, and a raycast returns what they put the pointer over.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -235,7 +235,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>The scene's event system: keeps the selected object; pointer raycasts find nothing.</summary>
+    /// <summary>The scene's event system: keeps the selected object; a pointer raycast finds what the input put it over.</summary>
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
@@ -298,8 +298,12 @@ namespace UnityEngine.EventSystems
             m_SelectionGuard = false;
         }
 
-        /// <summary>Nothing is drawn, so a pointer is over nothing.</summary>
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+        /// <summary>The objects under the pointer, topmost first (PointerInput: what the input put it over).</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            PointerInput.Raycast(null, eventData.position, raycastResults);
+        }
         public bool IsPointerOverGameObject() { return false; }
         public bool IsPointerOverGameObject(int pointerId) { return false; }
         public void UpdateModules() { }

@@ -126,7 +126,7 @@ namespace UnityEngine.UI
         protected virtual void Handle() { }
     }
 
-    /// <summary>Nothing is drawn, so a raycast hits nothing.</summary>
+    /// <summary>Hits the objects of its canvas that lie under the pointer (PointerInput: what the input put it over).</summary>
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
@@ -147,6 +147,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { PointerInput.Raycast(this, eventData.position, resultAppendList); }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the pointer part of the standalone input module. It sends a press, a move and a
-// release to the object the caller names (nothing is raycast here, so the caller says what lies under the pointer),
-// with the PointerEventData filled as the module fills it. The pointer's screen point is the object's position (an
-// overlay canvas's world point, or a world object through the main camera); no layout is done, so it is rough.
+// release to the object the caller names (nothing is drawn here, so the caller says what lies under the pointer, and a
+// raycast returns that), with the PointerEventData filled as the module fills it. The pointer's screen point is the
+// object's position (an overlay canvas's world point, or a world object through the main camera); no layout is done,
+// so it is rough.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -9,8 +10,26 @@ namespace UnityEngine.EventSystems
     public static class PointerInput
     {
         static PointerEventData s_Mouse;
+        static GameObject s_Over, s_Carried;
 
-        static PointerInput() { EngineHost.OnReset += () => s_Mouse = null; }
+        static PointerInput() { EngineHost.OnReset += () => { s_Mouse = null; s_Over = s_Carried = null; }; }
+
+        /// <summary>The pointer is now over that object, dragging the other along (the mouse's press and move).</summary>
+        internal static void Over(GameObject over, GameObject carried) { s_Over = over; s_Carried = carried; }
+
+        /// <summary>A raycast: the objects under the pointer (in that raycaster's canvas, if one is given), the one it is
+        /// over first, then the one it drags along. Nothing is drawn, so they are the ones the input put it over.</summary>
+        internal static void Raycast(BaseRaycaster module, Vector2 position, List<RaycastResult> results)
+        {
+            foreach (GameObject g in new[] { s_Over, s_Carried })
+                if (g != null && g.activeInHierarchy && (module == null || g.transform.IsChildOf(module.transform)))
+                    results.Add(Hit(g, position, module));
+        }
+
+        static RaycastResult Hit(GameObject g, Vector2 position, BaseRaycaster module)
+        {
+            return new RaycastResult { gameObject = g, module = module, screenPosition = position, worldPosition = g.transform.position };
+        }
 
         /// <summary>The left button goes down over that object: enter, down, and the drag handler is readied.</summary>
         public static PointerEventData Down(GameObject over)
@@ -80,7 +99,8 @@ namespace UnityEngine.EventSystems
             Vector2 position = ScreenPoint(over);
             data.delta = position - data.position;
             data.position = position;
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = over, screenPosition = position, worldPosition = over.transform.position };
+            Over(over, null);
+            data.pointerCurrentRaycast = Hit(over, position, null);
             if (data.pointerEnter == over) return;
             var entered = new List<GameObject>();
             for (Transform t = over.transform; t != null; t = t.parent) entered.Add(t.gameObject);
