@@ -196,25 +196,32 @@ namespace Program.Tests
             Assert.Equal(100, Step(5102).point);
         }
 
-        /// <summary>Basketball (inside an EduMiniGame): a turn with no throw before LimitTimeout times out, is scored 0
-        /// by the mini-game and the next question comes; after the last one the ending shows, with the time-out rate.</summary>
+        /// <summary>Basketball (inside an EduMiniGame): the player swipes from the hand up to a basket. A throw into a
+        /// wrong one bounces out; with no right throw before LimitTimeout the turn times out, scored 0 by the mini-game;
+        /// a throw into the right one scores the turn (its turn mark sends the answer). After the last turn the ending
+        /// shows, with the time-out rate, and the part ends.</summary>
         [Fact]
-        public void BasketballTimesOutEachTurnWithoutAThrow()
+        public void BasketballScoresTheRightBasketAndTimesOutAWrongThrow()
         {
             OpenPart(10042, "L1U02B01P01", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_BongRo.Basketball_GameManager>() != null, 60));
             Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
+            Lv5_BongRo.BallAction_Script ball = Game.Find<Lv5_BongRo.BallAction_Script>();
+            Assert.True(EngineHost.RunUntil(() => ball.canPress, 10));
+            Game.Do("mouse Hand Left");   // "dog"
+            Assert.True(EngineHost.RunUntil(() => ball.result == STATE_RESULT.WRONG, 5));
             Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
-            Assert.Equal(0, game.currentQuestion);
             Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 1, 10));   // LimitTimeout: the turn is over
             Assert.False(game.slider.activeSelf);
             Assert.Equal(0, Step(5105).result["0"].point);
             Assert.Equal("sun", game.getAnswerOfTurn());
-            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 2, 15));
-            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 5));
-            Assert.Equal("100%", TrackingDataController.Instance.rateTimeOut);
-            Assert.Equal(0, Step(5105).point);
-            Assert.Equal("100%", Step(5105).rateTimeOut);
+
+            Assert.True(EngineHost.RunUntil(() => ball.canPress, 10));
+            Game.Do("mouse Hand Mid");
+            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 10));
+            Assert.Equal(100, Step(5105).result["1"].point);
+            Assert.Equal("50%", TrackingDataController.Instance.rateTimeOut);
+            Assert.Equal(50, Step(5105).point);
             Assert.True(PartEnded());
         }
 
