@@ -1012,6 +1012,11 @@ namespace GameServerStandIn
             info["status"] = status;
             info["live_index"] = now <= end1 ? 1 : 2;
             info["numReact"] = Store.Reacts.TryGetValue((int)live["id"], out var r) ? r.Count : 0;
+            // only a video's name is served: a media fragment (#t=0,end) tells the video player stand-in that the class's
+            // video runs 10 s past its join point and its last game's ranking
+            float end = ((JArray)live["games"]).Select(g => ExerciseData((int)g)?.Value<float>("rankingTime") ?? 0)
+                .Append(ParseFloat((string)live["playingTime"])).Max() + 10;
+            foreach (string video in new[] { "videoPath", "videoPath2" }) info[video] = (string)live[video] + "#t=0," + end.ToString(CultureInfo.InvariantCulture);
             return info;
         }
 

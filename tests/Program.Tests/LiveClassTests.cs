@@ -103,47 +103,55 @@ namespace Program.Tests
         public void VipJoinsReplayPlaysItsGamesAndSendsPointReactionAndRanking()
         {
             var (folder, _, profile) = NewAccount(true);
-            float length = UnityEngine.Video.VideoPlayer.UrlVideoLength;
-            UnityEngine.Video.VideoPlayer.UrlVideoLength = 60;
-            try
-            {
-                OpenLiveClassList(folder);
-                Press(Card(7001));
-                PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
-                Assert.True(detail.PhatLai.activeSelf);
-                Press(detail.BtnXemLai.GetComponent<Button>());
-                Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 20));
-                Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/detail"));
-                Assert.Equal("HomeLiveClass", SceneManager.GetActiveScene().name);
-                Game.Do("wait 0.5");
-                LiveClassControler live = Game.Find<LiveClassControler>();
-                int flowers = int.Parse(live.textNumberOfFlower.text);
+            OpenLiveClassList(folder);
+            Press(Card(7001));
+            PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
+            Assert.True(detail.PhatLai.activeSelf);
+            Game.Do("press BtnXemLai");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 20));
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/detail"));
+            Assert.Equal("HomeLiveClass", SceneManager.GetActiveScene().name);
+            Game.Do("wait 0.5");
+            LiveClassControler live = Game.Find<LiveClassControler>();
+            int flowers = int.Parse(live.textNumberOfFlower.text);
 
-                int reacts = Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact"));
-                Game.Do("click LiveClassControler.OnClickButtonTangHoa");
-                Game.Do("click LiveClassControler.OnClickButtonTangHoa");   // within 0.5 s: ignored
-                Game.Do("click LiveClassControler.OnClickItemVote");
-                Game.Do("wait 0.6");
-                Assert.Equal(reacts + 1, Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact")));
-                // the first game (5401, choose the picture) appears at 5 s of the video; the first answer is right
-                Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.BindingDatasGame1>() != null, 15));
-                Game.Do("wait 1");
-                Game.Do("click Game_1_Demo.Game1Form.OnClickButton_0");
-                Game.Do("wait 15");
+            int reacts = Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact"));
+            Game.Do("click LiveClassControler.OnClickButtonTangHoa");
+            Game.Do("click LiveClassControler.OnClickButtonTangHoa");   // within 0.5 s: ignored
+            Game.Do("click LiveClassControler.OnClickItemVote");
+            Game.Do("wait 0.6");
+            Assert.Equal(reacts + 1, Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact")));
+            // the first game (5401, choose the picture) appears at 5 s of the video; the first answer is right
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.BindingDatasGame1>() != null, 15));
+            Game.Do("wait 1");
+            Game.Do("click Game_1_Demo.Game1Form.OnClickButton_0");
+            Game.Do("wait 15");
 
-                Assert.Equal(100f, Game.Server.LiveClassPoint(profile, 7001, 5401));
-                Assert.Contains(APIRequest.instance.rankingLiveClass.data, r => r.profileid == profile);
-                Assert.Equal(flowers + 1, int.Parse(live.textNumberOfFlower.text));
+            Assert.Equal(100f, Game.Server.LiveClassPoint(profile, 7001, 5401));
+            Assert.Contains(APIRequest.instance.rankingLiveClass.data, r => r.profileid == profile);
+            Assert.Equal(flowers + 1, int.Parse(live.textNumberOfFlower.text));
 
-                // the video's end: the final panel with the cup of the average score (100: the top cup), then Home
-                Assert.True(EngineHost.RunUntil(() => Game.Find<PanelFinalLiveClass>() != null, 40));
-                Assert.True(Game.Find<PanelFinalLiveClass>().listCupFinal[2].activeSelf);
-                Assert.True(Game.RunUntilScene("Home", 15));
-            }
-            finally
-            {
-                UnityEngine.Video.VideoPlayer.UrlVideoLength = length;
-            }
+            // the video's end: the final panel with the cup of the average score (100: the top cup), then Home
+            Assert.True(EngineHost.RunUntil(() => Game.Find<PanelFinalLiveClass>() != null, 40));
+            Assert.True(Game.Find<PanelFinalLiveClass>().listCupFinal[2].activeSelf);
+            Assert.True(Game.RunUntilScene("Home", 15));
+        }
+
+        /// <summary>A free user joins the class that is live now: its detail (liveClass/detail), then the Game scene with
+        /// the class's video from its join point, which runs to its end: the final panel, then Home.</summary>
+        [Fact]
+        public void FreeUserJoinsTheLiveClass()
+        {
+            var (free, _, _) = NewAccount(false);
+            OpenLiveClassList(free);
+            Press(Card(7002));
+            Game.Do("press BtnThamGiaLiveClass");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 20));
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/detail") && line.Contains("liveid=7002"));
+            Game.Do("wait 5");
+            Assert.Null(Game.Find<PanelFinalLiveClass>());
+            Assert.True(EngineHost.RunUntil(() => Game.Find<PanelFinalLiveClass>() != null, 15));
+            Assert.True(Game.RunUntilScene("Home", 15));
         }
     }
 }

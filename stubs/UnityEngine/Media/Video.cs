@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Video (a video player that prepares, runs on game time and reaches its end; nothing is decoded or drawn).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine.Video
 {
@@ -11,7 +12,8 @@ namespace UnityEngine.Video
 
     public sealed class VideoPlayer : Behaviour
     {
-        /// <summary>Game seconds that a video given only by its url lasts (nothing is decoded here).</summary>
+        /// <summary>Game seconds that a video given only by its url lasts (nothing is decoded here), unless the url ends in
+        /// a media fragment that says its end (video.mp4#t=0,40).</summary>
         public static float UrlVideoLength = 3f;
 
         public delegate void EventHandler(VideoPlayer source);
@@ -45,7 +47,8 @@ namespace UnityEngine.Video
         public RenderTexture targetTexture { get; set; }
 
         bool HasMedia => m_Clip != null || !string.IsNullOrEmpty(m_Url);
-        double Duration => m_Clip != null ? m_Clip.length : (string.IsNullOrEmpty(m_Url) ? 0 : UrlVideoLength);
+        double Duration => m_Clip != null ? m_Clip.length : string.IsNullOrEmpty(m_Url) ? 0 : !m_Url.Contains("#t=") ? UrlVideoLength
+            : double.Parse(m_Url.Substring(m_Url.LastIndexOf(',') + 1), CultureInfo.InvariantCulture);
 
         public double length => isPrepared ? Duration : 0;
         public float frameRate => isPrepared ? 30f : 0f;
