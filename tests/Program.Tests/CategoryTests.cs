@@ -615,11 +615,11 @@ namespace Program.Tests
             Game.Do("touch Momo Items/DapAn");   // the ship catches the round's card: 10 coins
             Assert.True(EngineHost.RunUntil(() => root.Find("BossGuide").gameObject.activeSelf, 90));
             var blood = root.Find("BossTime/Blood/Slider").GetComponent<UnityEngine.UI.Slider>();
-            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Game.Do("press BossTime/Attack");
             Game.Do("wait 2");
             Assert.Equal(1f, blood.value);
             Assert.False(root.Find("Outtro").gameObject.activeSelf);
-            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Game.Do("press BossTime/Attack");
             Assert.True(EngineHost.RunUntil(() => root.Find("Outtro").gameObject.activeSelf, 10));
             Assert.Equal("10 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal("14 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);

@@ -33,11 +33,21 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { listeners?.Clear(); }
 
-        // Listeners wired in the Inspector do not exist here.
-        public int GetPersistentEventCount() { return 0; }
+        // Listeners wired in the Inspector, as a bundle's prefab gives them: the target object and the method's name,
+        // called before the run-time listeners, as in Unity.
+        [Newtonsoft.Json.JsonProperty] private List<PersistentCall> m_PersistentCalls;
+        [Serializable] public class PersistentCall { public Object m_Target; public string m_MethodName; }
+
+        public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
 
         protected void InvokeEach<TD>(Action<TD> call) where TD : Delegate
         {
+            if (m_PersistentCalls != null)
+                foreach (PersistentCall p in m_PersistentCalls)
+                {
+                    try { (p.m_Target as GameObject ?? (p.m_Target as Component)?.gameObject)?.SendMessage(p.m_MethodName); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
             if (listeners == null || listeners.Count == 0) return;
             foreach (Delegate d in listeners.ToArray())
             {
