@@ -381,9 +381,13 @@ namespace Lv5_BongRo
             SetLayoutBall("frontground_1", 5, 0f);
             if (result == STATE_RESULT.WRONG)
             {
-                // Only a wrong throw asks the manager for the question again; a correct one has
-                // already moved currentQuestion forward.
+                // A wrong throw asks the manager for the question again; a correct one has
+                // already moved currentQuestion forward and asks for the next.
                 manager.InitQuestion();
+            }
+            else if (result == STATE_RESULT.CORRECT)
+            {
+                manager.NextQuestion();
             }
             result = STATE_RESULT.NONE;
             basketAnim.ShowAnimHand(true);

@@ -196,10 +196,10 @@ namespace Program.Tests
             Assert.Equal(100, Step(5102).point);
         }
 
-        /// <summary>Basketball (inside an EduMiniGame): the player swipes from the hand up to a basket. A throw into a
-        /// wrong one bounces out; with no right throw before LimitTimeout the turn times out, scored 0 by the mini-game;
-        /// a throw into the right one scores the turn (its turn mark sends the answer). After the last turn the ending
-        /// shows, with the time-out rate, and the part ends.</summary>
+        /// <summary>Basketball (inside an EduMiniGame): the player swipes from the hand up to a basket. A throw into the
+        /// right one scores the turn (its turn mark sends the answer) and brings the next question; a throw into a wrong one
+        /// bounces out, and with no right throw before LimitTimeout the turn times out, scored 0 by the mini-game. After the
+        /// last turn the ending shows, with the time-out rate, and the part ends.</summary>
         [Fact]
         public void BasketballScoresTheRightBasketAndTimesOutAWrongThrow()
         {
@@ -208,18 +208,17 @@ namespace Program.Tests
             Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
             Lv5_BongRo.BallAction_Script ball = Game.Find<Lv5_BongRo.BallAction_Script>();
             Assert.True(EngineHost.RunUntil(() => ball.canPress, 10));
-            Game.Do("mouse Hand Left");   // "dog"
+            Game.Do("mouse Hand Mid");   // "cat"
+            Assert.True(EngineHost.RunUntil(() => Step(5105).result.ContainsKey("0"), 5));
+            Assert.Equal(100, Step(5105).result["0"].point);
+
+            Assert.True(EngineHost.RunUntil(() => game.isNexturn && ball.canPress, 15));   // the next question
+            Assert.Equal("sun", game.getAnswerOfTurn());
+            Game.Do("mouse Hand Left");   // "tree"
             Assert.True(EngineHost.RunUntil(() => ball.result == STATE_RESULT.WRONG, 5));
             Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
-            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 1, 10));   // LimitTimeout: the turn is over
-            Assert.False(game.slider.activeSelf);
-            Assert.Equal(0, Step(5105).result["0"].point);
-            Assert.Equal("sun", game.getAnswerOfTurn());
-
-            Assert.True(EngineHost.RunUntil(() => ball.canPress, 10));
-            Game.Do("mouse Hand Mid");
-            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 10));
-            Assert.Equal(100, Step(5105).result["1"].point);
+            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 15));   // LimitTimeout
+            Assert.Equal(0, Step(5105).result["1"].point);
             Assert.Equal("50%", TrackingDataController.Instance.rateTimeOut);
             Assert.Equal(50, Step(5105).point);
             Assert.True(PartEnded());
