@@ -112,7 +112,7 @@ namespace GameServerStandIn
             {
                 string name = path.Substring(5).Trim('/');
                 if (routes.TryGetValue(name, out var handler))
-                    lock (Store.Gate) return Saved(handler(req));
+                    lock (Store.Gate) return handler(req) is JToken reply ? Saved(reply) : Reply.NotFound(path);   // null: no such thing
                 return Reply.NotFound(path);
             }
             const string partner = "service/offlineChannel/createAccount";
@@ -772,7 +772,7 @@ namespace GameServerStandIn
         JToken ExerciseInfo(Request req)
         {
             JObject d = ExerciseData(ParseInt(req["exerciseid"]));
-            if (d == null) return Message(0, "Exercise not found");
+            if (d == null) return null;   // HTTP 404, as a server with no such exercise answers
             var o = Message(1, "");
             o["data"] = d;
             return o;
@@ -1012,6 +1012,11 @@ namespace GameServerStandIn
             info["status"] = status;
             info["live_index"] = now <= end1 ? 1 : 2;
             info["numReact"] = Store.Reacts.TryGetValue((int)live["id"], out var r) ? r.Count : 0;
+            // only a video's name is served: a media fragment (#t=0,end) tells the video player stand-in that the class's
+            // video runs 10 s past its join point and its last game's ranking
+            float end = ((JArray)live["games"]).Select(g => ExerciseData((int)g)?.Value<float>("rankingTime") ?? 0)
+                .Append(ParseFloat((string)live["playingTime"])).Max() + 10;
+            foreach (string video in new[] { "videoPath", "videoPath2" }) info[video] = (string)live[video] + "#t=0," + end.ToString(CultureInfo.InvariantCulture);
             return info;
         }
 

@@ -78,6 +78,19 @@ namespace Program.Tests
             Assert.Equal(account.userId.ToString(), panel.idText.text);
         }
 
+        [Fact]
+        public void LessonGateAnsweredShowsTheFullScreenOfferAndLogsItForTheUser()
+        {
+            var account = Game.NewAccount();
+            Game.GoHome(account.folder);
+            PanelBoMe gate = OpenGate(10);                                  // the gate an unfinished lesson raises
+            foreach (int d in SpokenDigits(gate)) Tap(gate, d);
+            EngineHost.RunFor(0.5f);
+            Assert.NotNull(Game.Find<PopUpFull>());
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, Requests("saveLogReport", "userid=" + account.userId + ";"));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -119,6 +132,9 @@ namespace Program.Tests
             Game.Do("click PanelAccountDetail.OnclikNhapMaKichHoat");
             ActiveCodeController popup = Game.Find<ActiveCodeController>();
 
+            Game.Do("click ActiveCodeController.OnclickCallPhone");         // the hotline
+            Assert.Contains("OpenURL: tel:+84900000000", Game.Log);
+
             Game.Do("click ActiveCodeController.OnClickXacNhan");           // nothing typed: refused before any request
             Assert.True(popup.activeFail.gameObject.activeSelf);
             Assert.Equal(0, Requests("activeCode", "userid=" + account.userId));
@@ -152,6 +168,20 @@ namespace Program.Tests
             Assert.NotNull(confirm);
             Assert.True(confirm.panel_1st.next.gameObject.activeSelf);
             Assert.Null(Game.Find<ActiveCodeController>());
+        }
+
+        [Fact]
+        public void EscapeLeavesTheAccountForHomeOnlyWithNoPanelOpenOverIt()
+        {
+            OpenAccount(Game.NewAccount().folder);
+            Game.Do("click PanelAccountDetail.OnClickShowProfile");
+            Game.Do("key Escape");
+            EngineHost.RunFor(1);
+            Assert.Equal("HomeAccount", SceneManager.GetActiveScene().name);
+            Game.Do("click EditForm.ProfileBack");
+            Game.Do("key Escape");
+            Assert.True(Game.RunUntilScene("Home", 10));
+            Assert.DoesNotContain(Game.Log, l => l.StartsWith("NullReferenceException"));
         }
 
         [Fact]

@@ -244,12 +244,13 @@ namespace Program.Tests
         }
 
         /// <summary>A done stall game closed by its close button: its point (100) reaches the server under the game's
-        /// step id, the game is gone and the lobby comes back.</summary>
+        /// step id, its play time is reported, the game is gone and the lobby comes back.</summary>
         static void CloseStallDone<T>(int profile, string closeButton, string stepId) where T : UnityEngine.Object
         {
             Game.Do("click " + closeButton);
             Assert.True(EngineHost.RunUntil(() => Game.Server.CategoryPoint(profile, stepId) != null, 5));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, stepId));
+            Assert.Contains(Game.Log, l => l.StartsWith("SM: Done game") && !l.EndsWith(" time = 0"));   // its play time counted
             Game.Do("wait 0.5");
             Assert.Null(Game.Find<T>());
             Assert.True(Game.Find<LobbyGame.LobbyGameManager>()._lobbyMenu.activeSelf);
@@ -283,7 +284,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
         }
 
-        /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner touching an
+        /// <summary>The checkout stall (lobby index 1): the belt brings the config's 2 items; the scanner dragged onto an
         /// item while the belt still moves is refused (no price); the first item reaching the screen edge stops the belt,
         /// each item scanned adds its price and jumps into the check list; with every item drawn and scanned the bill
         /// shows, the money tap opens the check list, and the close button ends the game done: its point reaches the server.</summary>
@@ -295,22 +296,23 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<SupermarketPaymentGame>() != null, 5));
             var game = Game.Find<SupermarketPaymentGame>();
             Transform belt = game.conveyor.GetComponent<PaymentGame.Conveyor>().spawnItem.transform;
-            Collider2D scanner = game.transform.Find("barcodeScanner").GetComponent<Collider2D>();
+            Transform scanner = game.transform.Find("barcodeScanner");
             Text price = game.transform.Find("PriceNumber").GetComponent<Text>();
             Assert.True(EngineHost.RunUntil(() => belt.childCount == 1, 5));
             Assert.True(game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed > 0);
 
             var first = belt.GetChild(0).GetComponent<PaymentGame.ItemScan>();
-            first.SendMessage("OnTriggerEnter2D", scanner);
+            Scan(scanner, belt, 0);
             Assert.False(first.scanSuccess);
             Assert.Equal("0.000", price.text);
 
             Assert.True(EngineHost.RunUntil(() => belt.childCount == 2, 5));
             var items = belt.Cast<Transform>().Select(t => t.GetComponent<PaymentGame.ItemScan>()).ToList();
             Assert.NotEqual(items[0].itemName, items[1].itemName);
-            first.SendMessage("OnTriggerEnter2D", game.transform.Find("ScreenEdge").GetComponent<Collider2D>());
+            Game.Do("touch ItemScan(Clone) ScreenEdge");
             Assert.Equal(0f, game.conveyor.GetComponent<PaymentGame.Conveyor>().moveSpeed);
-            foreach (var item in items) item.SendMessage("OnTriggerEnter2D", scanner);
+            Scan(scanner, belt, 0);
+            Scan(scanner, belt, 1);
             Assert.All(items, i => Assert.True(i.scanSuccess));
             Assert.Equal(items.Sum(i => i.price) + ".000", price.text);
 
@@ -321,6 +323,15 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => game.checklistPopup.activeSelf, 10));
 
             CloseStallDone<SupermarketPaymentGame>(profile, "SupermarketPaymentGame.CloseGame", "sm_Payment");
+        }
+
+        /// <summary>The scanner dragged onto the belt's i-th item (it follows the pointer there) and touching it.</summary>
+        static void Scan(Transform scanner, Transform belt, int item)
+        {
+            Game.Do("mouse barcodeScanner ItemScan(Clone)[" + item + "]");
+            Game.Do("touch barcodeScanner ItemScan(Clone)[" + item + "]");
+            Assert.True(Vector2.Distance(scanner.position, belt.GetChild(item).position) < 0.01f);
+            Game.Do("wait 0.1");
         }
 
         /// <summary>The toy stall (lobby index 2): the note asks for one toy at a time; a toy of another name tapped on
@@ -402,9 +413,10 @@ namespace Program.Tests
             CloseStallDone<candyShop.CandyShop>(profile, "candyShop.CandyShop.CloseGame", "sm_CandyShop");
         }
 
-        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; the drop box
-        /// touching a car delivers nothing; touching a store's delivery point hands the parcel over, and the config's
-        /// 1 delivery ends the game done: its point reaches the server and the lobby comes back.</summary>
+        /// <summary>The delivery stall (lobby index 4): a lane tap starts the ride, stores and cars come; running into
+        /// a car ahead in its lane crashes the scooter and delivers nothing; its drop box touching a store's delivery point
+        /// hands the parcel over, and the config's 1 delivery ends the game done: its point reaches the server and the
+        /// lobby comes back.</summary>
         [Fact]
         public void DeliveryStallDeliversToAStoreAndUploadsItsPoint()
         {
@@ -413,16 +425,18 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Delivery>() != null, 5));
             var game = Game.Find<deliveryGame.Delivery>();
             var player = Game.Find<deliveryGame.Player>();
-            Transform box = player.transform.Find("DetectedBox");
             Game.Do("wait 5");
-            EngineHost.Post(() => player.OnLaneClicked("Mid"));
+            Game.Do("click deliveryGame.Player.OnLaneClicked Mid");
             Assert.True(EngineHost.RunUntil(() => Game.Find<deliveryGame.Store>() != null && Game.Find<deliveryGame.Vehicle>() != null, 20));
 
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", Game.Find<deliveryGame.Vehicle>().GetComponent<Collider2D>()));
+            Game.Do("click deliveryGame.Player.OnLaneClicked " + new[] { "Bottom", "Mid", "Top" }[(int)Game.Find<deliveryGame.Vehicle>().m_laneID]);
+            Game.Do("wait 1");
+            Game.Do("touch Player Vehicle(Clone)");
             Game.Do("wait 0.1");
+            Assert.True(player.m_bIsDoingAnimation);
             Assert.False(game.m_bIsDelivering);
-            Collider2D point = Game.Find<deliveryGame.Store>().transform.Find("DeliveryPoint").GetComponent<Collider2D>();
-            EngineHost.Post(() => box.SendMessage("OnTriggerEnter2D", point));
+            Game.Do("wait 2");
+            Game.Do("touch DetectedBox DeliveryPoint");
             Game.Do("wait 0.1");
             Assert.True(game.m_bIsDelivering);
             Assert.True(EngineHost.RunUntil(() => game.m_bIsGameDone && !game.m_bIsDelivering, 20));
@@ -484,31 +498,35 @@ namespace Program.Tests
             Assert.Equal(0f, Game.Server.CategoryPoint(profile, 101));
         }
 
-        /// <summary>The category runner's win: past the intro the turtle's card comes, touching it collects it, the box
-        /// shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
+        /// <summary>The category runner's win: past the intro and the start tap the turtle's card comes, running into it
+        /// collects it, the box shows it and the round ends right; its point (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void CategoryRunnerCollectsItsCardAndItsPointReachesTheServer()
         {
             int profile = OpenCategories();
             OpenGameItem(101);
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.RunnerCategoryManager>() != null, 30));
-            var turtle = Game.Find<RunnerCategory.PlayerController>();
             Game.Do("wait 0.1");
-            turtle.SendMessage("OnTriggerEnter2D", turtle.transform.parent.Find("End Intro").GetComponent<Collider2D>());
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 1");
+            Game.Do("mouse");   // the start tap: the turtle runs, the ground scrolls and spawns
             Assert.True(EngineHost.RunUntil(() => Game.Find<RunnerCategory.AnswearInfo>() != null, 2));
 
             var card = Game.Find<RunnerCategory.AnswearInfo>();
             Assert.Equal("cat", card.content);
-            turtle.SendMessage("OnTriggerEnter2D", card.GetComponent<Collider2D>());
+            Game.Do("wait 0.5");
+            Game.Do("touch Player Answer(Clone)");
+            Game.Do("wait 0.1");
             Assert.False(card.gameObject.activeSelf);
             Assert.True(Game.RunUntilScene("Categories", 30));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 101));
         }
 
         /// <summary>The free story 9002 opened from the story tab plays inside CategoryDetail: one leaf per page plus the
-        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page, which
-        /// shows, and the story's point (100, no reading asked) reaches the server before the player is back in
-        /// Categories. Its speak button opens the read-aloud item (9003), which asks the child to read.</summary>
+        /// closing leaf, the cover shows the story's name, the pages play and turn by themselves to the end page (a swipe
+        /// to the right turns one back on the way), which shows, and the story's point (100, no reading asked) reaches the
+        /// server before the player is back in Categories. Its speak button opens the read-aloud item (9003), which asks
+        /// the child to read.</summary>
         [Fact]
         public void StoryItemTurnsItsPagesToTheEndAndItsPointReachesTheServer()
         {
@@ -519,9 +537,14 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() != null
                 && Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform.childCount > 0, 30));
             Transform leaves = Game.Find<StoryGame.StoryCtrl>().mListPagesObj.transform;
-            Assert.Equal(4, leaves.childCount);
+            Assert.Equal(5, leaves.childCount);
             Assert.Equal("The little cat", leaves.GetChild(1).GetComponent<StoryGame.StoryPageCtrl>().mStoryName.text);
             Assert.Null(Game.Server.CategoryPoint(profile, 9002));
+            Assert.True(EngineHost.RunUntil(() => leaves.GetChild(3).gameObject.activeSelf && !leaves.GetChild(1).gameObject.activeSelf, 30));
+            Game.Do("mouse Back Front");   // from the left page to the right one
+            Game.Do("wait 0.6");
+            Assert.True(leaves.GetChild(1).gameObject.activeSelf);
+            Assert.False(leaves.GetChild(3).gameObject.activeSelf);
 
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9002));
@@ -576,9 +599,9 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship (item 105) from the game tab: it names its cards from its content list, flies its
-        /// rounds (nothing collected), brings the boss, and two taps on the attack button empty the boss's blood and show
-        /// the outro ranking for no card collected (the player last: 0 coins, the others 4 and 2). The game has no end
-        /// report to the category framework, so no point is sent and the player stays in CategoryDetail.</summary>
+        /// rounds (the ship catches one card), brings the boss, and two taps on the attack button empty the boss's blood
+        /// in time and show the outro ranking for one card (the player last: 10 coins, the others 14 and 12); its point
+        /// (100) reaches the server and the player is back in Categories.</summary>
         [Fact]
         public void SpaceShipBeatsTheBossOnTwoTapsAndShowsItsRanking()
         {
@@ -590,21 +613,33 @@ namespace Program.Tests
             Assert.Contains(first, new[] { "sun", "moon", "star" });
             Assert.NotEqual(first, root.Find("Begin/A1/Text").GetComponent<UnityEngine.UI.Text>().text);
 
+            Assert.True(EngineHost.RunUntil(() => root.Find("Game/Items/DapAn") != null, 60));
+            Game.Do("touch Momo Items/DapAn");   // the ship catches the round's card: 10 coins
             Assert.True(EngineHost.RunUntil(() => root.Find("BossGuide").gameObject.activeSelf, 90));
             var blood = root.Find("BossTime/Blood/Slider").GetComponent<UnityEngine.UI.Slider>();
-            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Game.Do("press BossTime/Attack");
             Game.Do("wait 2");
             Assert.Equal(1f, blood.value);
             Assert.False(root.Find("Outtro").gameObject.activeSelf);
-            Game.Do("click Category_LaiTauVuTru.GameManager.AttackBossButton");
+            Game.Do("press BossTime/Attack");
             Assert.True(EngineHost.RunUntil(() => root.Find("Outtro").gameObject.activeSelf, 10));
-            Assert.Equal("0 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("4 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("2 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("10 x", root.Find("Outtro/Momo/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("14 x", root.Find("Outtro/Momo2/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("12 x", root.Find("Outtro/Mimi/Text").GetComponent<UnityEngine.UI.Text>().text);
 
-            Game.Do("wait 5");
-            Assert.Equal("CategoryDetail", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Null(Game.Server.CategoryPoint(profile, 105));
+            Assert.True(Game.RunUntilScene("Categories", 30));
+            Assert.Equal(100f, Game.Server.CategoryPoint(profile, 105));
+        }
+
+        /// <summary>The space ship's loss: the boss left to its own slow attacks, the game's time runs out first and ends
+        /// it wrong; its point (0) reaches the server and the player is back in Categories.</summary>
+        [Fact]
+        public void SpaceShipRunsOutOfTimeWithoutAttacksAndItsPointReachesTheServer()
+        {
+            int profile = OpenCategories();
+            OpenGameItem(105);
+            Assert.True(Game.RunUntilScene("Categories", 120));
+            Assert.Equal(0f, Game.Server.CategoryPoint(profile, 105));
         }
 
         /// <summary>The daily counter as the game tab shows it ("left/max", max = login 3 + per lesson 2 from the

@@ -106,7 +106,7 @@ namespace Program.Tests
             questions.btnRight.onClick.Invoke();   // the sun is on the right: right
             Assert.Equal(0, Step(5100).result["1"].point);
             Assert.Equal(100, Step(5100).result["2"].point);
-            Assert.Equal(0, Step(5100).point);   // the final point is taken after the second-to-last answer
+            Assert.Equal(50, Step(5100).point);   // the average of both answers
             Assert.True(PartEnded(60));
         }
     
@@ -147,13 +147,13 @@ namespace Program.Tests
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5101");   // the story step, as the next button skips it
             Game.Do("click StatusManagerWhilePlayingGame.NextStep 5102");   // the tracing step
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 30));
-            RunnerGame.RunnerGameManager runner = Game.Find<RunnerGame.RunnerGameManager>();
             EngineHost.RunFor(1);
-            runner.GameTimeOut();   // turn 1 runs out of time
-            EngineHost.RunFor(1);
-            RunnerGame.AnswearInfo sun = new GameObject("sun").AddComponent<RunnerGame.AnswearInfo>();
-            sun.content = "sun";
-            runner.GetAnswear(sun);   // turn 2: the only word is collected
+            Game.Do("touch Player \"End Intro\"");
+            Game.Do("wait 6");
+            Game.Do("mouse");   // the tap that ends the guide
+            Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 1, 40));   // turn 1 runs out of time
+            Game.Do("wait 6");
+            Game.Do("touch Player Sun");   // turn 2: the only word is collected
             Assert.True(EngineHost.RunUntil(() => Step(5103).result.Count == 2, 10));
             Assert.Equal(0, Step(5103).result["0"].point);
             Assert.Equal(100, Step(5103).result["1"].point);
@@ -196,25 +196,31 @@ namespace Program.Tests
             Assert.Equal(100, Step(5102).point);
         }
 
-        /// <summary>Basketball (inside an EduMiniGame): a turn with no throw before LimitTimeout times out, is scored 0
-        /// by the mini-game and the next question comes; after the last one the ending shows, with the time-out rate.</summary>
+        /// <summary>Basketball (inside an EduMiniGame): the player swipes from the hand up to a basket. A throw into the
+        /// right one scores the turn (its turn mark sends the answer) and brings the next question; a throw into a wrong one
+        /// bounces out, and with no right throw before LimitTimeout the turn times out, scored 0 by the mini-game. After the
+        /// last turn the ending shows, with the time-out rate, and the part ends.</summary>
         [Fact]
-        public void BasketballTimesOutEachTurnWithoutAThrow()
+        public void BasketballScoresTheRightBasketAndTimesOutAWrongThrow()
         {
             OpenPart(10042, "L1U02B01P01", 1004);
             Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_BongRo.Basketball_GameManager>() != null, 60));
             Lv5_BongRo.Basketball_GameManager game = Game.Find<Lv5_BongRo.Basketball_GameManager>();
-            Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
-            Assert.Equal(0, game.currentQuestion);
-            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 1, 10));   // LimitTimeout: the turn is over
-            Assert.False(game.slider.activeSelf);
-            Assert.Equal(0, Step(5105).result["0"].point);
+            Lv5_BongRo.BallAction_Script ball = Game.Find<Lv5_BongRo.BallAction_Script>();
+            Assert.True(EngineHost.RunUntil(() => ball.canPress, 10));
+            Game.Do("mouse Hand Mid");   // "cat"
+            Assert.True(EngineHost.RunUntil(() => Step(5105).result.ContainsKey("0"), 5));
+            Assert.Equal(100, Step(5105).result["0"].point);
+
+            Assert.True(EngineHost.RunUntil(() => game.isNexturn && ball.canPress, 15));   // the next question
             Assert.Equal("sun", game.getAnswerOfTurn());
-            Assert.True(EngineHost.RunUntil(() => game.currentQuestion == 2, 15));
-            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 5));
-            Assert.Equal("100%", TrackingDataController.Instance.rateTimeOut);
-            Assert.Equal(0, Step(5105).point);
-            Assert.Equal("100%", Step(5105).rateTimeOut);
+            Game.Do("mouse Hand Left");   // "tree"
+            Assert.True(EngineHost.RunUntil(() => ball.result == STATE_RESULT.WRONG, 5));
+            Assert.True(EngineHost.RunUntil(() => game.slider.activeSelf, 10));   // the count-down shows at showTimeout
+            Assert.True(EngineHost.RunUntil(() => game.transform.Find("Ending").gameObject.activeSelf, 15));   // LimitTimeout
+            Assert.Equal(0, Step(5105).result["1"].point);
+            Assert.Equal("50%", TrackingDataController.Instance.rateTimeOut);
+            Assert.Equal(50, Step(5105).point);
             Assert.True(PartEnded());
         }
 
@@ -347,8 +353,7 @@ namespace Program.Tests
         }
 
         /// <summary>The space ship: a coin caught scores 2 points, and when the time runs out before the three fruits
-        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car. (No physics
-        /// engine: the test makes the touch.)</summary>
+        /// were caught the game sends the wrong answer and shows its ending; the part goes on to the car.</summary>
         [Fact]
         public void SpaceShipSendsAWrongAnswerWhenTheTimeRunsOut()
         {
@@ -357,7 +362,8 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
             EngineHost.RunFor(1);
             Lv5_LaiVutru.ManaSpace space = Game.Find<Lv5_LaiVutru.ManaSpace>();
-            space.transform.Find("Track/Coin").gameObject.SendMessage("OnTriggerEnter2D", space.transform.Find("Ship").GetComponent<Collider2D>());
+            Game.Do("touch Ship Coin");
+            Game.Do("wait 0.1");
             Assert.Equal("2", space.textScore.text);
             Assert.Empty(Step(5110).result);
             Assert.False(space.onEnding.activeSelf);
@@ -368,9 +374,29 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => Game.Find<CarHitLetter.CarHitLetterMaster>() != null, 15));
         }
 
+        /// <summary>The space ship's win: a tap right of the screen's middle starts the flight, and the fruit each row
+        /// shows is the one asked for then; the ship catching the three sends the right answer.</summary>
+        [Fact]
+        public void SpaceShipCatchesTheThreeFruitsAndSendsTheRightAnswer()
+        {
+            OpenPart(10025, "L1U01B02P05");
+            SkipTo(5109);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<EduMiniGame>()?.GetGameState() == GameState.State_GamePlay, 60));
+            EngineHost.RunFor(2);
+            Transform track = Game.Find<Lv5_LaiVutru.ManaSpace>().transform.Find("Track");
+            Game.Do("mouse Ship");
+            foreach (string fruit in new[] { "Item0", "Item2", "Item1" })
+            {
+                Assert.True(EngineHost.RunUntil(() => track.Find(fruit).gameObject.activeSelf, 10));
+                Game.Do("touch Ship " + fruit);
+            }
+            Assert.True(EngineHost.RunUntil(() => Step(5110).result.Count == 1, 10));
+            Assert.Equal(100, Step(5110).point);
+        }
+
         /// <summary>The car hits the letters (its master reports through the mini-game's send-answer object): a letter
         /// out of the word's order counts for nothing, the word's letters in order fill the box, and the last one sends
-        /// the right answer and ends the part. (No physics engine: the test makes the touch.)</summary>
+        /// the right answer and ends the part.</summary>
         [Fact]
         public void CarHitsTheWordsLettersInOrderAndEndsThePart()
         {
@@ -382,7 +408,7 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => player.canMove, 10));
             void Hit(string letter)
             {
-                player.SendMessage("OnTriggerEnter2D", car.Find("Letter" + letter).GetComponent<Collider2D>());
+                Game.Do("touch Player Letter" + letter);
                 EngineHost.RunFor(1.5f);
             }
             Hit("A");
