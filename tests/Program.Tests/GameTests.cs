@@ -17,6 +17,7 @@ namespace Program.Tests
             LessonAndPartIdentity.partIdentity.Clear(); // a new run of the program
             StartHome(dataFolder);
             Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<Home_Lesson>().Any(l => l.idLesson == lesson), 10));
+            Game.Do("wait 0.1");   // the cards have started: a hidden one can't be tapped
             Object.FindObjectsOfType<Home_Lesson>().First(l => l.idLesson == lesson).OnClickLesson();
             Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<Home_Part>().Any(p => p.idPart == part), 10));
             Object.FindObjectsOfType<Home_Part>().First(p => p.idPart == part).OnclickPart();
@@ -108,6 +109,22 @@ namespace Program.Tests
             WaitFor<VideoGame>(15);
             Assert.Equal(0, APIRequest.instance.upPoint.steps["5006"].point);
             Assert.Equal(0, APIRequest.instance.upPoint.steps["5006"].result["1"].point);
+        }
+
+        /// <summary>Part 10012, type 6: a tap on the pen lets go before its dots (-3), then the pen is held while the
+        /// pointer goes down on the first dot and over the second: the stroke writes the letter, scored 97.</summary>
+        [Fact]
+        public void LetterTracedInAStrokeScoresLessItsFailedTry()
+        {
+            OpenPart(Game.SignedInDataFolder(), 1001, 10012);
+            NumberController letter = WaitFor<NumberController>();
+            Assert.True(EngineHost.RunUntil(() => letter.Round.text == "1/1", 5));
+            Game.Do("mouse Pen");
+            Game.Do("wait 0.5");
+            Game.Do("mouse Pen Point1 0.5");
+            Game.Do("drag Point0 Point1");
+            WaitFor<VideoGame>(5);
+            Assert.Equal(97, APIRequest.instance.upPoint.steps["5006"].point);
         }
 
         /// <summary>Part 10012: a video step (type 7) plays to its end and counts 100 points, with the pause button
@@ -213,6 +230,9 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => cards.ParentImagesContent.transform.childCount == 2, 2));
             AudioSource Word(int card) => cards.ParentImagesContent.transform.GetChild(card).GetChild(0).GetComponent<AudioSource>();
             Button back = cards.btnPrev.GetComponent<Button>();
+            StatusManagerWhilePlayingGame manager = Game.Find<StatusManagerWhilePlayingGame>();
+            Assert.False(manager.buttonPause.activeSelf);   // found by its tag: the back icon instead of pause
+            Assert.True(manager.btnBack.transform.GetChild(0).gameObject.activeSelf);
             Assert.NotNull(Word(1).clip);
             Assert.False(back.interactable);
             Assert.True(EngineHost.RunUntil(() => Word(1).isPlaying, 7)); // turned by itself
@@ -279,6 +299,7 @@ namespace Program.Tests
             Game.Do("say The cat likes milk");
             Assert.True(EngineHost.RunUntil(() => Listens() == 3, 120)); // the last page: nothing said, asked again
             Assert.True(EngineHost.RunUntil(() => Game.Find<StoryGame.StoryCtrl>() == null, 120));
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));   // the end page shown
             var result = APIRequest.instance.upPoint.steps["5101"].result;
             Assert.Equal(100f, result["2"].point);
             Assert.Equal(0f, result["3"].point);

@@ -540,7 +540,8 @@ namespace Program.Tests
                 if (!vip) PlayerPrefs.SetString(DataInfo.KEY_SHOW_LIMIT_LESSION + 243, DataInfo.YES);   // its parent gate passed
             });
             if (vip) Game.Server.GrantVipDays(account.userId, 30);
-            UpPoint(account.profileId, account.token, 20011, 90);     // lesson 2001 done
+            foreach (int part in new[] { 20011, 20012 })
+                UpPoint(account.profileId, account.token, part, 90);  // lesson 2001 done
             FinishLastPart(account.folder, 243);
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelLessonReport>() != null, 30));
             Game.Do("click PanelLessonReport.OnBackLessonReport");

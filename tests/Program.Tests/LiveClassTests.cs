@@ -58,6 +58,22 @@ namespace Program.Tests
             Assert.NotNull(Card(7003));
         }
 
+        /// <summary>Eleven classes: ten on the first page, then "next" shows the eleventh, "previous" the first ten again.</summary>
+        [Fact]
+        public void ListTurnsToItsSecondPageAndBack()
+        {
+            var (folder, _, _) = NewAccount(false);
+            OpenLiveClassList(folder);
+            Assert.Throws<InvalidOperationException>(() => Card(7011));
+            Game.Do("click NextAndPreviousLiveClassItem[btnNextPage].OnBtnClicked");
+            Game.Do("wait 0.5");
+            Assert.NotNull(Card(7011));
+            Assert.Throws<InvalidOperationException>(() => Card(7001));
+            Game.Do("click NextAndPreviousLiveClassItem[btnPrevious].OnBtnClicked");
+            Game.Do("wait 0.5");
+            Assert.NotNull(Card(7001));
+        }
+
         /// <summary>A free user may open an upcoming or live class and only the first replay; a later replay shows
         /// the unlock pop-up, which leads to the purchase screen. A VIP opens every class.</summary>
         [Fact]
@@ -70,6 +86,7 @@ namespace Program.Tests
             PanelDetailTopicLiveClass detail = Game.Find<PanelDetailTopicLiveClass>();
             Assert.True(detail.btnChuaDenGio.activeSelf);       // tomorrow: "not yet"
             Assert.False(detail.BtnThamGiaLiveClass.activeSelf);
+            Assert.False(detail.BtnXemLai.activeInHierarchy);
             Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
             Game.Do("wait 0.5");
 
@@ -81,7 +98,7 @@ namespace Program.Tests
             Game.Do("wait 0.5");
 
             Press(Card(7001));
-            Assert.True(Game.Find<PanelDetailTopicLiveClass>().PhatLai.activeSelf);
+            Assert.True(Game.Find<PanelDetailTopicLiveClass>().BtnXemLai.activeInHierarchy);   // over: the replay
             Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
             Game.Do("wait 0.5");
 

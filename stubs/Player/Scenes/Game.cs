@@ -24,7 +24,10 @@ namespace PlayerStandIn
             manager.gameRoot = Child<RectTransform>(managerObject, "GameRoot");
             manager.canvas_2 = Child<Canvas>(managerObject, "Canvas2").transform;
             manager.buttonPause = Child<Button>(managerObject, "ButtonPause").gameObject;
+            manager.buttonPause.AddComponent<Image>();   // the story greys it
             manager.btnBack = Child<Button>(managerObject, "ButtonBack").gameObject;
+            manager.buttonPause.tag = "BtnPause";   // the flash cards, presentation and story look them up by tag
+            manager.btnBack.tag = "BtnBackActivity";
             Child<RectTransform>(manager.btnBack, "Icon");   // child 0: shown only for the first video
             manager.mDefaultCamera = camera;
             manager.mDefaultCanvas = canvas;
@@ -88,8 +91,15 @@ namespace PlayerStandIn
             types[15] = GamePresentationPrefab();
             EngineHost.ResourcePrefabs["GameVietChuNew_Resource"] = GameLetterWritingPrefab(); // type 6 loads it from Resources
             EngineHost.ResourcePrefabs["GameVietChuNew_Resource"].SetActive(false);
+            StoryConfetti();
             foreach (GameObject g in types) if (g != null) g.SetActive(false);
             return types;
+        }
+
+        /// <summary>The confetti a story's end page loads from Resources (EndPageCtrl): its particles and their renderer.</summary>
+        internal static void StoryConfetti()
+        {
+            EngineHost.ResourcePrefabs["ConfettiBlastRainbow"] = EngineHost.CreatePrefab("ConfettiBlastRainbow", typeof(ParticleSystem), typeof(ParticleSystemRenderer));
         }
 
         /// <summary>An asset child of a prefab (a part of its hierarchy).</summary>
@@ -282,13 +292,15 @@ namespace PlayerStandIn
             GameTimeBar(game.Progress);
             GameSet(ref game.DotPrefab, EngineHost.CreatePrefab("Dot", typeof(RectTransform), typeof(Image)));
             // one letter shape, at the index of "a": 0 the letter (0 guides per stroke, 1 drawn dots), 1 the
-            // stroke points, 2 the starts, 3 the ends
+            // stroke points (BallCheck dots, the first pressed, the next passed over), 2 the starts (the pen the
+            // mouse drags), 3 the ends
             GameObject letter = EngineHost.CreatePrefab("Letter_a", typeof(RectTransform));
             GameObject shape = GameAssetChild(letter, "Shape", typeof(RectTransform), typeof(Image));
             GameAssetChild(GameAssetChild(shape, "Guides", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
             GameAssetChild(shape, "Dots", typeof(RectTransform));
-            GameAssetChild(GameAssetChild(GameAssetChild(letter, "Points", typeof(RectTransform)), "Stroke0", typeof(RectTransform)), "Point0", typeof(RectTransform), typeof(Image), typeof(BoxCollider2D));
-            GameAssetChild(GameAssetChild(letter, "Starts", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            GameObject points = GameAssetChild(GameAssetChild(letter, "Points", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
+            for (int i = 0; i < 2; i++) GameAssetChild(points, "Point" + i, typeof(RectTransform), typeof(Image), typeof(BoxCollider2D), typeof(BallCheck));
+            GameAssetChild(GameAssetChild(GameAssetChild(letter, "Starts", typeof(RectTransform)), "Stroke0", typeof(RectTransform)), "Pen", typeof(RectTransform), typeof(BoxCollider2D), typeof(DragCheck));
             GameAssetChild(GameAssetChild(letter, "Ends", typeof(RectTransform)), "Stroke0", typeof(RectTransform));
             game.listObjectWordPrefab = new List<GameObject> { letter };
             return root;

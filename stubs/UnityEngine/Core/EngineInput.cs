@@ -26,12 +26,13 @@ namespace UnityEngine
         public static void PressMouse() { PressKey(KeyCode.Mouse0); }
 
         /// <summary>The left button pressed over an object in the next frame and let go the frame after, or, with
-        /// <paramref name="dragTo"/>, moved over that object a frame later (dragging the first along) and let go there:
-        /// Input.mousePosition is over them in turn. Scripts on a collider's object get OnMouseDown, OnMouseDrag each frame
-        /// it is held, OnMouseUp, and OnMouseUpAsButton when let go over its own collider.</summary>
-        public static void PressMouse(GameObject on, GameObject dragTo = null)
+        /// <paramref name="dragTo"/>, moved over that object a frame later (dragging the first along) and let go there
+        /// (<paramref name="heldFrames"/> after the press, if more than 2): Input.mousePosition is over them in turn. Scripts
+        /// on a collider's object get OnMouseDown, OnMouseDrag each frame it is held, OnMouseUp, and OnMouseUpAsButton when
+        /// let go over its own collider.</summary>
+        public static void PressMouse(GameObject on, GameObject dragTo = null, int heldFrames = 0)
         {
-            PressKey(KeyCode.Mouse0, dragTo == null ? 1 : 2);
+            PressKey(KeyCode.Mouse0, dragTo == null ? 1 : Math.Max(2, heldFrames));
             s_MouseObject = on;
             s_MouseTarget = dragTo;
             Input.s_MousePosition = ScreenPoint(on);
