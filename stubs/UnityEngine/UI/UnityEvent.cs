@@ -33,7 +33,7 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { listeners?.Clear(); }
 
-        // Listeners wired in the Inspector, as a bundle's prefab gives them: the target object and the method's name,
+        // Listeners wired in the Inspector, as a bundle's prefab gives them: the target GameObject and the method's name,
         // called before the run-time listeners, as in Unity.
         [Newtonsoft.Json.JsonProperty] private List<PersistentCall> m_PersistentCalls;
         [Serializable] public class PersistentCall { public Object m_Target; public string m_MethodName; }
@@ -45,7 +45,7 @@ namespace UnityEngine.Events
             if (m_PersistentCalls != null)
                 foreach (PersistentCall p in m_PersistentCalls)
                 {
-                    try { (p.m_Target as GameObject ?? (p.m_Target as Component)?.gameObject)?.SendMessage(p.m_MethodName); }
+                    try { (p.m_Target as GameObject)?.SendMessage(p.m_MethodName); }
                     catch (Exception e) { Debug.LogException(e); }
                 }
             if (listeners == null || listeners.Count == 0) return;
