@@ -83,6 +83,13 @@ namespace Program.Tests
             Assert.True(Game.RunUntilScene("CategoryDetail", 10));
             Assert.True(EngineHost.RunUntil(() => Game.Find<VideoGame>() != null, 30));
             Assert.True(System.IO.File.Exists(LocalPathUtils.GetCategoryDetailItemData("9001") + ".mp4"));
+            VideoGame video = Game.Find<VideoGame>();
+            Assert.True(EngineHost.RunUntil(() => video.IsPlaying, 10));
+            Game.Do("key Escape");   // the pause dialog, the video paused
+            Assert.NotNull(Game.Find<CategoryQuitPanel>());
+            Assert.False(video.IsPlaying);
+            Game.Do("press ContinueButton");
+            Assert.True(video.IsPlaying);
 
             Assert.True(Game.RunUntilScene("Categories", 60));
             Assert.Equal(100f, Game.Server.CategoryPoint(profile, 9001));
@@ -540,6 +547,11 @@ namespace Program.Tests
             Assert.Equal(5, leaves.childCount);
             Assert.Equal("The little cat", leaves.GetChild(1).GetComponent<StoryGame.StoryPageCtrl>().mStoryName.text);
             Assert.Null(Game.Server.CategoryPoint(profile, 9002));
+            Game.Do("press ButtonPause");   // the pause dialog stops the story until its continue
+            Assert.NotNull(Game.Find<CategoryQuitPanel>());
+            Assert.Equal(0f, Time.timeScale);
+            Game.Do("press ContinueButton");
+            Assert.Equal(1f, Time.timeScale);
             Assert.True(EngineHost.RunUntil(() => leaves.GetChild(3).gameObject.activeSelf && !leaves.GetChild(1).gameObject.activeSelf, 30));
             Game.Do("mouse Back Front");   // from the left page to the right one
             Game.Do("wait 0.6");
@@ -554,6 +566,10 @@ namespace Program.Tests
             ClickListen("speakingButton");
             Assert.True(Game.RunUntilScene("CategoryDetail", 10));
             Assert.True(EngineHost.RunUntil(() => Game.Log.Any(l => l.StartsWith("START RECORD")), 60));
+            Game.Do("key Escape");
+            Game.Do("press QuitButton");   // back to Categories, nothing uploaded
+            Assert.True(Game.RunUntilScene("Categories", 5));
+            Assert.Null(Game.Server.CategoryPoint(profile, 9003));
         }
 
         /// <summary>The horse race (item 104) from the game tab: it waits on its guide until the player taps, then runs;

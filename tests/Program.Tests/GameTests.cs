@@ -128,7 +128,7 @@ namespace Program.Tests
         }
 
         /// <summary>Part 10012: a video step (type 7) plays to its end and counts 100 points, with the pause button
-        /// hidden while it plays.</summary>
+        /// hidden while it plays; the back key pauses it (the pause dialog) and the dialog's continue plays it on.</summary>
         [Fact]
         public void VideoStepPlaysToItsEndForFullPoints()
         {
@@ -137,6 +137,11 @@ namespace Program.Tests
             VideoGame video = WaitFor<VideoGame>(60); // after the letter step's time-out
             Assert.False(manager.buttonPause.activeSelf);
             Assert.True(EngineHost.RunUntil(() => video.IsPlaying, 20));
+            Game.Do("key Escape");
+            Assert.NotNull(Game.Find<PanelQuit>());
+            Assert.False(video.IsPlaying);
+            Game.Do("press btnContinue");
+            Assert.True(video.IsPlaying);
             Assert.True(EngineHost.RunUntil(() => Game.Find<VideoGame>() == null, 300));
             Assert.Equal(100, APIRequest.instance.upPoint.steps["5007"].point);
             Assert.NotNull(Game.Find<GameSpeechController>());

@@ -25,6 +25,7 @@ namespace PlayerStandIn
             controller.mDefaultCamera = camera;
             controller.GameType = new System.Collections.Generic.List<GameObject>();
             for (int i = 0; i < 8; i++) controller.GameType.Add(null);
+            controller.panelQuitPrefab = CategoryQuitPrefab();
             controller.videoTexture = new RenderTexture();
             controller.GameType[7] = VideoGamePrefab(controller.videoTexture);
             StoryConfetti();   // Game.cs
@@ -48,12 +49,21 @@ namespace PlayerStandIn
             return panel;
         }
 
-        /// <summary>VideoGame: Video_Game's first child plays (VideoPlayer, RawImage) and its first child shows the length.</summary>
+        /// <summary>The category's pause dialog (CategoryQuitPanel: continue, quit), found by its tag.</summary>
+        static GameObject CategoryQuitPrefab()
+        {
+            GameObject prefab = EngineHost.CreatePrefab("CategoryQuitPanel", typeof(RectTransform), typeof(Canvas), typeof(CategoryQuitPanel));
+            prefab.tag = "PanelQuit";
+            return prefab;
+        }
+
+        /// <summary>VideoGame: Video_Game's first child plays (VideoPlayer, RawImage) and its first child shows the length;
+        /// Video_Game is tagged Video (pause and continue take the VideoPlayer from its first child).</summary>
         static GameObject VideoGamePrefab(RenderTexture texture)
         {
             GameObject prefab = EngineHost.CreatePrefab("VideoGame", typeof(VideoGame));
-            prefab.tag = "Video";
             GameObject video = EngineHost.CreatePrefab("Video_Game");
+            video.tag = "Video";
             video.transform.SetParent(prefab.transform, false);
             GameObject player = EngineHost.CreatePrefab("Player", typeof(VideoPlayer), typeof(RawImage));
             player.transform.SetParent(video.transform, false);

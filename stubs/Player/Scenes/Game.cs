@@ -214,15 +214,17 @@ namespace PlayerStandIn
             return root;
         }
 
-        /// <summary>A video step (types 7 and 16): the VideoPlayer with its RawImage is child 0 of Video_Game, its
-        /// length Text child 0 of that; tagged Video so the part hides the pause button.</summary>
+        /// <summary>A video step (types 7 and 16): Video_Game is the root, tagged Video (the part hides the pause button
+        /// on it, pause and continue take the VideoPlayer from its child 0); the VideoPlayer with its RawImage is child 0,
+        /// its length Text child 0 of that.</summary>
         static GameObject GameVideoPrefab(string name)
         {
             GameObject root = EngineHost.CreatePrefab(name, typeof(RectTransform), typeof(VideoGame));
             root.tag = "Video";
             VideoGame game = root.GetComponent<VideoGame>();
-            GameSet(ref game.Video_Game, GameAssetChild(root, "Video_Game", typeof(RectTransform)));
-            GameObject video = GameAssetChild(game.Video_Game, "Video", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer));
+            GameSet(ref game.Video_Game, root);
+            GameObject video = GameAssetChild(root, "Video", typeof(RectTransform), typeof(RawImage), typeof(VideoPlayer));
+            video.transform.SetAsFirstSibling();   // before the placeholders of VideoGame's own fields
             video.GetComponent<VideoPlayer>().targetTexture = new RenderTexture(1920, 1080, 0);
             GameAssetChild(video, "Length", typeof(RectTransform), typeof(Text));
             return root;
