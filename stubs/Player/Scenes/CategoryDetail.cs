@@ -21,6 +21,7 @@ namespace PlayerStandIn
             controller.canvas_2 = canvas.transform;
             controller.buttonPause = Child<Button>(canvas, "ButtonPause").gameObject;
             controller.btnBack = Child<Button>(canvas, "ButtonBack").gameObject;
+            controller.mCheatNextBtn = Child<Button>(canvas, "ButtonNext").gameObject;   // its listener (NextStep) is wired in the Inspector
             new GameObject("Icon").transform.SetParent(controller.btnBack.transform, false);
             controller.mDefaultCamera = camera;
             controller.GameType = new System.Collections.Generic.List<GameObject>();

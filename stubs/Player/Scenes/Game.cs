@@ -26,6 +26,7 @@ namespace PlayerStandIn
             manager.buttonPause = Child<Button>(managerObject, "ButtonPause").gameObject;
             manager.buttonPause.AddComponent<Image>();   // the story greys it
             manager.btnBack = Child<Button>(managerObject, "ButtonBack").gameObject;
+            manager.mCheatNextBtn = Child<Button>(managerObject, "ButtonNext").gameObject;   // its listener (NextStep) is wired in the Inspector
             manager.buttonPause.tag = "BtnPause";   // the flash cards, presentation and story look them up by tag
             manager.btnBack.tag = "BtnBackActivity";
             Child<RectTransform>(manager.btnBack, "Icon");   // child 0: shown only for the first video
