@@ -62,7 +62,7 @@ namespace PlayerStandIn
             for (int i = 0; i < 3; i++)
             {
                 stars[i] = LiveAsset(cell, "Star" + i, typeof(RectTransform));
-                LiveAsset(stars[i], "On", typeof(RectTransform));
+                LiveAsset(stars[i], "On", typeof(RectTransform)).SetActive(false);   // lit only by an earned score
             }
             SetField(item, "listStar", stars);
             return cell;
@@ -76,7 +76,7 @@ namespace PlayerStandIn
         }
 
         /// <summary>The detail panel of one class: texts, line images, join and replay buttons (the replay in PhatLai),
-        /// the "not yet" button with its announcement AudioSource.</summary>
+        /// the "not yet" button with its announcement AudioSource, the time button with its countdown label.</summary>
         static GameObject LiveDetailPanelPrefab()
         {
             GameObject panel = EngineHost.CreatePrefab("PanelDetailTopicLiveClass", typeof(RectTransform), typeof(PanelDetailTopicLiveClass));
@@ -94,6 +94,7 @@ namespace PlayerStandIn
             d.btnChuaDenGio = LiveAsset(panel, "btnChuaDenGio", typeof(AudioSource));
             d.btnChuaDenGio.SetActive(false);
             d.BtnTime = LiveAsset(panel, "BtnTime", typeof(RectTransform));
+            LiveAsset(d.BtnTime, "TimeLiveClass", typeof(Text), typeof(TimeLiveClass));   // the mm:ss countdown, then the join
             d.BtnTime.SetActive(false);
             d.BgImgContent = LiveAsset(panel, "BgImgContent", typeof(Image));
             d.PhatTrucTiep = LiveAsset(panel, "PhatTrucTiep", typeof(RectTransform));
@@ -148,7 +149,7 @@ namespace PlayerStandIn
             for (int i = 0; i < 3; i++)
             {
                 r.ListSao[i] = LiveAsset(ranking, "Star" + i, typeof(RectTransform));
-                LiveAsset(r.ListSao[i], "On", typeof(RectTransform));
+                LiveAsset(r.ListSao[i], "On", typeof(RectTransform)).SetActive(false);
                 r.ListImgAvata[i] = LiveAsset(ranking, "Avatar" + i, typeof(Image));
                 r.listTextName[i] = LiveAsset(ranking, "Name" + i, typeof(Text)).GetComponent<Text>();
             }
@@ -157,7 +158,7 @@ namespace PlayerStandIn
             GameObject final = EngineHost.CreatePrefab("PanelFinalLiveClass", typeof(RectTransform), typeof(PanelFinalLiveClass));
             PanelFinalLiveClass f = final.GetComponent<PanelFinalLiveClass>();
             f.listCupFinal = new GameObject[3];
-            for (int i = 0; i < 3; i++) f.listCupFinal[i] = LiveAsset(final, "Cup" + i, typeof(RectTransform));
+            for (int i = 0; i < 3; i++) (f.listCupFinal[i] = LiveAsset(final, "Cup" + i, typeof(RectTransform))).SetActive(false);
             c.PanelFinalLiveClass = final;
             return panel;
         }
