@@ -40,6 +40,12 @@ namespace Program.Tests
                     System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c) == liveId.ToString());
         }
 
+        static bool[] Stars(Component card)
+        {
+            var stars = (GameObject[])card.GetType().GetField("listStar", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(card);
+            return stars.Select(s => s.transform.GetChild(0).gameObject.activeSelf).ToArray();
+        }
+
         static void Press(Component c)
         {
             c.GetComponent<Button>().onClick.Invoke();
@@ -56,6 +62,7 @@ namespace Program.Tests
             Assert.NotNull(Card(7001));
             Assert.NotNull(Card(7002));
             Assert.NotNull(Card(7003));
+            Assert.DoesNotContain(Stars(Card(7004)), on => on);   // never played: no star lit
         }
 
         /// <summary>Eleven classes: ten on the first page, then "next" shows the eleventh, "previous" the first ten again.</summary>
@@ -75,7 +82,8 @@ namespace Program.Tests
         }
 
         /// <summary>A free user may open an upcoming or live class and only the first replay; a later replay shows
-        /// the unlock pop-up, which leads to the purchase screen. A VIP opens every class.</summary>
+        /// the unlock pop-up, which leads to the purchase screen. A VIP opens every class; in its last ten minutes an
+        /// upcoming class counts down on its time button and then opens by itself.</summary>
         [Fact]
         public void FreeUserOpensUpcomingLiveAndFirstReplayOnly()
         {
@@ -114,6 +122,16 @@ namespace Program.Tests
             Press(Card(7004));
             Assert.Null(Game.Find<PopupLiveClassUnlockVIP>());
             Assert.True(Game.Find<PanelDetailTopicLiveClass>().PhatLai.activeSelf);
+
+            // a day later, 346 s before tomorrow's class: the time button counts down, then the class opens by itself
+            Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
+            Game.Do("wait 0.5");
+            Press(Card(7003));
+            LiveClassController.minutesCountDownLiveClass[7003] = 346;
+            Game.Do("wait 0.1");
+            Assert.Equal("05:45", Game.Find<TimeLiveClass>().GetComponent<Text>().text);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 360));
+            Assert.Contains(Game.Server.Log, line => line.Contains("/api/liveClass/detail") && line.Contains("liveid=7003"));
         }
 
         [Fact]
@@ -138,19 +156,30 @@ namespace Program.Tests
             Game.Do("click LiveClassControler.OnClickItemVote");
             Game.Do("wait 0.6");
             Assert.Equal(reacts + 1, Game.Server.Log.Count(line => line.Contains("/api/liveClass/pushReact")));
-            // the first game (5401, choose the picture) appears at 5 s of the video; the first answer is right
+            // the first game (5401, choose the picture) appears at 5 s of the video; the second answer is right: 50
             Assert.True(EngineHost.RunUntil(() => Game.Find<Game_1_Demo.BindingDatasGame1>() != null, 15));
             Game.Do("wait 1");
+            Game.Do("click Game_1_Demo.Game1Form.OnClickButton_1");
             Game.Do("click Game_1_Demo.Game1Form.OnClickButton_0");
             Game.Do("wait 15");
 
-            Assert.Equal(100f, Game.Server.LiveClassPoint(profile, 7001, 5401));
+            Assert.Equal(50f, Game.Server.LiveClassPoint(profile, 7001, 5401));
             Assert.Contains(APIRequest.instance.rankingLiveClass.data, r => r.profileid == profile);
+            Assert.Equal(new[] { true, true, false }, Game.Find<PanelXepHangLiveClass>().ListSao.Select(s => s.transform.GetChild(0).gameObject.activeSelf));
             Assert.Equal(flowers + 1, int.Parse(live.textNumberOfFlower.text));
 
-            // the video's end: the final panel with the cup of the average score (100: the top cup), then Home
+            // the second game (5402, a mini-game) appears at 25 s, after the first game's ranking: both answers right
+            Assert.True(EngineHost.RunUntil(() => Game.Find<MiniGameFrameWork.EduMiniGame>()?.GetGameState() == MiniGameFrameWork.GameState.State_GamePlay, 10));
+            Game.Do("wait 0.5");
+            Game.Do("click MiniGameFrameWork.ActionSequence[Cat].OnUserClick");
+            Game.Do("wait 0.5");
+            Game.Do("click MiniGameFrameWork.ActionSequence[Sun].OnUserClick");
+            Assert.True(EngineHost.RunUntil(() => Game.Server.LiveClassPoint(profile, 7001, 5402) == 100f, 15));
+            Assert.True(EngineHost.RunUntil(() => Game.Server.Log.Any(line => line.Contains("/api/liveClass/gameRanking") && line.Contains("gameid=5402")), 5));
+
+            // the video's end: the final panel with the cup of the average score (75: the top cup only), then Home
             Assert.True(EngineHost.RunUntil(() => Game.Find<PanelFinalLiveClass>() != null, 40));
-            Assert.True(Game.Find<PanelFinalLiveClass>().listCupFinal[2].activeSelf);
+            Assert.Equal(new[] { false, false, true }, Game.Find<PanelFinalLiveClass>().listCupFinal.Select(c => c.activeSelf));
             Assert.True(Game.RunUntilScene("Home", 15));
         }
 
