@@ -21,7 +21,7 @@ namespace TraceCurve
         public List<Geometry> Geometries = new List<Geometry>();
 
         /// <summary>The strokes to trace. A letter given none (a stand-in prefab) gets one horizontal stroke
-        /// through its centre, from (-50, 0) to (50, 0).</summary>
+        /// through its centre, from (-50, 0) to (50, 0) (the stand-in bundle's letters hold places Start and End there).</summary>
         internal List<Geometry> GetGeometries()
         {
             if (Geometries == null || Geometries.Count == 0) Geometries = DefaultGeometries();
@@ -68,10 +68,11 @@ namespace TraceCurve
     }
 
     /// <summary>
-    /// Takes the strokes of the finger (BeginTrace, TraceTo, EndTrace, points in the letter's local space) while enabled.
-    /// A stroke covers the current geometry when its points pass within Tolerance of each of the geometry's points in
-    /// order; then the next geometry is due, and after the last one OnAllGeometryFinish fires. A stroke that stops short
-    /// leaves the geometry to be traced again from its start.
+    /// Takes the strokes of the finger (BeginTrace, TraceTo, EndTrace, points in the letter's local space) while enabled:
+    /// the pointer going down, moving while held and let go (Input's left mouse button and mousePosition, each frame).
+    /// A stroke covers the current geometry when its moves from one point to the next pass within Tolerance of each of
+    /// the geometry's points in order; then the next geometry is due, and after the last one OnAllGeometryFinish fires.
+    /// A stroke that stops short leaves the geometry to be traced again from its start.
     /// </summary>
     public class TraceInput : MonoBehaviour
     {
@@ -87,6 +88,7 @@ namespace TraceCurve
         [NonSerialized] private int _geometryIndex;
         [NonSerialized] private int _pointIndex;
         [NonSerialized] private bool _pressed;
+        [NonSerialized] private Vector2 _lastPoint;
         [NonSerialized] private List<Geometry> _ownGeometries;
 
         List<Geometry> Geometries
@@ -100,11 +102,22 @@ namespace TraceCurve
             }
         }
 
+        // the pointer on the screen, turned into the letter's local space through the camera that shows it
+        private void Update()
+        {
+            Camera cam = Camera.main;
+            Vector2 localPoint = transform.InverseTransformPoint(cam != null ? cam.ScreenToWorldPoint(Input.mousePosition) : Input.mousePosition);
+            if (Input.GetMouseButtonDown(0)) BeginTrace(localPoint);
+            else if (Input.GetMouseButton(0)) TraceTo(localPoint);
+            if (Input.GetMouseButtonUp(0)) EndTrace();
+        }
+
         public void BeginTrace(Vector2 localPoint)
         {
             if (!isActiveAndEnabled) return;
             _pressed = true;
             _pointIndex = 0;
+            _lastPoint = localPoint;
             TraceTo(localPoint);
         }
 
@@ -118,8 +131,9 @@ namespace TraceCurve
 
             List<Vector2> points = geometries[_geometryIndex].Points;
             int before = _pointIndex;
-            while (_pointIndex < points.Count && Vector2.Distance(points[_pointIndex], localPoint) <= Tolerance)
+            while (_pointIndex < points.Count && DistanceToMove(points[_pointIndex], _lastPoint, localPoint) <= Tolerance)
                 _pointIndex++;
+            _lastPoint = localPoint;
             if (_pointIndex > before && OnProgress != null)
                 OnProgress(points.Count == 0 ? 1f : (float)_pointIndex / points.Count);
         }
@@ -143,26 +157,12 @@ namespace TraceCurve
             if (_geometryIndex >= geometries.Count && OnAllGeometryFinish != null) OnAllGeometryFinish(geometry);
         }
 
-        /// <summary>
-        /// What a child tracing the due stroke correctly does: one stroke along its points. It goes to this letter if it
-        /// takes input and has strokes left, else to the letter of the scene that does (so the player's "click" reaches the active letter).
-        /// </summary>
-        public void TraceCurrentGeometry()
+        // how far the point lies from the move from one point of the stroke to the next (a finger sliding between two frames)
+        static float DistanceToMove(Vector2 point, Vector2 from, Vector2 to)
         {
-            TraceInput target = this;
-            if (!isActiveAndEnabled || _geometryIndex >= Geometries.Count)   // a letter already traced takes no more strokes
-            {
-                target = null;
-                foreach (TraceInput input in FindObjectsOfType<TraceInput>())
-                    if (input.isActiveAndEnabled && input._geometryIndex < input.Geometries.Count) { target = input; break; }
-                if (target == null) return;
-            }
-            List<Geometry> geometries = target.Geometries;
-            if (target._geometryIndex >= geometries.Count) return;
-            List<Vector2> points = geometries[target._geometryIndex].Points;
-            target.BeginTrace(points.Count > 0 ? points[0] : Vector2.zero);
-            for (int i = 1; i < points.Count; i++) target.TraceTo(points[i]);
-            target.EndTrace();
+            Vector2 move = to - from;
+            float t = move.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(point - from, move) / move.sqrMagnitude) : 0f;
+            return Vector2.Distance(point, from + t * move);
         }
     }
 

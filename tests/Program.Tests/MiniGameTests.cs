@@ -186,8 +186,14 @@ namespace Program.Tests
             foreach (string letter in "catsun".Select(c => c.ToString()))
             {
                 Assert.True(EngineHost.RunUntil(() => Traceable() == letter, 15), "due: " + letter + ", traceable: " + Traceable());
-                Game.Do("click TraceCurve.TraceInput.TraceCurrentGeometry");
-                EngineHost.RunFor(0.2f);
+                if (letter == "c")
+                {
+                    Game.Do("mouse c(Clone)/Start c(Clone)");   // a stroke that stops short, in the letter's middle
+                    EngineHost.RunFor(0.5f);
+                    Assert.Equal("c", Traceable());
+                }
+                Game.Do("mouse " + letter + "(Clone)/Start " + letter + "(Clone)/End 0.5");
+                EngineHost.RunFor(0.7f);
             }
             Assert.True(EngineHost.RunUntil(() => Step(5102).result.Count == 2, 15));
             Assert.Equal(new[] { "cat", "sun" }, new[] { Step(5102).result["0"].content, Step(5102).result["1"].content });
