@@ -53,7 +53,10 @@ namespace PlayerStandIn
             config.mIsWin7Build = false;
             Root<APIRequest>("APIRequest");
             Root<APIHelper>("APIHelper");
-            Root<DataManager>("DataManager");
+            Root<DataManager>("DataManager").jalnenixPlayerFrebs = new JalnenixPlayerFrebs
+            {
+                localDownloadPart = new PlayerFrebsInfoDownloadPart { key = "InfoDownloadParts" }   // the download list's own PlayerPrefs key
+            };
             Root<UsingFirebaseAuth>("UsingFirebaseAuth");
             Root<UsingFirebaseAnalytic>("UsingFirebaseAnalytic");
             Root<LorrorixGameLoader>("LorrorixGameLoader");

@@ -89,6 +89,9 @@ namespace Program.Tests
             Assert.NotNull(Game.Find<PopUpFull>());
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal(1, Requests("saveLogReport", "userid=" + account.userId + ";"));
+
+            Game.GoHome(account.folder);   // the next start reads the download list under its own key, not the gate's answer
+            Assert.DoesNotContain(Game.Log, l => l.StartsWith("JsonReaderException"));
         }
 
         [Theory]
