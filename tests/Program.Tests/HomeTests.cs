@@ -522,6 +522,16 @@ namespace Program.Tests
             Assert.Same(HomeManager.instance.HomeParent.transform, reward.transform.parent);
             EngineHost.RunFor(2.5f);
             Assert.True(reward.mStickerImg.activeSelf);              // the box breaks open
+
+            // the album opens the sticker's topic with it pinned; dragged and let go, it is placed
+            Assert.True(Game.RunUntilScene("HomeSticker", 10));
+            Assert.True(EngineHost.RunUntil(() => Game.Find<UnpinedStickerCtrl>() != null, 10));
+            Game.Do("wait 3.5");   // its hint shows
+            Game.Do("click UnpinedStickerCtrl.OnPointerDown");
+            Game.Do("mouse");
+            Game.Do("wait 0.1");
+            Assert.Equal(-1, LocalStickerProfile.Instance.mUnpinedSticker);
+            Assert.Contains("\"mUnpinedSticker\":-1", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "sp.json")));
         }
 
         [Theory]

@@ -62,6 +62,9 @@ namespace Program.Tests
             OpenAlbum(vip);
             Game.Do("wait 3");
             Assert.Null(Game.Find<BannerSticker>());
+            OpenTopic(1);
+            Game.Do("wait 3");   // no banner closes the locked page: it stays open past the new-sticker pin's 3 s hint
+            Assert.DoesNotContain(Game.Log, l => l.Contains("NullReferenceException"));
         }
 
         /// <summary>A sticker moved on the page is saved when leaving it and placed there again when it opens;

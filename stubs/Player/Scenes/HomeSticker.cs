@@ -58,6 +58,12 @@ namespace PlayerStandIn
             d.mWeeklyLimitPopup = StickerAsset(page, "WeeklyLimitPopup", typeof(RectTransform));
             d.mNewStickerPanel = StickerAsset(page, "NewStickerPanel", typeof(RectTransform));
             d.mNewStickerImg = StickerAsset(page, "NewStickerImg", typeof(Image), typeof(UnpinedStickerCtrl));
+            d.mNewStickerImg.SetActive(false);   // only the new-sticker code shows it
+            UnpinedStickerCtrl pin = d.mNewStickerImg.GetComponent<UnpinedStickerCtrl>();
+            pin.mPinPanel = d.mNewStickerPanel;
+            pin.mVFX = StickerAsset(page, "PlaceVFX", typeof(ParticleSystem));
+            pin.mGuildingObj = StickerAsset(page, "GuideHand", typeof(Image));
+            pin.mGuildingObj.SetActive(false);
             d.mTopicNameTxt = StickerAsset(page, "TopicName", typeof(TextMeshProUGUI));
             d.mlockBg = StickerAsset(page, "LockBg", typeof(Image));
             d.mListShadowStickers = StickerAsset(page, "ShadowStickers", typeof(RectTransform));
