@@ -226,7 +226,8 @@ namespace Program.Tests
 
         /// <summary>The horse race: running into a turn's wrong answer scores it as wrong and brings obstacles, into the
         /// right one scores it and brings coins; the last turn's answer brings the finish line, and crossing it shows the
-        /// leaderboard. (No physics engine here: the test makes the collisions the horse would have.)</summary>
+        /// leaderboard, whose ranks move before the part ends. (No physics engine here: the test makes the collisions the
+        /// horse would have.)</summary>
         [Fact]
         public void HorseRaceScoresTheAnswerItRunsIntoAndFinishes()
         {
@@ -254,6 +255,8 @@ namespace Program.Tests
             Assert.True(EngineHost.RunUntil(() => moving2.GetComponentInChildren<DuaNgua_Ver2.DuaNguaFinishObj>() != null, 5));
             horse.SendMessage("OnTriggerEnter2D", moving2.GetComponentInChildren<DuaNgua_Ver2.DuaNguaFinishObj>().GetComponent<Collider2D>());
             Assert.True(EngineHost.RunUntil(() => race.popupEnding.activeSelf, 10));
+            EngineHost.RunFor(2);   // the leaderboard's ranks move
+            Assert.False(PartEnded(0));
             Assert.Equal(66, Step(5106).point);
             Assert.True(PartEnded());
         }
