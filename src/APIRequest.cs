@@ -329,8 +329,7 @@ public class APIRequest : MonoBehaviour
             {
                 dataHome = new DataHome();
                 string jsonText = www.downloadHandler.text;
-                // A literal "{}" body counts as no data. Neither callback branch runs, so callers
-                // waiting on it get no answer.
+                // A literal "{}" body counts as no data and is reported as false.
                 if (jsonText != "{}")
                 {
                     dataHome = JsonConvert.DeserializeObject<DataHome>(jsonText);
@@ -343,6 +342,7 @@ public class APIRequest : MonoBehaviour
                 else
                 {
                     Debug.Log("DU LIEU TRANG");
+                    callback(false);
                 }
             }
         }
@@ -458,6 +458,7 @@ public class APIRequest : MonoBehaviour
             {
                 Debug.Log("is Net work errorrrr");
                 callback(false, "" + idLevel);
+                yield break;
             }
             yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError)
@@ -582,6 +583,7 @@ public class APIRequest : MonoBehaviour
             {
                 Debug.Log("is Net work errorrrr");
                 callback(false);
+                yield break;
             }
             Debug.Log("Get list part: " + idLesson + " " + gender + " " + subtitle + " " + platform + " " +
                        deviceid + " " + userid + " " + GetPlatform() + " " + Application.version + " " +
@@ -1668,12 +1670,13 @@ public class APIRequest : MonoBehaviour
             {
                 Debug.Log(www.error + LocalPathUtils.API_UP_POINT);
 
-                // A failed send restarts the same request with the already converted json and also
-                // reports false at once. There is no attempt limit, so this repeats until one send
-                // succeeds.
+                // A failed send reports false at once and, once the network check no longer
+                // reports an error, restarts the same request with the already converted json.
+                // There is no attempt limit, so this repeats until one send succeeds.
+                callback(false, "");
+                yield return new WaitWhile(() => Define.isNetworkError());
                 StartCoroutine(ApiUpPoint(profileid, token, levelid, unitid, lessonid, partid, point, json, userid,
                     stickerId, callback));
-                callback(false, "");
             }
             else
             {
@@ -1722,9 +1725,10 @@ public class APIRequest : MonoBehaviour
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error + LocalPathUtils.API_UP_POINT_MATH);
+                callback(false, "");
+                yield return new WaitWhile(() => Define.isNetworkError());
                 StartCoroutine(ApiUpPoint_MATH(profileid, token, levelid, unitid, lessonid, partid, point, json,
                     callback));
-                callback(false, "");
             }
             else
             {
@@ -1981,6 +1985,7 @@ public class APIRequest : MonoBehaviour
                                              && VideoCallData.tempScore == 100
                                              && !string.IsNullOrEmpty(VideoCallData.levelId)
                                              && !string.IsNullOrEmpty(VideoCallData.lessonId)
+                                             && profileUser.data.levelInfos != null
                                              && profileUser.data.levelInfos.ContainsKey(VideoCallData.levelId))
                 {
                     if (!profileUser.data.levelInfos[VideoCallData.levelId]
@@ -3499,9 +3504,8 @@ public class APIRequest : MonoBehaviour
     {
         if (profileUser.data != null)
         {
-            // levelInfos must not be null here, even though the profile may lack it for a
-            // first-time user.
-            if (profileUser.data.levelInfos.Count > 0)
+            // levelInfos may be missing for a first-time user, and is then skipped.
+            if (profileUser.data.levelInfos != null && profileUser.data.levelInfos.Count > 0)
             {
                 foreach (var item in profileUser.data.levelInfos)
                 {
