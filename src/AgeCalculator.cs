@@ -73,7 +73,7 @@ public class AgeCalculator
 
         int years = end.Year - 1;
         int months = end.Month - 1;
-        int days = end.Day - 2;
+        int days = end.Day - 1;
         int hours = span.Hours;
         int minutes = span.Minutes;
         int seconds = span.Seconds;
@@ -111,7 +111,7 @@ public class AgeCalculator
 
                 int years = end.Year - 1;
                 int months = end.Month - 1;
-                int days = end.Day - 2;
+                int days = end.Day - 1;
                 int hours = span.Hours;
                 int minutes = span.Minutes;
                 int seconds = span.Seconds;
