@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class BallDrag : MonoBehaviour
 {
     bool allowPress = true;
+    bool isMoving;
     private Vector2 startPos;
     private Vector2 endPos;
     public GameObject[] PathNode;
@@ -36,26 +37,32 @@ public class BallDrag : MonoBehaviour
 
             if (Input.GetMouseButtonUp(0))
             {
+                isMoving = true;
+            }
+
+            if (isMoving)
+            {
                 moveBetweenNode();
             }
     }
 
 
     /// <summary>
-    /// Each call advances only one frame's step toward the current node, so the player moves only
-    /// on frames where the mouse button is released.
+    /// Each call advances only one frame's step toward the current node; it is called every frame
+    /// after a mouse release until the node is reached.
     /// </summary>
     void moveBetweenNode()
     {
         Timer += Time.deltaTime * MoveSpeed;
         // Exact equality is only reached once Timer reaches 1 and Lerp returns the target, after
-        // which the next node is selected on a later release.
+        // which the next node is selected and movement waits for the next release.
         if (Player.transform.position != CurrentPositionHolder)
         {
             Player.transform.position = Vector3.Lerp(startPosition, CurrentPositionHolder, Timer);
         }
         else
         {
+            isMoving = false;
             if (CurrentNode < PathNode.Length - 1)
             {
                 CurrentNode = CurrentNode + 1;
