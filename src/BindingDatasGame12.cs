@@ -151,6 +151,7 @@ public class BindingDatasGame12 : MonoBehaviour
             // A hint hand is scheduled only while no Sign object exists under this game.
             if (!CheckHelperExist()) {
                 Debug.Log("Wait for helper!");
+                checkTimeToHelp = false;
                 StartCoroutine(WaitForShowHelp(ShowHelper));
             }
         } else {
