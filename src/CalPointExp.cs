@@ -204,14 +204,17 @@ public class CalPointExp : MonoBehaviour
             string[] tempArray = temp.ToLower().Split(' ');
 
             int countCorrect = 0;
+            bool[] used = new bool[tempArray.Length];
 
             for (int i = 0; i < bufferArray.Length; i++)
             {
                 for (int j = 0; j < tempArray.Length; j++)
                 {
-                    if (bufferArray[i] == tempArray[j])
+                    if (!used[j] && bufferArray[i] == tempArray[j])
                     {
+                        used[j] = true;
                         countCorrect++;
+                        break;
                     }
                 }
             }
