@@ -116,7 +116,7 @@ namespace CarHitLetter
 
         private void OnTriggerEnter2D(Collider2D collision)
         {
-            if (collision.gameObject.CompareTag("VaChamColiderVietChu") && canHit == true)
+            if (collision.gameObject.CompareTag("VaChamColiderVietChu") && canHit == true && idCorrect < nowContent.Length)
             {
                 // Compares against the letter at idCorrect, so letters must be hit in word order.
                 if (collision.gameObject.GetComponent<CarHitLetterObj>().GetMyText() == nowContent[idCorrect].ToString())
