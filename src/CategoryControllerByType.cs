@@ -61,18 +61,24 @@ public class CategoryControllerByType : MonoBehaviour
 
     private void SetItemToShow(int type, int index)
     {
-        // Only the first two groups are shown. Rows are switched on here but never switched off.
+        // Only the first two groups are shown. Rows are switched on here and off when they have nothing to show.
         listTypeGroup = APIRequest.instance.dataCategories.data[index].items;
 
         categoryType = type;
 
-        // A group with no items leaves its row untouched.
+        // A group with no items hides its row.
         if (listTypeGroup.Count > 0 && listTypeGroup[0].items.Count > 0) 
         {
             listChildScrollHor[0].gameObject.SetActive(true);
             listChildScrollHor[0].transform.GetChild(0).GetComponent<TMP_Text>().text = listTypeGroup[0].categoryName;
 
             Set1stListItemsToShow(listTypeGroup[0], 1);
+        }
+        else
+        {
+            listChildScrollHor[0].gameObject.SetActive(false);
+            itemNext1st.SetActive(false);
+            itemPrevious1st.SetActive(false);
         }
 
         if (listTypeGroup.Count > 1 && listTypeGroup[1].items.Count > 0) 
@@ -81,6 +87,12 @@ public class CategoryControllerByType : MonoBehaviour
             listChildScrollHor[1].transform.GetChild(0).GetComponent<TMP_Text>().text = listTypeGroup[1].categoryName;
 
             Set2ndListItemsToShow(listTypeGroup[1], 1);
+        }
+        else
+        {
+            listChildScrollHor[1].gameObject.SetActive(false);
+            itemNext2nd.SetActive(false);
+            itemPrevious2nd.SetActive(false);
         }
     }
 
