@@ -33,9 +33,10 @@ public class CategoryDetailLoader : LoadingPanelController
         {
             timerNetworkError += Time.deltaTime;
             // The network popup is shown after 30 seconds offline while loading shows. It is
-            // checked every frame, so it can pop up more than once.
-            if (timerNetworkError >= 30)
+            // checked every frame, but shown only once.
+            if (!isStopDownload && timerNetworkError >= 30)
             {
+                isStopDownload = true;
                 ShowMessageLostInternetConnection();
             }
         }
