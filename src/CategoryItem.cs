@@ -80,12 +80,20 @@ public class CategoryItem : MonoBehaviour
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
             www.disposeDownloadHandlerOnDispose = true;
-            www.downloadHandler = new DownloadHandlerFile(localPath);
+            www.downloadHandler = new DownloadHandlerFile(localPath) { removeFileOnAbort = true };
             yield return www.SendWebRequest();
 
             if (!www.isNetworkError && !www.isHttpError && www.isDone)
             {
                 LoadImageLocal(localPath);
+            }
+            else
+            {
+                www.downloadHandler.Dispose();
+                if (File.Exists(localPath))
+                {
+                    File.Delete(localPath);
+                }
             }
         }
     }
