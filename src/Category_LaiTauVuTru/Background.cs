@@ -15,6 +15,7 @@ namespace Category_LaiTauVuTru
         [SerializeField] private RectTransform itemContainer;
 
         BackgroundMoveType moveType;
+        Coroutine moveTypeRoutine;
 
         void Update()
         {
@@ -50,14 +51,20 @@ namespace Category_LaiTauVuTru
         {
             moveType = moveType_;
 
+            if (moveTypeRoutine != null)
+            {
+                StopCoroutine(moveTypeRoutine);
+                moveTypeRoutine = null;
+            }
+
             // Collisions last 2 seconds before going back to MOVING; GUILDING stays until it is
             // changed.
             if (moveType == BackgroundMoveType.STONE_COLLISION
                 || moveType == BackgroundMoveType.SATELITE_COLLISION)
             {
-                // Every collision starts a new coroutine, so several can overlap and the earliest
-                // one restores MOVING.
-                StartCoroutine(ChangeMoveTypeToMoving());
+                // Every collision starts a new coroutine; any earlier pending one was stopped above,
+                // so only the latest one restores MOVING.
+                moveTypeRoutine = StartCoroutine(ChangeMoveTypeToMoving());
             }
         }
 
