@@ -440,6 +440,7 @@ namespace Category_LaiTauVuTru
         private IEnumerator OnDapAnCollision_(Collider2D collider)
         {
             answerCorrect = true;
+            int round = currentRound;
             point++;
             // Records the answer of the current round, which the outro shows in collection order.
             collectedAnswer.Add(listDapAn[currentRound]);
@@ -461,17 +462,17 @@ namespace Category_LaiTauVuTru
             // position.
             Vector2 beginResultBoxPosition = resultBox.transform.position;
             resultBox.GetComponent<RectTransform>().DOAnchorPosY(resultBoxMoveTargetY, 0.5f);
-            collider.GetComponent<RectTransform>().DOAnchorPos(resultBox.transform.GetChild(currentRound).GetComponent<RectTransform>().anchoredPosition, 1f);
+            collider.GetComponent<RectTransform>().DOAnchorPos(resultBox.transform.GetChild(round).GetComponent<RectTransform>().anchoredPosition, 1f);
             collider.transform.DOScale(dapAnScaleTarget, 1f);
             yield return new WaitForSeconds(1f);
-            resultBox.transform.GetChild(currentRound).gameObject.SetActive(false);
+            resultBox.transform.GetChild(round).gameObject.SetActive(false);
 
             collider.transform.SetParent(resultBox.transform);
             starEffect.transform.position = collider.transform.position;
 
             starEffect.Play();
 
-            audioSource.PlayOneShot(dapAnContainer[listDapAn[currentRound]].voice);
+            audioSource.PlayOneShot(dapAnContainer[listDapAn[round]].voice);
 
             yield return new WaitForSeconds(1f);
             resultBox.transform.DOMove(beginResultBoxPosition, 0.5f);
