@@ -52,12 +52,12 @@ public class ControlScrollByArrow : MonoBehaviour
     }
 
     /// <summary>
-    /// Holding Up lowers the normalized position and Down raises it, mirroring the usual vertical
+    /// Holding Up raises the normalized position and Down lowers it, mirroring the usual vertical
     /// direction.
     /// </summary>
     void MoveScrollUpDown(bool isUp)
     {
-        if (isUp)
+        if (!isUp)
         {
             // The bound is checked before the step, so a value can pass 0 or 1 by at most one
             // frame's step.
