@@ -100,6 +100,7 @@ public class DataGameMapper
         {
             _cancellationTokenSource.Cancel();
             _cancellationTokenSource.Dispose();
+            _cancellationTokenSource = new CancellationTokenSource();
         }
     }
 
@@ -498,7 +499,7 @@ public class DataGameMapper
                 Cal_TotalFilesPlatform_4(data);
                 break;
             case 7:
-                Cal_TotalFilesPlatform_7(data);
+                Cal_TotalFilesPlatform_16(data);
                 break;
             case 11:
                 Cal_TotalFilesPlatform_11(data);
@@ -854,8 +855,7 @@ public class DataGameMapper
     }
 
     /// <summary>
-    /// Counts every node's voice_path. AddKey_4 only downloads voices for nodes whose value is
-    /// true.
+    /// Counts voice_path only for nodes whose value is true, the only voices AddKey_4 downloads.
     /// </summary>
     void Cal_TotalFilesPlatform_4(Data dataGame)
     {
@@ -892,7 +892,7 @@ public class DataGameMapper
                     totalFileLoad++;
                 }
 
-                if (!string.IsNullOrEmpty(dataGame.answers[a].resource[n].voice_path))
+                if (!string.IsNullOrEmpty(dataGame.answers[a].resource[n].voice_path) && dataGame.answers[a].resource[n].value)
                 {
                     totalFileLoad++;
                 }
@@ -1166,6 +1166,27 @@ public class DataGameMapper
     }
 
     /// <summary>
+    /// Loads question images under "quesImg", named by question id.
+    /// </summary>
+    private async UniTask LoadQuestionImages(ResourceGame resourceUni, List<Question> questions)
+    {
+        List<Sprite_Details> listQuesImg = new List<Sprite_Details>();
+        resourceUni.allSprite.Add("quesImg", listQuesImg);
+        for (int i = 0; i < questions.Count; i++)
+        {
+            if (!string.IsNullOrEmpty(questions[i].image))
+            {
+                Sprite sprite = await DownloadAssetsFromURL(questions[i].image.GetURLString(), questions[i].id + "").AttachExternalCancellation(_cancellationTokenSource.Token);
+                if (sprite != null)
+                {
+                    listQuesImg.Add(new Sprite_Details { resourceName = (questions[i].id).ToString(), sprite = sprite, isDownloadDone = true });
+                    ShowLogFilesDownloaded();
+                }
+            }
+        }
+    }
+
+    /// <summary>
     /// Platform 1 loader. It replaces any existing pool entry for the exercise, then fills it in
     /// place. Exercises reading the entry see lists grow as files arrive. Keys: "bg", "videoBg",
     /// "step"+answer id for images and voices, "select"+selection id, "audio" for question voices.
@@ -1356,6 +1377,7 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
@@ -1533,6 +1555,7 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
@@ -1958,11 +1981,12 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
     /// Platform 13 loader. The video is loaded before the image, and question voices before answer
-    /// files. Selections come last. The keys match AddKey.
+    /// files. Selections, then question images, come last. The keys match AddKey.
     /// </summary>
     async UniTaskVoid GetDataGame2New(string idLesson, string exerciseid)
     {
@@ -2136,6 +2160,7 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
@@ -2754,10 +2779,11 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
-    /// Platform 6 loader. Video, background, answer images, answer voices, then question voices.
+    /// Platform 6 loader. Video, background, answer images, answer voices, then question voices and images.
     /// </summary>
     async UniTaskVoid GetDataGameVietChu(string idLesson, string exerciseid)
     {
@@ -2905,6 +2931,7 @@ public class DataGameMapper
                 }
             }
         }
+        await LoadQuestionImages(resourceUni, questions);
     }
 
     /// <summary>
