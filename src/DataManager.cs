@@ -299,6 +299,8 @@ public class DataManager : MonoBehaviour
         GetValueOsWebcamRequire();
         GetValueTimeSkipVideo();
         GetValueRemotePopupFull();
+        GetValueBox();
+        GetValueMathActive();
 
         GetValueRemotePopupSticker();
         GetValueActiveCategory();
