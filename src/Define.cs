@@ -281,8 +281,12 @@ public class Define{
                     string domain = LocalPathUtils.domain;
                     string url = parts[0];
                     // Removing the domain leaves only the path part; a full URL on another host
-                    // keeps its host inside the cache path.
+                    // is reduced to its path.
                     url = url.Replace(domain, "");
+                    if (url.Contains("://"))
+                    {
+                        url = new Uri(url).AbsolutePath;
+                    }
                     pathSave = Application.persistentDataPath + url; // path on device
                 }
             }
