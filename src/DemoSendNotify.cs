@@ -188,8 +188,8 @@ public class DemoSendNotify : MonoBehaviour
         // is set.
         PlayerPrefs.SetString("DateUnlockStudy", nextTuesday.ToString());
 
-        // Unlike the other reminders, this one is built as 20:00 UTC rather than local time.
-        nextTuesday = new DateTime(nextTuesday.Year, nextTuesday.Month, nextTuesday.Day, 20, 0, 0, DateTimeKind.Utc);
+        // Like the other reminders, this one is built as 20:00 local time.
+        nextTuesday = new DateTime(nextTuesday.Year, nextTuesday.Month, nextTuesday.Day, 20, 0, 0, DateTimeKind.Local);
 
 
         notification.DeliveryTime = nextTuesday;
