@@ -35,8 +35,8 @@ public class Device : MonoBehaviour
     }
 
     /// <summary>
-    /// Only on success is the waiting cycle hidden and this row destroyed; on failure both stay as
-    /// they are.
+    /// The waiting cycle is always hidden; on success this row is destroyed, on failure the
+    /// message is shown.
     /// </summary>
     private void CallbackDeleteDevice(bool callback, string message)
     {
@@ -45,6 +45,11 @@ public class Device : MonoBehaviour
 
             WaitingCycle.HideCycle();
             Destroy(this.gameObject);
+        }
+        else
+        {
+            WaitingCycle.HideCycle();
+            PopupManager.PopUpDialog("Xóa thiết bị", message, "Đóng", "", "", PopupManager.DialogType.OkDialog, null, (() => { }));
         }
     }
 }
