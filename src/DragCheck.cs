@@ -10,6 +10,7 @@ public class DragCheck : MonoBehaviour
 {
 
     private Vector3 startPos, screenPoint, offset;
+    private bool strokeReset;
 
     private void Awake()
     {
@@ -19,6 +20,7 @@ public class DragCheck : MonoBehaviour
     {
         NumberController.instance.enterCollider = true;
         NumberController.instance.boolDragCheck = true;
+        strokeReset = false;
         screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
         // Keeps the grab offset so the pen does not snap its centre to the pointer.
         offset = gameObject.transform.position -
@@ -54,7 +56,7 @@ public class DragCheck : MonoBehaviour
         }
         NumberController.instance.checkEnterPointFist = false;
 
-        if (!NumberController.instance.pointCheckDone)
+        if (!NumberController.instance.pointCheckDone && !strokeReset)
         {
             NumberController.instance.Diem -= 3;
             // Deletes trail dots newer than IndexXoaLine, keeping earlier finished strokes.
@@ -92,7 +94,7 @@ public class DragCheck : MonoBehaviour
             }
         }
 
-        else
+        else if (NumberController.instance.pointCheckDone)
         {
             NumberController.instance.CheckPointDone();
         }
@@ -115,6 +117,7 @@ public class DragCheck : MonoBehaviour
                 NumberController.instance.boolDragCheck = false;
                 NumberController.instance.enterCollider = false;
                 NumberController.instance.checkEnterPointFist = false;
+                strokeReset = true;
                 NumberController.instance.Diem -= 3;
                 for (int i = NumberController.instance.word.transform.GetChild(0).GetChild(1).childCount - 1;
                      i > NumberController.instance.IndexXoaLine;
