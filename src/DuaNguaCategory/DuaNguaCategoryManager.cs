@@ -327,7 +327,7 @@ namespace DuaNguaCategory
             }
 
             // This returns null when no inactive match exists and the item may not expand.
-            // SpawnObj calls SetActive on the result without a check.
+            // SpawnObj skips that tick when it gets null.
             return null;
         }
 
@@ -608,6 +608,10 @@ namespace DuaNguaCategory
             }
             int alt = Random.Range(0, itemsToPool.Count);
             GameObject obstaclObj = GetPooledObject(itemsToPool[alt].objectToPool.name + "(Clone)");
+            if (obstaclObj == null)
+            {
+                return;
+            }
             // The lane index is 0 to 2 because the max of Random.Range is excluded.
             // ListInstanObjTranform needs three entries.
             int position = Random.Range(0, 3);
@@ -722,7 +726,6 @@ namespace DuaNguaCategory
 
         private void SpwamAnswear()
         {
-            answearSpawn = true;
 
             int answearOnPlay = 0;
             bool checkCanSpawn = false;
@@ -739,6 +742,7 @@ namespace DuaNguaCategory
 
             if(checkCanSpawn == false)  return;
 
+            answearSpawn = true;
             spawnTimer = 0f;
             int position = Random.Range(0, 3);
             listAswear[answearOnPlay].gameObject.transform.position = ListInstanObjTranform[position].position;
