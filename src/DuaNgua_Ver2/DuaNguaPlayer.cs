@@ -79,13 +79,14 @@ namespace DuaNgua_Ver2
             {
                 // The coin is counted only when its flight to the box finishes; it is destroyed at
                 // the same time.
+                GameObject coinObj = collision.gameObject;
                 collision.gameObject.transform.DOMove(gameManager.boxCoinCollect.position, timeCoinToBox).OnComplete(() =>
                 {
                     CollectCoinComp();
+                    Destroy(coinObj);
                 });
 
                 collision.gameObject.transform.DOScale(coinScaneDown, timeCoinToBox);
-                Destroy(collision.gameObject, timeCoinToBox);
 
                 myAudioSource.PlayOneShot(hitCoinAudioclip);
             }
