@@ -378,22 +378,25 @@ public class Game2NewController : MonoBehaviour
              
             if (countSoCauDung == tongSoCauDungTrongRound)
             {  
+                if (cortineKhongTuongTac != null) {
+                    StopCoroutine(cortineKhongTuongTac);
+                }
+                // The round result is stored under the zero-based round index as a string, and
+                // overwritten if that key exists.
+                if (APIRequest.instance.upPoint.steps[gameId.ToString()].result.ContainsKey(cauHoiCurrent.ToString()))
+                {
+                    APIRequest.instance.upPoint.steps[gameId.ToString()].result[cauHoiCurrent.ToString()] = CreateInfoPerRound(item.GetComponent<ItemGame2New>().content, Diem);
+                }
+                else
+                {
+                    APIRequest.instance.upPoint.steps[gameId.ToString()].result.Add(cauHoiCurrent.ToString(), CreateInfoPerRound(item.GetComponent<ItemGame2New>().content, Diem));
+                }
                 if (cauHoiCurrent < tongCauHoi - 1)
                 { 
-                    // The round result is stored under the zero-based round index as a string, and
-                    // overwritten if that key exists.
-                    if (APIRequest.instance.upPoint.steps[gameId.ToString()].result.ContainsKey(cauHoiCurrent.ToString()))
-                    {
-                        APIRequest.instance.upPoint.steps[gameId.ToString()].result[cauHoiCurrent.ToString()] = CreateInfoPerRound(item.GetComponent<ItemGame2New>().content, Diem);
-                    }
-                    else
-                    {
-                        APIRequest.instance.upPoint.steps[gameId.ToString()].result.Add(cauHoiCurrent.ToString(), CreateInfoPerRound(item.GetComponent<ItemGame2New>().content, Diem));
-                    }
-                    // The index moves on before the wait, so coroutines started after this point
-                    // see the next round.
-                    cauHoiCurrent++;
+                    // The index moves on after the wait, so coroutines started during the wait
+                    // still see this round.
                     yield return new WaitUntil(() => checkDoneVoice == true);
+                    cauHoiCurrent++;
                     PlayGame(cauHoiCurrent); 
                 }
                 else
@@ -615,16 +618,16 @@ public class Game2NewController : MonoBehaviour
         }
         yield return new WaitForSeconds(2f);
         // A skipped round is recorded with 0 points and the first answer's text.
+        if (APIRequest.instance.upPoint.steps[gameId.ToString()].result.ContainsKey(indexCauHoi.ToString()))
+        {
+            APIRequest.instance.upPoint.steps[gameId.ToString()].result[indexCauHoi.ToString()] = CreateInfoPerRound(data.answers[indexCauHoi].resource[0].text, 0);
+        }
+        else
+        {
+            APIRequest.instance.upPoint.steps[gameId.ToString()].result.Add(indexCauHoi.ToString(), CreateInfoPerRound(data.answers[indexCauHoi].resource[0].text, 0));
+        }
         if (cauHoiCurrent < tongCauHoi - 1)
         { 
-            if (APIRequest.instance.upPoint.steps[gameId.ToString()].result.ContainsKey(indexCauHoi.ToString()))
-            {
-                APIRequest.instance.upPoint.steps[gameId.ToString()].result[indexCauHoi.ToString()] = CreateInfoPerRound(data.answers[indexCauHoi].resource[0].text, 0);
-            }
-            else
-            {
-                APIRequest.instance.upPoint.steps[gameId.ToString()].result.Add(indexCauHoi.ToString(), CreateInfoPerRound(data.answers[indexCauHoi].resource[0].text, 0));
-            }
             cauHoiCurrent++;
             // Set so that any OnClickItem waiting on the voice does not stay blocked.
             checkDoneVoice = true;
