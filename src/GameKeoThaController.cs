@@ -60,6 +60,8 @@ public class GameKeoThaController : MonoBehaviour
 
         float timePlay;
 
+        int soCortinTrue;
+
     #endregion
 
     #region Unity Callback
@@ -594,6 +596,7 @@ public class GameKeoThaController : MonoBehaviour
                 }
                 else APIRequest.instance.upPoint.steps[gameId.ToString()].result.Add(cauHoiHienTai.ToString(), CreateInfoPerRound(data.answers[cauHoiHienTai].resource[ReturnPosTrueValue(cauHoiHienTai)].text, 100));
             }
+            soCortinTrue = data.characters.Count(c => c.id == cauHoiHienTai + 1);
             int index = 0;
             foreach(var item in data.characters)
             {
@@ -621,7 +624,7 @@ public class GameKeoThaController : MonoBehaviour
             int stt = ReturnPosTrueValue(cauHoiHienTai);
             SoundManager.instance.PlayFxSound("right");
             yield return new WaitForSeconds(0.5f);
-            var clip = GameDataPool.resources[this.gameId.ToString()].allAudio[$"step{id.ToString()}"].Find(a=>a.resourceName.Equals(stt.ToString())).audio;
+            var clip = GameDataPool.resources[this.gameId.ToString()].allAudio[$"step{id.ToString()}"].Find(a=>a.resourceName.Equals(stt.ToString()))?.audio;
             if(clip != null)
             {
                 SoundManager.instance.PlayClip(clip);
@@ -707,6 +710,11 @@ public class GameKeoThaController : MonoBehaviour
                     }
                     
 
+                }
+            }
+            soCortinTrue--;
+            if(soCortinTrue == 0)
+            {
                     if(cauHoiHienTai < data.answers.Count - 1)
                     {
                         cauHoiHienTai ++;
@@ -721,7 +729,6 @@ public class GameKeoThaController : MonoBehaviour
                         APIRequest.instance.upPoint.steps[gameId.ToString()].typeGame = "Game Keo Tha";
                         GameOver();
                     }
-                }
             }
         } 
         /// Play Sound For True
