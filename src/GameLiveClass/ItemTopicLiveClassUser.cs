@@ -37,6 +37,7 @@ namespace GameLiveClass
 
         UnityAction<int,Sprite> actionCallback;
         private Coroutine coroutineLoadImage;
+        private Sprite loadedSprite;
 
         private float minutesCountDownLiveClass;
         private void Awake()
@@ -82,6 +83,7 @@ namespace GameLiveClass
                 groupTime.SetActive(false);
             if (groupNotify)
                 groupNotify.SetActive(false);
+            foreach (var star in listStar) star.transform.GetChild(0).gameObject.SetActive(false);
         }
 
         public override void SetData(InfolLiveClass dataInfo, UnityAction<int,Sprite> actionCallback)
@@ -215,6 +217,7 @@ namespace GameLiveClass
 
             var img = ImgTitle.GetComponent<ProceduralImage>();
 
+            if (coroutineLoadImage != null) StopCoroutine(coroutineLoadImage);
             if (!File.Exists(filePath))
             {
                 // Keeps one download per cell by stopping the earlier one first. Inactive objects
@@ -231,6 +234,8 @@ namespace GameLiveClass
                 var tex = new Texture2D(8, 8);
                 tex.LoadImage(pngBytes);
                 var sp = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
+                if (loadedSprite != null) { Destroy(loadedSprite.texture); Destroy(loadedSprite); }
+                loadedSprite = sp;
                 img.sprite = sp;
             }
         }
