@@ -71,6 +71,7 @@ public class GameManager : MonoBehaviour
         if (!isDone)
         {
             ErrorIdGame.text = "Loi~ API";
+            Loadding.SetActive(false);
         }
        
     }
