@@ -179,8 +179,9 @@ public class GameSpeechController : MonoBehaviour{
         // Tapping the voice button only scores early once something has scored above 0. Otherwise
         // the tap is ignored and the timer continues.
         btnVoice.onClick.AddListener(() => {
-            if (_diem > 0)
+            if (_diem > 0 && !isChamDiemLuon)
             {
+                isChamDiemLuon = true;
                 StartCoroutine(ChamDiemLuon());
             }
         });
@@ -214,6 +215,8 @@ public class GameSpeechController : MonoBehaviour{
         // _diem is static, so it must be reset for each question, or the previous score would
         // carry over as the best.
         _diem = 0;
+        isReceivedResult = false;
+        isChamDiemLuon = false;
 
 
 
@@ -510,12 +513,16 @@ public class GameSpeechController : MonoBehaviour{
 
             // This waits on the music source's clip, which is the clip PlayClip was just given.
             yield return new WaitForSeconds(SoundManager.instance.musicSource.clip.length);
+            if (isChamDiemLuon)
+                yield break;
             StartDictationEngine();
             yield return new WaitForSeconds(0.4f);
             btnVoice.gameObject.SetActive(true);
             btnVoice.interactable = true;
             btnVoice.gameObject.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutQuad);
             yield return new WaitForSeconds(0.6f);
+            if (isChamDiemLuon)
+                yield break;
             playAniWaiting();
 
             corRecord = StartCoroutine(recordAudio());
