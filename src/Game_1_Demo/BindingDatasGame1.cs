@@ -492,6 +492,7 @@ namespace Game_1_Demo
                     SetAllFalseAnim(idQuesAns);
                     yield return StartCoroutine(PlayAnswerClip(idQuesAns, result, () =>
                     {
+                        if (!form.btn[ResultQA.res].enabled) return;
                         for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                         {
                             if (i == result) continue;
