@@ -41,6 +41,7 @@ namespace Game_2
         private float countdownTime;
         private int repeatTime;
         private bool checkCoolDown;
+        private Coroutine countdownRoutine;
         private bool checkTimeToHelp;
         private int countAns;
         private float timePlay;
@@ -220,7 +221,7 @@ namespace Game_2
                 roundPoint = 0f;
                 // Starts the 32-second countdown. It shows the fill bar only if the round is still
                 // open when time runs out.
-                StartCoroutine(TimerCountdown(StartProgress));
+                countdownRoutine = StartCoroutine(TimerCountdown(StartProgress));
                 // The 3-second hint wait starts only when no hand exists yet.
                 if (!CheckHelperExist())
                 {
@@ -323,6 +324,10 @@ namespace Game_2
                 {
                     Debug.Log("AaA");
                     checkCoolDown = true;
+                    if (countdownRoutine != null)
+                    {
+                        StopCoroutine(countdownRoutine);
+                    }
                     StartCoroutine(Binding());
                 }
             }
@@ -655,7 +660,7 @@ namespace Game_2
                             characters[i].transform.DOLocalMove(new Vector3(idleAnim.targetPos[0].x, idleAnim.targetPos[0].y, -1f), 2f);
                         }
                     }
-                    else
+                    else if (!listNameChars[idQuesAns].Exists(c => c.code.Equals(characters[i].name)))
                     {
                         characters[i].SetActive(false);
                     }
