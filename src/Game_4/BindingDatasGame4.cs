@@ -782,7 +782,7 @@ public class BindingDatasGame4 : MonoBehaviour
     {
 		int result = -1;
 
-		AdditionalItems additionalItems = data.selections.Where(a => a.id == round).FirstOrDefault();
+		AdditionalItems additionalItems = data.selections?.Where(a => a.id == round).FirstOrDefault();
 		if (additionalItems != null && additionalItems.index != null)
 		{
 			int index;
