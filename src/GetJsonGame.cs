@@ -145,6 +145,18 @@ public class GetJsonGame : MonoBehaviour
             }
 
         }
+
+        for (int i = 0; i < dataGame.data.questions.Count; i++)
+        {
+            if (!string.IsNullOrEmpty(dataGame.data.questions[i].image))
+            {
+                totalFiles += 1;
+            }
+            if (!string.IsNullOrEmpty(dataGame.data.questions[i].voice))
+            {
+                totalFiles += 1;
+            }
+        }
     }
 
     /// <summary>
@@ -191,7 +203,7 @@ public class GetJsonGame : MonoBehaviour
 
         //Question
         List<Sprite> listQues = new List<Sprite>();
-        // Question images and voices are not counted by CountingTotalFiles, yet they still raise
+        // Question images and voices are counted by CountingTotalFiles, and each one raises
         // counter.
         allSprite.Add("question", listQues);
         for (int i = 0; i < dataGame.data.questions.Count; i++)
