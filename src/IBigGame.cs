@@ -130,7 +130,13 @@ public class GameLoader {
         // The bundle must hold a prefab named "GameExtra".
         GameObject mGameObj = GameObject.Instantiate(bundle.LoadAsset<GameObject>("GameExtra"), parent);
 
-        return GetGameInstance(mGameObj, p);
+        var game = GetGameInstance(mGameObj, p);
+        if (game != null) {
+            game.SetGameID(gameId);
+        }
+        // Unload(false) keeps the new instance's assets, but the bundle can load nothing more.
+        bundle.Unload(false);
+        return game;
     }
 
     public IBigGame LoadGame(AssetBundle assetBundle, eGamePlatform p, Transform parent) {
