@@ -201,6 +201,14 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
         }
     }
 
+    private readonly HashSet<string> mDownloading = new HashSet<string>();
+
+    void OnDisable()
+    {
+        // Coroutines stop when the object is disabled, so no download is still running.
+        mDownloading.Clear();
+    }
+
     private IEnumerator SaveResourceFile(string type, string url, string localPath)
     {
         using (UnityWebRequest www = UnityWebRequest.Get(url))
@@ -212,6 +220,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
             www.downloadHandler = downloadHandler;
             www.timeout = 2;
             yield return www.SendWebRequest();
+            mDownloading.Remove(localPath);
             if (!www.isNetworkError && !www.isHttpError)
             {
                 if (type.Equals("img"))
@@ -244,7 +253,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
                 StartCoroutine(LoadAudio(localPath));
             }
         }
-        else
+        else if (mDownloading.Add(localPath))
         {
             StartCoroutine(SaveResourceFile(type, url, localPath));
         }
