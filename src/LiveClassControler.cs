@@ -169,8 +169,8 @@ public class LiveClassControler : MonoBehaviour
                     {
                         var countGameOb = listGame.Count;
 
-                        // This hides every game up to the current step, then advances. The clamp
-                        // keeps the index at or below the last game.
+                        // This hides every game up to the current step, then advances past the game
+                        // and its ranking. The clamp keeps the index at or below the game count.
                         for (var i = 0; i <= mStepGameIndex; i++)
                         {
                             if (mStepGameIndex < countGameOb)
@@ -180,7 +180,8 @@ public class LiveClassControler : MonoBehaviour
                         }
 
                         mStepGameIndex += 1;
-                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, countGameOb - 1);
+                        mStepRankIndex += 1;
+                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, countGameOb);
                         return;
                     }
                 }
@@ -318,8 +319,8 @@ public class LiveClassControler : MonoBehaviour
         // leads to a reload.
         if (vp.time == mPreviousVidTime && !popupErrorInternet.activeSelf)
         {
-            OnVideoStucked();
             vp.Stop();
+            OnVideoStucked();
         }
         else
         {
@@ -381,13 +382,13 @@ public class LiveClassControler : MonoBehaviour
             var minigameCount = listAppearanceTime.Count - 1;
             // This finds the last game whose appearance time is already past. For example, with
             // times [50, 120, 200] and a resume at 130, i is 1, so the next game index becomes 2.
-            // Clamping keeps it at or below the last valid index.
+            // Clamping keeps it at or below the game count.
             for (var i = minigameCount; i >= 0; i--)
             {
                 if (videoTime + totalTimeSleepAppToFloat > listAppearanceTime[i])
                 {
                     mStepGameIndex = i + 1;
-                    mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, minigameCount);
+                    mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, minigameCount + 1);
                     Debug.Log("Live Class Resume: update game step to: " + mStepGameIndex);
                     break;
                 }
@@ -401,7 +402,7 @@ public class LiveClassControler : MonoBehaviour
                 if (videoTime + totalTimeSleepAppToFloat > listRankingTime[i])
                 {
                     mStepRankIndex = i + 1;
-                    mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, rankingCount);
+                    mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, rankingCount + 1);
                     Debug.Log("Live Class Resume: update rank step to: " + mStepRankIndex);
                     break;
                 }
