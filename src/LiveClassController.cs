@@ -52,6 +52,7 @@ public class LiveClassController : MonoBehaviour
     private GameObject mItemListLiveClass;
     private DateTime current_time_server;
     private bool _isGetNewListLiveClass = false;
+    private Coroutine updateTimeServerRoutine;
 
     /// <summary>
     /// This is static, so it is shared by every instance. The property below only uses it as a
@@ -663,7 +664,8 @@ public class LiveClassController : MonoBehaviour
                 // locally by UpdateTimeServer, and every countdown and join check compares against
                 // it.
                 current_time_server = Convert.ToDateTime(APIRequest.instance.dataListInfoLiveClass.data[0].current_time);
-                StartCoroutine(UpdateTimeServer());
+                if (updateTimeServerRoutine != null) StopCoroutine(updateTimeServerRoutine);
+                updateTimeServerRoutine = StartCoroutine(UpdateTimeServer());
 
                 BgNotLiveClass.SetActive(false);
                 // Integer division, then one more page for any remainder. For example, 20 items
@@ -697,8 +699,8 @@ public class LiveClassController : MonoBehaviour
     /// </summary>
     public void ShowPanelTopicDetailLiveClass(GameObject pItemListClass)
     {
-        // Serializes the whole GameObject for the log.
-        Debug.Log("[liveclass] bat dau click item liveclass:" + JsonConvert.SerializeObject(pItemListClass));
+        // Logs the card's class id.
+        Debug.Log("[liveclass] bat dau click item liveclass:" + pItemListClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass);
         if (!CheckConditionOpenDetailLiveClass(pItemListClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass, pItemListClass.GetComponent<ItemTopicLiveClass>().status))
         {
             Instantiate(popupUnlockVIPNow, transform);
@@ -1101,9 +1103,10 @@ public class LiveClassController : MonoBehaviour
     /// </summary>
     async void SaveImageToDisk(string savePath, UnityWebRequest www)
     {
+        byte[] data = www.downloadHandler.data;
         await System.Threading.Tasks.Task.Run(() =>
         {
-            System.IO.File.WriteAllBytes(savePath, www.downloadHandler.data);
+            System.IO.File.WriteAllBytes(savePath, data);
         });
         // Disposed only after the bytes have been written, since the write reads the handler's
         // data.
