@@ -43,7 +43,7 @@ public class LoadingPanelController : MonoBehaviour
         // If this part's resources are already done, fake loading is skipped. A missing part entry
         // leaves partPlayed null here.
         PartResourcesStatus partPlayed = LessonAndPartIdentity.partIdentity.Find(a => a.partIdentity == DataManager.Instance.getIdPart());
-        if (partPlayed.statusDoneResources)
+        if (partPlayed != null && partPlayed.statusDoneResources)
         {
             StartCoroutine(doneLoading());
         }
