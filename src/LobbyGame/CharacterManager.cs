@@ -147,7 +147,8 @@ namespace LobbyGame
                     List<int> usedIndexes = new List<int>();
                     List<GameObject> targetList = new List<GameObject>();
 
-                    // A forced reset stops the current tween and claims a new stall in ignoreGame.
+                    // A forced reset stops the current tween and claims a new stall in ignoreGame
+                    // while one is free.
                     if (forceReset)
                     {
                         if (characterObject.transform.DOIsTweening())
@@ -155,7 +156,16 @@ namespace LobbyGame
                             characterObject.transform.DOKill();
                         }
 
-                        randomGame = GenerateRandom(1, _ListGame.Count, ignoreGame);
+                        if (ignoreGame.Count < _ListGame.Count - 1)
+                        {
+                            randomGame = GenerateRandom(1, _ListGame.Count, ignoreGame);
+                        }
+                        else
+                        {
+                            // Every stall is claimed, so any stall is taken without claiming.
+                            randomGame = GenerateRandom(1, _ListGame.Count, usedIndexes);
+                            canEnterSection = false;
+                        }
                     }
                     else if (canEnterSection)
                     {
