@@ -199,6 +199,11 @@ namespace LobbyGame
 
                 _currentGame.BindEndGameCallback(EndGame);
             }
+            else
+            {
+                bgMusic.Play();
+                _miniLoading?.SetTrigger("fadeOut");
+            }
         }
 
 
