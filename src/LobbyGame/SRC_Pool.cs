@@ -26,6 +26,10 @@ namespace LobbyGame
                 if (!go.activeSelf)
                 {
                     ret = go;
+                    if (parent)
+                    {
+                        ret.transform.SetParent(parent.transform);
+                    }
                     break;
                 }
             }
