@@ -131,6 +131,7 @@ namespace Lv5_BongRo
                 // state is reset after 3 seconds.
                 if (angleZTouch < 0)
                 {
+                    canPress = false;
                     SetCanPress(3f, true);
                     TaskUtil.Delay(this, () =>
                                          {
@@ -157,7 +158,7 @@ namespace Lv5_BongRo
                     // 0° to 70° goes right, 110° to 180° goes left, and 70° to 110° goes to the
                     // middle; each ball move starts 1.3 s after the throw animation, just before
                     // the 1.5 s ball-fly animation.
-                    if (angleZTouch <= angleFaceRight && angleZTouch > angleZ1)
+                    if (angleZTouch <= angleFaceRight && angleZTouch >= angleZ1)
                     {
                         //Ném phải                    
                         TaskUtil.Delay(this, () =>
@@ -167,7 +168,7 @@ namespace Lv5_BongRo
                         ballAnswerCurrent = ballAnswerRight;
                         PlayAnim("throw ball_right");
                     }
-                    else if (angleZTouch >= angleFaceLeft && angleZTouch < angleZ2)
+                    else if (angleZTouch >= angleFaceLeft && angleZTouch <= angleZ2)
                     {
                         //Ném trái
                         TaskUtil.Delay(this, () =>
