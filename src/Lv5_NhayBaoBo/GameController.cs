@@ -217,6 +217,10 @@ namespace Lv5_NhayBaoBo
             if (curTurn > maxTurn)
             {
                 Debug.Log("Round fianl");
+                if (curTurn == maxTurn + 1 && !isEndGame())
+                {
+                    ShowEffectEnd();
+                }
                 return;
             }
 
