@@ -38,7 +38,7 @@ namespace Lv5_NhayBaoBo
         }
         public void ShowReward(bool isShow)
         {
-            reward.SetActive(false);
+            reward.SetActive(isShow);
         }
 
         public bool isMud()
