@@ -122,8 +122,10 @@ public GameObject PopupMuteIOS;
         ScreenRotate();
         SoundManager.instance.ChangeMusicEn();
         txtLog.text = "Tester dep trai 1:";
+#if UNITY_STANDALONE_WIN || UNITY_EDITOR_WIN
         Debug.Log("Tester get window: " + GetActiveWindow().ToString());
         ShowWindow(GetActiveWindow(), 3);
+#endif
         txtLog2.text = "Tester dep trai:";
         Screen.sleepTimeout = -1;
         QualitySettings.vSyncCount = 2;
@@ -385,7 +387,7 @@ public GameObject PopupMuteIOS;
         {
             // Each finished lesson followed by an unfinished one unlocks that next lesson.
             // currentLessonActive ends at the last such gap and is the target for scroll snapping.
-            for (int i = 0; i < APIRequest.instance.dataUnitMath.data[0].lessons.Count - 1; i++)
+            for (int i = 0; i < length - 1; i++)
             {
                 int idLessonCurrent = APIRequest.instance.dataUnitMath.data[0].lessons[i].id;
                 int idLessonNext = APIRequest.instance.dataUnitMath.data[0].lessons[i + 1].id;
@@ -843,6 +845,7 @@ public GameObject PopupMuteIOS;
     public void OnClickBackToLesson()
     {
         PostEventOpenPanelLesson();
+        CancelInvoke("AutoNextPart");
         gameListScrollView.SnapToPoint(currentLessonActive);
         for (int i = 0; i < mathParts.Count; i++)
         {
