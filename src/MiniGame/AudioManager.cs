@@ -153,8 +153,9 @@ namespace MiniGame
         {
             if (Instance != null && Instance != this)
             {
-                // Only this component is destroyed, but Instance is still reassigned below.
+                // Only this component is destroyed; the existing Instance is kept.
                 Destroy(this);
+                return;
             }
 
             Instance = this;
@@ -172,8 +173,8 @@ namespace MiniGame
 
         public void Play(string soundName)
         {
-            // No sound starts once the game is done.
-            if (BuyToysGame.Instance.IsGameDone())
+            // Listed machine sounds don't start once the game is done.
+            if (BuyToysGame.Instance.IsGameDone() && CantPlaySoundWhenGameDone(soundName))
             {
                 return;
             }
