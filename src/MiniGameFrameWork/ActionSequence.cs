@@ -132,6 +132,11 @@ namespace MiniGameFrameWork {
                         anAction.mDragAttribute.SetAllowDrag(true);
                     }
 
+                    if (anAction.DragAttribute != null) {
+                        // set drag attribute flag. Will start drag
+                        anAction.DragAttribute.SetAllowDrag(true);
+                    }
+
                     if (anAction.DrawLineAttribute != null) {
                         anAction.DrawLineAttribute.AllowDrag();
                     }
