@@ -88,7 +88,7 @@ namespace MiniGameFrameWork
             isChoosed = true;
             
             // The anchored position is stored here, and the wrong-drop return slides back to it
-            // with a local move.
+            // by tweening the anchored position.
             defaultPos = obj.GetComponent<RectTransform>().anchoredPosition;
             
             gameObj = obj;
@@ -163,7 +163,7 @@ namespace MiniGameFrameWork
             }
 
             // Only looping sounds are stopped, so a one-shot clip finishes playing.
-            if (IsSoundLoop && gameManager.mVoicePlayer != null)
+            if (IsSoundLoop && gameManager != null && gameManager.mVoicePlayer != null)
             {
                 gameManager.mVoicePlayer.Stop();
                 gameManager.mVoicePlayer.loop = false;
@@ -201,13 +201,14 @@ namespace MiniGameFrameWork
                 }
                 
                 var time = ReturnSpeed;
-                gameObj.GetComponent<RectTransform>().DOLocalMove(defaultPos, time).SetEase(Ease.Linear).OnComplete(OnReturnFinish);
+                gameObj.GetComponent<RectTransform>().DOAnchorPos(defaultPos, time).SetEase(Ease.Linear).OnComplete(OnReturnFinish);
                 // With false, a target still in range plays its incorrect reaction instead of its
                 // enter reaction.
                 SelectObject(false);
             }
             
-            gameManager.OnRecieveUserDragAction(eDragAction.DRAG_END);
+            if (gameManager != null)
+                gameManager.OnRecieveUserDragAction(eDragAction.DRAG_END);
         }
 
         /// <summary>
