@@ -194,6 +194,7 @@ namespace MiniGameFrameWork
         }
 
         public bool newTimeoutType = false;
+        private bool mTimerResetByTap = false;
         int mShowQuestionCounter = 0;
         public int mCurrentTurn = 0;
         public int mTurnTimeOut = 0;
@@ -394,10 +395,11 @@ namespace MiniGameFrameWork
             {
                 return;
             }
-            // Answers during the first 0.35 s of a turn timer are ignored, except in iSpeak games.
+            // Answers during the first 0.35 s of a turn timer are ignored, except in iSpeak games
+            // or when a new tap restarted the timer.
             // The timer is reset on each new turn for choose and pairing rules, so a tap carried
             // over from the previous turn is not counted.
-            if (mGameRuleType != eGameRuleType.GAME_RULE_EXTRA_ISPEAK && mTimePlayCounter <= 0.35f)
+            if (mGameRuleType != eGameRuleType.GAME_RULE_EXTRA_ISPEAK && mTimePlayCounter <= 0.35f && !mTimerResetByTap)
             {
                 return;
             }
@@ -454,9 +456,13 @@ namespace MiniGameFrameWork
                     mCurrentBaseScore++;
                 }
 
-                mCurrentTurn++;
-                Debug.Log("Dev Log: NotifyGameTurn when recieve answer: " + mCurrentBaseScore);
-                NotifyGameTurn();
+                // In one-choice mode, HandleScore has already moved past the turn of a wrong answer.
+                if (!mOneChoose || isCorrect)
+                {
+                    mCurrentTurn++;
+                    Debug.Log("Dev Log: NotifyGameTurn when recieve answer: " + mCurrentBaseScore);
+                    NotifyGameTurn();
+                }
             };
             // HandleScore must run before mCurrentTurn is incremented, because it reads
             // mListTurnContents at the current turn index.
@@ -575,6 +581,7 @@ namespace MiniGameFrameWork
             if (mGameRuleType == eGameRuleType.GAME_RULE_CHOOSE_CORRECT_OBJ || mGameRuleType == eGameRuleType.GAME_RULE_PAIRING)
             {
                 mTimePlayCounter = 0;
+                mTimerResetByTap = false;
                 mCountdownTimeShowed = false;
                 if(mLeftCountdown)
                 mLeftCountdown.gameObject.SetActive(false);
@@ -767,6 +774,7 @@ namespace MiniGameFrameWork
             if (Input.GetMouseButtonDown(0) && mTimePlayCounter <= mStartShowCountdownTime && newTimeoutType == true)
             {
                 mTimePlayCounter = 0;
+                mTimerResetByTap = true;
             }
             if (isCheckTime)
             {
@@ -868,6 +876,10 @@ namespace MiniGameFrameWork
                         UpdateCountdownSlider();
                     }
                 }
+                else if (mGameState == GameState.State_GamePlay)
+                {
+                    mTimePlayCounter += Time.deltaTime;
+                }
 
                 // The tutorial object appears once, after mTimeToShowTut seconds. Any answer or
                 // action before then sets mIsTutShowed, so it never appears.
@@ -892,11 +904,11 @@ namespace MiniGameFrameWork
         /// <summary>
         /// Called when the turn limit runs out in choose or pairing games. It scores the turn as 0,
         /// moves to the next turn, ends any drag on the characters, and restarts the timer. The
-        /// bounds here are compared with mTotalBaseScore, not mTotalTurn.
+        /// bounds here are compared with mTotalTurn.
         /// </summary>
         public void GetTimeOut()
         {
-            if (mCurrentTurn <= mTotalBaseScore)
+            if (mCurrentTurn < mTotalTurn)
             {
                 HandleAutoTurnScore();
                 mCurrentTurn++;
@@ -909,8 +921,8 @@ namespace MiniGameFrameWork
                     go.GetComponent<GameCharacterComponent>().OnUserDragAction(eDragAction.DRAG_END);
                 }
 
-                // The result is entered when the turn count reaches mTotalBaseScore exactly.
-                if (mCurrentTurn == mTotalBaseScore)
+                // The result is entered when the turn count reaches mTotalTurn.
+                if (mCurrentTurn >= mTotalTurn)
                 {
                     SetState(GameState.State_Result);
                 }
