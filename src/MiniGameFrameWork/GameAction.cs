@@ -122,8 +122,9 @@ namespace MiniGameFrameWork
                     break;
 
                 case AnimComponentType.Anim_TextChange_Type:
-                    // Nothing finishes this case here.
+                    // This case finishes right away.
                     mTextChangeAttribute.DoAction(mGameObj);
+                    OnFinish();
                     break;
 
                 case AnimComponentType.Anim_DelayTime_type:
@@ -353,7 +354,8 @@ namespace MiniGameFrameWork
                 switch (mComponentType)
                 {
                     case AnimComponentType.Anim_Transform_Type:
-                        mTweenObj.Pause();
+                        if (mTweenObj != null)
+                            mTweenObj.Pause();
                         if (mFinishCallback != null)
                         {
                             mIsRunning = false;
