@@ -39,7 +39,7 @@ namespace MiniGameFrameWork {
             float step = 0;
             // The loop ends only once step reaches 1, because Lerp then returns ChangeToColor
             // exactly. At FadingSpeed 1 that takes about one second.
-            while (currentColor != ChangeToColor) {
+            while (TargetImage.color != ChangeToColor) {
                 step += FadingSpeed * Time.deltaTime;
                 TargetImage.color = Color.Lerp(currentColor, ChangeToColor, step);
                 yield return new WaitForEndOfFrame();
