@@ -37,10 +37,10 @@ namespace MiniGameFrameWork {
 
         IEnumerator TranslateValue() {
             float step = 0;
-            float goal = _currentValue + ProcessStep;
+            float goal = Mathf.Min(_currentValue + ProcessStep, _processBar.maxValue);
 
-            // The loop ends when the value reaches the goal. If the slider's max is below the
-            // goal, the value clamps and the loop never exits.
+            // The loop ends when the value reaches the goal. The goal is capped at the slider's
+            // max so the clamped value can still reach it.
             while (_processBar.value < goal) {
                 step += TranslateSpeed * Time.deltaTime;
                 _processBar.value = Mathf.Lerp(_currentValue, goal, step);
