@@ -170,7 +170,7 @@ namespace MiniGameFrameWork {
                 if (_currentAnimator != null && !string.IsNullOrEmpty(TriggerReleaseWrongAnim)) {
                     _currentAnimator.SetTrigger(TriggerReleaseWrongAnim);
                 }
-                mGameObj.GetComponent<RectTransform>().DOLocalMove(mDefaultPos, mReturnSpeed).SetEase(Ease.Linear).OnComplete(OnReturnFinish);
+                mGameObj.GetComponent<RectTransform>().DOAnchorPos(mDefaultPos, mReturnSpeed).SetEase(Ease.Linear).OnComplete(OnReturnFinish);
             }
 
             if (_gameManager != null) {
@@ -191,7 +191,7 @@ namespace MiniGameFrameWork {
             // The target rect is moved to its anchoredPosition, and the item's anchoredPosition is
             // tested against it. This only holds if both items share the same parent and anchors.
             Rect bound = mTargetBound.GetComponent<RectTransform>().rect;
-            bound.position = mTargetBound.GetComponent<RectTransform>().anchoredPosition;
+            bound.position += mTargetBound.GetComponent<RectTransform>().anchoredPosition;
 
             return bound.Contains(mGameObj.GetComponent<RectTransform>().anchoredPosition);
         }
