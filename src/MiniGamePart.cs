@@ -61,6 +61,8 @@ public class MiniGamePart : MonoBehaviour, ILessionPart
         mDownloadJob = new DataDownloadJob();
         mDownloadResult = new NativeArray<Int32>(1, Allocator.Persistent);
         mDownloadJob.mResult = mDownloadResult;
+        mDownloadJob.inStr = new NativeArray<byte>(System.Text.Encoding.ASCII.GetBytes(mDataUrl), Allocator.TempJob);
+        mDownloadJob.outStr = new NativeArray<byte>(mDownloadJob.inStr.Length, Allocator.TempJob);
 
 
 
@@ -69,6 +71,8 @@ public class MiniGamePart : MonoBehaviour, ILessionPart
         jobHandle.Complete();
         // The result array is freed straight after the job, so it cannot be read later.
         mDownloadResult.Dispose();
+        mDownloadJob.inStr.Dispose();
+        mDownloadJob.outStr.Dispose();
     }
     IEnumerator DownLoadData()
     {
