@@ -35,8 +35,8 @@ public class PanelBanner : MonoBehaviour
       {
         for (var i = 0; i < APIRequest.instance.dataBanner.Count; i++)
         {
-          // The loop stops at the first entry with context 1. Entries with other contexts that
-          // come before it request destruction, which Unity defers to the end of the frame.
+          // The loop stops at the first entry with context 1. Entries with other contexts are
+          // skipped; the panel is destroyed only when the last entry is reached without one.
           if (APIRequest.instance.dataBanner[i].context == 1)
           {
             // Offsets are milliseconds from the base date in this constructor, with no time zone,
@@ -67,11 +67,13 @@ public class PanelBanner : MonoBehaviour
           }
           else if (APIRequest.instance.dataBanner[i].context == 2)
           {
-            Destroy(gameObject);
+            if (i == APIRequest.instance.dataBanner.Count - 1)
+              Destroy(gameObject);
           }
           else
           {
-            Destroy(gameObject);
+            if (i == APIRequest.instance.dataBanner.Count - 1)
+              Destroy(gameObject);
           }
         }
       }
