@@ -39,7 +39,7 @@ public class PanelLevel : MonoBehaviour
             Debug.Log("data: " + JsonConvert.SerializeObject(APIRequest.instance.dataHome.data));
         }
         // listLevel needs at least one entry for each level in dataHome.data, or indexing throws.
-        for (int i = 0; i < APIRequest.instance.dataHome.data.Count; i++)
+        for (int i = 0; APIRequest.instance.dataHome.data != null && i < APIRequest.instance.dataHome.data.Count; i++)
         {
             Home_Level _level = listLevel[i].GetComponent<Home_Level>();
             _level.id = APIRequest.instance.dataHome.data[i].id;
