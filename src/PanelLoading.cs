@@ -124,6 +124,10 @@ public class PanelLoading : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        if (_HeartParent == null)
+        {
+            _HeartParent = new GameObject("HeartParent");
+        }
         var heart = Instantiate(HeartFrefab, _HeartParent.transform);
         // A z of 10 places the heart 10 units in front of the main camera; a z of 0 would map
         // every tap to the camera position.
