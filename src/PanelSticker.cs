@@ -23,8 +23,8 @@ public class PanelSticker : MonoBehaviour {
     public GameObject PanelStickerDetail;
 
     /// <summary>
-    /// Every enable starts a fresh fetch and turns on Loading, which only the isClickButtonSticker
-    /// branch of InitData turns off again.
+    /// Every enable starts a fresh fetch and turns on Loading, which the fetch callback or InitData
+    /// turns off again.
     /// </summary>
     void OnEnable() {
         WaitingCycle.HideCycle();
@@ -37,8 +37,7 @@ public class PanelSticker : MonoBehaviour {
     }
 
     /// <summary>
-    /// Nothing happens when the fetch reports false, so Loading stays on until the panel is enabled
-    /// again.
+    /// When the fetch reports false, only Loading is turned off.
     /// </summary>
     public void CallbackListStickerTopic(bool callback) {
         if (callback) {
@@ -54,8 +53,14 @@ public class PanelSticker : MonoBehaviour {
                 }
             }
 
-            // New items are added without clearing TopicStickerParent, so every enable adds
-            // another full set under it.
+            // Topic items from an earlier enable are removed before the new set is added.
+            for (int i = TopicStickerParent.transform.childCount - 1; i >= 0; i--) {
+                Transform child = TopicStickerParent.transform.GetChild(i);
+                if (child.gameObject == mStickerTopicPref || child.GetComponent<TopicSticker>() == null) continue;
+                child.SetParent(null, false);
+                Destroy(child.gameObject);
+            }
+
             for (int i = 0; i < APIRequest.instance.dataListStickerTopic.Count; i++) {
                 TopicSticker mTopicSticker = Instantiate(mStickerTopicPref, TopicStickerParent.transform)
                     .GetComponent<TopicSticker>();
@@ -84,6 +89,9 @@ public class PanelSticker : MonoBehaviour {
             // InitData runs only after the list is built, because its non-click branch searches
             // the built children for a topic id.
             InitData();
+        }
+        else {
+            Loading.SetActive(false);
         }
     }
 
@@ -128,6 +136,7 @@ public class PanelSticker : MonoBehaviour {
                     }
                 }
             }
+            Loading.SetActive(false);
         }
     }
 
