@@ -196,8 +196,7 @@ namespace RacingGame
                     _isHitOil = false;
                     _isLocked = false;
                     _animateCountdown = 0;
-                    // _currentSpeed is only set when entering a Dirty segment and stays 0 until
-                    // then.
+                    // _currentSpeed holds the road speed saved when the obstacle was hit.
                     GameManager.RoadManagement.SetSpeed(_currentSpeed);
                 }
             }
@@ -349,6 +348,9 @@ namespace RacingGame
 
             if (other.gameObject.CompareTag("extra_obstacle"))
             {
+                if (!_isHitOil && !_isHitRock)
+                    _currentSpeed = GameManager.RoadManagement.MovingSpeed;
+
                 // Oil and rocks share a tag and are told apart only by a substring of the object
                 // name.
                 if (other.gameObject.name.Contains("Oil"))
