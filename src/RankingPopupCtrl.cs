@@ -24,6 +24,7 @@ public class RankingPopupCtrl : MonoBehaviour
     public void OnEnter( int rank, int star)
     {       
         int totalItemInRanking = mRankingPanel.transform.childCount;
+        fakeRankCounter = 0;
         // Rows start at child 1 and row i shows rank i. Child 0 is never changed.
         for (int i = 1; i < totalItemInRanking; i++)
         {
@@ -52,10 +53,9 @@ public class RankingPopupCtrl : MonoBehaviour
                 _goItem.transform.Find("RankTxt").gameObject.GetComponent<Text>().color = Color.white;
 
                 //update icon
-                switch (fakeRankCounter) {
-                    // fakeRankCounter only grows and is never reset, so only the first three rival
-                    // rows this component fills get a name and icon. Later rows keep their
-                    // previous ones.
+                switch (fakeRankCounter % 3) {
+                    // fakeRankCounter restarts at 0 on each enter, and rival rows cycle
+                    // through the three rivals, so every rival row gets a name and icon.
                     case 0: {
                             //update icon
                             _goItem.transform.Find("Icon").gameObject.GetComponent<Image>().sprite = mHippo;
