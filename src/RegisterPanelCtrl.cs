@@ -52,6 +52,7 @@ public class RegisterPanelCtrl : MonoBehaviour
     private bool mIsVideoPlaying = true;
     private float previousMatch;
     private bool portrait;
+    private bool mMatchRecorded;
 
     // Start is called before the first frame update
     void Start()
@@ -80,6 +81,7 @@ public class RegisterPanelCtrl : MonoBehaviour
         yield return null;
         portrait = Screen.orientation == ScreenOrientation.Portrait;
         previousMatch = FullScreen.instance.scalers[0].matchWidthOrHeight;
+        mMatchRecorded = true;
         FullScreen.instance.ShowLandScapeLeft(false);
 
         foreach (var c in FullScreen.instance.scalers)
@@ -91,7 +93,10 @@ public class RegisterPanelCtrl : MonoBehaviour
     private void OnDisable()
     {
         // Restores landscape only if portrait was not recorded. If MatchWidthHeight never ran,
-        // portrait stays false and previousMatch stays 0.
+        // nothing was recorded and the current settings are left as they are.
+        if (!mMatchRecorded)
+            return;
+        mMatchRecorded = false;
         FullScreen.instance.ShowLandScapeLeft(!portrait);
 
         foreach (var c in FullScreen.instance.scalers)
