@@ -195,9 +195,9 @@ public class RegisterPopupCtrl : MonoBehaviour
     void Update()
     {
         System.DateTime currentDate = System.DateTime.Now;
-        int currentHour = 24 - currentDate.Hour;
-        int currentMin = 60 - currentDate.Minute;
-        int currentSec = 60 - currentDate.Second;
+        int currentHour = 23 - currentDate.Hour;
+        int currentMin = 59 - currentDate.Minute;
+        int currentSec = 59 - currentDate.Second;
 
         if (textTimeHours)
         {
