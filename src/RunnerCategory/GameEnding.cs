@@ -81,15 +81,15 @@ namespace RunnerCategory
             yield return new WaitForSeconds(1);
 
             //bat dau thay doi xep hang leaderboard
-            playerStart[0].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
+            playerStart[0].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
             // Two swap steps move the player from last to second, then to first, with a sound
             // after each.
-            playerStart[2].myRect.DOLocalMove(leaderboardRects[2], delayChangeLeaderboadRank);
+            playerStart[2].myRect.DOAnchorPos(leaderboardRects[2], delayChangeLeaderboadRank);
             yield return new WaitForSeconds(delayChangeLeaderboadRank);
             gameManager.effectAudioSource.PlayOneShot(rankUpAudioClip);
 
-            playerStart[0].myRect.DOLocalMove(leaderboardRects[0], delayChangeLeaderboadRank);
-            playerStart[1].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
+            playerStart[0].myRect.DOAnchorPos(leaderboardRects[0], delayChangeLeaderboadRank);
+            playerStart[1].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
             yield return new WaitForSeconds(delayChangeLeaderboadRank);
             gameManager.effectAudioSource.PlayOneShot(rankUpAudioClip);
 
