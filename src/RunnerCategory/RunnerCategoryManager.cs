@@ -395,6 +395,7 @@ namespace RunnerCategory
         {
             // Saved so the pop animation returns the slot to its own scale rather than to one.
             Vector2 oldScale = collectImage[index].transform.localScale;
+            bool isLastCard = numberOfContentTurn == 0;
             effectAudioSource.PlayOneShot(correct);
             // Slides the box down into view, fills the slot, then raises it again after
             // timeShowBoxCollection.
@@ -416,7 +417,7 @@ namespace RunnerCategory
             yield return new WaitForSeconds(0.5f);
             // Only the coroutine for the last card ends the round, after its box animation has
             // finished.
-            if (numberOfContentTurn == 0)
+            if (isLastCard)
             {
                 NextTurn(false);
             }
