@@ -57,7 +57,7 @@ namespace RunnerGame
             var obj = ObjectPooler.SharedInstance.GetPooledObject(listNameObj[ranIndex] + "(Clone)");
             // Recorded before the coin roll so DeLaySpawnCoin can compare it with
             // objCantSpawnCoin.
-            LastObjSpawn = obj.name;
+            LastObjSpawn = listNameObj[ranIndex];
             listNameObj.RemoveAt(ranIndex);
          
             obj.SetActive(true);
