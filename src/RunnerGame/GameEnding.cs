@@ -78,12 +78,12 @@ namespace RunnerGame
                 // Two swaps follow: the player moves to slot 1 while rival 2 drops to slot 2, then
                 // the player moves to slot 0 while rival 1 drops to slot 1. This assumes at least
                 // three rows.
-                playerStart[0].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
-                playerStart[2].myRect.DOLocalMove(leaderboardRects[2], delayChangeLeaderboadRank);
+                playerStart[0].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
+                playerStart[2].myRect.DOAnchorPos(leaderboardRects[2], delayChangeLeaderboadRank);
                 yield return new WaitForSeconds(delayChangeLeaderboadRank);
                 gameManager.effectAudioSource.PlayOneShot(rankUpAudioClip);
-                playerStart[0].myRect.DOLocalMove(leaderboardRects[0], delayChangeLeaderboadRank);
-                playerStart[1].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
+                playerStart[0].myRect.DOAnchorPos(leaderboardRects[0], delayChangeLeaderboadRank);
+                playerStart[1].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
                 yield return new WaitForSeconds(delayChangeLeaderboadRank);
                 gameManager.effectAudioSource.PlayOneShot(rankUpAudioClip);
                 yield return new WaitForSeconds(delayChangeLeaderboadRank);
