@@ -364,26 +364,28 @@ namespace RunnerGame
         IEnumerator BoxcollectionUpdate(int index)
         {
             effectAudioSource.PlayOneShot(correct);
+            TurnInfo turn = gameTurn[nowTurn];
+            Vector2 originPos = originBoxCollectionPos;
             // The box drops in, shows the collected sprite, then rises again; the next turn only
             // starts after the rise, once the turn's count reaches zero.
-            gameTurn[nowTurn].boxCollectionRect.DOAnchorPos(originBoxCollectionPos, 0.5f);
+            turn.boxCollectionRect.DOAnchorPos(originPos, 0.5f);
             yield return new WaitForSeconds(0.5f);
             // listAudioContent, collectImage and correctSprites are indexed in parallel with
             // listContent, so they need at least as many entries.
-            effectAudioSource.PlayOneShot(gameTurn[nowTurn].listAudioContent[index]);
-            gameTurn[nowTurn].collectImage[index].transform.DOScale(new Vector2(1.2f, 1.2f), 0.25f);
+            effectAudioSource.PlayOneShot(turn.listAudioContent[index]);
+            turn.collectImage[index].transform.DOScale(new Vector2(1.2f, 1.2f), 0.25f);
             yield return new WaitForSeconds(0.25f);
-            gameTurn[nowTurn].collectImage[index].sprite = gameTurn[nowTurn].correctSprites[index];
-            gameTurn[nowTurn].collectImage[index].transform.DOScale(Vector2.one, 0.25f); 
+            turn.collectImage[index].sprite = turn.correctSprites[index];
+            turn.collectImage[index].transform.DOScale(Vector2.one, 0.25f); 
             if(correctPartical != null)
             {
-                correctPartical.gameObject.transform.position = gameTurn[nowTurn].collectImage[index].gameObject.transform.position;
+                correctPartical.gameObject.transform.position = turn.collectImage[index].gameObject.transform.position;
                 correctPartical.Play();
             }
             yield return new WaitForSeconds(0.5f);
 
 
-            gameTurn[nowTurn].boxCollectionRect.DOAnchorPos(new Vector2(originBoxCollectionPos.x, originBoxCollectionPos.y + hightBoxCollectionMove), 0.5f);
+            turn.boxCollectionRect.DOAnchorPos(new Vector2(originPos.x, originPos.y + hightBoxCollectionMove), 0.5f);
             yield return new WaitForSeconds(0.5f);
             if (numberOfContentTurn == 0)
             {
