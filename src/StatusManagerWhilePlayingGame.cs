@@ -613,8 +613,8 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
 	
 	/// <summary>
 	/// This loads synchronously. It returns null when the platform is not story level 3, when the
-	/// bundle fails to open, or when StoryGameCtrl is missing. The caller adds that null to
-	/// listGame.
+	/// bundle fails to open, or when StoryGameCtrl is missing. The caller does not add a null
+	/// result to listGame.
 	/// </summary>
 	protected GameObject LoadStoryLvl3Game(eGamePlatform platformID, int gameID, string bundleData, Transform parent)
 	{
@@ -705,7 +705,10 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
 				else if (platform == 101)	// story
 				{
 					GameObject obj = LoadStoryLvl3Game((eGamePlatform)platform, partindex.listStepsId[i], dataPath, gameRoot);
-					listGame.Add(obj);
+					if (obj != null)
+					{
+						listGame.Add(obj);
+					}
 				}
 				else if (platform >= 200)	// external games
 				{
