@@ -102,8 +102,8 @@ namespace StoryGame
             mListCorrectWord.Clear();
             mDetailScore.Clear();
             mListWordScore.Clear();
-            // Splitting on single spaces turns double spaces into empty target words.
-            string[] tokens = mCorrectString.Split(' ');
+            // Splitting on spaces skips empty entries, so double spaces add no empty target words.
+            string[] tokens = mCorrectString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string ans in tokens)
             {
                 mListCorrectWord.Add(ans.ToLower());
@@ -432,13 +432,12 @@ namespace StoryGame
                                 }
                             }
 
-                            // Runs after the variant lookup and overwrites any earlier score below
-                            // 80, so a later, weaker attempt word can lower a partial score
-                            // already set for this target word.
+                            // Runs after the variant lookup for scores below 80 and keeps the
+                            // higher of the earlier partial score and this attempt word's score.
                             if (mListWordScore[ans] < 80)
                             {
                                 int point = CheckCharMatchCase(ans, word);
-                                mListWordScore[ans] = point;
+                                mListWordScore[ans] = Math.Max(mListWordScore[ans], point);
                             }
                         }
 
@@ -594,7 +593,9 @@ namespace StoryGame
                         CalculatePointOnReceiveText(alt.transcript);
                         if (IsAllCorrect())
                         {
+                            StopListion();
                             DeliverResult();
+                            return false;
                         }
                     }
                     else
@@ -602,7 +603,9 @@ namespace StoryGame
                         CalculatePointOnReceiveText(alt.transcript);
                         if (IsAllCorrect())
                         {
+                            StopListion();
                             DeliverResult();
+                            return false;
                         }
                     }
                 }
