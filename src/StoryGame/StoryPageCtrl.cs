@@ -187,11 +187,11 @@ using UnityEditor;
 			}
 			if (mIsRequireReading && !mIsCoverPage)
 			{
-				float invokeTime = mAudio.length;
+				float invokeTime = mAudio != null ? mAudio.length : 0f;
 				Invoke ("StartReadingPart", invokeTime);
 			} else {
 				mScore = 100;
-				float invokeTime = mAudio.length;
+				float invokeTime = mAudio != null ? mAudio.length : 0f;
 				Invoke ("PageDone", invokeTime);
 			}
 		}
@@ -529,6 +529,7 @@ using UnityEditor;
 			mRecordBtn.StopRecording ();
 			mSmartTeacher.StopListion ();
 			mTextFocusCtrl.ClearFocus ();
+			StopAllCoroutines ();
 			if (mCaculatePointSlave != null)
             {
 				StopCoroutine (mCaculatePointSlave);
