@@ -98,7 +98,7 @@ namespace StoryGame
 					}
 					else
 					{
-						updatedText = updatedText + "<color=#13c6f8>" + mListAttribute[i].mWord + "</color> ";
+						updatedText = updatedText + mListAttribute[i].mWord + " ";
 					}
 				}
 				mTextObj.text = updatedText;
