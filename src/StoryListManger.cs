@@ -74,14 +74,15 @@ public class StoryListManger : MonoBehaviour, ICategory
         // The list only reloads when the level changes, or on the first call.
         if (CurrentLevel != level || !initialized)
         {
+            // The page saved in jalnenixKeyInt is only reused on the first load; a new level starts
+            // at page 1.
+            var page = initialized ? 1 : DataManager.Instance.jalnenixKeyInt.currentPageStory;
             if (!initialized)
             {
                 initialized = true;
             }
             CurrentLevel = level;
-            // The page saved in jalnenixKeyInt is reused even when the level changes, so it may be
-            // past the end of the new level and show nothing.
-            LoadStories(level,DataManager.Instance.jalnenixKeyInt.currentPageStory);
+            LoadStories(level,page);
             PlayerPrefs.SetInt(key, level); 
         }
     }
@@ -206,10 +207,14 @@ public class StoryListManger : MonoBehaviour, ICategory
                 levelButtonsParent.GetChild(i).SetSiblingIndex(levelButtonsParent.GetChild(i).GetComponent<LevelButton>().levelID);
             }
             
-            // Destroy runs at the end of the frame, so older buttons are still children here.
-            // GetChild(startLevel) can pick an old one, or go out of range if the saved level is
-            // past the end.
-            levelButtonsParent.GetChild(startLevel).GetComponent<Button>().onClick.Invoke();
+            // Destroy runs at the end of the frame, so older buttons are still children here; the
+            // new button is taken from the group instead, and a saved level past the end falls
+            // back to the first level.
+            if (startLevel >= items.Count)
+            {
+                startLevel = 0;
+            }
+            group.elements[startLevel].GetComponent<Button>().onClick.Invoke();
             // The short delay lets the button switch and Destroy finish before the stories load.
             StartCoroutine(DelayLoadLevel(startLevel));
         }
@@ -254,6 +259,7 @@ public class StoryListManger : MonoBehaviour, ICategory
                 go.SetActive(true);
                 var story = listStory[i];
                 
+                ReleaseThumbnail(go);
                 // The remote URL keeps the original name; the local copy gets the id added.
                 var imgPath = LocalPathUtils.domain + story.thumbnailPath;
                 var imgLocalPath = Application.persistentDataPath + story.thumbnailPath;
@@ -328,8 +334,7 @@ public class StoryListManger : MonoBehaviour, ICategory
                 itemPool[i].SetActive(false);
                 // The hidden item's texture is destroyed so it is not kept in memory; the sprite
                 // is then cleared.
-                Destroy(itemPool[i].GetComponent<ProceduralImage>().sprite.texture);
-                itemPool[i].GetComponent<ProceduralImage>().sprite = null;
+                ReleaseThumbnail(itemPool[i]);
             }
         }
 
@@ -351,6 +356,20 @@ public class StoryListManger : MonoBehaviour, ICategory
         }
         return false;
     }
+    private readonly Dictionary<GameObject, string> thumbnailRequests = new Dictionary<GameObject, string>();
+
+    private void ReleaseThumbnail(GameObject go)
+    {
+        // Destroys the item's current texture, clears its sprite and drops any download it waits for.
+        thumbnailRequests.Remove(go);
+        var image = go.GetComponent<ProceduralImage>();
+        if (image.sprite != null)
+        {
+            Destroy(image.sprite.texture);
+            image.sprite = null;
+        }
+    }
+
     private void DownloadImage(string url, string savePath, GameObject target)
     {
         // Downloads are written only inside persistentDataPath; any other path is skipped.
@@ -358,6 +377,7 @@ public class StoryListManger : MonoBehaviour, ICategory
         {
             return;
         }
+        thumbnailRequests[target] = savePath;
         StartCoroutine(SaveResourceFile(url, savePath,target));
     }
 
@@ -374,8 +394,8 @@ public class StoryListManger : MonoBehaviour, ICategory
     {
         using(UnityWebRequest www = UnityWebRequest.Get(url))
         {
-            // A failed request may leave a partial file; it is not deleted, so File.Exists later
-            // treats it as cached.
+            // A failed request may leave a partial file; it is deleted so File.Exists later does
+            // not treat it as cached.
             www.disposeDownloadHandlerOnDispose = true;
             www.downloadHandler = new DownloadHandlerFile(localPath);
             yield return www.SendWebRequest();
@@ -383,13 +403,24 @@ public class StoryListManger : MonoBehaviour, ICategory
             // Check for errors 
             if (www.isNetworkError  ||  www.isHttpError )
             {
+                www.downloadHandler.Dispose();
+                if (File.Exists(localPath))
+                {
+                    File.Delete(localPath);
+                }
             }
             else
             {
-                // The texture is read back from the file the download handler wrote.
-                Texture2D tex2d = new Texture2D(1, 1);
-                tex2d.LoadImage(File.ReadAllBytes(localPath));
-                target.GetComponent<ProceduralImage>().sprite = tex2d.ToSprite();
+                // The texture is read back from the file the download handler wrote, and only
+                // shown if the item still waits for this file.
+                string pending;
+                if (thumbnailRequests.TryGetValue(target, out pending) && pending == localPath)
+                {
+                    thumbnailRequests.Remove(target);
+                    Texture2D tex2d = new Texture2D(1, 1);
+                    tex2d.LoadImage(File.ReadAllBytes(localPath));
+                    target.GetComponent<ProceduralImage>().sprite = tex2d.ToSprite();
+                }
             }
         }
     }
