@@ -72,6 +72,9 @@ public class SupermarketPaymentGame : ILorrorixGame
         await base.Init(level);
         // InitByBundle reads _level and _bundleData, so it runs after base.Init.
         InitByBundle();
+        // No item name is drawn twice, so at most one item per distinct name can be drawn.
+        maxItemScans = Mathf.Min(maxItemScans,
+            new HashSet<string>(itemScanConfig.ConvertAll(c => c.itemName)).Count);
         isGameDone = false;
         showChecklistPopupTime = 0;
         _barcodeScanner = GetComponentInChildren<BarcodeScanner>();
