@@ -233,7 +233,7 @@ namespace TestLoadGame
         private async UniTask InitGame(int level)
         {
             await UniTask.Delay(2000);
-            (_currentGame as SupermarketLobyGame).InitBundlePathList(_bundleData._listBundleGamePath);
+            (_currentGame as SupermarketLobyGame)?.InitBundlePathList(_bundleData._listBundleGamePath);
             await _currentGame.InitGame(level);
             _currentGame.gameObject.SetActive(true);
         }
@@ -270,6 +270,7 @@ namespace TestLoadGame
             _currentGame = game;
             if (_currentGame)
             {
+                _currentGame.BindEndGameCallback(GameEnded);
                 InitGame(1).Forget();
             }
         }
