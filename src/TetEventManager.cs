@@ -108,7 +108,7 @@ public class TetEventManager : MonoBehaviour
             mDailyOpened = PlayerPrefs.GetInt("DailyOpended", 0);
             // The first launch on a new event day gives one envelope, shows the popup and resets
             // both daily counters.
-            if (PlayerPrefs.GetInt("RewardDay", 0) < yearday)
+            if (PlayerPrefs.GetInt("RewardDay", 0) != yearday)
             {
                 ChangeAvalableOpen(1);
                 mHomePopup.SetActive(true);
