@@ -20,6 +20,11 @@ public class TetUnpinSticker : MonoBehaviour
 
     private bool mIsGuildingShow = false;
 
+    private void Awake()
+    {
+        mDefaultPos = GetComponent<RectTransform>().anchoredPosition;
+    }
+
     private void Start()
     {
         mPinPanel = transform.parent.gameObject;
