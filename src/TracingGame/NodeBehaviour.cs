@@ -90,7 +90,8 @@ namespace TracingGame
             if (_distance <= 0.3f && !_hasActivated)
             {
                 Deactive();
-                IsLocked = true;
+                if (_hasActivated)
+                    IsLocked = true;
             }
         }
 
