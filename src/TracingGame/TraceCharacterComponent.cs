@@ -89,19 +89,19 @@ namespace TracingGame
             _tracePainter.Fill();
             TraceCharacter.GetComponent<PopEffect>().DoPop();
             // Raising the event with the next index lets the following letter turn itself on.
-            GameManager.ChangingCharacter(++ActiveCharacterIndex);
+            GameManager.ChangingCharacter(ActiveCharacterIndex + 1);
         }
 
         public float AutoFillSpeed = 5f;
 
         /// <summary>
-        /// The UpdatedCharacter handler stays attached here, and AddEvent's call to Start attaches
-        /// another one.
+        /// Detaches the handlers, so that AddEvent's call to Start attaches each of them once again.
         /// </summary>
         public void RemoveEvent() 
         {
             _isInstantiated = false;
             GameManager.ChangingCharacter -= OnCharacterChanging;
+            GameManager.UpdatedCharacter -= SkipSpacing;
             _traceInput.OnAllGeometryFinish -= OnCharacterFinished;
         }
 
