@@ -21,6 +21,6 @@ public static class UniTaskExtensions
         {
             Debug.Log(e.Message);
         }
-        return await task;
+        return default(T);
     }
 }
