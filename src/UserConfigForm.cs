@@ -549,7 +549,7 @@ public class UserConfigForm : MonoBehaviour
     bool CheckValidInputEmail(string textInput)
     {
         // EX: "aaa-bbb.ccc.ddd@abc123.com"
-        bool isValid =  new System.Text.RegularExpressions.Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$").IsMatch(textInput);
+        bool isValid =  new System.Text.RegularExpressions.Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$").IsMatch(textInput);
         if (isValid) return true;
         return false;
     }
