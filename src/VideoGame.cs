@@ -225,6 +225,8 @@ public class VideoGame : MonoBehaviour
     void OnMovieFinished(VideoPlayer player)
     {
         Debug.Log("Event for movie end called: " + typeVideo);
+        if (player.isLooping)
+            return;
         player.Stop();
         FindObjectOfType<StatusManagerWhilePlayingGame>().HideSkipVideoButton();
         vp.targetTexture.DiscardContents();
