@@ -66,6 +66,8 @@ public class VideoGameTT : MonoBehaviour
     }
     void OnMovieFinished(VideoPlayer player)
     {
+        if (player.isLooping)
+            return;
         player.Stop();
         btnBack.SetActive(true);
         vp.targetTexture.DiscardContents();
