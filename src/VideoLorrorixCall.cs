@@ -296,7 +296,9 @@ public class VideoLorrorixCall : MonoBehaviour
                 }
            
 
-                // Assumes a unit follows idUnit in the list.
+                // Nothing further when no unit follows idUnit in the list.
+                if (_unitIndex + 1 >= APIRequest.instance.dataUnit.data.Count)
+                    return;
                 var nextUnit = APIRequest.instance.dataUnit.data[_unitIndex + 1];
            
                 int numberNextLessonCompleted = 0;
@@ -392,6 +394,8 @@ public class VideoLorrorixCall : MonoBehaviour
                     UsingFirebaseAnalytic.instance.CompletedTrialUnit();
                 }
 
+                if (_unitIndex + 1 >= APIRequest.instance.dataUnit.data.Count)
+                    return;
                 var nextUnit = APIRequest.instance.dataUnit.data[_unitIndex + 1];
                 int numberNextLessonCompleted = 0;
                 for(int i=0;i < nextUnit.lessons.Count - 1; i++)
