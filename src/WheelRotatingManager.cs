@@ -15,6 +15,7 @@ public class WheelRotatingManager:MonoBehaviour
     List<Transform> wheels;
     TransformAccessArray wheelsArray;
     WheelRotateJob rotateJob;
+    JobHandle rotateHandle;
     private void Awake()
     {
         scroll = GetComponent<MyScrollRect>();
@@ -41,13 +42,15 @@ public class WheelRotatingManager:MonoBehaviour
             // This is an absolute angle in degrees. For example, position 0.5 gives 7500, which is
             // 300 degrees.
             rotateJob.delta = scroll.horizontalNormalizedPosition * 15000;
-            rotateJob.Schedule(wheelsArray);
+            rotateHandle.Complete();
+            rotateHandle = rotateJob.Schedule(wheelsArray);
         }
     }
     private void OnDisable()
     {
         if (wheelsArray.isCreated)
         {
+            rotateHandle.Complete();
             wheelsArray.Dispose();
         }
     }
