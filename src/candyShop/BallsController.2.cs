@@ -12,6 +12,8 @@ namespace candyShop
 
         private Transform storageTransform;
 
+        private float lastSpawnTime;
+
         private void Awake()
         {
             storageTransform = this.transform.Find("Balls/Storage");
@@ -30,10 +32,10 @@ namespace candyShop
 
         public void SpawnBall(string color)
         {
-            // This compares against the total game time, not the time since the last ball. After
-            // the first 0.1 s, every call spawns a ball.
-            if (Time.time > CandyShop.Instance.ballSpawnDelay && ObjectPooling.Instance != null)
+            // This compares against the time since the last ball was spawned.
+            if (Time.time - lastSpawnTime > CandyShop.Instance.ballSpawnDelay && ObjectPooling.Instance != null)
             {
+                lastSpawnTime = Time.time;
                 GameObject ball = ObjectPooling.Instance.getObjectFromPool(ballPrefab, transform);
                 ball.transform.position = transform.position;
 
