@@ -24,8 +24,8 @@ namespace candyShop
             AnimationClip[] clips = animator.runtimeAnimatorController.animationClips; // Lấy thông tin về các animation clip trong Animator Controller
             foreach (AnimationClip clip in clips)
             {
-                // Each clip overwrites the value, so only the last clip's bounds are used.
-                animationDuration = Mathf.Sqrt(Mathf.Pow(clip.localBounds.size.x, 2) + Mathf.Pow(clip.localBounds.size.y, 2));
+                // Each clip overwrites the value, so only the last clip's length is used.
+                animationDuration = clip.length;
             }
 
             Debug.Log("Animation duration: " + animationDuration);
