@@ -140,7 +140,7 @@ namespace candyShop
 
         protected override void Resume()
         {
-            base.Pause();
+            base.Resume();
             this.ResumeBackGroundMusic();
         }
 
