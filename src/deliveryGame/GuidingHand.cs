@@ -65,11 +65,13 @@ namespace deliveryGame
         public void FadeIn()
         {
             fadeIn = true;
+            fadeOut = false;
         }
 
         public void FadeOut()
         {
             fadeOut = true;
+            fadeIn = false;
         }
         #endregion
     }
