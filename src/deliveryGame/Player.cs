@@ -474,9 +474,10 @@ namespace deliveryGame
         public async Task PlayShakeAnimationAsync()
         {
             AudioManager.Instance.Play("hitObstacle");
-            // The shake tween is not awaited, so the method returns at once and the busy flag
-            // clears before the 0.2 s shake ends.
+            // The shake tween is not awaited; the delay matches its duration, so the busy flag
+            // clears only after the shake ends.
             transform.DOShakePosition(m_fShakeDuration, m_fShakeStrength);
+            await UniTask.Delay((int)(m_fShakeDuration * 1000));
         }
 
         public async Task AvoidingObstacle(string laneName)
