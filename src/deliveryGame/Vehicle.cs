@@ -111,13 +111,15 @@ namespace deliveryGame
             {
                 m_isAvoidingOtherVehicle = true;
                 m_bShouldMove = false;
-                // Mid lane always takes this branch, so a mid-lane vehicle only ever tries to move
-                // up.
+                // Mid lane always takes this branch; it tries up first, then down if the lane above
+                // is taken.
                 if (m_laneID == LANE_ID.MID_LANE || m_laneID == LANE_ID.BOTTOM_LANE)
                 {
-                    // If the lane above is taken, nothing waits here and movement resumes at once.
+                    // If no free lane is found, nothing waits here and movement resumes at once.
                     if (!ThereIsVehicleUp())
                         await SwitchLaneUpAsync();
+                    else if (m_laneID == LANE_ID.MID_LANE && !ThereIsVehicleDown())
+                        await SwitchLaneDownAsync();
                 }
                 else if (m_laneID == LANE_ID.MID_LANE || m_laneID == LANE_ID.TOP_LANE)
                 {
@@ -138,7 +140,7 @@ namespace deliveryGame
             // Restores the mass that moving backward doubled, so forward force gives full
             // acceleration.
             rigidbody2D.mass = m_fMass;
-            rigidbody2D.AddForce(Vector2.right * m_fForce);
+            rigidbody2D.AddForce(Vector2.right * m_fForce * (Time.deltaTime / Time.fixedDeltaTime));
         }
 
         public void MoveBackward()
@@ -146,7 +148,7 @@ namespace deliveryGame
             // Heavier mass under the same force slows the backward drift; with factor 2 it
             // accelerates at half rate.
             rigidbody2D.mass = m_fMass * m_fFactor;
-            rigidbody2D.AddForce(-Vector2.right * m_fForce);
+            rigidbody2D.AddForce(-Vector2.right * m_fForce * (Time.deltaTime / Time.fixedDeltaTime));
         }
 
         public bool ThereIsVehicleBefore()
