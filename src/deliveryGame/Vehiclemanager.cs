@@ -28,6 +28,7 @@ namespace deliveryGame
         private bool m_bCanSpawnNewItem;
 
         private float m_fDelayTime;
+        private int m_iMoveStateVersion;
 
         private void Awake()
         {
@@ -165,8 +166,10 @@ namespace deliveryGame
             if (m_bShouldMoveback)
             {
                 m_bShouldMoveback = false;
+                int version = m_iMoveStateVersion;
                 await UniTask.Delay((int)(1000 * duration));
-                m_bShouldMoveback = true;
+                if (version == m_iMoveStateVersion)
+                    m_bShouldMoveback = true;
 
             }
 
@@ -178,6 +181,7 @@ namespace deliveryGame
         }
         public void OnPlayerDelivering()
         {
+            m_iMoveStateVersion++;
             m_bCanSpawnNewItem = false;
             m_bShouldMoveback = false;
         }
@@ -197,6 +201,7 @@ namespace deliveryGame
         /// </summary>
         public void OnPlayerStop()
         {
+            m_iMoveStateVersion++;
             m_bCanSpawnNewItem = false;
             m_bShouldMoveback = false;
             ResetSpawnTime();
