@@ -47,9 +47,10 @@ namespace packingGame{
      
             if(transform.childCount > 0){
                 // The last child is used as the target for the guiding-hand demo; it gets a new
-                // shape but keeps the name from the loop.
+                // shape and the name that matches it.
                 guidingBox = transform.GetChild(transform.childCount - 1);
                 KeyValuePair<string, Sprite> keyValuePair = GetRandomNameAndSprite();
+                guidingBox.name = keyValuePair.Key;
                 guidingBox.GetComponent<Box>().SetShape(keyValuePair.Value);
             }
         }
