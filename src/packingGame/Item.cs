@@ -57,6 +57,7 @@ namespace packingGame{
             image.SetNativeSize();
             isChosedCorrectBox = false;
             correctBox = null;
+            incorrectBox = null;
         }
 
         void OnMouseDrag()
