@@ -238,6 +238,11 @@ namespace packingGame
             await UniTask.Delay((int)(AudioManager.Instance.PlayCongratSound() * 1000) + 1500);
             AudioManager.Instance.Play("victory");
             await UniTask.Delay((int)(AudioManager.Instance.GetSoundLength("victory") * 1000 + 1000));
+            if (this == null)
+            {
+                return;
+            }
+
             ShowResultPopup();
         }
 
