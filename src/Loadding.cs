@@ -116,7 +116,7 @@ public class Loadding : MonoBehaviour
             PanelHome.SetActive(true);
             if (APIRequest.instance.profileUser.data != null)
             {
-                if (APIRequest.instance.profileUser.data.levelInfos.ContainsKey(DataManager.Instance.getIdLevel().ToString()))
+                if (APIRequest.instance.profileUser.data.levelInfos != null && APIRequest.instance.profileUser.data.levelInfos.ContainsKey(DataManager.Instance.getIdLevel().ToString()))
                 {
                     HomeManager.instance.totalWordLearned = APIRequest.instance.profileUser.data.levelInfos[DataManager.Instance.getIdLevel().ToString()].totalWordLearned;
                     HomeManager.instance.totalSentenceLearned = APIRequest.instance.profileUser.data.profileStatistical.totalSentenceLearned;
@@ -131,7 +131,7 @@ public class Loadding : MonoBehaviour
             int amountLessonLearned = 0;
             if (APIRequest.instance.profileUser.data != null)
             {
-                if (APIRequest.instance.profileUser.data.levelInfos.ContainsKey(DataManager.Instance.getIdLevel().ToString()))
+                if (APIRequest.instance.profileUser.data.levelInfos != null && APIRequest.instance.profileUser.data.levelInfos.ContainsKey(DataManager.Instance.getIdLevel().ToString()))
                 {
                     amountLessonLearned = APIRequest.instance.profileUser.data.levelInfos[DataManager.Instance.getIdLevel().ToString()].lessonFinished.Count;
                 }
