@@ -3332,7 +3332,7 @@ public class HomeManager : MonoBehaviour
 
     public void CheckStatusLevelCurrent()
     {
-        if (APIRequest.instance.profileUser.data != null)
+        if (APIRequest.instance.profileUser.data != null && APIRequest.instance.profileUser.data.levelInfos != null)
         {
             foreach (KeyValuePair<string, LevelInfo> pair in APIRequest.instance.profileUser.data.levelInfos)
             {
