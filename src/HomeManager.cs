@@ -1901,6 +1901,10 @@ public class HomeManager : MonoBehaviour
                         // The domain is stripped, so the cache path mirrors the server path under
                         // persistentDataPath.
                         localPath = localPath.Replace(domain, "");
+                        if (localPath.Contains("://"))
+                        {
+                            localPath = new Uri(localPath).AbsolutePath;
+                        }
                         filepath = Application.persistentDataPath + localPath;
 
                     }
