@@ -739,9 +739,9 @@ public class GameKeoThaController : MonoBehaviour
             playAniTrue();
             SoundManager.instance.PlayFxSound("right");
             yield return new WaitForSeconds(0.5f);
-            // Find returns null when no clip has that name, and reading .audio then throws. The
-            // null check below covers only a found entry whose audio is missing.
-            var clip = GameDataPool.resources[this.gameId.ToString()].allAudio[$"step{id.ToString()}"].Find(a=>a.resourceName.Equals(stt.ToString())).audio;
+            // Find returns null when no clip has that name, and the clip is then null too, so no
+            // sound plays.
+            var clip = GameDataPool.resources[this.gameId.ToString()].allAudio[$"step{id.ToString()}"].Find(a=>a.resourceName.Equals(stt.ToString()))?.audio;
             if(clip != null)
             {
                 SoundManager.instance.PlayClip(clip);
