@@ -422,7 +422,8 @@ namespace Game_1_Demo
                     SoundManager.instance.PlayFxSound("wrong");
                     yield return new WaitForSeconds(0.5f);
                     // After a wrong tap the other buttons are re-enabled twice, once right away
-                    // and again after the answer clip. The tapped wrong button stays disabled.
+                    // and again after the answer clip unless the right one was tapped by then.
+                    // The tapped wrong button stays disabled.
                     for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                     {
                         if (i == result) continue;
@@ -431,6 +432,7 @@ namespace Game_1_Demo
 
                     yield return StartCoroutine(PlayAnswerClip(idQuesAns, result, () =>
                     {
+                        if (!form.btn[ResultQA.res].enabled) return;
                         for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                         {
                             if (i == result) continue;
