@@ -236,7 +236,9 @@ public class HomeManager : MonoBehaviour
         mIsWin7_Build = AppConfig.GetInstance().mIsWin7Build;
         
         // Win32 ShowWindow with 3 maximises the active window.
+#if UNITY_STANDALONE_WIN || UNITY_EDITOR_WIN
         ShowWindow(GetActiveWindow(), 3);
+#endif
         LocalStickerProfile.Instance.LoadProfile();
         TetEventManager.Instance.CheckAndEnableEvent();
         if (DataManager.Instance.jalnenixKeyBool.isBuildAndroidNative_IOS == false)
