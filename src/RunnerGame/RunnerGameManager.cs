@@ -366,8 +366,9 @@ namespace RunnerGame
             effectAudioSource.PlayOneShot(correct);
             TurnInfo turn = gameTurn[nowTurn];
             Vector2 originPos = originBoxCollectionPos;
+            bool isLastItem = numberOfContentTurn == 0;
             // The box drops in, shows the collected sprite, then rises again; the next turn only
-            // starts after the rise, once the turn's count reaches zero.
+            // starts after the rise of the item that brought the turn's count to zero.
             turn.boxCollectionRect.DOAnchorPos(originPos, 0.5f);
             yield return new WaitForSeconds(0.5f);
             // listAudioContent, collectImage and correctSprites are indexed in parallel with
@@ -387,7 +388,7 @@ namespace RunnerGame
 
             turn.boxCollectionRect.DOAnchorPos(new Vector2(originPos.x, originPos.y + hightBoxCollectionMove), 0.5f);
             yield return new WaitForSeconds(0.5f);
-            if (numberOfContentTurn == 0)
+            if (isLastItem)
             {
                 NextTurn(false);
             }
