@@ -52,7 +52,7 @@ namespace RunnerCategory
             int rand = Random.Range(0, listNameObj.Count);
             // Pooled copies are looked up by their instantiated name, hence the "(Clone)" suffix.
             GameObject temp = ObjectPooler.SharedInstance.GetPooledObject(listNameObj[rand] + "(Clone)");
-            LastObjSpawn = temp.name;
+            LastObjSpawn = listNameObj[rand];
             listNameObj.RemoveAt(rand);
             temp.SetActive(true);
             temp.GetComponent<GroundObjControler>().SetupReady();
@@ -67,8 +67,8 @@ namespace RunnerCategory
         {
             if (Random.Range(0, rateNoCoin) != 0)
             {
-                // LastObjSpawn carries the "(Clone)" suffix, so objCantSpawnCoin must be given
-                // with it to ever match.
+                // LastObjSpawn holds the listed name without the "(Clone)" suffix, as
+                // objCantSpawnCoin is given.
                 if (!LastObjSpawn.Equals(objCantSpawnCoin))
                 {
                     yield return new WaitForSeconds(coinSpawnDelay);
