@@ -224,12 +224,12 @@ namespace DuaNgua_Ver2
             yield return new WaitForSeconds(1f);
 
             // These moves use playerStart indexes 0 to 2, so at least three rows are needed.
-            playerStart[0].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
-            playerStart[2].myRect.DOLocalMove(leaderboardRects[2], delayChangeLeaderboadRank);
+            playerStart[0].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
+            playerStart[2].myRect.DOAnchorPos(leaderboardRects[2], delayChangeLeaderboadRank);
 
             yield return new WaitForSeconds(delayChangeLeaderboadRank);
-            playerStart[0].myRect.DOLocalMove(leaderboardRects[0], delayChangeLeaderboadRank);
-            playerStart[1].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
+            playerStart[0].myRect.DOAnchorPos(leaderboardRects[0], delayChangeLeaderboadRank);
+            playerStart[1].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
 
             yield return new WaitForSeconds(delayChangeLeaderboadRank);
 
