@@ -55,11 +55,13 @@ namespace candyShop
         public void FadeIn()
         {
             this.fadeIn = true;
+            this.fadeOut = false;
         }
 
         public void FadeOut()
         {
             this.fadeOut = true;
+            this.fadeIn = false;
         }
     }
 }
