@@ -380,14 +380,15 @@ namespace deliveryGame
         }
 
         /// <summary>
-        /// Stops for duration seconds, e.g. 0.8 gives 800 ms, then resumes through OnPlayerMove,
-        /// which does nothing but sound if the game ended meanwhile.
+        /// Stops for duration seconds, e.g. 0.8 gives 800 ms, then resumes through OnPlayerMove
+        /// unless a delivery began meanwhile; OnPlayerMove does nothing but sound if the game ended.
         /// </summary>
         public async void OnPlayerHitOtherVehicle(float duration)
         {
             OnPlayerStop();
             await UniTask.Delay((int) (duration * 1000));
-            OnPlayerMove();
+            if (!m_bIsDelivering)
+                OnPlayerMove();
         }
         #endregion
     }
