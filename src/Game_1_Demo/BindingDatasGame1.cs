@@ -191,6 +191,7 @@ namespace Game_1_Demo
                     Debug.Log("Wait for helper!");
                     // The hint hand is scheduled only when none exists yet, which avoids stacking
                     // hands across rounds. The existing one is hidden at round start.
+                    checkTimeToHelp = false;
                     StartCoroutine(WaitForShowHelp(ShowHelper));
                 }
             }
@@ -303,6 +304,7 @@ namespace Game_1_Demo
                 if (!CheckHelperExist())
                 {
                     Debug.Log("Wait for helper!");
+                    checkTimeToHelp = false;
                     StartCoroutine(WaitForShowHelp(ShowHelper));
                 }
             }
@@ -681,8 +683,8 @@ namespace Game_1_Demo
         private IEnumerator WaitForShowHelp(Action<bool> action)
         {
             var elapsedTime = 0f;
-            // The same pattern applies with a 3 second limit. Any tap sets checkTimeToHelp, which
-            // cancels the hint for good because the flag is never cleared in this class.
+            // The same pattern applies with a 3 second limit. A tap sets checkTimeToHelp, which
+            // cancels this wait's hint; the flag is cleared before each wait.
             while (elapsedTime <= 3)
             {
                 if (!checkTimeToHelp)
