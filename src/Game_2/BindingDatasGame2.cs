@@ -226,6 +226,7 @@ namespace Game_2
                 if (!CheckHelperExist())
                 {
                     Debug.Log("Wait for helper!");
+                    checkTimeToHelp = false;
                     StartCoroutine(WaitForShowHelp(ShowHelper));
                 }
             }
