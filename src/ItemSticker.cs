@@ -214,7 +214,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
             DownloadHandlerFile downloadHandler = new DownloadHandlerFile(localPath);
-            // An aborted download deletes its partial file, so a broken file is not taken as
+            // An aborted or failed download deletes its file, so a broken file is not taken as
             // cached on the next call.
             downloadHandler.removeFileOnAbort = true;
             www.downloadHandler = downloadHandler;
@@ -230,6 +230,14 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
                 else
                 {
                     StartCoroutine(LoadAudio(localPath));
+                }
+            }
+            else
+            {
+                www.downloadHandler.Dispose();
+                if (File.Exists(localPath))
+                {
+                    File.Delete(localPath);
                 }
             }
         }
