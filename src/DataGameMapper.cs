@@ -2981,7 +2981,7 @@ public class DataGameMapper
             packFile = dataGame.pack_file_window;
 
             // An existing file counts as loaded and is not downloaded again. A partial file is
-            // never left behind, because SaveFile removes it on abort.
+            // never left behind, because SaveFile removes it on abort or error.
             if (!File.Exists(path))
             {
                 // Up to four attempts. fileLoaded is advanced only on success.
@@ -3260,9 +3260,9 @@ public class DataGameMapper
 
     /// <summary>
     /// Streams the response straight to localPath, creating the folder first. removeFileOnAbort
-    /// deletes a partial file if the request is aborted, so an existing file can be treated as
-    /// complete. Returns false, after reporting the error, on an exception, a network error or an
-    /// HTTP error.
+    /// deletes a partial file if the request is aborted, and a network or HTTP error deletes what
+    /// was written, so an existing file can be treated as complete. Returns false, after reporting
+    /// the error, on an exception, a network error or an HTTP error.
     /// </summary>
     async UniTask<bool> SaveFile(string url, string localPath)
     {
@@ -3301,6 +3301,7 @@ public class DataGameMapper
                 errorTimesDownload++;
                 DeliverDownloadError(url, -1, www.error.ToString());
                 www.Dispose();
+                File.Delete(localPath);
                 return false;
             }
 
