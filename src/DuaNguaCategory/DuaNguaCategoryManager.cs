@@ -577,13 +577,13 @@ namespace DuaNguaCategory
             // extra pair of moves gives first place on a full collection.
             if (countCollect > 1)
             {
-                playerStart[0].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
-                playerStart[2].myRect.DOLocalMove(leaderboardRects[2], delayChangeLeaderboadRank);
+                playerStart[0].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
+                playerStart[2].myRect.DOAnchorPos(leaderboardRects[2], delayChangeLeaderboadRank);
                 yield return new WaitForSeconds(delayChangeLeaderboadRank);
                 if (countCollect == checkCollectionbox.Count)
                 {
-                    playerStart[0].myRect.DOLocalMove(leaderboardRects[0], delayChangeLeaderboadRank);
-                    playerStart[1].myRect.DOLocalMove(leaderboardRects[1], delayChangeLeaderboadRank);
+                    playerStart[0].myRect.DOAnchorPos(leaderboardRects[0], delayChangeLeaderboadRank);
+                    playerStart[1].myRect.DOAnchorPos(leaderboardRects[1], delayChangeLeaderboadRank);
                     yield return new WaitForSeconds(delayChangeLeaderboadRank);
                 }
             }
