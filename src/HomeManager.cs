@@ -1602,7 +1602,9 @@ public class HomeManager : MonoBehaviour
         Bird.SetActive(false);
         yield return new WaitForSeconds(0.05f);
         
+#if UNITY_STANDALONE_WIN || UNITY_EDITOR_WIN
         ShowWindow(GetActiveWindow(), 3);
+#endif
         if (mIsWin7_Build == true && checkInitSpeechPC == false)
         {
             StartCoroutine(InitSpeechPC());
