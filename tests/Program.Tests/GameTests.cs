@@ -222,6 +222,7 @@ namespace Program.Tests
             TapPicture(game, "dog");
             WaitFor<GameFlashCardManager>(10);
             Assert.Equal(100, APIRequest.instance.upPoint.steps["5013"].point);
+            Assert.Equal(100, APIRequest.instance.upPoint.steps["5013"].result["0"].point);   // the last round's own result
         }
 
         /// <summary>Part 10013, type 14 (flash cards): each card's word plays; the cards turn by themselves every
@@ -439,6 +440,11 @@ namespace Program.Tests
 
             Game.Do("click GameManager.OpenGame"); // nothing typed
             Assert.Equal("Vui lòng nhập Id Game", screen.ErrorIdGame.text);
+
+            Game.Do("click GameManager.OpenGame 999999"); // no such exercise: the request fails, the loading cover goes
+            Assert.True(screen.Loadding.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => screen.ErrorIdGame.text == "Loi~ API", 5));
+            Assert.False(screen.Loadding.activeSelf);
 
             APIRequest.instance.dicData.Remove("5013");
             Game.Do("type GameManager.inputIdGame 5013");

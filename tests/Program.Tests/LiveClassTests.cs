@@ -186,6 +186,21 @@ namespace Program.Tests
         /// <summary>A free user joins the class that is live now: its detail (liveClass/detail), then the Game scene with
         /// the class's video from its join point, which runs to its end: the final panel, then Home.</summary>
         [Fact]
+        public void VideoSkippingAGameAndItsRankingStillShowsTheNextGame()
+        {
+            var (folder, _, _) = NewAccount(true);
+            OpenLiveClassList(folder);
+            Press(Card(7001));
+            Game.Do("press BtnXemLai");
+            Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 20));
+            UnityEngine.Video.VideoPlayer video = null;
+            Assert.True(EngineHost.RunUntil(() => (video = Game.Find<UnityEngine.Video.VideoPlayer>()) != null && video.isPlaying, 10));
+            video.time = 28;   // past game 5401 (5 s) and its ranking (15 s), into game 5402 (25-35 s)
+            Assert.True(EngineHost.RunUntil(() => Game.Find<MiniGameFrameWork.EduMiniGame>() != null, 4));
+            Assert.Null(Game.Find<Game_1_Demo.BindingDatasGame1>());
+        }
+
+        [Fact]
         public void FreeUserJoinsTheLiveClass()
         {
             var (free, _, _) = NewAccount(false);

@@ -287,6 +287,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BackToTheLessonsCancelsTheNextPartsAutoOpen()
+        {
+            Account a = NewAccount(FreePartsLeftToday(2));
+            Score(a, 30111);
+            MathManager math = EnterMath(a.Folder);
+            Assert.True(OpenLesson(math, 0));
+            Assert.True(math.mathParts[1].isCurrentActive);
+            Game.Do("click MathManager.OnClickBackToLesson");
+            int partRequests = Requests("part");
+            EngineHost.RunFor(6);
+            Assert.Equal("Math", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(partRequests, Requests("part"));
+            Assert.Null(Popup());
+        }
+
+        [Fact]
         public void ReportPanelAndBackToEnglish()
         {
             MathManager math = EnterMath(NewAccount().Folder);

@@ -161,8 +161,8 @@ namespace Program.Tests
             Assert.True(PartEnded());
         }
 
-        /// <summary>The letters that take a stroke now: input on and not yet traced (a traced letter's painter is off;
-        /// its input may come back on, as it answers the next letter's index too).</summary>
+        /// <summary>The letters that take a stroke now: input on and not yet traced (a traced letter's painter is
+        /// off).</summary>
         static string Traceable()
         {
             return string.Concat(Object.FindObjectsOfType<TraceCurve.TraceInput>().Where(t => t.isActiveAndEnabled && t.GetComponent<TraceCurve.TracePainter>().enabled).Select(t => t.gameObject.name.Substring(0, 1)));
@@ -186,6 +186,11 @@ namespace Program.Tests
             foreach (string letter in "catsun".Select(c => c.ToString()))
             {
                 Assert.True(EngineHost.RunUntil(() => Traceable() == letter, 15), "due: " + letter + ", traceable: " + Traceable());
+                if (letter == "a")
+                {
+                    EngineHost.RunFor(1);   // the traced "c" takes no more input
+                    Assert.False(Object.FindObjectsOfType<TraceCurve.TraceInput>().First(i => i.gameObject.name.StartsWith("c")).enabled);
+                }
                 if (letter == "c")
                 {
                     Game.Do("mouse c(Clone)/Start c(Clone)");   // a stroke that stops short, in the letter's middle
@@ -324,6 +329,27 @@ namespace Program.Tests
             Assert.Equal(100, Step(5108).result["0"].point);
             Assert.Equal(25, Step(5108).result["1"].point);   // the turn's best try
             Assert.Equal(62, Step(5108).point);
+            Assert.True(PartEnded());
+        }
+
+        /// <summary>The sack race's turns run out before the player reaches the last slot: the game ends there.</summary>
+        [Fact]
+        public void SackRaceEndsWhenTheTurnsRunOutBeforeTheLastSlot()
+        {
+            OpenPart(10045, "L1U02B01P04", 1004);
+            Assert.True(EngineHost.RunUntil(() => Game.Find<Lv5_NhayBaoBo.GameController>() != null, 60));
+            Lv5_NhayBaoBo.GameController race = Game.Find<Lv5_NhayBaoBo.GameController>();
+            int Listening() { return Game.Log.Count(l => l.StartsWith("START RECORD")); }
+            Assert.True(EngineHost.RunUntil(() => Listening() == 1, 30));
+            Game.Do("say dog");
+            Assert.True(EngineHost.RunUntil(() => Listening() == 2, 30));
+            EngineHost.RunFor(8);   // the first turn is failed: one slot
+            Assert.True(EngineHost.RunUntil(() => Listening() == 3, 30));
+            Game.Do("say moon");
+            Assert.True(EngineHost.RunUntil(() => Listening() == 4, 30));
+            EngineHost.RunFor(8);   // the last turn is failed: one slot more
+            Assert.True(EngineHost.RunUntil(() => Step(5108).result.Count == 2, 30));
+            Assert.Equal(2, race.curSlot);
             Assert.True(PartEnded());
         }
 

@@ -69,6 +69,23 @@ namespace Program.Tests
 
         /// <summary>A sticker moved on the page is saved when leaving it and placed there again when it opens;
         /// a saved position outside the page (|x| &gt; 600) falls back to the sticker's default.</summary>
+        /// <summary>The album opened without the button (as the add-sticker pop-up opens it) takes its loading cover off
+        /// once the topics are in.</summary>
+        [Fact]
+        public void AlbumOpenedWithoutTheButtonHidesItsLoadingCover()
+        {
+            var (free, _, _) = LiveClassTests.NewAccount(false);
+            Game.Start(free);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            Assert.True(EngineHost.RunUntil(() => APIRequest.instance.dataHome != null, 10));
+            Game.Do("click HomeManager.OnClickButtonSticker False");
+            Assert.True(Game.RunUntilScene("HomeSticker"));
+            Game.Do("wait 1");
+            Assert.Equal(2, Topics().Length);
+            Assert.False(Game.Find<PanelSticker>().Loading.activeSelf);
+        }
+
         [Fact]
         public void StickerPositionIsSavedAndReadBack()
         {
