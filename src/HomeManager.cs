@@ -236,7 +236,9 @@ public class HomeManager : MonoBehaviour
         mIsWin7_Build = AppConfig.GetInstance().mIsWin7Build;
         
         // Win32 ShowWindow with 3 maximises the active window.
+#if UNITY_STANDALONE_WIN || UNITY_EDITOR_WIN
         ShowWindow(GetActiveWindow(), 3);
+#endif
         LocalStickerProfile.Instance.LoadProfile();
         TetEventManager.Instance.CheckAndEnableEvent();
         if (DataManager.Instance.jalnenixKeyBool.isBuildAndroidNative_IOS == false)
@@ -1600,7 +1602,9 @@ public class HomeManager : MonoBehaviour
         Bird.SetActive(false);
         yield return new WaitForSeconds(0.05f);
         
+#if UNITY_STANDALONE_WIN || UNITY_EDITOR_WIN
         ShowWindow(GetActiveWindow(), 3);
+#endif
         if (mIsWin7_Build == true && checkInitSpeechPC == false)
         {
             StartCoroutine(InitSpeechPC());
@@ -1901,6 +1905,10 @@ public class HomeManager : MonoBehaviour
                         // The domain is stripped, so the cache path mirrors the server path under
                         // persistentDataPath.
                         localPath = localPath.Replace(domain, "");
+                        if (localPath.Contains("://"))
+                        {
+                            localPath = new Uri(localPath).AbsolutePath;
+                        }
                         filepath = Application.persistentDataPath + localPath;
 
                     }
@@ -3332,7 +3340,7 @@ public class HomeManager : MonoBehaviour
 
     public void CheckStatusLevelCurrent()
     {
-        if (APIRequest.instance.profileUser.data != null)
+        if (APIRequest.instance.profileUser.data != null && APIRequest.instance.profileUser.data.levelInfos != null)
         {
             foreach (KeyValuePair<string, LevelInfo> pair in APIRequest.instance.profileUser.data.levelInfos)
             {

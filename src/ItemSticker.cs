@@ -201,17 +201,26 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
         }
     }
 
+    private readonly HashSet<string> mDownloading = new HashSet<string>();
+
+    void OnDisable()
+    {
+        // Coroutines stop when the object is disabled, so no download is still running.
+        mDownloading.Clear();
+    }
+
     private IEnumerator SaveResourceFile(string type, string url, string localPath)
     {
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
             DownloadHandlerFile downloadHandler = new DownloadHandlerFile(localPath);
-            // An aborted download deletes its partial file, so a broken file is not taken as
+            // An aborted or failed download deletes its file, so a broken file is not taken as
             // cached on the next call.
             downloadHandler.removeFileOnAbort = true;
             www.downloadHandler = downloadHandler;
             www.timeout = 2;
             yield return www.SendWebRequest();
+            mDownloading.Remove(localPath);
             if (!www.isNetworkError && !www.isHttpError)
             {
                 if (type.Equals("img"))
@@ -221,6 +230,14 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
                 else
                 {
                     StartCoroutine(LoadAudio(localPath));
+                }
+            }
+            else
+            {
+                www.downloadHandler.Dispose();
+                if (File.Exists(localPath))
+                {
+                    File.Delete(localPath);
                 }
             }
         }
@@ -244,7 +261,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
                 StartCoroutine(LoadAudio(localPath));
             }
         }
-        else
+        else if (mDownloading.Add(localPath))
         {
             StartCoroutine(SaveResourceFile(type, url, localPath));
         }

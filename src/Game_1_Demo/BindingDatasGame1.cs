@@ -191,6 +191,7 @@ namespace Game_1_Demo
                     Debug.Log("Wait for helper!");
                     // The hint hand is scheduled only when none exists yet, which avoids stacking
                     // hands across rounds. The existing one is hidden at round start.
+                    checkTimeToHelp = false;
                     StartCoroutine(WaitForShowHelp(ShowHelper));
                 }
             }
@@ -303,6 +304,7 @@ namespace Game_1_Demo
                 if (!CheckHelperExist())
                 {
                     Debug.Log("Wait for helper!");
+                    checkTimeToHelp = false;
                     StartCoroutine(WaitForShowHelp(ShowHelper));
                 }
             }
@@ -422,7 +424,8 @@ namespace Game_1_Demo
                     SoundManager.instance.PlayFxSound("wrong");
                     yield return new WaitForSeconds(0.5f);
                     // After a wrong tap the other buttons are re-enabled twice, once right away
-                    // and again after the answer clip. The tapped wrong button stays disabled.
+                    // and again after the answer clip unless the right one was tapped by then.
+                    // The tapped wrong button stays disabled.
                     for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                     {
                         if (i == result) continue;
@@ -431,6 +434,7 @@ namespace Game_1_Demo
 
                     yield return StartCoroutine(PlayAnswerClip(idQuesAns, result, () =>
                     {
+                        if (!form.btn[ResultQA.res].enabled) return;
                         for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                         {
                             if (i == result) continue;
@@ -492,6 +496,7 @@ namespace Game_1_Demo
                     SetAllFalseAnim(idQuesAns);
                     yield return StartCoroutine(PlayAnswerClip(idQuesAns, result, () =>
                     {
+                        if (!form.btn[ResultQA.res].enabled) return;
                         for (var i = 0; i < data.answers[temp - 1].resource.Count; i++)
                         {
                             if (i == result) continue;
@@ -678,8 +683,8 @@ namespace Game_1_Demo
         private IEnumerator WaitForShowHelp(Action<bool> action)
         {
             var elapsedTime = 0f;
-            // The same pattern applies with a 3 second limit. Any tap sets checkTimeToHelp, which
-            // cancels the hint for good because the flag is never cleared in this class.
+            // The same pattern applies with a 3 second limit. A tap sets checkTimeToHelp, which
+            // cancels this wait's hint; the flag is cleared before each wait.
             while (elapsedTime <= 3)
             {
                 if (!checkTimeToHelp)
