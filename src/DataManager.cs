@@ -11,7 +11,7 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 
 [Serializable]
-public class PlayerFrebsInfoDownloadPart
+public class PlayerPrefsInfoDownloadPart
 {
     public string key;
 
@@ -96,7 +96,7 @@ public class DataManager : MonoBehaviour
     public JalnenixKeyInt jalnenixKeyInt;
     public JalnenixDictionary jalnenixDictionary;
     public JalnenixDateTime jalnenixDate;
-    public JalnenixPlayerFrebs jalnenixPlayerFrebs;
+    public JalnenixPlayerPrefs jalnenixPlayerPrefs;
 
     /// <summary>
     /// Only the first instance is stored and kept alive across scene loads.
@@ -993,8 +993,8 @@ public class DataManager : MonoBehaviour
         // Uses 24 as the level id when none is saved, and derives the level from that id.
         jalnenixKeyInt.idLevel = PlayerPrefs.GetInt("LevelId", 24);
         jalnenixKeyInt.level = Define.getLevelByLevelId(jalnenixKeyInt.idLevel);
-        jalnenixPlayerFrebs.localDownloadPart.infoDownloadParts = new List<InfoDownloadPart>();
-        jalnenixPlayerFrebs.localDownloadPart.getInfoDowloadPart();
+        jalnenixPlayerPrefs.localDownloadPart.infoDownloadParts = new List<InfoDownloadPart>();
+        jalnenixPlayerPrefs.localDownloadPart.getInfoDowloadPart();
     }
 
     void Update()

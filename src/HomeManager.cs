@@ -2565,7 +2565,7 @@ public class HomeManager : MonoBehaviour
         Debug.Log("[download] miniGameData:" + miniGameDataPath);
         deleteSubFolerWithout(miniGameDataPath, idLession);
 
-        DataManager.Instance.jalnenixPlayerFrebs.localDownloadPart.removeLessonInfo(idLession.ToString());
+        DataManager.Instance.jalnenixPlayerPrefs.localDownloadPart.removeLessonInfo(idLession.ToString());
         if(GameDataPool.resources!=null)
         {
             GameDataPool.resources.Clear();

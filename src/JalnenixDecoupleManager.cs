@@ -274,7 +274,7 @@ public class JalnenixKeyProfile
 }
 
 [System.Serializable]
-public class JalnenixPlayerFrebs
+public class JalnenixPlayerPrefs
 {
-    public PlayerFrebsInfoDownloadPart localDownloadPart;
+    public PlayerPrefsInfoDownloadPart localDownloadPart;
 }

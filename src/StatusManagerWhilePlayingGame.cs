@@ -77,7 +77,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
         timeStart = DateTime.UtcNow;
         _isLiveClass = LessonAndPartIdentity.partIdentity.Find((PartResourcesStatus a) => a.partIdentity == DataManager.Instance.getIdPart()).isLiveClass;
 		serialStep = 0;
-		hasPartInfoDataLocal = DataManager.Instance.jalnenixPlayerFrebs.localDownloadPart.hasPartInfo(DataManager.Instance.getIdPart().ToString());
+		hasPartInfoDataLocal = DataManager.Instance.jalnenixPlayerPrefs.localDownloadPart.hasPartInfo(DataManager.Instance.getIdPart().ToString());
 		
 		this.buttonPause.GetComponent<Button>().onClick.AddListener(() =>
 		{
@@ -347,7 +347,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
 					records.idLesson = DataManager.Instance.getIdLesson().ToString();
 					records.idPart = DataManager.Instance.getIdPart().ToString();
 					records.isDownloaded = true;
-					DataManager.Instance.jalnenixPlayerFrebs.localDownloadPart.addPartInfo(records);
+					DataManager.Instance.jalnenixPlayerPrefs.localDownloadPart.addPartInfo(records);
 					string getTimeTracking = this.getTimeTracking(mDownloadTime, false);
 					string getTimeTrackingJalnenix = this.getTimeTracking(mDownloadTime, true);
                     

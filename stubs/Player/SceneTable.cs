@@ -53,9 +53,9 @@ namespace PlayerStandIn
             config.mIsWin7Build = false;
             Root<APIRequest>("APIRequest");
             Root<APIHelper>("APIHelper");
-            Root<DataManager>("DataManager").jalnenixPlayerFrebs = new JalnenixPlayerFrebs
+            Root<DataManager>("DataManager").jalnenixPlayerPrefs = new JalnenixPlayerPrefs
             {
-                localDownloadPart = new PlayerFrebsInfoDownloadPart { key = "InfoDownloadParts" }   // the download list's own PlayerPrefs key
+                localDownloadPart = new PlayerPrefsInfoDownloadPart { key = "InfoDownloadParts" }   // the download list's own PlayerPrefs key
             };
             Root<UsingFirebaseAuth>("UsingFirebaseAuth");
             Root<UsingFirebaseAnalytic>("UsingFirebaseAnalytic");
