@@ -28,10 +28,10 @@ public class LiveClassController : MonoBehaviour
     public GameObject Loading;
 
     /// <summary>
-    /// Despite the name, values are seconds left until a class starts, keyed by class id.
+    /// Seconds left until a class starts, keyed by class id.
     /// CalculatorTimeCountDown fills them and Update counts them down every frame.
     /// </summary>
-    public static Dictionary<int, float> minutesCountDownLiveClass = new Dictionary<int, float>(); //Seconds;
+    public static Dictionary<int, float> secondsCountDownLiveClass = new Dictionary<int, float>(); //Seconds;
     public static float scroreLiveClass = 0;
     public static float timeLiveClass = 0;
     public static int GameIdLiveClass = 0;
@@ -151,16 +151,16 @@ public class LiveClassController : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (gameObject.activeSelf && idLivePlaying != 0 && minutesCountDownLiveClass.ContainsKey(idLivePlaying))
+        if (gameObject.activeSelf && idLivePlaying != 0 && secondsCountDownLiveClass.ContainsKey(idLivePlaying))
         {
             // The countdown only runs while at least 1 s remains. Below that, the else branch
             // treats the class as startable.
-            if (minutesCountDownLiveClass[idLivePlaying] >= 1)
+            if (secondsCountDownLiveClass[idLivePlaying] >= 1)
             {
-                minutesCountDownLiveClass[idLivePlaying] -= Time.deltaTime;
+                secondsCountDownLiveClass[idLivePlaying] -= Time.deltaTime;
                 // Ten minutes, 600 s, before the start, the "not yet" button is swapped for the
                 // time button, and the join button stays hidden.
-                if (minutesCountDownLiveClass[idLivePlaying] <= 600)
+                if (secondsCountDownLiveClass[idLivePlaying] <= 600)
                 {
                     if (mPanelDetailTopicLiveClass != null)
                     {
@@ -982,14 +982,14 @@ public class LiveClassController : MonoBehaviour
         // so both conversions must use the same culture.
         DateTime time2 = Convert.ToDateTime(pTimeCureent);
         System.TimeSpan diffTime2 = Convert.ToDateTime(pTimeStart) - time2;
-        minutesCountDownLiveClass[liveid] = (float)diffTime2.TotalSeconds;
+        secondsCountDownLiveClass[liveid] = (float)diffTime2.TotalSeconds;
     }
 
     public void OnClickBackPanelListLiveClass()
     {
         // Zeroing the entry stops Update's countdown for this class. If the key does not exist
         // yet, the indexer adds it.
-        minutesCountDownLiveClass[idLivePlaying] = 0;
+        secondsCountDownLiveClass[idLivePlaying] = 0;
         DataManager.Instance.ResetData();
         DataManager.Instance.jalnenixState.channelMHBLFromAnother = CHANNEL_TO_MHBL_FROM_SCENE.NONE;
         Define.loadScene(Define.SCENE_HOME);

@@ -17,10 +17,10 @@ public class TimeLiveClass : MonoBehaviour
     {
         // Time is shown only while more than 1 and at most 600 remain; any other value, including
         // a missing id, falls to the else branch.
-        if (LiveClassController.minutesCountDownLiveClass.ContainsKey(LiveClassController.idLivePlaying) 
-            && LiveClassController.minutesCountDownLiveClass[LiveClassController.idLivePlaying] > 1f && LiveClassController.minutesCountDownLiveClass[LiveClassController.idLivePlaying]<=600f)
+        if (LiveClassController.secondsCountDownLiveClass.ContainsKey(LiveClassController.idLivePlaying) 
+            && LiveClassController.secondsCountDownLiveClass[LiveClassController.idLivePlaying] > 1f && LiveClassController.secondsCountDownLiveClass[LiveClassController.idLivePlaying]<=600f)
         {
-            gameObject.GetComponent<UnityEngine.UI.Text>().text =  AgeCalculator.DisplayTime(LiveClassController.minutesCountDownLiveClass[LiveClassController.idLivePlaying]);
+            gameObject.GetComponent<UnityEngine.UI.Text>().text =  AgeCalculator.DisplayTime(LiveClassController.secondsCountDownLiveClass[LiveClassController.idLivePlaying]);
         }
         else
         {

@@ -39,7 +39,7 @@ namespace GameLiveClass
         private Coroutine coroutineLoadImage;
         private Sprite loadedSprite;
 
-        private float minutesCountDownLiveClass;
+        private float secondsCountDownLiveClass;
         private void Awake()
         {
         }
@@ -53,13 +53,13 @@ namespace GameLiveClass
             if (gameObject.activeSelf)
             {
 
-                if (minutesCountDownLiveClass >= 1)
+                if (secondsCountDownLiveClass >= 1)
                 {
-                    minutesCountDownLiveClass -= Time.deltaTime;
-                    if (minutesCountDownLiveClass <= 600)
+                    secondsCountDownLiveClass -= Time.deltaTime;
+                    if (secondsCountDownLiveClass <= 600)
                     {
                         IconLive.SetActive(true);
-                        IconLive.transform.GetChild(0).GetComponent<Text>().text = AgeCalculator.DisplayTime(minutesCountDownLiveClass);
+                        IconLive.transform.GetChild(0).GetComponent<Text>().text = AgeCalculator.DisplayTime(secondsCountDownLiveClass);
                     }
                 }
                 else
@@ -199,8 +199,8 @@ namespace GameLiveClass
         {
             DateTime TimeCurre = Convert.ToDateTime(pTimeCureent);
             DateTime TimeStart = Convert.ToDateTime(pTimeStart);
-            TimeSpan Time_Minutes = TimeStart - TimeCurre;
-            minutesCountDownLiveClass = (float)(Time_Minutes.TotalSeconds);
+            TimeSpan timeToStart = TimeStart - TimeCurre;
+            secondsCountDownLiveClass = (float)(timeToStart.TotalSeconds);
         }
         public string GetString(int index)
         {

@@ -127,7 +127,7 @@ namespace Program.Tests
             Game.Do("click PanelDetailTopicLiveClass.OnClickBack");
             Game.Do("wait 0.5");
             Press(Card(7003));
-            LiveClassController.minutesCountDownLiveClass[7003] = 346;
+            LiveClassController.secondsCountDownLiveClass[7003] = 346;
             Game.Do("wait 0.1");
             Assert.Equal("05:45", Game.Find<TimeLiveClass>().GetComponent<Text>().text);
             Assert.True(EngineHost.RunUntil(() => Game.Find<LiveClassControler>() != null, 360));
