@@ -409,18 +409,18 @@ public class PanelCuoikyReport : MonoBehaviour
                     }
                 }
                 LayoutRebuilder.ForceRebuildLayoutImmediate(ReadAndWriteParent.GetComponent<RectTransform>());
-                // Stored in HomeManager.pointReads, despite the local name. The bands below are
+                // Stored in HomeManager.pointReads. The bands below are
                 // the same as for listening.
-                float avgListen = pointRead / lstRead.Count;
-                HomeManager.instance.pointReads += avgListen;
-                Debug.Log("Point Read :" + avgListen);
-                if (avgListen < 21)
+                float avgRead = pointRead / lstRead.Count;
+                HomeManager.instance.pointReads += avgRead;
+                Debug.Log("Point Read :" + avgRead);
+                if (avgRead < 21)
                 {
                     listStarRead[0].SetActive(true);
                     listStarReadTonghop[0].SetActive(true);
                     teacherCommnetReadAndWrite.transform.GetComponent<TMPro.TextMeshProUGUI>().text = teacherComment.readwrite.s1;
                 }
-                else if (avgListen >= 21 && avgListen < 41)
+                else if (avgRead >= 21 && avgRead < 41)
                 {
                     listStarRead[0].SetActive(true);
                     listStarRead[1].SetActive(true);
@@ -430,7 +430,7 @@ public class PanelCuoikyReport : MonoBehaviour
                     teacherCommnetReadAndWrite.transform.GetComponent<TMPro.TextMeshProUGUI>().text = teacherComment.readwrite.s2;
 
                 }
-                else if (avgListen >= 41 && avgListen < 61)
+                else if (avgRead >= 41 && avgRead < 61)
                 {
                     listStarRead[0].SetActive(true);
                     listStarRead[1].SetActive(true);
@@ -441,7 +441,7 @@ public class PanelCuoikyReport : MonoBehaviour
                     listStarReadTonghop[2].SetActive(true);
                     teacherCommnetReadAndWrite.transform.GetComponent<TMPro.TextMeshProUGUI>().text = teacherComment.readwrite.s3;
                 }
-                else if (avgListen >= 61 && avgListen < 81)
+                else if (avgRead >= 61 && avgRead < 81)
                 {
                     listStarRead[0].SetActive(true);
                     listStarRead[1].SetActive(true);
