@@ -127,7 +127,7 @@ public GameObject PopupMuteIOS;
         ShowWindow(GetActiveWindow(), 3);
 #endif
         txtLog2.text = "Tester dep trai:";
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         QualitySettings.vSyncCount = 2;
         Application.targetFrameRate = 100;
 
