@@ -169,7 +169,7 @@ public class BuyItemsGame : ILorrorixGame
 	void InitByBundle()
 	{
 		string configJson = _configFile.text;
-		_configData       = (BuyItemsGameConfig)JsonUtility.FromJson<BuyItemsGameConfig>(configJson);
+		_configData       = JsonUtility.FromJson<BuyItemsGameConfig>(configJson);
 
 		buyItemType       = _configData._buyItemType;
 		maxItemBuy        = _configData._maxItemBuy;

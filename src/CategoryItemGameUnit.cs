@@ -86,8 +86,8 @@ public class CategoryItemGameUnit : MonoBehaviour
             else
             {
                 var texture = ((DownloadHandlerTexture)www.downloadHandler).texture;
-                Sprite newSprite = Sprite.Create(texture as Texture2D, new Rect(0.0f, 0.0f, texture.width, texture.height), Vector2.one / 2);
-                Define.SaveImage(localPath, (texture as Texture2D).EncodeToPNG());
+                Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), Vector2.one / 2);
+                Define.SaveImage(localPath, texture.EncodeToPNG());
 
                 thumb.sprite = newSprite;
             }

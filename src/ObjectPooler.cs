@@ -32,7 +32,7 @@ public class ObjectPooler : MonoBehaviour
             {
                 // Clones are named with a "(Clone)" suffix, so a lookup by the bare prefab name
                 // will not match these.
-                GameObject obj = (GameObject)Instantiate(item.objectToPool, transform);
+                GameObject obj = Instantiate(item.objectToPool, transform);
                 obj.SetActive(false);
                 pooledObjects.Add(obj);
             }
@@ -56,7 +56,7 @@ public class ObjectPooler : MonoBehaviour
                 if (item.shouldExpand)
                 {
                     // Copies made when the pool grows are not parented under the pool.
-                    GameObject obj = (GameObject)Instantiate(item.objectToPool);
+                    GameObject obj = Instantiate(item.objectToPool);
                     obj.SetActive(false);
                     pooledObjects.Add(obj);
                     return obj;

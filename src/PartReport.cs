@@ -56,7 +56,7 @@ public class PartReport : MonoBehaviour
         // The notice popup is parented to the HomeManager object, so it lives under that object
         // and not under this part.
         GameObject PanelThongBao =
-            Instantiate(PanelPopUpPanelThongBao, HomeManager.instance.transform) as GameObject;
+            Instantiate(PanelPopUpPanelThongBao, HomeManager.instance.transform);
         SoundManager.instance.StopfxSource();
         SoundManager.instance.PlayFxSound(SoundManager.instance.KHOA_BAI_HOC);
     }

@@ -32,7 +32,7 @@ public class StickerDetail : MonoBehaviour {
 
     public void OnClickShowStickerDetail()
     {
-        GameObject targetGameObj = Instantiate(StikerDetailPrefab, FindObjectOfType<PanelSticker>().Canvas2.transform) as GameObject;
+        GameObject targetGameObj = Instantiate(StikerDetailPrefab, FindObjectOfType<PanelSticker>().Canvas2.transform);
         targetGameObj.GetComponent<ItemSticker>().Image.GetComponent<Image>().sprite = gameObject.GetComponent<Image>().sprite;
         // Hides the first child of the enlarged image.
         targetGameObj.GetComponent<ItemSticker>().Image.transform.GetChild(0).gameObject.SetActive(false);
@@ -85,7 +85,7 @@ public class StickerDetail : MonoBehaviour {
     public void OnclickStickerVisible()
     {
 		SoundManager.instance.StopfxSource();
-        GameObject targetGameObj = Instantiate(StikerDetailPrefab, FindObjectOfType<PanelSticker>().Canvas2.transform) as GameObject;
+        GameObject targetGameObj = Instantiate(StikerDetailPrefab, FindObjectOfType<PanelSticker>().Canvas2.transform);
         targetGameObj.GetComponent<ItemSticker>().Image.GetComponent<Image>().sprite = gameObject.GetComponent<Image>().sprite;
 		SoundManager.instance.PlayFxSound (SoundManager.instance.MO_STICKER);
     }

@@ -357,7 +357,7 @@ namespace Lv5_BongRo
                 transform.DOMoveX(0, 1).OnComplete(ResetBallSuccess);
                 rb.velocity = Vector2.zero;
                 rb.angularVelocity = 0;
-                (GetComponent<RectTransform>() as Transform).rotation = Quaternion.Euler(Vector3.zero);
+                GetComponent<RectTransform>().rotation = Quaternion.Euler(Vector3.zero);
                 TaskUtil.Delay(this, () =>
                 {
                     ResetBallFinish();

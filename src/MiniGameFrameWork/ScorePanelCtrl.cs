@@ -54,7 +54,7 @@ namespace MiniGameFrameWork
             if (mParticleVFX != null)
                 mParticleVFX.GetComponent<ParticleSystem>().Play();
             // Tweens the text from old to new score over 0.25s, e.g. 10 to 20 with 10 per answer.
-            DOVirtual.Float((float)mCurrentScore, (float)(mCurrentScore + mScoreForEachCorrectAnswer), 0.25f, (float f) =>
+            DOVirtual.Float(mCurrentScore, mCurrentScore + mScoreForEachCorrectAnswer, 0.25f, (float f) =>
             {
                 mScoreTxt.text = "" + (int)f;
             })

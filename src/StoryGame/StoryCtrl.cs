@@ -459,7 +459,7 @@ namespace StoryGame
             //Show End page
             mEndPage.SetActive(true);
             mEndPage.GetComponent<EndPageCtrl>().OnEnter();
-            TrackingDataController.Instance.timePlay = (int)Mathf.RoundToInt(timePlay); //Set time play
+            TrackingDataController.Instance.timePlay = Mathf.RoundToInt(timePlay); //Set time play
             StoryData storyData = new StoryData();
             storyData.idStory = DataManager.Instance.jalnenixCategoryConfig.idStorySelected.ToString();
             TrackingDataController.Instance.TrackingStory(storyData, DataManager.Instance.jalnenixState.typeStoryCategory);

@@ -97,7 +97,7 @@ namespace UnityEngine
             }
             else if (copy.activeInHierarchy) Engine.ActivateTree(copy);
 
-            if (original is Component c0) return (Object)map[c0];
+            if (original is Component c0) return map[c0];
             return copy;
         }
 
