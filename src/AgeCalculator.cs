@@ -81,17 +81,17 @@ public class AgeCalculator
 
         // The largest non-zero unit wins. When every unit is zero the result is "".
         if (years > 0)
-            return text = String.Format("{0} năm trước", years);
+            return String.Format("{0} năm trước", years);
         if (months > 0)
-            return text = String.Format("{0} tháng trước", months);
+            return String.Format("{0} tháng trước", months);
         if (days > 0)
-            return text = String.Format("{0} ngày trước", days);
+            return String.Format("{0} ngày trước", days);
         if (hours > 0)
-            return text = String.Format("{0} giờ trước", hours);
+            return String.Format("{0} giờ trước", hours);
         if (minutes > 0)
-            return text = String.Format("{0} phút trước", minutes);
+            return String.Format("{0} phút trước", minutes);
         if (seconds > 0)
-            return text = String.Format("{0} giây trước", seconds);
+            return String.Format("{0} giây trước", seconds);
         return text;
     }
 
@@ -116,17 +116,17 @@ public class AgeCalculator
                 int minutes = span.Minutes;
                 int seconds = span.Seconds;
                 if (years > 0)
-                    return text = String.Format("{0} năm trước", years);
+                    return String.Format("{0} năm trước", years);
                 if (months > 0)
-                    return text = String.Format("{0} tháng trước", months);
+                    return String.Format("{0} tháng trước", months);
                 if (days > 0)
-                    return text = String.Format("{0} ngày trước", days);
+                    return String.Format("{0} ngày trước", days);
                 if (hours > 0)
-                    return text = String.Format("{0} giờ trước", hours);
+                    return String.Format("{0} giờ trước", hours);
                 if (minutes > 0)
-                    return text = String.Format("{0} phút trước", minutes);
+                    return String.Format("{0} phút trước", minutes);
                 if (seconds > 0)
-                    return text = String.Format("{0} giây trước", seconds);
+                    return String.Format("{0} giây trước", seconds);
             }
         }
         return text;
