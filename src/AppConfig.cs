@@ -29,12 +29,12 @@ public class AppConfig : MonoBehaviour
         {
             Instance = this;
             DontDestroyOnLoad(this.gameObject);
+	        QualitySettings.vSyncCount = 2;
+	        Application.targetFrameRate = 100;
         }
         else
         {
             Destroy(this.gameObject);
-	        QualitySettings.vSyncCount = 2;
-	        Application.targetFrameRate = 100;
         }
     }
 

@@ -33,7 +33,9 @@ namespace Program.Tests
         [Fact]
         public void FreshDataFolderGoesToFirstScene()
         {
+            Application.targetFrameRate = -1;
             Game.Start(Game.NewDataFolder());
+            Assert.Equal(100, Application.targetFrameRate);   // set by the app's config object as the app starts
             Assert.True(Game.RunUntilScene("FirstScene"));
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/getConfig"));
         }
