@@ -8,8 +8,8 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.UI.ProceduralImage;
 /// <summary>
-/// One game tile in a category list; on start it shows its thumbnail from a local cache or
-/// downloads it once.
+/// One game tile in a category list; on start, and when a pooled tile is shown again, it shows
+/// its thumbnail from a local cache or downloads it once.
 /// </summary>
 public class CategoryItemGameUnit : MonoBehaviour
 {
@@ -19,9 +19,21 @@ public class CategoryItemGameUnit : MonoBehaviour
 
     public ProceduralImage thumb;
     public TMPro.TMP_Text title;
+    bool started;
     void Start()
     {
+        started = true;
         StartDownloadResources(urlImg);
+    }
+
+    // A pooled tile shown again for another page has run Start already, so it loads the new
+    // page's thumbnail here.
+    void OnEnable()
+    {
+        if (started)
+        {
+            StartDownloadResources(urlImg);
+        }
     }
 
     public void SetName(string _name)
