@@ -69,11 +69,11 @@ public class Downloader
             {
                 Debug.LogError(www.error);
                 Debug.Log("error URL:" + url);
-                www.Dispose();
                 if (cb != null)
                 {
                     cb(false, www.error, assetID);
                 }
+                www.Dispose();
                 return false;
             }
 
