@@ -90,11 +90,15 @@ class DownloadFileTaskObj
     }
 
     /// <summary>
-    /// Every requester is notified before taskDoneCB drops the task from the list, and after that
-    /// the same url starts a fresh download.
+    /// taskDoneCB drops the task from the list before the requesters are notified, so a requester
+    /// that asks for the same url again starts a fresh download.
     /// </summary>
     void DeliverResult(bool result)
     {
+        if (taskDoneCB != null)
+        {
+            taskDoneCB.Invoke(url, result);
+        }
         if (dCallbackList != null && dCallbackList.Count > 0)
         {
             foreach (FileDataHandler.DownloadFileCallback cb in dCallbackList)
@@ -104,10 +108,6 @@ class DownloadFileTaskObj
                     cb(result, localFilePath, assetID);
                 }
             }
-        }
-        if (taskDoneCB != null)
-        {
-            taskDoneCB.Invoke(url, result);
         }
     }
 }
