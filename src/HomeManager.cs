@@ -2123,15 +2123,13 @@ public class HomeManager : MonoBehaviour
                     if (i == listPart.Count - 1)
                     {
                         int levelId = DataManager.Instance.getIdLevel();
-                        string nameKeyToalLeson = levelId.ToString() + DataManager.Instance.jalnenixKeyInt.idUnit.ToString() + DataManager.Instance.jalnenixKeyInt.idLesson.ToString();
+                        string nameKeyToalLeson = levelId.ToString() + "_" + DataManager.Instance.jalnenixKeyInt.idUnit.ToString() + "_" + DataManager.Instance.jalnenixKeyInt.idLesson.ToString();
                         // Lesson score is the mean over all parts. Three parts scoring 100, 80 and
                         // 60 give 80.
                         double totalPart = totalScorePart / listPart.Count;
                         UsingFirebaseAnalytic.instance.CompletedLesson(APIRequest.instance.dataPart.info.lessonCode, totalPart);
                         if (!DataManager.Instance.jalnenixDictionary.dicTotalLesson.ContainsKey(nameKeyToalLeson))
                         {
-                            // The key concatenates level, unit and lesson ids with no separator,
-                            // so different id triples can produce the same key string.
                             DataManager.Instance.jalnenixDictionary.dicTotalLesson.Add(nameKeyToalLeson, totalPart.ToString());
                         }
                         else

@@ -51,10 +51,9 @@ public class Home_Lesson : MonoBehaviour
 
 	public void FillStar()
 	{
-		// The key is the three ids joined with no separator. For example level 1, unit 12, lesson
-		// 3 and level 11, unit 2, lesson 3 both give "1123", so those two cards read the same
-		// saved score.
-		keyLesson = idLevel.ToString() + idUnit.ToString() + idLesson.ToString();
+		// The key is the three ids joined by "_", so level 1, unit 12 and level 11, unit 2 keep
+		// their own saved scores.
+		keyLesson = idLevel.ToString() + "_" + idUnit.ToString() + "_" + idLesson.ToString();
 		// With no saved score, nothing on the card changes. The lock, stars and text colours stay
 		// as they were set before.
 		if (DataManager.Instance.jalnenixDictionary.dicTotalLesson.ContainsKey(keyLesson))
