@@ -584,13 +584,12 @@ public class HomeManager : MonoBehaviour
                             DateTime dateCurrent, dateStart, dateEnd;
                             DateTime dateStart2, dateEnd2;
                             // Convert.ToDateTime throws on a malformed config string, and nothing
-                            // here catches it. Both slot-2 values are parsed even though only slot
-                            // 1 is checked for empty; an empty string also throws.
+                            // here catches it. An empty slot-2 time means there is no second slot.
                             dateCurrent = Convert.ToDateTime(current);
                             dateStart = Convert.ToDateTime(timeStart);
                             dateEnd = Convert.ToDateTime(timeEnd);
-                            dateStart2 = Convert.ToDateTime(timeStart2);
-                            dateEnd2 = Convert.ToDateTime(timeEnd2);
+                            dateStart2 = string.IsNullOrEmpty(timeStart2) ? DateTime.MinValue : Convert.ToDateTime(timeStart2);
+                            dateEnd2 = string.IsNullOrEmpty(timeEnd2) ? DateTime.MinValue : Convert.ToDateTime(timeEnd2);
                             if (dateCurrent <= dateEnd)
                             {
                                 TimeSpan timeRemainningLeTron = dateEnd - dateStart;
