@@ -852,9 +852,11 @@ public class HomeManager : MonoBehaviour
 
             PanelUnit.SetActive(true);
             // listUnit collects the current children so ClearAllChild can destroy them; the list
-            // itself is never emptied here.
+            // itself is never emptied here. The lesson and activity lists drop the destroyed cards.
             CurrentListUnit();
             ClearAllChild();
+            listLesson.Clear();
+            listActivity.Clear();
             if(unitIndex != null)
             {
                 // unitIndex is rebuilt from sibling indices of the new unit cards.
