@@ -1214,11 +1214,12 @@ public class HomeManager : MonoBehaviour
                         home_Part.Name.text = APIRequest.instance.dataPart.parts[i].name;
                         home_Part.textNumber.text = (i + 1).ToString();
                         string urlUrl = APIRequest.instance.dataPart.parts[i].imgPart;
-                        // Type 0-2 parts with no image URL skip LoadImagePart and never increment
-                        // indexLoadingPart, so the counters only match if every part has one.
+                        // Type 0-2 parts with no image URL skip LoadImagePart and are not counted in
+                        // indexTotalLoaddingPart either, so the two counters still meet.
                         if (urlUrl != null && !("").Equals(urlUrl))
                         {
                             LoadImagePart(APIRequest.instance.dataPart.parts[i].imgPart, part);
+                            indexTotalLoaddingPart++;
                         }
                         // bgColorPart has five entries, so a lesson with more than five parts
                         // throws here.
@@ -1238,9 +1239,6 @@ public class HomeManager : MonoBehaviour
                             }
                         }
 
-                        // LoadImagePart has already incremented the loaded count synchronously, so
-                        // the two counters stay equal when every part has an image.
-                        indexTotalLoaddingPart++;
                         listPart.Add(part);
                         // The first part is always open.
                         if (i == 0)
