@@ -3171,8 +3171,9 @@ public class HomeManager : MonoBehaviour
             }
         }
 
-        // The listener reads isShowWarrningKQHT at click time. Each run of UnlockPart adds another
-        // listener to the same button.
+        // The listener reads isShowWarrningKQHT at click time. Each run of UnlockPart replaces the
+        // listener that the last run added.
+        btnBackPart.onClick.RemoveAllListeners();
         btnBackPart.onClick.AddListener(delegate
         {
             OnClickBackPart(isShowWarrningKQHT);
