@@ -89,10 +89,6 @@ public class ImagePersistor
 
     public static void SaveTextureToFile(Texture2D tex2D, string path)
     {
-        // Writes one cyan pixel at (196,196) into the caller's texture before encoding, so the
-        // texture must be at least 197 pixels on each side.
-        tex2D.SetPixel(196, 196, Color.cyan);
-        tex2D.Apply();
         // Encode texture into PNG
         byte[] bytes = tex2D.EncodeToPNG();
 
