@@ -68,8 +68,8 @@ public class Loadding : MonoBehaviour
 
         if (!HomeManager.instance.isTestQuayManHinh)
         {
-            yield return new WaitUntil(() => Screen.orientation == ScreenOrientation.LandscapeRight);
             FullScreen.instance.ShowLandScapeLeft(true);
+            yield return new WaitUntil(() => Screen.orientation == ScreenOrientation.LandscapeLeft);
         }
         FullScreen.instance.ShowLandScapeLeft(true);
         yield return new WaitForSeconds(0.6f);
@@ -99,7 +99,7 @@ public class Loadding : MonoBehaviour
         FullScreen.instance.ShowLandScapeLeft(true);
         if (!MathManager.instance.isTestQuayManHinh)
         {
-            yield return new WaitUntil(() => Screen.orientation == ScreenOrientation.LandscapeRight);
+            yield return new WaitUntil(() => Screen.orientation == ScreenOrientation.LandscapeLeft);
         }
         yield return new WaitForSeconds(0.5f);
         MathManager.instance.OpenPanelLesson();
