@@ -197,16 +197,17 @@ public class PanelGoiCuocUniWebView : MonoBehaviour
 
     /// <summary>
     /// callback false means the request itself failed. On true, resultCode 1 is success and any
-    /// other code is a server-side rejection. The form is closed in all cases.
+    /// other code is a server-side rejection. The form stays open on a rejection, to show its
+    /// message, and is closed otherwise.
     /// </summary>
     private void CallBackBuyPackage(bool callback)
     {
         btnXacNhan.interactable = true;
         if (callback)
         {
-            PopupDangKyMua.SetActive(false);
             if (APIRequest.instance.buyPackage.resultCode == 1)
             {
+                PopupDangKyMua.SetActive(false);
                 Debug.Log("BUY SUCSESS");
                 ShowPopUpThanhToanThanhCong("Nhân viên Sollabex sẽ gọi cho bạn và xác nhận đơn hàng sau vài phút nữa!");
                 textErrorStep3.text = "";
