@@ -14,6 +14,7 @@ public class MuteSwitchText : MonoBehaviour
         initialText = textUI.text;
         // The label starts hidden.
         textUI.gameObject.SetActive(false);
+        detector.onMuteSwitchChanged.AddListener(OnMuteSwitchChanged);
     }
 
     private void OnMuteSwitchChanged(bool newState)
