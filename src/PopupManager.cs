@@ -124,6 +124,10 @@ public class PopupManager : MonoBehaviour
 
     public void DismissDialog(bool _answer)
     {
+        // Hiding happens before the callback, so a callback that opens a new dialog keeps it shown.
+        okDialogObject.SetActive(false);
+        yesNoDialogObject.SetActive(false);
+        background.SetActive(false);
 
         if (_answer)
         {
@@ -141,13 +145,6 @@ public class PopupManager : MonoBehaviour
                 noAnswer?.Invoke();
             }
         }
-
-        // Hiding happens after the callback, so a callback that opens a new dialog has that dialog
-        // hidden straight away.
-        okDialogObject.SetActive(false);
-        yesNoDialogObject.SetActive(false);
-        background.SetActive(false);
-
     }
     public static void HideAll()
     {
