@@ -61,14 +61,13 @@ public class AgeCalculator
     }
 
     /// <summary>
-    /// time is milliseconds since the Unix epoch, measured against today's midnight. A span of 40
-    /// days gives end in February of year 1, so months is 1. A moment after today's midnight makes
-    /// the span negative, and adding it to MinValue throws.
+    /// time is milliseconds since the Unix epoch, measured against the current UTC time. A span of
+    /// 40 days gives end in February of year 1, so months is 1.
     /// </summary>
     public static string DisplayTimeAgo(double time)
     {
         DateTime startDate = new DateTime(1970, 01, 01).AddMilliseconds(time);
-        TimeSpan span = DateTime.Today - startDate;
+        TimeSpan span = DateTime.UtcNow - startDate;
         DateTime end = DateTime.MinValue + span;
 
         int years = end.Year - 1;
