@@ -319,7 +319,7 @@ namespace DuaNguaCategory
                 if (item.objectToPool.name == name && item.shouldExpand)
                 {
                     //we found an item that should expand + matches the desired tag!
-                    GameObject obj = Instantiate(item.objectToPool);
+                    GameObject obj = Instantiate(item.objectToPool, transform);
                     obj.SetActive(false);
                     pooledObjects.Add(obj);
                     return obj;
