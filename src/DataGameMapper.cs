@@ -1248,8 +1248,9 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                // The local path is built from the current lesson, not from idLesson.
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                // The local path is built from the lesson the video was saved under, as
+                // LoadVideoPlayer chooses it.
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -1432,7 +1433,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(lessonid ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -1612,7 +1613,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -1858,7 +1859,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2018,7 +2019,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2197,7 +2198,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2432,7 +2433,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2483,7 +2484,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2684,7 +2685,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -2816,7 +2817,7 @@ public class DataGameMapper
                     keyLoadVideo.Add(exerciseid, true);
                 }
 
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 List<Video_Details> listVid = new List<Video_Details>
                 {
                     new Video_Details
@@ -3032,7 +3033,7 @@ public class DataGameMapper
             int status = await LoadVideoPlayer(idLesson, exerciseid).AttachExternalCancellation(_cancellationTokenSource.Token);
             if (status > 0)
             {
-                string uriVideo = LocalPathUtils.GetVideoInGame((DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
+                string uriVideo = LocalPathUtils.GetVideoInGame(idLesson ?? (DataManager.Instance.jalnenixKeyInt.idLesson).ToString(), exerciseid);
                 // A trial video gets the trial path. The FileBasedPrefs flag "Video"+id is then
                 // set to 1, so LoadVideoPlayer reuses that file next time instead of downloading
                 // it again.
