@@ -33,6 +33,14 @@ namespace Program.Tests
             Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 }, home.listLesson.Select(l => l.GetComponent<Home_Lesson>().idLesson));
             Assert.Equal(2, home.ListUnitParent.GetComponentsInChildren<Home_Unit>().Count(u => u.typeOfCar == 3));
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/level"));
+
+            // a device that turns, held in portrait: Home asks for landscape and goes on
+            Game.Start(account.folder);
+            Assert.True(Game.RunUntilScene("Home"));
+            HomeManager.instance.isTestQuayManHinh = false;
+            Screen.orientation = ScreenOrientation.Portrait;
+            Assert.True(EngineHost.RunUntil(() => HomeManager.instance.listLesson.Count == 5, 30));
+            Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
         }
     
         static void UpPoint(int profileId, string token, int partId, float point)
@@ -88,6 +96,16 @@ namespace Program.Tests
             Assert.Contains(Game.Server.Log, line => line.Contains("/api/lesson"));
             Assert.True(home.listPart[0].GetComponent<Home_Part>().btnPart.interactable);     // the first part is open
             Assert.Equal("4", Game.Find<PartReport>().textNumber.text);   // a type-0 lesson ends with its report tile
+            EngineHost.RunFor(1);
+            Assert.False(home.Loadding1.activeSelf);   // the loading cover goes, though part 3 has no picture
+
+            // back, then the parts again: one tap on back runs its handler once (the trial lesson's warning)
+            home.OnClickBackPart(false);
+            EngineHost.RunFor(1);
+            Game.Do("click Home_Lesson.OnClickLesson");
+            EngineHost.RunFor(1);
+            Game.Do("press btnBackPart");
+            Assert.Single(Object.FindObjectsOfType<PanelPopUpCanhBaoHocTap>());
         }
     
         /// <summary>Opens lesson 1001's parts and clicks its first part (new for this account); true if the part started.</summary>
@@ -146,6 +164,24 @@ namespace Program.Tests
             if (HomeManager.instance.PanelPart.activeSelf) HomeManager.instance.OnClickBackPart(false);
             EngineHost.RunFor(1);
             return result;
+        }
+
+        [Fact]
+        public void LiveClassPopupForVipDuringTheFirstSlotWhenNoSecondIsSet()
+        {
+            var vip = Game.NewAccount();
+            Game.Server.GrantVipDays(vip.userId, 30);
+            PopupJoinLiveClassNow.interaction = false;
+            Game.Start(vip.folder);
+            SplashController.isDoneBanner = true;
+            Assert.True(Game.RunUntilScene("Home"));
+            foreach (var (key, value) in new[] { ("LIVECLASS_LOP_1_TIMESTART", "00:00:00"), ("LIVECLASS_LOP_1_TIMEEND", "23:59:59"),
+                ("LIVECLASS_LOP_2_TIMESTART", ""), ("LIVECLASS_LOP_2_TIMEEND", "") })
+                APIRequest.instance.dataConfig.data.configs.Find(c => c.key == key).value = value;
+            Assert.True(EngineHost.RunUntil(() => HomeManager.instance.listLesson.Count == 5, 30));
+            EngineHost.RunFor(1);
+            string popup = HomeManager.instance.popupJoinLiveClassNow.name + "(Clone)";
+            Assert.Single(HomeManager.instance.canvas2.transform.Cast<Transform>(), t => t.name == popup);
         }
 
         [Fact]
